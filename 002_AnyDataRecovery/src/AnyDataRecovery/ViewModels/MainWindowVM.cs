@@ -1,0 +1,3259 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Security;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using AnyDataRecovery.Views;
+using AnyDataRecovery.Views.Controls;
+using AnyDataRecovery.Views.Controls.AdvancedRepair;
+using AnyDataRecovery.Views.Controls.Device;
+using AnyDataRecovery.Views.Controls.Guides;
+using AnyDataRecovery.Views.Controls.PartitionScan;
+using AnyDataRecovery.Views.Controls.Tips;
+using BugSplatDotNetStandard;
+using CommonRegister;
+using CommonRegister.Helpers;
+using CommonRegister.ViewModels;
+using DataRecoveryParser;
+using DataRecoveryParser.Dismount;
+using DataRecoveryParser.Helper;
+using DataRecoveryParser.Models;
+using DataRecoveryParser.Partition;
+using DataRecoveryParser.Win32;
+using DllWrapper.Agent;
+using DllWrapper.Register;
+using Svg;
+using TS.Common.Helper;
+using TS.Downloader;
+using TS.Downloader.Client;
+using CYSAREX.Language;
+using TS.MvvmLight.Command;
+using TS.MvvmLight.Messaging;
+using TS.Purchase;
+using TSCommon;
+using TSCommon.Extensions;
+using IxdeNia.Models;
+using AnyDataRecovery.Helpers;
+using AnyDataRecovery.Controls;
+using DataRecoveryParser.DataEntity;
+using DataRecoveryParser.DataRecovery;
+using DataRecoveryParser.Extensions;
+using Microsoft.Win32;
+using DataRecoveryParser.Repair;
+using DataRecoveryParser.Monitor;
+using IxdeNia.Constants;
+using IxdeNia.ServerAgent;
+using TS.Purchase.Helpers;
+using AnyDataRecovery.Converters;
+using TS.Common.UI.DPI;
+using CommonRegister.Models;
+using TSCommon.Helper;
+using Application = System.Windows.Application;
+using MessageBox = System.Windows.MessageBox;
+
+namespace AnyDataRecovery.ViewModels
+{
+    public partial class MainWindowVM : VMBase
+    {
+        #region Commands
+
+        /// <summary>
+        /// Each command is created on first read and then reused, so bindings always see the same
+        /// instance.
+        /// </summary>
+        private DelegateCommand _ExecuteWindowLoaded;
+        /// <summary>
+        /// 加载主窗口的命令
+        /// </summary>
+        public DelegateCommand ExecuteWindowLoaded
+        {
+            get
+            {
+                if (_ExecuteWindowLoaded == null)
+                {
+                    _ExecuteWindowLoaded = new DelegateCommand(ImplWindowLoaded);
+                }
+                return _ExecuteWindowLoaded;
+            }
+        }
+
+        private DelegateCommand<CancelEventArgs> _ExecuteWindowClosing;
+        /// <summary>
+        /// 关闭主窗口的命令
+        /// </summary>
+        public DelegateCommand<CancelEventArgs> ExecuteWindowClosing
+        {
+            get
+            {
+                if (_ExecuteWindowClosing == null)
+                {
+                    _ExecuteWindowClosing = new DelegateCommand<CancelEventArgs>(ImplWindowClosing);
+                }
+                return _ExecuteWindowClosing;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteLanguageChanged;
+        /// <summary>
+        /// 执行切换语言的命令
+        /// </summary>
+        public DelegateCommand<object> ExecuteLanguageChanged 
+        {
+            get
+            {
+                if (_ExecuteLanguageChanged == null)
+                {
+                    _ExecuteLanguageChanged = new DelegateCommand<object>(ImplLanguageChanged);
+                }
+                return _ExecuteLanguageChanged;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteBuy;
+        /// <summary>
+        /// 执行购买的命令
+        /// </summary>
+        public DelegateCommand<object> ExecuteBuy 
+        {
+            get
+            {
+                if (_ExecuteBuy == null)
+                {
+                    _ExecuteBuy = new DelegateCommand<object>(ImplBuy);
+                }
+                return _ExecuteBuy;
+            }
+        }
+
+        private DelegateCommand _ExecuteOpenDiscountCode;
+        /// <summary>
+        /// 执行输入折扣码的命令
+        /// </summary>
+        public DelegateCommand ExecuteOpenDiscountCode 
+        {
+            get
+            {
+                if (_ExecuteOpenDiscountCode == null)
+                {
+                    _ExecuteOpenDiscountCode = new DelegateCommand(ImplOpenDiscountCode);
+                }
+                return _ExecuteOpenDiscountCode;
+            }
+        }
+
+        private DelegateCommand _ExecuteOpenHistory;
+        /// <summary>
+        /// 打开历史记录的命令
+        /// </summary>
+        public DelegateCommand ExecuteOpenHistory
+        {
+            get
+            {
+                if (_ExecuteOpenHistory == null)
+                {
+                    _ExecuteOpenHistory = new DelegateCommand(ImplOpenHistory);
+                }
+                return _ExecuteOpenHistory;
+            }
+        }
+
+        private DelegateCommand _ExecuteImportExportHistory;
+        /// <summary>
+        /// 执行导出|导入历史的命令
+        /// </summary>
+        public DelegateCommand ExecuteImportExportHistory
+        {
+            get
+            {
+                if (_ExecuteImportExportHistory == null)
+                {
+                    _ExecuteImportExportHistory = new DelegateCommand(OnImportExportHistory);
+                }
+                return _ExecuteImportExportHistory;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteHistoryChanged;
+        /// <summary>
+        /// 切换Last/All Deep扫描的历史
+        /// </summary>
+        public DelegateCommand<object> ExecuteHistoryChanged
+        {
+            get
+            {
+                if (_ExecuteHistoryChanged == null)
+                {
+                    _ExecuteHistoryChanged = new DelegateCommand<object>(ImplHistoryChanged);
+                }
+                return _ExecuteHistoryChanged;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteRegister;
+        /// <summary>
+        /// 执行注册的命令
+        /// </summary>
+        public DelegateCommand<object> ExecuteRegister 
+        {
+            get
+            {
+                if (_ExecuteRegister == null)
+                {
+                    _ExecuteRegister = new DelegateCommand<object>(ImplRegister);
+                }
+                return _ExecuteRegister;
+            }
+        }
+
+        private DelegateCommand _ExecuteHelp;
+        /// <summary>
+        /// 执行帮助的命令
+        /// </summary>
+        public DelegateCommand ExecuteHelp 
+        {
+            get
+            {
+                if (_ExecuteHelp == null)
+                {
+                    _ExecuteHelp = new DelegateCommand(ImplHelp);
+                }
+                return _ExecuteHelp;
+            }
+        }
+
+        private DelegateCommand _ExecuteHelpCenter;
+        /// <summary>
+        /// 执行打开帮助中心的命令
+        /// </summary>
+        public DelegateCommand ExecuteHelpCenter
+        {
+            get
+            {
+                if (_ExecuteHelpCenter == null)
+                {
+                    _ExecuteHelpCenter = new DelegateCommand(ImplHelpCenter);
+                }
+                return _ExecuteHelpCenter;
+            }
+        }
+
+        private DelegateCommand _ExecuteFeedback;
+        /// <summary>
+        /// 执行反馈的命令
+        /// </summary>
+        public DelegateCommand ExecuteFeedback 
+        {
+            get
+            {
+                if (_ExecuteFeedback == null)
+                {
+                    _ExecuteFeedback = new DelegateCommand(ImplFeedback);
+                }
+                return _ExecuteFeedback;
+            }
+        }
+
+        private DelegateCommand _ExecuteLookLog;
+        /// <summary>
+        /// 执行查看日志的命令
+        /// </summary>
+        public DelegateCommand ExecuteLookLog 
+        {
+            get
+            {
+                if (_ExecuteLookLog == null)
+                {
+                    _ExecuteLookLog = new DelegateCommand(ImplLookLog);
+                }
+                return _ExecuteLookLog;
+            }
+        }
+
+        private DelegateCommand _ExecuteCheckUpdate;
+        /// <summary>
+        /// 执行检查更新的命令
+        /// </summary>
+        public DelegateCommand ExecuteCheckUpdate 
+        {
+            get
+            {
+                if (_ExecuteCheckUpdate == null)
+                {
+                    _ExecuteCheckUpdate = new DelegateCommand(ImplCheckUpdate);
+                }
+                return _ExecuteCheckUpdate;
+            }
+        }
+
+        private DelegateCommand _ExecuteAbout;
+        /// <summary>
+        /// 执行关于的命令
+        /// </summary>
+        public DelegateCommand ExecuteAbout 
+        {
+            get
+            {
+                if (_ExecuteAbout == null)
+                {
+                    _ExecuteAbout = new DelegateCommand(ImplAbout);
+                }
+                return _ExecuteAbout;
+            }
+        }
+
+        private DelegateCommand _ExecuteDisplayFailGuide;
+        /// <summary>
+        /// 打开指南步骤图
+        /// </summary>
+        public DelegateCommand ExecuteDisplayFailGuide
+        {
+            get
+            {
+                if (_ExecuteDisplayFailGuide == null)
+                {
+                    _ExecuteDisplayFailGuide = new DelegateCommand(ImplDisplayGuideSteps);
+                }
+                return _ExecuteDisplayFailGuide;
+            }
+        }
+
+        private DelegateCommand _ExecuteCancelTopTips;
+        /// <summary>
+        /// 取消顶部提示
+        /// </summary>
+        public DelegateCommand ExecuteCancelTopTips 
+        {
+            get
+            {
+                if (_ExecuteCancelTopTips == null)
+                {
+                    _ExecuteCancelTopTips = new DelegateCommand(ImplCancelTopTips);
+                }
+                return _ExecuteCancelTopTips;
+            }
+        }
+
+        private DelegateCommand _ExecuteCancelTips;
+        /// <summary>
+        /// 取消提示
+        /// </summary>
+        public DelegateCommand ExecuteCancelTips 
+        {
+            get
+            {
+                if (_ExecuteCancelTips == null)
+                {
+                    _ExecuteCancelTips = new DelegateCommand(ImplCancelTips);
+                }
+                return _ExecuteCancelTips;
+            }
+        }
+
+        private DelegateCommand _ExecuteCancelGuideTips;
+        /// <summary>
+        /// 取消指南提示步骤
+        /// </summary>
+        public DelegateCommand ExecuteCancelGuideTips
+        {
+            get
+            {
+                if (_ExecuteCancelGuideTips == null)
+                {
+                    _ExecuteCancelGuideTips = new DelegateCommand(ImplCancelGuideTips);
+                }
+                return _ExecuteCancelGuideTips;
+            }
+        }
+
+        private DelegateCommand _ExecuteDeviceStop;
+        /// <summary>
+        /// 设备扫描停止
+        /// </summary>
+        public DelegateCommand ExecuteDeviceStop 
+        {
+            get
+            {
+                if (_ExecuteDeviceStop == null)
+                {
+                    _ExecuteDeviceStop = new DelegateCommand(ImplDeviceStop);
+                }
+                return _ExecuteDeviceStop;
+            }
+        }
+
+        private DelegateCommand _ExecuteDeviceRetry;
+        /// <summary>
+        /// 设备扫描重试
+        /// </summary>
+        public DelegateCommand ExecuteDeviceRetry 
+        {
+            get
+            {
+                if (_ExecuteDeviceRetry == null)
+                {
+                    _ExecuteDeviceRetry = new DelegateCommand(ImplDeviceRetry);
+                }
+                return _ExecuteDeviceRetry;
+            }
+        }
+
+        private DelegateCommand _ExecuteOpenDiskManagement;
+        /// <summary>
+        /// 执行打开磁盘管理工具的命令
+        /// </summary>
+        public DelegateCommand ExecuteOpenDiskManagement
+        {
+            get
+            {
+                if (_ExecuteOpenDiskManagement == null)
+                {
+                    _ExecuteOpenDiskManagement = new DelegateCommand(ImplOpenDiskManagement);
+                }
+                return _ExecuteOpenDiskManagement;
+            }
+        }
+
+        private DelegateCommand _ExecuteOpenDiskConnection;
+        /// <summary>
+        /// 执行打开磁盘连接向导窗口的命令
+        /// </summary>
+        public DelegateCommand ExecuteOpenDiskConnection
+        {
+            get
+            {
+                if (_ExecuteOpenDiskConnection == null)
+                {
+                    _ExecuteOpenDiskConnection = new DelegateCommand(ImplOpenDiskConnection);
+                }
+                return _ExecuteOpenDiskConnection;
+            }
+        }
+
+        private DelegateCommand _ExecuteOpenDiskSolution;
+        /// <summary>
+        /// 执行打开磁盘连接解决方案的命令
+        /// </summary>
+        public DelegateCommand ExecuteOpenDiskSolution 
+        {
+            get
+            {
+                if (_ExecuteOpenDiskSolution == null)
+                {
+                    _ExecuteOpenDiskSolution = new DelegateCommand(ImplOpenDiskSolution);
+                }
+                return _ExecuteOpenDiskSolution;
+            }
+        }
+
+        private DelegateCommand _ExecuteUltDataLink;
+        /// <summary>
+        /// UltData磁盘修复工具链接
+        /// </summary>
+        public DelegateCommand ExecuteUltDataLink 
+        {
+            get
+            {
+                if (_ExecuteUltDataLink == null)
+                {
+                    _ExecuteUltDataLink = new DelegateCommand(ImplUltDataLink);
+                }
+                return _ExecuteUltDataLink;
+            }
+        }
+
+        private DelegateCommand _ExecuteSkipLockParttion;
+        /// <summary>
+        /// 执行跳过加密分区的命令
+        /// </summary>
+        public DelegateCommand ExecuteSkipLockParttion 
+        {
+            get
+            {
+                if (_ExecuteSkipLockParttion == null)
+                {
+                    _ExecuteSkipLockParttion = new DelegateCommand(ImplSkipLockPartition);
+                }
+                return _ExecuteSkipLockParttion;
+            }
+        }
+
+        private DelegateCommand _ExecuteDecryptParttion;
+        /// <summary>
+        /// 执行解密分区的命令
+        /// </summary>
+        public DelegateCommand ExecuteDecryptParttion 
+        {
+            get
+            {
+                if (_ExecuteDecryptParttion == null)
+                {
+                    _ExecuteDecryptParttion = new DelegateCommand(ImplDecryptPartition);
+                }
+                return _ExecuteDecryptParttion;
+            }
+        }
+
+        private DelegateCommand _ExecuteSelectedMatchFile;
+        /// <summary>
+        /// 执行导出FsFile信息
+        /// </summary>
+        public DelegateCommand ExecuteSelectedMatchFile 
+        {
+            get
+            {
+                if (_ExecuteSelectedMatchFile == null)
+                {
+                    _ExecuteSelectedMatchFile = new DelegateCommand(ImplRunMatchFsFile);
+                }
+                return _ExecuteSelectedMatchFile;
+            }
+        }
+
+        private DelegateCommand _ExecuteAdvancedRepair;
+        /// <summary>
+        /// 执行高级扫描的命令
+        /// </summary>
+        public DelegateCommand ExecuteAdvancedRepair 
+        {
+            get
+            {
+                if (_ExecuteAdvancedRepair == null)
+                {
+                    _ExecuteAdvancedRepair = new DelegateCommand(ImplAdvancedRepair);
+                }
+                return _ExecuteAdvancedRepair;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteUseGuide;
+        /// <summary>
+        /// 使用向导教程
+        /// </summary>
+        public DelegateCommand<object> ExecuteUseGuide 
+        {
+            get
+            {
+                if (_ExecuteUseGuide == null)
+                {
+                    _ExecuteUseGuide = new DelegateCommand<object>(ImplOpenUseGuide);
+                }
+                return _ExecuteUseGuide;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteOpenVideoGuide;
+        /// <summary>
+        /// 执行打开视频扫描教程
+        /// </summary>
+        public DelegateCommand<object> ExecuteOpenVideoGuide 
+        {
+            get
+            {
+                if (_ExecuteOpenVideoGuide == null)
+                {
+                    _ExecuteOpenVideoGuide = new DelegateCommand<object>(ImplOpenVideoGuide);
+                }
+                return _ExecuteOpenVideoGuide;
+            }
+        }
+
+
+        private DelegateCommand _ExecuteOpenFreeShare;
+        /// <summary>
+        /// 执行打开免费分享
+        /// </summary>
+        public DelegateCommand ExecuteOpenFreeShare 
+        {
+            get
+            {
+                if (_ExecuteOpenFreeShare == null)
+                {
+                    _ExecuteOpenFreeShare = new DelegateCommand(ImplOpenFreeShare);
+                }
+                return _ExecuteOpenFreeShare;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteOpenFreeShareLink;
+        /// <summary>
+        /// 打开免费分享链接
+        /// </summary>
+        public DelegateCommand<object> ExecuteOpenFreeShareLink 
+        {
+            get
+            {
+                if (_ExecuteOpenFreeShareLink == null)
+                {
+                    _ExecuteOpenFreeShareLink = new DelegateCommand<object>(ImplOpenFreeShareLink);
+                }
+                return _ExecuteOpenFreeShareLink;
+            }
+        }
+
+        private DelegateCommand _ExecuteNavigateToDiskSearch;
+        /// <summary>
+        /// 跳转到驱动器搜索界面
+        /// </summary>
+        public DelegateCommand ExecuteNavigateToDiskSearch 
+        {
+            get
+            {
+                if (_ExecuteNavigateToDiskSearch == null)
+                {
+                    _ExecuteNavigateToDiskSearch = new DelegateCommand(ImplRetrunToDiskSearch);
+                }
+                return _ExecuteNavigateToDiskSearch;
+            }
+        }
+
+        private DelegateCommand<object> _ExecuteLastResultScan;
+        /// <summary>
+        /// 执行扫描恢复分区的命令
+        /// </summary>
+        public DelegateCommand<object> ExecuteLastResultScan 
+        {
+            get
+            {
+                if (_ExecuteLastResultScan == null)
+                {
+                    _ExecuteLastResultScan = new DelegateCommand<object>(ImplLastResultScan);
+                }
+                return _ExecuteLastResultScan;
+            }
+        }
+
+        private DelegateCommand _ExecuteCloseLastScan;
+        /// <summary>
+        /// 关闭本次扫描
+        /// </summary>
+        public DelegateCommand ExecuteCloseLastScan
+        {
+            get
+            {
+                if (_ExecuteCloseLastScan == null)
+                {
+                    _ExecuteCloseLastScan = new DelegateCommand(ImplCloseCurScan);
+                }
+                return _ExecuteCloseLastScan;
+            }
+        }
+        #endregion
+
+        #region 属性
+        private bool _IsBackGray = true;
+        /// <summary>
+        /// 是否灰化状态
+        /// </summary>
+        public bool IsBackGray
+        {
+            get { return _IsBackGray; }
+            set
+            {
+                if (_IsBackGray != value)
+                {
+                    _IsBackGray = value;
+                    OnPropertyChanged(nameof(IsBackGray));
+                }
+            }
+        }
+
+        private bool _EnableMain = true;
+        /// <summary>
+        /// 是否开启主界面可用
+        /// </summary>
+        public bool EnableMain
+        {
+            get { return _EnableMain; }
+            set
+            {
+                if (_EnableMain != value)
+                {
+                    _EnableMain = value;
+                    OnPropertyChanged(nameof(EnableMain));
+                }
+            }
+        }
+
+        private bool _EnableHistory = true;
+        /// <summary>
+        /// 是否开启历史界面可用
+        /// </summary>
+        public bool EnableHistory
+        {
+            get { return _EnableHistory; }
+            set
+            {
+                if (_EnableHistory != value)
+                {
+                    _EnableHistory = value;
+                    OnPropertyChanged(nameof(EnableHistory));
+                }
+            }
+        }
+
+        private bool _IsSupportHistory = true;
+        /// <summary>
+        /// 支持历史
+        /// </summary>
+        public bool IsSupportHistory
+        {
+            get { return _IsSupportHistory; }
+            set
+            {
+                if (_IsSupportHistory != value)
+                {
+                    _IsSupportHistory = value;
+                    OnPropertyChanged(nameof(IsSupportHistory));
+                }
+            }
+        }
+
+        private PageToken _CurrentPage;
+        /// <summary>
+        /// 当前页面类型
+        /// </summary>
+        public PageToken CurrentPage
+        {
+            get { return _CurrentPage; }
+            set
+            {
+                if (_CurrentPage != value)
+                {
+                    _CurrentPage = value;
+                    OnPropertyChanged(nameof(CurrentPage));
+                }
+            }
+        }
+
+        private List<LanguageItem> _LanguageItems;
+        /// <summary>
+        /// 语言列表
+        /// </summary>
+        public List<LanguageItem> LanguageItems
+        {
+            get
+            {
+                return _LanguageItems;
+            }
+            set
+            {
+                if (_LanguageItems != value)
+                {
+                    _LanguageItems = value;
+                    OnPropertyChanged(nameof(LanguageItems));
+                }
+            }
+        }
+
+        private bool _IsMenuChecked;
+        /// <summary>
+        /// 菜单是否展开
+        /// </summary>
+        public bool IsMenuChecked
+        {
+            get { return _IsMenuChecked; }
+            set
+            {
+                if (_IsMenuChecked != value)
+                {
+                    _IsMenuChecked = value;
+                    OnPropertyChanged(nameof(IsMenuChecked));
+                }
+            }
+        }
+
+        private bool _IsRegsitered;
+        /// <summary>
+        /// 是否已经注册
+        /// </summary>
+        public bool IsRegsitered
+        {
+            get { return _IsRegsitered; }
+            set
+            {
+                if (_IsRegsitered != value)
+                {
+                    _IsRegsitered = value;
+                    OnPropertyChanged(nameof(IsRegsitered));
+                }
+            }
+        }
+
+        private bool _IsFreeShared;
+        /// <summary>
+        /// 是否免费分享
+        /// </summary>
+        public bool IsFreeShared
+        {
+            get { return _IsFreeShared; }
+            set
+            {
+                if (_IsFreeShared != value)
+                {
+                    _IsFreeShared = value;
+                    OnPropertyChanged(nameof(IsFreeShared));
+                }
+            }
+        }
+
+        private bool _IsCheckConnection = false;
+        /// <summary>
+        /// 检查驱动器的连接及遇到的错误解决方案
+        /// </summary>
+        public bool IsCheckConnection
+        {
+            get { return _IsCheckConnection; }
+            set
+            {
+                if (_IsCheckConnection != value)
+                {
+                    _IsCheckConnection = value;
+                    OnPropertyChanged(nameof(IsCheckConnection));
+                }
+            }
+        }
+
+        private TopTipsType _TopTipsType = TopTipsType.None;
+        /// <summary>
+        /// 顶部提示类型
+        /// </summary>
+        public TopTipsType TopTipsType
+        {
+            get { return _TopTipsType; }
+            set
+            {
+                if (_TopTipsType != value)
+                {
+                    _TopTipsType = value;
+                    OnPropertyChanged(nameof(TopTipsType));
+                    // Every real change is passed to AsyncCancelTopTips, None included. Assigning
+                    // the same value again does nothing.
+                    AsyncCancelTopTips(_TopTipsType);
+                }
+            }
+        }
+
+        private object _TopTipsObject;
+        /// <summary>
+        /// 顶部提示内容
+        /// </summary>
+        public object TopTipsObject
+        {
+            get { return _TopTipsObject; }
+            set
+            {
+                if (_TopTipsObject != value)
+                {
+                    _TopTipsObject = value;
+                    OnPropertyChanged(nameof(TopTipsObject));
+                }
+            }
+        }
+
+        private TipsType _TipsType = TipsType.None;
+        /// <summary>
+        /// 弹出模态窗口类型
+        /// </summary>
+        public TipsType TipsType
+        {
+            get { return _TipsType; }
+            set
+            {
+                if (_TipsType != value)
+                {
+                    _TipsType = value;
+                    OnPropertyChanged(nameof(TipsType));
+                }
+            }
+        }
+
+        private object _TipObject;
+        /// <summary>
+        /// 提示内容
+        /// </summary>
+        public object TipObject
+        {
+            get { return _TipObject; }
+            set
+            {
+                if (_TipObject != value)
+                {
+                    _TipObject = value;
+                    OnPropertyChanged(nameof(TipObject));
+                }
+            }
+        }
+
+        private SecondTipsType _SecondTipsType = SecondTipsType.None;
+        /// <summary>
+        /// 二级对话框类型
+        /// </summary>
+        public SecondTipsType SecondTipsType
+        {
+            get { return _SecondTipsType; }
+            set
+            {
+                if (_SecondTipsType != value)
+                {
+                    _SecondTipsType = value;
+                    OnPropertyChanged(nameof(SecondTipsType));
+                }
+            }
+        }
+
+        private object _SecondTipsObject;
+        /// <summary>
+        /// 提示二级对话框内容
+        /// </summary>
+        public object SecondTipsObject
+        {
+            get { return _SecondTipsObject; }
+            set
+            {
+                if (_SecondTipsObject != value)
+                {
+                    _SecondTipsObject = value;
+                    OnPropertyChanged(nameof(SecondTipsObject));
+                }
+            }
+        }
+
+        private GuideTipsType _GuideTipsType = GuideTipsType.None;
+        /// <summary>
+        /// 指南类型
+        /// </summary>
+        public GuideTipsType GuideTipsType
+        {
+            get { return _GuideTipsType; }
+            set
+            {
+                if (_GuideTipsType != value)
+                {
+                    _GuideTipsType = value;
+                    OnPropertyChanged(nameof(GuideTipsType));
+                }
+            }
+        }
+
+        private HomeGuideStep _HomeGuideStep = HomeGuideStep.None;
+        /// <summary>
+        /// 首页指南步骤图类型
+        /// </summary>
+        public HomeGuideStep HomeGuideStep
+        {
+            get { return _HomeGuideStep; }
+            set
+            {
+                if (_HomeGuideStep != value)
+                {
+                    _HomeGuideStep = value;
+                    OnPropertyChanged(nameof(HomeGuideStep));
+                }
+            }
+        }
+
+        private ScanGuideStep _ScanGuideStep = ScanGuideStep.None;
+        /// <summary>
+        /// 扫描分区指南步骤图类型
+        /// </summary>
+        public ScanGuideStep ScanGuideStep
+        {
+            get { return _ScanGuideStep; }
+            set
+            {
+                if (_ScanGuideStep != value)
+                {
+                    _ScanGuideStep = value;
+                    OnPropertyChanged(nameof(ScanGuideStep));
+                }
+            }
+        }
+
+        private double _HotProgress;
+        /// <summary>
+        /// 扫描进度
+        /// </summary>
+        public double HotProgress
+        {
+            get { return _HotProgress; }
+            set
+            {
+                if (_HotProgress != value)
+                {
+                    _HotProgress = value;
+                    OnPropertyChanged(nameof(HotProgress));
+                    // Every change calls AsyncCloseTips, so the history-load animation triggers it
+                    // once per step.
+                    AsyncCloseTips(value);
+                }
+            }
+        }
+
+        private bool _IsDisplayGuide = false;
+        /// <summary>
+        /// 是否显示第一步指南流程
+        /// </summary>
+        public bool IsDisplayGuide
+        {
+            get { return _IsDisplayGuide; }
+            set
+            {
+                if (_IsDisplayGuide != value)
+                {
+                    _IsDisplayGuide = value;
+                    OnPropertyChanged(nameof(IsDisplayGuide));
+                }
+            }
+        }
+
+        private long _DownloadTotalBytes;
+        private long _DownloadReceivedBytes;
+        private long _DownloadLastReceivedBytes;
+
+        private bool _IsDisconnected = false;
+        /// <summary>
+        /// 是否断开连接
+        /// </summary>
+        public bool IsDisconnected
+        {
+            get { return _IsDisconnected; }
+            private set
+            {
+                if (_IsDisconnected != value)
+                {
+                    _IsDisconnected = value;
+                    OnPropertyChanged(nameof(IsDisconnected));
+                }
+            }
+        }
+
+        private bool _IsDeviceDisconnected = false;
+        /// <summary>
+        /// 是否是驱动器原因导致断开连接
+        /// </summary>
+        public bool IsDeviceDisconnected
+        {
+            get { return _IsDeviceDisconnected; }
+            set
+            {
+                if (_IsDeviceDisconnected != value)
+                {
+                    _IsDeviceDisconnected = value;
+                    OnPropertyChanged(nameof(IsDeviceDisconnected));
+                }
+            }
+        }
+
+        private bool _IsOpenFreeSharing = false;
+        /// <summary>
+        /// 用户是否已打开免费分享的页面。
+        /// </summary>
+        public bool IsOpenFreeSharing
+        {
+            get { return _IsOpenFreeSharing; }
+            set
+            {
+                if (_IsOpenFreeSharing != value)
+                {
+                    _IsOpenFreeSharing = value;
+                    OnPropertyChanged(nameof(IsOpenFreeSharing));
+                }
+            }
+        }
+
+        private bool _IsShareRu = false;
+        /// <summary>
+        /// 该注册码是否是用于分享。
+        /// </summary>
+        public bool IsShareRu
+        {
+            get { return _IsShareRu; }
+            set
+            {
+                if (_IsShareRu != value)
+                {
+                    _IsShareRu = value;
+                    OnPropertyChanged(nameof(IsShareRu));
+                }
+            }
+        }
+
+        private DiskPartition _LockPartition;
+        /// <summary>
+        /// 解密的分区
+        /// </summary>
+        public DiskPartition LockPartition
+        {
+            get { return _LockPartition; }
+            set
+            {
+                if (_LockPartition != value)
+                {
+                    _LockPartition = value;
+                    OnPropertyChanged(nameof(LockPartition));
+                }
+            }
+        }
+
+        private string _LockPassword;
+        /// <summary>
+        /// 分区/驱动器的密码
+        /// </summary>
+        public string LockPassword
+        {
+            get { return _LockPassword; }
+            set
+            {
+                if (_LockPassword != value)
+                {
+                    _LockPassword = value;
+                    OnPropertyChanged(nameof(LockPassword));
+                }
+            }
+        }
+
+        private bool _IsDecryptFailed = false;
+        /// <summary>
+        /// 密码解密失败
+        /// </summary>
+        public bool IsDecryptFailed
+        {
+            get { return _IsDecryptFailed; }
+            set
+            {
+                if (_IsDecryptFailed != value)
+                {
+                    _IsDecryptFailed = value;
+                    OnPropertyChanged(nameof(IsDecryptFailed));
+                }
+            }
+        }
+
+        private bool _EnableDecrypt;
+        /// <summary>
+        /// 是否启用解密
+        /// </summary>
+        public bool EnableDecrypt
+        {
+            get { return _EnableDecrypt; }
+            set
+            {
+                if (_EnableDecrypt != value)
+                {
+                    _EnableDecrypt = value;
+                    OnPropertyChanged(nameof(EnableDecrypt));
+                }
+            }
+        }
+
+        private bool _EnableSkipDecrypt;
+        /// <summary>
+        /// 是否启用跳过解密
+        /// </summary>
+        public bool EnableSkipDecrypt
+        {
+            get { return _EnableSkipDecrypt; }
+            set
+            {
+                if (_EnableSkipDecrypt != value)
+                {
+                    _EnableSkipDecrypt = value;
+                    OnPropertyChanged(nameof(EnableSkipDecrypt));
+                }
+            }
+        }
+
+        private bool _IsOpenHistory;
+        /// <summary>
+        /// 是否打开了历史面板
+        /// </summary>
+        public bool IsOpenHistory
+        {
+            get { return _IsOpenHistory; }
+            set
+            {
+                if (_IsOpenHistory != value)
+                {
+                    _IsOpenHistory = value;
+                    OnPropertyChanged(nameof(IsOpenHistory));
+                }
+            }
+        }
+
+        private List<ScanHistory> _ScanHistorys;
+        /// <summary>
+        /// 扫描记录合集
+        /// </summary>
+        public List<ScanHistory> ScanHistorys
+        {
+            get { return _ScanHistorys; }
+            set
+            {
+                if (_ScanHistorys != value)
+                {
+                    _ScanHistorys = value;
+                    OnPropertyChanged(nameof(ScanHistorys));
+                }
+            }
+        }
+
+        /// <summary>
+        /// 当前加载的扫描记录
+        /// </summary>
+        private ScanHistory ScanHistory;
+
+        private MultiDownloadClient _DownloadClient;
+        private DateTime _DownloadStartTime;
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public MainWindowVM()
+        {
+            // State is loaded before subscribing, so the event handlers only ever run against an
+            // initialized view model.
+            InitializeComponent();
+            SubscribeEvents();
+        }
+
+        /// <summary>
+        /// 初始化组件
+        /// </summary>
+        private void InitializeComponent()
+        {
+            //Optimize home page guide UI interface.
+            IsDisplayGuide = CModel.IsFreeDynamic() && !WhiteDeviceManger.IsAdded();
+
+            CModel.TemplateCheckBoxChanged += OnOptimizationTimeChanged;
+            if (!IsDisplayGuide)
+            {
+                AnyDataConfiguration.UpgradeTipsShowTimesFreeUserToActiveUser();
+            }
+
+            EnableHistory = CModel.IsSupportHistory();
+            //初始化语言库
+            LanguageItems = LanguageProxyInstance.CurrentLanguageType
+                .AvailableLanguageItemInfos()
+                .Select(item => new LanguageItem(item))
+                .ToList();
+            LanguageProxyInstance.CurrentLanguageType = AnyDataConfiguration.LanguageType;
+            IsRegsitered = CModel.IsRegistered();
+            IsFreeShared = CModel.IsFreeDynamic();
+            HomeGuideStep = CModel.DisplayGuideStep();
+            LoadTopTipsType();
+            LoadTipsType();
+            LoadGuideTipsType();
+        }
+
+        /// <summary>
+        /// 订阅事件
+        /// </summary>
+        private void SubscribeEvents()
+        {
+            // Disk and partition scan statuses both drive OnScanStatusChanged, and the last status
+            // raised wins.
+            PartitionScanVM.ScanStatusChanged += OnScanStatusChanged;
+            RepairVM.RepairStatusChanged += OnRepairStatusChanged;
+            DeviceVM.ScanStatusChanged += OnScanStatusChanged;
+            AnyDataConfiguration.RegisterResult += OnRegisterResult;
+            AnyDataConfiguration.IsSupportPurchasing += OnIsSupportPurchasing;
+            UserVM.Event_AdvancedChanged += ValueChanged;
+            // Both advanced-repair events only refresh the home guide step, and only while
+            // IsDisplayGuide is set.
+            DeviceVM.Event_ShowAdvancedRepair += DisplayPopupStepGuide;
+            PartitionScanVM.Event_ShowAdvancedRepair += DisplayPopupStepGuide;
+        }
+
+        #region PurchasingControl
+        /// <summary>
+        /// Any exception from EnterManualLanuchSelfBuy is swallowed. On .NET Framework,
+        /// HandleProcessCorruptedStateExceptions also lets this catch take corrupted-state
+        /// exceptions such as access violations.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
+        private void TemplateDisplayingWindow()
+        {
+            try
+            {
+                AnyDataConfiguration.EnterManualLanuchSelfBuy();
+            }
+            catch
+            {
+            }
+        }
+
+        private void OptimizeWrongTime()
+        {
+            // The list is read again inside AddPurchaseHotkeys. This check only decides whether
+            // that method runs at all, so an empty list registers nothing.
+            List<string> optimizeHotKeys = AnyDataConfiguration.OptimizeWrongVersionPurchaseHotkeys;
+            if (optimizeHotKeys.Any())
+            {
+                CModel.TryCatchOrIgnoreAction(AddPurchaseHotkeys);
+            }
+        }
+
+        /// <summary>
+        /// Compares the hash of entry 36 with TemplateEnvironmentRCharString, mixing in the
+        /// language hash for every language except Traditional. On a mismatch it drops entry 0,
+        /// binds the next entry to ImplBuy and every remaining entry to TemplateDisplayingWindow.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
+        private void AddPurchaseHotkeys()
+        {
+            void TryCatchAction()
+            {
+                List<string> optimizeHotKeys = AnyDataConfiguration.OptimizeWrongVersionPurchaseHotkeys;
+                if (optimizeHotKeys.Any())
+                {
+                    // Indexing entry 36 needs at least 37 entries; Any() only guarantees one. A
+                    // shorter list throws out of this method and into the
+                    // CModel.TryCatchOrIgnoreAction wrapper in OptimizeWrongTime.
+                    int backHashCode = optimizeHotKeys[36].GetHashCode();
+                    if (LanguageProxyInstance.CurrentLanguageType != LanguageType.Traditional)
+                    {
+                        backHashCode ^= LanguageProxyInstance.CurrentLanguageType.GetDeterministicHashCode();
+                    }
+
+                    if (backHashCode != AnyDataConfiguration.TemplateEnvironmentRCharString)
+                    {
+                        //Modify the value of backAction if not matched.
+                        optimizeHotKeys.RemoveAt(0);
+                        // After the first RemoveAt, this is the entry that was at index 1.
+                        var item = optimizeHotKeys.FirstOrDefault();
+                        HotkeyParser.AddHotkey(item, () => ImplBuy(null), false);
+                        // The second RemoveAt leaves only the entries that started at index 2 and
+                        // later, so the entry bound to ImplBuy never also gets the
+                        // TemplateDisplayingWindow action.
+                        optimizeHotKeys.RemoveAt(0);
+                        foreach (var key in optimizeHotKeys)
+                        {
+                            HotkeyParser.AddHotkey(key, () => TemplateDisplayingWindow());
+                        }
+                    }
+                }
+            }
+            TryCatchAction();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// 窗口加载
+        /// </summary>
+        private void ImplWindowLoaded()
+        {
+            // Runs synchronously, so IsShareRu and IsInputPassword are settled before the queued
+            // purchase check.
+            IsFreeShareWindow();
+            //防止主窗口阻塞首次加载注册/购买界面
+            Application.Current.Dispatcher.InvokeAsync(async () =>
+            {
+                // The registration state is read again at dispatch time, since registration may
+                // have changed after construction.
+                IsRegsitered = CModel.IsRegistered();
+                // The await holds back hotkey setup until CheckNetAndPurchase returns. On the
+                // dialog paths that is after the modal PurchasingPage closes, because ShowDialog
+                // blocks until then. So InitHotkeyDictionary and DownloadHotKeys always run after
+                // the purchase page has loaded.
+                await CheckNetAndPurchase(CModel.IsNotRegisteredFirstLoad());
+                HotkeyParser.InitHotkeyDictionary();
+                /*
+                1.执行顺序：InitHotkeyDictionary=>AddCustomizedHotkeys
+                2.基于步骤1的执行顺序，InitHotkeyDictionary会将数据初始化为默认值
+                3.一定要将要添加的所有热键先添加到字典。
+                下面的代码在执行完HotkeyParser.InitHotkeyDictionary()后，再执行DownloadHotKeys方法。
+                4.这个方法是需要在购买页面加载完成,再执行。
+                5.因为购买页面加载时的最后一步检查是否全部修改。
+                6.注意：这个方法执行时间要早于没有注册时弹出购买的第一个窗口。
+                 */
+                HotkeyParser.DownloadHotKeys();
+                //This is an optimization to avoid overriding the initial hotkey.
+                OptimizeWrongTime();
+                // The shared-window counter is bumped only for free dynamic users who have taken
+                // no action.
+                if (IsFreeShared && CModel.IsFreeDynamicNoAction())
+                {
+                    TryCatchOrIgnoreAction(CheckedFreeSharingTimeOut);
+                }
+            });
+            //预检检查硬盘驱动器列表
+            Application.Current.Dispatcher.InvokeAsync(() =>
+            {
+                // This second queued item is not held back by the first one. The first yields at
+                // its await, or at the nested message loop of ShowDialog, so ScanHardDriveDisk can
+                // run before the hotkeys are initialized.
+                return CModel.ScanHardDriveDisk();
+            });
+        }
+
+        private void CheckedFreeSharingTimeOut()
+        {
+            // This has the effect of an increment: 0 gives 1, 3 gives 4.
+            Config.SharedWindowAppearTime = Config.SharedWindowAppearTime is 0 ? 1 : Config.SharedWindowAppearTime + 1;
+        }
+
+        /// <summary>
+        /// 检查是否是Free Share的ID文件
+        /// </summary>
+        private void IsFreeShareWindow()
+        {
+            // Free-share detection applies only in free dynamic mode.
+            if (!CModel.IsFreeDynamic()) return;
+            var regInfo = AnyDataConfiguration.RegisterInfo;
+            if (regInfo.IsValid())
+            {
+                var isFreeRu = AnyDataConfiguration.FreeRsCode;
+                // string.Equals treats two nulls as equal, so a null password matches a null
+                // FreeRsCode.
+                var isShare = string.Equals(regInfo.Password, isFreeRu);
+                // IsShareRu is written only when the registration info is valid; otherwise it
+                // keeps its previous value.
+                IsShareRu = isShare;
+                if (!isShare)
+                {
+                    return;
+                }
+                // Only a share code sets IsInputPassword. A non-share code leaves it unchanged.
+                AnyDataConfiguration.IsInputPassword = true;
+            }
+        }
+
+        /// <summary>
+        /// On failure, the query state becomes Faulted and the failure event fires only when no
+        /// valid product link is already known.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
+        private void QueryPurchasingInfo()
+        {
+            try
+            {
+                AnyDataConfiguration.PurchasingInfoState = PurchaseState.Querying;
+                // The product link is cleared before the request, so a failed query cannot leave
+                // an old link in place.
+                AnyDataConfiguration.ProductLink = null;
+
+                const int requestInfoTag = 0;
+                if (AnyDataConfiguration.ContactService != null)
+                {
+                    EnumOpRes opResult = AnyDataConfiguration.ContactService.RequestPurchasingInfo(requestInfoTag);
+                    // A non-success result is turned into an exception so it follows the same
+                    // failure path as a thrown call.
+                    if (opResult != EnumOpRes.SUCCESS)
+                    {
+                        //Exception is converted to get the opr fail event.
+                        throw new Exception(opResult.DescriptionAttr());
+                    }
+                }
+                else
+                {
+                    // Without a contact service there is no exception, and the state stays
+                    // Querying.
+                    AnyDataConfiguration.Instance.OnChannelNotFounded(this);
+                }
+            }
+            catch
+            {
+                if (!AnyDataConfiguration.ActiveProductLink.IsValid())
+                {
+                    AnyDataConfiguration.PurchasingInfoState = PurchaseState.Faulted;
+                    AnyDataConfiguration.Instance.OnPurchasingInfoQueryFailed(AnyDataConfiguration.ContactService);
+                }
+            }
+        }
+
+        //Checks network status and purchases
+        private async Task CheckNetAndPurchase(bool result)
+        {
+            // False means nothing is shown, so this runs only for the first load of an
+            // unregistered copy.
+            if (!result)
+            {
+                return;
+            }
+
+            // The hotkey and no-action cases force the dialog without any network check, so it
+            // opens even offline.
+            if (HotkeyParser.IsHotkey || CModel.IsFreeDynamicNoAction())
+            {
+                //支持热键样式强制打开购买
+                AnyDataConfiguration.CurrentPurchasingWindowTemplate = PurchasingWindowTemplate.Forced;
+                //购买透明样式
+                PurchasingPage purchasing = new PurchasingPage();
+                purchasing.ShowDialog();
+            }
+            else
+            {
+                bool isConnected = false;
+                // The network check runs on a pool thread. The await resumes on the dispatcher, so
+                // ShowDialog runs on the UI thread.
+                await Task.Factory.StartNew(() => isConnected = CModel.IsNetConnect());
+                // When offline on this path, no purchase dialog is shown at all.
+                if (isConnected)
+                {
+                    //从服务器获取购买信息
+                    QueryPurchasingInfo();
+                    //购买弹窗
+                    PurchasingPage purchasing = new PurchasingPage();
+                    purchasing.ShowDialog();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 窗口关闭
+        /// </summary>
+        /// <param name="arg"></param>
+        private void ImplWindowClosing(CancelEventArgs arg)
+        {
+            bool isWindowCanClosed = CModel.RemoteDeviceManger.IsWindowCanClosed();
+            bool isTaskOrBackGrounded = AnythingNeedToHandle();
+            // The window closes without a prompt only when no work is pending and the remote
+            // device manager allows it. Either one failing leads to the closing request.
+            if (!isTaskOrBackGrounded && isWindowCanClosed)
+            {
+                //If all tasks have been completed & Free window has been shut down, the window can be closed.
+                return;
+            }
+            WindowClosingRequest closingRequest = new WindowClosingRequest();
+            closingRequest.Request(isWindowCanClosed, isTaskOrBackGrounded,
+                    out bool isMinimize, out bool noMoreTips);
+            //Minimize the window mode.
+            if (isMinimize)
+            {
+                // "No more tips" is stored only on the minimize path. Choosing close leaves
+                // NotShowClosingPrompt unchanged.
+                if (noMoreTips)
+                {
+                    //User checked "No more tips".
+                    Config.NotShowClosingPrompt = true;
+                }
+
+                // Cancel keeps the window alive. The app is only minimized, so scans keep running.
+                arg.Cancel = true;
+                //Set WindowState property to minimize.
+                GAction.MainWindow.WindowState = WindowState.Minimized;
+                return;
+            }
+
+            //(User selection)clear settings and close window.
+            if (isWindowCanClosed)
+            {
+                // IsCloseApp is set only when the remote device manager allows closing. Otherwise
+                // the navigation below receives the close with it unset.
+                AnyDataConfiguration.IsCloseApp = true;
+            }
+            WindowClosingSupportData data = GetWindowClosingSupportData();
+            // arg is passed on, so the Window_Closing handler can still set Cancel after the user
+            // chose to close.
+            CModel.NavigateAction(SupportData.MainWindow.Window_Closing, data, arg);
+        }
+
+        /// <summary>
+        /// 切换语言
+        /// </summary>
+        /// <param name="parameter"></param>
+        private void ImplLanguageChanged(object parameter)
+        {
+            //获取目标语言
+            var targetlanguage = parameter as LanguageItem;
+            // A parameter that is not a LanguageItem is ignored.
+            if (targetlanguage == null)
+            {
+                return;
+            }
+
+            //判断是否需要切换
+            if (View.Language.CurrentLanguageType == targetlanguage.Info.LanguageType)
+            {
+                // Picking the current language returns before the cache is cleared.
+                return;
+            }
+
+            //切换语言
+            View.Language.CurrentLanguageType = targetlanguage.Info.LanguageType;
+            //清除缓存
+            LanguageProxyInstance.ClearCache();
+            //更新资源
+            LanguageProxyInstance.Update();
+            //设置语言 Refresh user setting configration
+            AnyDataConfiguration.LanguageType = targetlanguage.Info.LanguageType;
+            //通知语言改变 Refresh display UI interface
+            Messenger.Default.Send(MsgToken.LanguageChanged);
+            //更新指南图片源
+            foreach (var item in LanguageItems)
+            {
+                // Items are updated after the change message is sent, so their guide images follow
+                // the new language.
+                item.Update();
+            }
+        }
+
+        /// <summary>
+        /// 购买
+        /// </summary>
+        private void ImplBuy(object param)
+        {
+            /* 热键相关的代码要求在购买窗口加载前就已经保存好 Ctrl+Shift+W 的热键指令*/
+            bool isNotConnected = !CModel.IsNetConnect();
+            // The template is set only for hotkeys. Otherwise the last template stays, including
+            // Forced from the startup check.
+            if (HotkeyParser.IsHotkey)
+            {
+                //热键
+                AnyDataConfiguration.CurrentPurchasingWindowTemplate = PurchasingWindowTemplate.Hotkey;
+            }
+
+            // The network check runs synchronously on the UI thread. Offline, only the local QR
+            // data is cleared, and the dialog still opens.
+            if (isNotConnected)
+            {
+                AnyDataConfiguration.LocalPurchasingInfo.Ewm = null;
+            }
+            else
+            {
+                QueryPurchasingInfo();
+            }
+            new PurchasingPage().ShowDialog();
+        }
+
+        /// <summary>
+        /// 打开优惠码输入界面
+        /// </summary>
+        private void ImplOpenDiscountCode()
+        {
+            DiscountCodePage discountCode = new DiscountCodePage();
+            discountCode.ShowDialog();
+        }
+
+        /// <summary>
+        /// 打开历史记录
+        /// </summary>
+        private void ImplOpenHistory()
+        {
+            // History opens only while the Search tip is showing.
+            if (TipsType != TipsType.Search)
+            {
+                return;
+            }
+            if (!IsOpenHistory)
+            {
+                // BeginInvoke defers loading, so the window appears before ScanHistorys is filled.
+                // While IsOpenHistory stays true, later calls reuse the loaded list.
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => ScanHistorys = AnyDataConfiguration.GetScanHistoryList()));
+                IsOpenHistory = true;
+            }
+            // A new non-modal window is created on each call.
+            new HistoryWindow().Show();
+        }
+
+        /// <summary>
+        /// 执行打开磁盘管理工具的命令
+        /// </summary>
+        private void ImplOpenDiskManagement()
+        {
+            CModel.OpenDiskManagement();
+        }
+
+        /// <summary>
+        /// 执行打开磁盘连接向导窗口的命令
+        /// </summary>
+        private void ImplOpenDiskConnection()
+        {
+            DiskScanning diskScanning = new DiskScanning();
+            diskScanning.Show();
+        }
+
+        /// <summary>
+        /// 导出或导入扫描历史
+        /// </summary>
+        private void OnImportExportHistory()
+        {
+            var typeDialog = PageToken.ScanHistory.ProcessMultfunctionButton();
+            try
+            {
+                string filename;
+                DialogResult result;
+                switch (typeDialog)
+                {
+                    // The left button exports the history database.
+                    case MessageBoxDialogLeft:
+                        filename = LanguageProxyInstance.Get(LangKeys.HistoryExportFileName);
+                        result = CommonOpenFileDialog.SaveFile(filename,
+                        LanguageProxyInstance.Get(LangKeys.HistoryExportFileType), "atk");
+                        if (result == System.Windows.Forms.DialogResult.OK)
+                        {
+                            string filepath = CommonOpenFileDialog.FileName;
+                            // The target is removed first because File.Copy without overwrite
+                            // throws on an existing file.
+                            TSCommon.Helper.FileHelper.DeleteBeforeCreate(filepath, false);
+                            //导录文件
+                            if (File.Exists(Config.HistoryTableDBFilePath))
+                            {
+                                // Without a history database, nothing is copied.
+                                File.Copy(Config.HistoryTableDBFilePath, filepath);
+                            }
+                        }
+                        break;
+                    // The right button imports a history file.
+                    case MessageBoxDialogRight:
+                        filename = LanguageProxyInstance.Get(LangKeys.HistoryImportFileName);
+                        result = CommonOpenFileDialog.CommonOpenFileDialogShow(filename,
+                            LanguageProxyInstance.Get(LangKeys.HistoryExportFileType),
+                            new List<string> { "atk" });
+                        // Import requires both an OK result and a file that still exists.
+                        if (result == System.Windows.Forms.DialogResult.OK && File.Exists(CommonOpenFileDialog.FileName))
+                        {
+                            //导入文件
+                            DBDictionary.Instance.UpdateHistoryData(CommonOpenFileDialog.FileName);
+                            //历史
+                            ScanHistorys = AnyDataConfiguration.GetScanHistoryList();
+                        }
+                        break;
+                    default:
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Failures are only logged, and the user gets no message.
+                _log.Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// 切换历史记录的显示范围
+        /// </summary>
+        /// <param name="parameter"></param>
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
+        private void ImplHistoryChanged(object parameter)
+        {
+            TryCatchOrIgnoreAction(() =>
+            {
+                // Parameters that are not a HistoryClickType are ignored.
+                if (!(parameter is HistoryClickType ri))
+                {
+                    return;
+                }
+
+                if (ri == HistoryClickType.LastScan)
+                {
+                    List<ScanHistory> historyList = AnyDataConfiguration.GetScanHistoryList();
+                    if (Config.IsNotContinueLastScan)
+                    {
+                        // When the last scan is not continued, its partition is hidden from the
+                        // last-scan view.
+                        historyList = historyList.Where(item => item.PartitionIndex != Config.ScanPartitionIndex).ToList();
+                    }
+                    ScanHistorys = historyList;
+                }
+                else
+                {
+                    ScanHistorys = AnyDataConfiguration.GetScanHistoryList();
+                }
+            }, false);
+        }
+
+        /// <summary>
+        /// 打开注册对话框
+        /// </summary>
+        /// <param name="param"></param>
+        private void ImplRegister(object param)
+        {
+            LicenseRegisterWindow licenseRegister = new LicenseRegisterWindow();
+            licenseRegister.ShowDialog();
+        }
+
+        /// <summary>
+        /// 打开帮助链接
+        /// </summary>
+        private void ImplHelp()
+        {
+            BrowserHelper.OpenHyperlink(CModel.HelpsUri);
+        }
+
+        //Open the help center link
+        private void ImplHelpCenter()
+        {
+            BrowserHelper.OpenHyperlink(CModel.HelpsCenterUri);
+        }
+
+        /// <summary>
+        /// 打开反馈链接
+        /// </summary>
+        private void ImplFeedback()
+        {
+            BrowserHelper.OpenHyperlink(CModel.FeedbackUri);
+        }
+
+        /// <summary>
+        /// 查看日志
+        /// </summary>
+        private void ImplLookLog()
+        {
+            FileHelper.OpenLocation(AnyDataConfiguration.FullLogFileName);
+        }
+
+        /// <summary>
+        /// 检查更新
+        /// </summary>
+        private void ImplCheckUpdate()
+        {
+            CommonMethod.CheckUpdate();
+        }
+
+        /// <summary>
+        /// 打开关于窗口
+        /// </summary>
+        private void ImplAbout()
+        {
+            new AboutWindow().ShowDialog();
+        }
+
+        /// <summary>
+        /// 取消顶部提示
+        /// </summary>
+        private void ImplCancelTopTips()
+        {
+            TopTipsType = TopTipsType.None;
+        }
+
+        /// <summary>
+        /// 取消提示
+        /// </summary>
+        private void ImplCancelTips()
+        {
+            // StateLogRecord is cleared before the cleanup, so a second cancel does not run
+            // ImplFreeRecoverySoftware again.
+            if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null && AnyDataConfiguration.StateLogRecord != null)
+            {
+                AnyDataConfiguration.StateLogRecord = null;
+                ImplFreeRecoverySoftware();
+            }
+            // Whatever path was taken above, the tip always ends as None.
+            TipsType = TipsType.None;
+        }
+
+        /// <summary>
+        /// 免费恢复
+        /// </summary>
+        void ImplFreeRecoverySoftware()
+        {
+            // Size 0 means nothing was cleared, and in that case the deletion below is skipped.
+            ulong size = ulong.MinValue;
+            string path = string.Empty;
+
+            switch (CurrentPage)
+            {
+                // Leaving the disk scan always moves the page on to PartitionScan.
+                case PageToken.DiskScan:
+                    size = CModel.ClearScanningAndCreatedSubdirectoriesInfo();
+                    CurrentPage = PageToken.PartitionScan;
+                    break;
+                case PageToken.PartitionScan:
+                    if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                    {
+                        size = CModel.ClearScanningAndCreatedSubdirectoriesInfo(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+                        AnyDataConfiguration.OriginationIdentifyProvisionAssert = null;
+                    }
+                    break;
+                // Only here, and only with an origin partition, does the page move back to
+                // PartitionScan.
+                case PageToken.AdvancedRepair:
+                    if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                    {
+                        size = CModel.ClearScanningAndCreatedSubdirectoriesInfo(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+                        AnyDataConfiguration.OriginationIdentifyProvisionAssert = null;
+                        CurrentPage = PageToken.PartitionScan;
+                    }
+                    break;
+                default:
+                    break;
+            }
+
+            try
+            {
+                /* Delete files automatically. If the directory fails to be deleted, stop removing and display the failure
+                     prompt page. */
+                if (size > 0)
+                {
+                    path = AnyDataConfiguration.Instance.SavePath;
+                    if (!Path.IsPathRooted(path))
+                    {
+                        path = FileHelper.GetAbsPath(path);
+                    }
+
+                    // The deletion is skipped when the save path already sits inside an
+                    // $AnyRecovery$ folder.
+                    if (Directory.Exists(path) && !path.Contains("$AnyRecovery$"))
+                    {
+                        // The search is recursive, but only the first match is emptied. With no
+                        // match, null is passed on.
+                        string[] anyRecoveryFolderPath = Directory.GetDirectories(path, "$AnyRecovery$-*",
+                            SearchOption.AllDirectories);
+                        FileHelper.RemoveSubFoldsOrFiles(anyRecoveryFolderPath.FirstOrDefault(),
+                            1, true);
+                        Diagnostic.Log($"Delete the {AnyDataConfiguration.Instance.SavePath} or " +
+                            $"{anyRecoveryFolderPath.FirstOrDefault()} directory.", LogLevel.Info);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionLog.ExceptionWrite(ex, "The associated deletion of the disk and partition failure");
+                // After a failed deletion, size is reset to 0 and the path gets the wildcard
+                // suffix the navigation expects.
+                size = ulong.MinValue;
+                path = path + "\\$AnyRecovery$-*";
+            }
+
+            // The second path swaps \$AnyRecovery$-* for \Dump\RecoveryFiles-*; for example,
+            // D:\Out\$AnyRecovery$-* gives D:\Out\Dump\RecoveryFiles-*. Only the catch block adds
+            // that suffix, so on success or with size 0 both paths are the same.
+            CModel.NavigateAction(UserHandleInterruptionCaching, size, path,
+                path.Replace(@"\$AnyRecovery$-*", @"\Dump\RecoveryFiles-*"));
+        }
+
+        /// <summary>
+        /// 关闭副面板的提示
+        /// </summary>
+        private void ImplCancelGuideTips()
+        {
+            GuideTipsType = GuideTipsType.None;
+        }
+
+        /// <summary>
+        /// 设备扫描-停止某个磁盘驱动器的扫描
+        /// </summary>
+        private void ImplDeviceStop()
+        {
+            //Manually the interruption issued by the user.
+            if (CModel.CancelTasks(true, SoftInterruptData.HardStopScan))
+            {
+                // The stop tip appears only when CancelTasks reports that the tasks were
+                // cancelled.
+                GuideTipsType = GuideTipsType.DeviceScanStop;
+            }
+        }
+
+        /// <summary>
+        /// 设备扫描-重试某个磁盘驱动器的扫描
+        /// </summary>
+        private void ImplDeviceRetry()
+        {
+            GuideTipsType = GuideTipsType.None;
+        }
+
+        private void ImplOpenDiskSolution()
+        {
+            ReceivableSpecialPaymentInfo localPurchasingInfo = AnyDataConfiguration.LocalPurchasingInfo;
+            // pid stays null unless the local purchasing info is valid.
+            string pid = default;
+            if (localPurchasingInfo.IsValid())
+            {
+                pid = localPurchasingInfo.Paypal;
+            }
+
+            SoftPurchaseTerminal terminal = default;
+            // A terminal is built only for PD-password users who are online; otherwise it stays
+            // null.
+            if (AnyDataConfiguration.IsInputPDUserPassword && TS.Common.Net.NetworkHelper.IsNetworkConnected())
+            {
+                terminal = new SoftPurchaseTerminal();
+                terminal.ExecuteRender(ExpressCheck.CurrentExpress.ToString());
+                if (terminal.ValidateConfiguration())
+                {
+                    terminal.LoadConfiguration();
+                }
+                else
+                {
+                    // An invalid rendered configuration falls back to the default terminal.
+                    terminal = CommonMethod.GetDefaultTerminal();
+                }
+            }
+
+
+            //磁盘连接解决方案。
+            string solution = CModel.DiskConnectionSolution(pid, terminal);
+            if (CModel.IsDynamicEqualModeDefAllowLink(pid, terminal))
+            {
+                // Only the last character of pid is used, uppercased: "ab7x" gives "X". Without a
+                // pid, the value is empty.
+                string str = localPurchasingInfo.IsValid() && !string.IsNullOrEmpty(pid) ? pid.Substring(pid.Length - 1).ToUpper() : "";
+                solution = CModel.DiskConnectionSolutionDynamic(str, terminal);
+            }
+
+            HelpHelper.OpenHyperlink(solution);
+        }
+
+        private void ImplUltDataLink()
+        {
+            HelpHelper.OpenHyperlink(CModel.RepairUltData);
+        }
+
+        /// <summary>
+        /// 跳过加密分区的命令
+        /// </summary>
+        private void ImplSkipLockPartition()
+        {
+            // The tips below are updated even when there is no locked partition.
+            DiskPartition part = LockPartition;
+            if (part != null)
+            {
+                Diagnostic.Log(string.Format(nameof(ImplSkipLockPartition) + " SkipLockPartition \n{0}", part.CloneData()));
+                AnyDataConfiguration.OriginationIdentifyProvisionAssert = part;
+                // Only an MBR primary partition moves SdCardEngagement to int.MaxValue. Other
+                // types keep the current value.
+                AnyDataConfiguration.SdCardEngagement = part.PartitionType == DiskPartitionType.Primary_MBR
+                    ? int.MaxValue : AnyDataConfiguration.SdCardEngagement;
+            }
+
+            // Only on the AdvancedRepair page in advance-repair mode does skipping land on a
+            // completion tip. Everywhere else the tip closes.
+            if (CModel.IsAdvanceRepair && CModel.CurrentPage == PageToken.AdvancedRepair)
+            {
+                if (IsDeviceDisconnected)
+                {
+                    // When disconnected, the repair connection state picks between the
+                    // connect-failed and scan-complete tips.
+                    TipsType = CModel.IsConnectionFailedOfRepair() ?
+                        TipsType.DeviceScanOverConnectFailed : TipsType.ScanComplete;
+                }
+                else
+                {
+                    TipsType = TipsType.RepairComplete;
+                }
+            }
+            else
+            {
+                TipsType = TipsType.None;
+            }
+        }
+
+        /// <summary>
+        /// 解密分区的命令
+        /// </summary>
+        private void ImplDecryptPartition()
+        {
+            // Both values are required. An empty password is non-null and still goes through the
+            // unlock attempt.
+            if (LockPartition != null && LockPassword != null)
+            {
+                // The origin partition is set before any unlock attempt. A failed attempt leaves
+                // it pointing at this partition.
+                AnyDataConfiguration.OriginationIdentifyProvisionAssert = LockPartition;
+                AnyDataConfiguration.SdCardEngagement = LockPartition.PartitionType == DiskPartitionType.Primary_MBR
+                    ? int.MaxValue : AnyDataConfiguration.SdCardEngagement;
+
+                // The default factory is created first so the catch block always has something to
+                // store. This covers BitLocker, "Unknown", or CreateFactory itself throwing.
+                LockRegionData factory = LockRegionData.CreateDefaultFactory(LockPartition);
+                try
+                {
+                    // Equals here is an ordinal, case-sensitive match. A null VolumeEncrypt
+                    // throws, and the catch below handles that like any other failure.
+                    if (LockPartition.VolumeEncrypt.Equals("BitLocker"))
+                    {
+                        var message = TryCatchOrReturnHandler(() => BitLocker.UnlockBitlocker(LockPartition.DevicePathName, LockPassword),
+                           "Failed to unlock BitLocker.");
+                        // A message that passes IsValid means the unlock failed. It is rethrown so
+                        // it takes the shared failure path.
+                        if (message.IsValid())
+                        {
+                            throw new CommandException(-1, "BitLocker error  With message:" + message);
+                        }
+                    }
+                    else if (!LockPartition.VolumeEncrypt.Equals("Unknown"))
+                    {
+                        factory = LockRegionData.CreateFactory(LockPartition, LockPassword);
+                        if (factory.Data != null)
+                        {
+                            // A mismatch here shows a message box and returns without throwing.
+                            // That skips the DecryptFailed tip, the lock-file deletion and the
+                            // LockRegionData update done in the catch.
+                            if (factory.Data.Password != null
+                                && LockPassword == factory.Data.Password.GetPlaintext(true))
+                            {
+                                LockPartition.UpdateCacheFileSystemType(factory.Data.PDDeviceMapFsType);
+                                // A successful unlock records the device in WhiteDeviceManger. At
+                                // startup, WhiteDeviceManger.IsAdded() turns the home guide off.
+                                WhiteDeviceManger.Add(LockPartition.DevicePathName, LockPartition.CopyToByteData());
+                            }
+                            else
+                            {
+                                Diagnostic.Log(nameof(ImplDecryptPartition) + " Password error");
+                                CModel.SendMsgBox(MsgType.PasswordDecryptError);
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            Diagnostic.Log(nameof(ImplDecryptPartition) + " Password error");
+                            // A null Data throws WrongPassword rather than returning, so this case
+                            // gets the full failure handling, unlike the mismatch branch above.
+                            throw new CommandException((int)CommandErrCode.WrongPassword);
+                        }
+                    }
+                    else
+                    {
+                        Diagnostic.Log(nameof(ImplDecryptPartition) + " NonEncryption", LogLevel.Warn);
+                        // An "Unknown" encryption type is reported as
+                        // PartitionEncryptionStatusUnknown through the failure path.
+                        throw new CommandException((int)CommandErrCode.PartitionEncryptionStatusUnknown);
+                    }
+
+                    Diagnostic.Log(string.Format(nameof(ImplDecryptPartition) + " ImplDecryptPartition \n{0}", LockPartition.CloneData()));
+                    // While connected, success continues exactly as a skip would. While
+                    // disconnected, DecryptSuccess is shown only if CancelTasks(false) reports
+                    // success; otherwise TipsType is left as it was.
+                    if (!IsDeviceDisconnected)
+                    {
+                        ImplSkipLockPartition();
+                    }
+                    else if (CModel.CancelTasks(false))
+                    {
+                        TipsType = TipsType.DecryptSuccess;
+                    }
+                }
+                catch (Exception e)
+                {
+                    // Partitions for which NotMonitor() holds go to QueryMonitortor, and none of
+                    // the failure tips or cleanup below run.
+                    if (LockPartition.NotMonitor())
+                    {
+                        QueryMonitortor(LockPartition, LockPartition.BitLockerStatus);
+                        return;
+                    }
+
+                    // string.Contains is ordinal and case-sensitive, so only a message containing
+                    // exactly "Bitlocker" reaches this tip.
+                    if (e.Message.Contains("Bitlocker"))
+                    {
+                        TipsType = TipsType.BitLocker;
+                    }
+                    else
+                    {
+                        IsDecryptFailed = true;
+                        TipsType = TipsType.DecryptFailed;
+                        // For MBR primary partitions, a "NotSupported" message turns the generic
+                        // failure into the unknown-format tip.
+                        if (LockPartition.PartitionType == DiskPartitionType.Primary_MBR && e.Message.Contains("NotSupported"))
+                        {
+                            TipsType = TipsType.DecryptFailedUnknownFormat;
+                        }
+
+                        // The lock device file is removed on every non-BitLocker failure, and a
+                        // missing file is not an error.
+                        if (File.Exists(Config.LockDeviceFilePath))
+                        {
+                            File.Delete(Config.LockDeviceFilePath);
+                        }
+
+                        // DefaultFactory is stored when present; otherwise the factory itself is
+                        // stored, even if that is the default one created above.
+                        AnyDataConfiguration.LockRegionData = factory.DefaultFactory ?? factory;
+                        // The partition is kept so a later password change can find it.
+                        AnyDataConfiguration.ModifyPartitionByPassword = LockPartition;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 执行导出FsFile信息
+        /// </summary>
+        private void ImplRunMatchFsFile()
+        {
+            System.Text.StringBuilder fileInfo = new System.Text.StringBuilder();
+            fileInfo.Append("Select FS file info:");
+            if (DBDictionary.Instance.GetSelectTable() != null)
+            {
+                // Each entry uses Path unless it is blank, in which case FullPath is used; entries
+                // are separated by newlines.
+                fileInfo.Append(string.Concat(DBDictionary.Instance.GetSelectTable().FilesList.Select(x =>
+                {
+                    if (!String.IsNullOrWhiteSpace(x.Path))
+                    {
+                        return $"{x.Path}\n";
+                    }
+                    else
+                    {
+                        return $"{x.FullPath}\n";
+                    }
+                })));
+            }
+            else
+            {
+                fileInfo.Append("No selected FS file info.");
+            }
+            string filename = "SelectedFsFilesInfo.txt";
+            DialogResult fileDialogResult = CommonOpenFileDialog.SaveFile("SelectedFsFilesInfo");
+            if (fileDialogResult == DialogResult.OK)
+            {
+                filename = CommonOpenFileDialog.FileName;
+                // The extension check is case-sensitive, so "a.TXT" becomes "a.TXT.txt".
+                if (Path.GetExtension(filename) != ".txt")
+                {
+                    filename = $"{filename}.txt";
+                }
+            }
+            else
+            {
+                // Cancelling the dialog writes nothing.
+                return;
+            }
+            if (File.Exists(filename))
+            {
+                File.Create(filename).Dispose();
+            }
+            // StreamWriter(string) overwrites and writes UTF-8 without a BOM.
+            using (StreamWriter writer = new StreamWriter(filename))
+            {
+                writer.Write(fileInfo.ToString());
+            }
+        }
+
+        /// <summary>
+        /// 高级扫描
+        /// </summary>
+        private void ImplAdvancedRepair()
+        {
+            CModel.NavigateAction(PageToken.AdvancedRepair);
+        }
+
+        private void ImplOpenUseGuide(object parameter)
+        {
+            BrowserHelper.OpenHyperlink(CModel.GuideUri);
+        }
+
+        private void ImplOpenVideoGuide(object parameter)
+        {
+            BrowserHelper.OpenHyperlink(CModel.GuideVideoUri);
+        }
+
+        /// <summary>
+        /// 免费分享
+        /// </summary>
+        private void ImplOpenFreeShare()
+        {
+            IsFreeShared = true;
+            IsOpenFreeSharing = false;
+            IsShareRu = false;
+            AnyDataConfiguration.IsInputPassword = false;
+            AnyDataConfiguration.IsScanAndShared = true;
+            CleanFreeRecoveryCountEntity();
+            // The gray state is lifted only on the AdvancedScanning page.
+            if (IsBackGray == FreeRecoveryToken.Depict &&
+                CModel.CurrentPage == PageToken.AdvancedScanning)
+            {
+                IsBackGray = FreeRecoveryToken.Undescribed;
+            }
+            PartitionTracker();
+            new FreeWindow().ShowDialog();
+        }
+
+        /// <summary>
+        /// 打开免费分享官网链接
+        /// </summary>
+        private void ImplOpenFreeShareLink(object parameter)
+        {
+            IsFreeShared = true;
+            IsOpenFreeSharing = true;
+            // A non-string parameter passes a null link.
+            string link = parameter as string;
+            string page = CModel.ClumsyProcessHandler;
+            CModel.OpenDynamicHyperlink(link, page);
+        }
+
+        /// <summary>
+        /// 返回到驱动器搜索界面
+        /// </summary>
+        private void ImplRetrunToDiskSearch()
+        {
+            TryCatchAction(() =>
+            {
+                // The flag blocks re-entry. It is reset here only when cancelling fails; after a
+                // successful cancel it stays set for the navigation to clear.
+                if (!Config.IsSwitchingPage)
+                {
+                    Config.IsSwitchingPage = true;
+                    //Create a temporary directory during the drive and partition scan process and save as path.
+                    List<string> directorys = new List<string>();
+                    // The origin partition directory is collected on both scan pages, so it may
+                    // also appear again in the disk list below.
+                    if (CModel.CurrentPage == PageToken.PartitionScan)
+                    {
+                        if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                        {
+                            directorys.Add(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+                        }
+                    }
+
+                    if (CModel.CurrentPage == PageToken.AdvancedRepair)
+                    {
+                        if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                        {
+                            directorys.Add(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+                        }
+                    }
+
+                    List<DiskDrive> diskDrives = AnyDataConfiguration.DisksList;
+                    // Every partition directory of every listed disk is passed along, not only the
+                    // scanned one.
+                    foreach (DiskDrive diskDrive in diskDrives)
+                    {
+                        int partitionIndex = 0;
+                        while (partitionIndex < diskDrive.Partitions.Length)
+                        {
+                            directorys.Add(diskDrive.Partitions[partitionIndex].Directory);
+                            partitionIndex++;
+                        }
+                    }
+
+                    //Cancels all task initiatives and forces disk reads to be dormant.
+                    if (AnyDataConfiguration.CancelScanningTask(true))
+                    {
+                        //Switch the page but the data won't be stored.
+                        CModel.NavigateAction(CurrentPage, UserHandleInterruptionCaching, directorys);
+                    }
+                    else
+                    {
+                        Config.IsSwitchingPage = false;
+                    }
+                }
+            }, ignore: false);
+        }
+
+        /// <summary>
+        /// 扫描恢复分区
+        /// </summary>
+        /// <param name="param">扫描记录</param>
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
+        private void ImplLastResultScan(object param)
+        {
+            // Requests are ignored while EnableSubstance is set. PartitionExecuteScan clears it on
+            // each of its exits.
+            if (AnyDataConfiguration.EnableSubstance)
+            {
+                return;
+            }
+
+            void TryCatchAction()
+            {
+                // Requests are ignored during a page switch, which ImplRetrunToDiskSearch guards
+                // with the same flag.
+                if (!Config.IsSwitchingPage)
+                {
+                    ScanHistory scanHistory = param as ScanHistory;
+                    if (scanHistory != null)
+                    {
+                        // A history folder whose GetDirectorySize result is below 300 is treated
+                        // as compromised. Its record is deleted, and no load is attempted.
+                        if (TSCommon.Helper.FileHelper.GetDirectorySize(scanHistory.DfsEff) < 300)
+                        {
+                            ShowConditionTip(scanHistory);
+                            return;
+                        }
+
+                        // CallBackPtr marks a history load in progress. AnythingNeedToHandle
+                        // counts it as pending work, and PartitionExecuteScan clears it when the
+                        // load ends either way.
+                        AnyDataConfiguration.CallBackPtr = true;
+                        // This changes the ScanTime of the object passed in. Loading the same
+                        // object twice gives, for example, "0101_history_history".
+                        scanHistory.ScanTime = scanHistory.ScanTime + "_history";
+                        switch (scanHistory.ScanType)
+                        {
+                            case "Partition":
+                                ScanHistory = scanHistory;
+                                // Partition history reloads in lost mode with the HistoryScan tip,
+                                // and Repair history reloads in repair mode with the QuickScan
+                                // tip. Both end in PartitionExecuteScan.
+                                CModel.SetScanModeRepair(false);
+                                CModel.RefreshDisplayOptional(ScanMode.ModeLost, TipsType.HistoryScan, scanHistory, PartitionExecuteScan);
+                                break;
+                            case "Repair":
+                                ScanHistory = scanHistory;
+                                CModel.SetScanModeRepair(true);
+                                CModel.RefreshDisplayOptional(ScanMode.ModeRepair, TipsType.QuickScan, scanHistory, PartitionExecuteScan);
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+                    else
+                    {
+                        // A parameter that is not a ScanHistory just re-navigates to the current
+                        // page.
+                        CModel.NavigateAction(CurrentPage);
+                    }
+                }
+            }
+
+            TryCatchAction();
+        }
+
+        /// <summary>
+        /// 获取扫描记录
+        /// </summary>
+        async private void PartitionExecuteScan()
+        {
+            // This method is async void, so callers cannot await it or observe its exceptions. A
+            // missing history folder resets the load state and returns.
+            if (!Directory.Exists(ScanHistory.DfsEff))
+            {
+                ScanHistory = null;
+                HotProgress = 0;
+                AnyDataConfiguration.CallBackPtr = false;
+                AnyDataConfiguration.EnableSubstance = false;
+                AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
+                return;
+            }
+
+            await Task.Run(() =>
+            {
+                string path = ScanHistory.DfsEff + @"\CurSessionDeviceInfo.atk";
+                // Without CurSessionDeviceInfo.atk in the history folder, none of the loading
+                // below runs.
+                if (File.Exists(path))
+                {
+                    TryCatchOrIgnoreWithCancelAction(() =>
+                    {
+                        // The saved session file overwrites the current one (overwrite is true)
+                        // before any results are rebuilt from it.
+                        File.Copy(ScanHistory.DfsEff + @"\CurSessionDeviceInfo.atk", Config.CurSessionDeviceInfo, true);
+                        //获取之前扫描结束时进度值 Gets the progress value at the end of the previous scan
+                        double schedule = ScanHistory.ScanProgress;
+
+                        // Only a lost-mode load restores the file lengths for each partition of
+                        // the selected disk.
+                        if (ScanMode.ModeLost == AnyDataConfiguration.CurrentScanMode)
+                        {
+                            foreach (var partition in AnyDataConfiguration
+                                 .CurScanSelectedDisk.Partitions)
+                            {
+                                LoadFileLength(partition);
+                            }
+                        }
+
+                        //Make sure DevicePathName is assigned.
+                        foreach (var dir in AnyDataConfiguration.FileSystemResults)
+                        {
+                            // Results restored from history take their device path from
+                            // ScanHistory.Source, not from the live session.
+                            dir.Value.DevicePathName = ScanHistory.Source;
+                        }
+
+                        // The state is marked finished before the animation. The progress bar
+                        // jumps to 100 and then replays from the saved value.
+                        HotProgress = 100;
+                        AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
+                        AnyDataConfiguration.CallBackPtr = false;
+                        AnyDataConfiguration.EnableSubstance = false;
+
+                        //After the progress bar is at 100%, reset the progress bar to its saved value (usually smaller than 100%) and slowly jump
+                        //to 100%.
+                        System.Timers.Timer animationRecover = new System.Timers.Timer();
+                        // System.Timers.Timer raises Elapsed on a thread-pool thread, so
+                        // HotProgress changes here come from threads other than the dispatcher.
+                        animationRecover.Interval = 1;
+                        animationRecover.Elapsed += (o, e) =>
+                        {
+                            HotProgress = schedule;
+                            System.Timers.Timer animation = new System.Timers.Timer();
+                            // The bar then climbs one point every 10 ms. From a saved 37, it takes
+                            // 63 ticks to reach 100, longer in practice because the timer
+                            // resolution is coarser than 10 ms.
+                            animation.Interval = 10;
+                            animation.Elapsed += (sender, args) =>
+                            {
+                                HotProgress++;
+                                if (HotProgress >= 100)
+                                {
+                                    animation.Stop();
+                                }
+                            };
+                            animation.Start();
+                            animationRecover.Stop();
+                        };
+                        animationRecover.Start();
+
+                        NavigateAction(ScanMode.ModeLost, TipsType.None, CurrentPage, ScanMode.ModeLost,
+                           AnyDataConfiguration.FileSystemResults, BuildDirItemMapPath, true);
+                    }, () =>
+                    {
+                        // On failure, the load state is rolled back to the same values as the
+                        // missing-folder case, and FileResultsRefresh is also cleared.
+                        ScanHistory = null;
+                        AnyDataConfiguration.CallBackPtr = false;
+                        AnyDataConfiguration.EnableSubstance = false;
+                        AnyDataConfiguration.FileResultsRefresh = false;
+                        AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
+                        HotProgress = 0;
+                        return;
+                    });
+                }
+            });
+        }
+
+        /// <summary>
+        /// 本次扫描记录被破环
+        /// </summary>
+        /// <param name="item"></param>
+        private void ShowConditionTip(ScanHistory item)
+        {
+            // The broken record is removed from the history database before any state is reset.
+            DBDictionary.Instance.DeleteScanHistory(item);
+            ScanHistory = null;
+            HotProgress = 0;
+            AnyDataConfiguration.CallBackPtr = false;
+            AnyDataConfiguration.EnableSubstance = false;
+            AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
+            AnyDataConfiguration.FileResultsRefresh = false;
+            // The compromised tip replaces only the HistoryScan tip. Any other open tip is left
+            // alone.
+            if (TipsType == TipsType.HistoryScan)
+            {
+                TipsType = TipsType.ScanCompromised;
+            }
+        }
+
+        /// <summary>
+        /// 关闭本次扫描的历史
+        /// </summary>
+        private void ImplCloseCurScan()
+        {
+            HotProgress = 0;
+            ScanHistory = null;
+        }
+        #endregion
+
+        #region Helper
+        // Optimize For Home page guide UI interface.
+        private void DisplayPopupStepGuide()
+        {
+            if (IsDisplayGuide)
+            {
+                HomeGuideStep = CModel.DisplayGuideStep();
+            }
+        }
+
+        /// <summary>
+        /// 加载顶部提示类型
+        /// </summary>
+        private void LoadTopTipsType()
+        {
+            if (TopTipsType == TopTipsType.None)
+            {
+                return;
+            }
+            switch (TopTipsType)
+            {
+                case TopTipsType.RegisterSuccess:
+                case TopTipsType.RegisterSuccess_PD_Hs:
+                case TopTipsType.RegisterSuccess_IntelRST_Hs:
+                case TopTipsType.RegisterSuccess_Override_Hs:
+                    // Register-success variants pass the enum value itself as the tip content.
+                    TopTipsObject = TopTipsType;
+                    break;
+                // The current time is shown as a placeholder until the server returns the version.
+                case TopTipsType.DownloadAnNewerVersion:
+                    //设置默认值-需要设备的新版本号
+                    TopTipsObject = TimeHelper.GetFormatDateTime();
+                    //调用服务器的新版本信息
+                    AnyDataConfiguration.DownloadNewVersion();
+                    break;
+                case TopTipsType.SaveScanningResults:
+                    TopTipsObject = LanguageProxyInstance.Get(LangKeys.TopSaveScanningResults);
+                    break;
+                case TopTipsType.LookForFreeRestore:
+                    TopTipsObject = AnyDataConfiguration.RestoreFilesSAT;
+                    break;
+                case TopTipsType.RemoteDevice:
+                    TopTipsObject = Model.LocalConstStrings.TopTipsRemoteDevice;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 加载Tips类型
+        /// </summary>
+        private void LoadTipsType()
+        {
+            if (TipsType == TipsType.None)
+            {
+                return;
+            }
+            switch (TipsType)
+            {
+                case TipsType.RegisterFailed:
+                case TipsType.PasswordError:
+                case TipsType.PasswordEmpty:
+                case TipsType.FreeRecoverySoftware:
+                case TipsType.Purchase:
+                    TipObject = TipsType;
+                    break;
+                case TipsType.GainHandle:
+                    TipObject = LanguageProxyInstance.Get(LangKeys.TipsGainHandle);
+                    break;
+                case TipsType.GetMatch:
+                    // Schedule values not listed keep this default text.
+                    string str1 = Model.LocalConstStrings.StatusGetMatch;
+                    switch (GlobalData.LostMatchOfficialSchedule)
+                    {
+                        case MatchSchedule.InitMatchItem:
+                            str1 = Model.LocalConstStrings.InitMatchItem;
+                            break;
+                        case MatchSchedule.DetermineCocation:
+                            str1 = Model.LocalConstStrings.DetermineCocation;
+                            break;
+                        case MatchSchedule.MatchItem:
+                            str1 = Model.LocalConstStrings.MatchItem;
+                            break;
+                        case MatchSchedule.TargetCatalog:
+                            str1 = Model.LocalConstStrings.TargetCatalog;
+                            break;
+                        case MatchSchedule.GetMatch:
+                            str1 = Model.LocalConstStrings.GetMatch;
+                            break;
+                        default:
+                            break;
+                    }
+
+                    TipObject = str1;
+                    break;
+                case TipsType.CorruptedMatchHeader:
+                    string str2 = Model.LocalConstStrings.BreakDamagedHeaders;
+                    switch ((MatchSchedule)GlobalData.LostMatchOfficialSchedule)
+                    {
+                        case MatchSchedule.InitMatchItem:
+                            str2 = Model.LocalConstStrings.BreakDamagedHeaders;
+                            break;
+                        case MatchSchedule.DetermineCocation:
+                            str2 = Model.LocalConstStrings.DetermineCocation;
+                            break;
+                        case MatchSchedule.MatchItem:
+                            str2 = Model.LocalConstStrings.MatchItem;
+                            break;
+                        case MatchSchedule.TargetCatalog:
+                            str2 = Model.LocalConstStrings.TargetCatalog;
+                            break;
+                        case MatchSchedule.GetMatch:
+                            str2 = Model.LocalConstStrings.GetMatch;
+                            break;
+                        default:
+                            break;
+                    }
+
+                    TipObject = str2;
+                    break;
+                case TipsType.Search:
+                    string str3 = Model.LocalConstStrings.StatusOverScan;
+                    // Stage text is used only when not exporting and IsNotAgtAliveInScanStage()
+                    // holds; otherwise StatusOverScan is shown.
+                    if (!AnyDataConfiguration.IsExportResults && IsNotAgtAliveInScanStage())
+                    {
+                        switch (AnyDataConfiguration.ScanStatusType)
+                        {
+                            case ScanStatus.None:
+                            case ScanStatus.Start:
+                            case ScanStatus.Loading:
+                            case ScanStatus.Stop:
+                            case ScanStatus.StartSubmit:
+                                break;
+                            case ScanStatus.RawTableScan:
+                            case ScanStatus.DirTreeTransformDirItems:
+                            case ScanStatus.MainFatScan:
+                                str3 = Model.LocalConstStrings.StatusPartScan;
+                                break;
+                            case ScanStatus.TargetScanProcess:
+                            case ScanStatus.RootItemAdd:
+                            case ScanStatus.InitMatchItem:
+                            case ScanStatus.DetermineCocation:
+                            case ScanStatus.MatchItem:
+                            case ScanStatus.TargetCatalog:
+                            case ScanStatus.GetMatch:
+                            case ScanStatus.ScanMftDeviceInfo:
+                                str3 = Model.LocalConstStrings.StatusScanFileIndex;
+                                break;
+                            case ScanStatus.FileCategoryInit:
+                                str3 = Model.LocalConstStrings.StatusScanFileGenerate;
+                                break;
+                            case ScanStatus.CompleteScanDirectory:
+                                str3 = Model.LocalConstStrings.StatusScanFiles;
+                                break;
+                            case ScanStatus.NotFound:
+                                str3 = Model.LocalConstStrings.StatusOverScan;
+                                break;
+                            default:
+                                break;
+                        }
+                    }
+
+                    TipObject = str3;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 加载指南提示类型
+        /// </summary>
+        private void LoadGuideTipsType()
+        {
+            if (GuideTipsType == GuideTipsType.None)
+            {
+                return;
+            }
+
+            switch (GuideTipsType)
+            {
+                case GuideTipsType.DeviceScanComplete:
+                case GuideTipsType.DeviceScanStop:
+                case GuideTipsType.DeviceScanConnectFailed:
+                    // Guide tips write to the same TipObject as LoadTipsType, so the later call
+                    // wins.
+                    TipObject = GuideTipsType;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 触发主窗口的扫描状态
+        /// </summary>
+        /// <param name="status"></param>
+        private void OnScanStatusChanged(ScanStatus status)
+        {
+            // Statuses not listed leave GuideTipsType unchanged.
+            switch (status)
+            {
+                case ScanStatus.None:
+                    GuideTipsType = GuideTipsType.None;
+                    break;
+                case ScanStatus.Start:
+                    GuideTipsType = GuideTipsType.DeviceScanDoing;
+                    // A scan start always navigates to the DiskScan page in lost mode.
+                    CModel.NavigateAction(ScanMode.ModeLost, TipsType.None, PageToken.DiskScan,
+                        ScanMode.ModeLost, AnyDataConfiguration.FileSystemResults,
+                        BuildDirItemMapPath, true);
+                    break;
+                case ScanStatus.Loading:
+                    GuideTipsType = GuideTipsType.DeviceScanLoading;
+                    break;
+                case ScanStatus.NotFound:
+                    {
+                        ClearScanningData(true);
+                    }
+                    break;
+                case ScanStatus.DirTreeTransformDirItems:
+                    GuideTipsType = GuideTipsType.DeviceScanBaseDirTreeTransformDirItems;
+                    string path = AnyDataConfiguration.SavePath;
+                    CModel.BuildingRouterPath(path, false);
+                    break;
+                case ScanStatus.MainFatScan:
+                    GuideTipsType = GuideTipsType.DeviceScanBaseMainFatScan;
+                    break;
+                case ScanStatus.RawTableScan:
+                    GuideTipsType = GuideTipsType.DeviceScanBaseRawTableScan;
+                    break;
+                case ScanStatus.TargetScanProcess:
+                    GuideTipsType = GuideTipsType.DeviceScanTargetScanProcess;
+                    break;
+                case ScanStatus.ScanMftDeviceInfo:
+                    // The MFT stage shares the target-scan guide tip.
+                    GuideTipsType = GuideTipsType.DeviceScanTargetScanProcess;
+                    break;
+                case ScanStatus.NTFSRaTable:
+                    GuideTipsType = GuideTipsType.NTFSRaTable;
+                    break;
+                case ScanStatus.NTFSNewRaTable:
+                    GuideTipsType = GuideTipsType.NTFSNewRaTable;
+                    break;
+                case ScanStatus.RootItemAdd:
+                case ScanStatus.InitMatchItem:
+                case ScanStatus.DetermineCocation:
+                case ScanStatus.MatchItem:
+                case ScanStatus.TargetCatalog:
+                case ScanStatus.GetMatch:
+                    GuideTipsType = GuideTipsType.DeviceScanTargetFileMatchDealData;
+                    break;
+                case ScanStatus.FileCategoryInit:
+                    GuideTipsType = GuideTipsType.DeviceScanFileCategoryInit;
+                    break;
+                case ScanStatus.CompleteScanDirectory:
+                    GuideTipsType = GuideTipsType.DeviceScanCompleteScanDirectory;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 修复进度状态修改
+        /// </summary>
+        /// <param name="status"></param>
+        private void OnRepairStatusChanged(RepairStatusType status)
+        {
+            // Repair statuses not listed leave GuideTipsType unchanged.
+            switch (status)
+            {
+                case RepairStatusType.SectorScan:
+                    GuideTipsType = GuideTipsType.DeviceRepairSectorScan;
+                    break;
+                case RepairStatusType.DirItemOperation:
+                    GuideTipsType = GuideTipsType.DeviceRepairDirItemOperation;
+                    break;
+                case RepairStatusType.RaTable:
+                    GuideTipsType = GuideTipsType.DeviceScanRaTable;
+                    break;
+                case RepairStatusType.DiskClusteringKey:
+                    GuideTipsType = GuideTipsType.DeviceClusteringKey;
+                    break;
+                case RepairStatusType.AnalysisData:
+                    GuideTipsType = GuideTipsType.DeviceRepairAnalysDataues;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 注册的结果修改
+        /// </summary>
+        /// <param name="result"></param>
+        /// <param name="registerInfo"></param>
+        private void OnRegisterResult(RegisterResult result, RegisterInfoModel registerInfo)
+        {
+            // Both flags are refreshed before the early return, so null and ContinuedProvision
+            // results still update the registration state.
+            IsRegsitered = CModel.IsRegistered();
+            IsFreeShared = CModel.IsFreeDynamic();
+            if (registerInfo == null || registerInfo.RegisterType == RegisterType.ContinuedProvision)
+            {
+                return;
+            }
+            // For register types not listed below, responseMessage keeps default(EnumRegRet), and
+            // that value decides the outcome below.
+            EnumRegRet responseMessage = default(EnumRegRet);
+            switch (registerInfo.RegisterType)
+            {
+                case RegisterType.PD:
+                    // A PD registration takes the PD message on CommonDisk builds and the IR
+                    // message otherwise.
+                    responseMessage = Config.VersionDistribute == DiskVersionDistribute.CommonDisk
+                        ? AnyDataConfiguration.RegisterResponseMessage_PD
+                        : AnyDataConfiguration.RegisterResponseMessage_IR;
+                    break;
+                case RegisterType.MSI:
+                    responseMessage = AnyDataConfiguration.RegisterResponseMessage_DawMsi;
+                    break;
+                case RegisterType.Android:
+                    responseMessage = AnyDataConfiguration.RegisterResponseMessage_Android;
+                    break;
+            }
+
+            switch (responseMessage)
+            {
+                case EnumRegRet.SUCCESS_STR:
+                    //无论是什么注册的产品，都切换到PD分支
+                    switch ((RegisterType)registerInfo.RegisterType)
+                    {
+                        case RegisterType.PD:
+                        default:
+                            // Every register type that succeeds lands on the same RegisterSuccess
+                            // top tip.
+                            TopTipsType = TopTipsType.RegisterSuccess;
+                            break;
+                    }
+                    break;
+                case EnumRegRet.NOT_REG:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.NOMORE:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.DISABLED:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.NOSUPPORT_STR:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.ENABLE_TIME_OUT:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.FROZEN:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.BE_USED:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.OUT_TIME:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.NOTICE_LINK_USER:
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+                case EnumRegRet.OTHER_FAILED:
+                    // The content is set before the type, so the dialog already has it when the
+                    // type change is notified. Other failures keep whatever SecondTipsObject held
+                    // before.
+                    SecondTipsObject = registerInfo;
+                    SecondTipsType = SecondTipsType.Register;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 返回是否可以购买
+        /// </summary>
+        private async void OnIsSupportPurchasing()
+        {
+            // On the hotkey path the dialog opens without querying. No other path here opens a
+            // dialog.
+            bool isHotkey = HotkeyParser.IsHotkey;
+            if (isHotkey)
+            {
+                new PurchasingPage().ShowDialog();
+                return;
+            }
+
+            bool result = false;
+            // continueOnCapturedContext keeps QueryPurchasingInfo on the calling context.
+            await Task.Factory.StartNew(() => result = CModel.IsNetConnect()).ConfigureAwait(continueOnCapturedContext: true);
+            if (result)
+            {
+                QueryPurchasingInfo();
+            }
+        }
+
+        /// <summary>
+        /// 启用高级扫描
+        /// </summary>
+        private void ValueChanged(object sender, EventArgs e)
+        {
+            var tipsMessage = LanguageProxyInstance.Get(LangKeys.AdvancedScanTips);
+            var tipsTitle = LanguageProxyInstance.Get(LangKeys.ReminTitle);
+            // Only OK switches to advanced repair.
+            var option = MessageBox.Show(tipsMessage, tipsTitle, MessageBoxButton.OKCancel, MessageBoxImage.Information);
+            if (option == MessageBoxResult.OK)
+            {
+                ImplAdvancedRepair();
+            }
+        }
+
+        /// <summary>
+        /// 判断当前是否有未完成的扫描任务
+        /// </summary>
+        /// <returns></returns>
+        private bool AnythingNeedToHandle()
+        {
+            var returnValue = false;
+
+            // A remote scan counts as pending regardless of the page.
+            if (CModel.RemoteDeviceManger.IsScanning)
+            {
+                returnValue = true;
+            }
+            else
+            {
+                if (CModel.CurrentPage == PageToken.DiskScan)
+                {
+                    // This condition must stay identical to the DiskScan branch of
+                    // GetWindowClosingSupportData. ImplWindowClosing asks this method whether to
+                    // prompt, then asks that one for the data to act on.
+                    if (!IsDeviceDisconnected && AnyDataConfiguration.ScanStatusType != ScanStatus.None && AnyDataConfiguration.ScanStatusType != ScanStatus.NotFound)
+                    {
+                        returnValue = true;
+                    }
+                }
+                else if (CModel.CurrentPage == PageToken.PartitionScan)
+                {
+                    // Kept in step with the PartitionScan branch of GetWindowClosingSupportData. A
+                    // history load in progress (CallBackPtr) also counts as pending work.
+                    if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage())
+                        || AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeFull)
+                    {
+                        //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
+                        returnValue = true;
+                    }
+                }
+                else if (CModel.CurrentPage == PageToken.AdvancedRepair)
+                {
+                    // Kept in step with the AdvancedRepair branch of GetWindowClosingSupportData.
+                    // On this page, ModeLost alone counts as pending work.
+                    if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage())
+                        || AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeLost)
+                    {
+                        returnValue = true;
+                    }
+                }
+            }
+
+            return returnValue;
+        }
+
+        /// <summary>
+        /// 获取关闭窗口支持数据
+        /// </summary>
+        /// <returns></returns>
+        private WindowClosingSupportData GetWindowClosingSupportData()
+        {
+            // This returns null whenever the remote device manager allows closing, even with a
+            // scan pending. ImplWindowClosing then hands null data to the navigation after the
+            // user picks close.
+            if (CModel.RemoteDeviceManger.IsWindowCanClosed())
+            {
+                return null;
+            }
+            if (CModel.RemoteDeviceManger.IsScanning)
+            {
+                return SupportData.CloseIntervention.SuspendClosing;
+            }
+            if (CModel.CurrentPage == PageToken.DiskScan)
+            {
+                if (!IsDeviceDisconnected && AnyDataConfiguration.ScanStatusType != ScanStatus.None && AnyDataConfiguration.ScanStatusType != ScanStatus.NotFound)
+                {
+                    return SupportData.CloseIntervention.DriveClosing;
+                }
+            }
+            else if (CModel.CurrentPage == PageToken.PartitionScan)
+            {
+                if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) ||
+                    AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeFull)
+                {
+                    //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
+                    return SupportData.CloseIntervention.PartitionClosing;
+                }
+            }
+            else if (CModel.CurrentPage == PageToken.AdvancedRepair)
+            {
+                if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) ||
+                    AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeLost)
+                {
+                    return SupportData.CloseIntervention.RepairClosing;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 清空扫描中和扫描中建立的子文件夹信息
+        /// </summary>
+        /// <param name="fromScanning"></param>
+        private void ClearScanningData(bool fromScanning)
+        {
+            // The not-found tip is set first, before the refresh below reads the tip state.
+            GuideTipsType = GuideTipsType.DeviceScanTargetNotFound;
+            FileHelper fileHandler = new FileHelper();
+            ulong occupySize = ulong.MinValue;
+            // Without an origin partition, occupySize stays 0, and the restore tip reports no
+            // deletion.
+            if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+            {
+                occupySize = fileHandler.ClearScanningAndCreatedSubdirectoriesInfo(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+            }
+            //重置状态[按钮]
+            GlobalRefreshForCloseScanningOrRepairing(fromScanning, occupySize);
+            //模型恢复默认值
+            CModel.ResetDefineOnScanFinishInterruption();
+        }
+
+        /// <summary>
+        /// 重置状态[按钮]
+        /// </summary>
+        /// <param name="fromScanning"></param>
+        /// <param name="occupySize"></param>
+        private void GlobalRefreshForCloseScanningOrRepairing(bool fromScanning, ulong occupySize)
+        {
+            // The interrupt data depends on the disconnect state at the time of the call.
+            CModel.NavigateAction(TipsType.None, IsDeviceDisconnected ?
+                ConnectFailedGodDatum : SoftInterruptData.UIStateSwitchFromBackstageInterruptActive);
+            CModel.RefreshDisplayOptional(false);
+            // IsDisconnected is cleared only when the open tip is StopScanning.
+            if (TipsType == TipsType.StopScanning)
+            {
+                IsDisconnected = false;
+            }
+
+            if (fromScanning)
+            {
+                //Clear the App bottom part content.
+                HotProgress = 0;
+                CModel.HttpUploadScanAgentDyFiles = string.Empty;
+                // Which restore tip appears depends on the TipsType that was open when the scan
+                // ended.
+                if (TipsType == TipsType.StopScanning)
+                {
+                    DisplayStopRestoreTips();
+                }
+                else if (TipsType == TipsType.LookForFreeRestore)
+                {
+                    DisplayRestoreTips(occupySize == ulong.MinValue ? 0 : occupySize);
+                    ClearHardwareAtIntervals();
+                }
+                else if (TipsType == TipsType.Other ||
+                    TipsType == TipsType.UnpredictableSituation)
+                {
+                    ClearHardwareAtIntervals();
+                }
+            }
+            else
+            {
+                DisplayStopRestoreTips();
+            }
+            //终止可能存在的检查修复命令行
+            CModel.EmergentCheckDiskDrive = default;
+            // A running check-disk process is killed and the reference is cleared, so it is not
+            // killed a second time.
+            if (CModel.CheckdiskProcess != default)
+            {
+                CModel.CheckdiskProcess.Kill();
+                CModel.CheckdiskProcess = default;
+            }
+            // The dismount flag is reset on every close or stop, whether the scan finished or was
+            // interrupted.
+            CModel.IsDismountFlag = false;
+        }
+
+        /// <summary>
+        /// 展示停止恢复的文案区域
+        /// </summary>
+        private void DisplayStopRestoreTips()
+        {
+            const string stopFormat = "{0}({1})";
+            // The TipsType value doubles as the language key for the status text.
+            int type = (int)TipsType.StopScanning;
+            string scanContent = LanguageProxyInstance.Get(LangKeys.UsuallyScan);
+            if (AnyDataConfiguration.CurrentScanMode == ScanMode.ModeFull)
+            {
+                type = (int)TipsType.StopDeepScanning;
+                scanContent = LanguageProxyInstance.Get(LangKeys.DeepScan);
+            }
+            // "{0}({1})" gives the status followed by the scan kind in brackets, for example A(B).
+            TipObject = string.Format(stopFormat,
+                LanguageProxyInstance.Get(type), scanContent);
+        }
+
+        /// <summary>
+        /// 展示恢复文件的文案区域
+        /// </summary>
+        private void DisplayRestoreTips(ulong size)
+        {
+            if (IsDeviceDisconnected)
+            {
+                switch ((MsgType)ConnectFailedGodDatum)
+                {
+                    case MsgType.PartitionNotMatched:
+                        // A partition mismatch moves SdCardEngagement to int.MinValue, the
+                        // opposite end from the MBR skip in ImplSkipLockPartition.
+                        AnyDataConfiguration.SdCardEngagement = int.MinValue;
+                        TipObject = LanguageProxyInstance.Get(LangKeys.Fd502Based);
+                        break;
+                    case MsgType.BitLocker:
+                        TipObject = LanguageProxyInstance.Get(LangKeys.Fd519Based);
+                        break;
+                    default:
+                        TipObject = LanguageProxyInstance.Get(LangKeys.Fd505Based);
+                        break;
+                }
+            }
+            else
+            {
+                var limitedLetter = TSCommon.Helper.HardwareManager.LimitedLetter();
+                // SwitchAB is one-shot: it is consumed the first time the tip shows.
+                if (Config.SwitchAB)
+                {
+                    Config.SwitchAB = false;
+                    TipObject = LanguageProxyInstance.Get(LangKeys.SwitchA_B_Disk);
+                }
+                else if (limitedLetter == LangKeys.HandbrakeSD || limitedLetter == LangKeys.HandbrakeHD)
+                {
+                    TipObject = HardwareManager.LimitedLetter();
+                }
+                else
+                {
+                    //自动删除扫描文件后的弹框敲定
+                    bool isDelete = size != ulong.MinValue;
+                    //有其他程序导致删除失败信息
+                    string info = isDelete ? string.Format(LanguageProxyInstance.Get(LangKeys.Fd505based1), size.GetSize(0), "<span style='color:red;'>{0}</span>")
+                        : LanguageProxyInstance.Get(LangKeys.Fd505based2);
+                    string path = AnyDataConfiguration.SavePath + "\\$AnyRecovery$-*";
+                    // ShowFileOccupationFunc can rewrite info through ref. When it returns true,
+                    // the remaining {0} is filled with the formatted size.
+                    if (CModel.ShowFileOccupationFunc(ref info,
+                        isDelete, path, AnyDataConfiguration.SavePath + @"\Dump\RecoveryFiles-*"))
+                    {
+                        TipObject = string.Format(info, ((ulong)size).GetSize());
+                        return;
+                    }
+                    string suffix = FunctionalComponentInfo.Mac8Memsetv5krDouble
+                         ? LanguageProxyInstance.Get(LangKeys.Fd505based4)
+                         : LanguageProxyInstance.Get(LangKeys.Fd505based3);
+                    string strDrive = LanguageProxyInstance.Get(LangKeys.Fd505based) + suffix;
+                    string recoveryPath = AnyDataConfiguration.RecoveryForPath;
+                    string saveDrive = LanguageProxyInstance.Get(LangKeys.Fd505based) + recoveryPath +
+                        LanguageProxyInstance.Get(LangKeys.Fd505based2);
+                    bool savePathEqualRecovery = AnyDataConfiguration.SavePathEqualRecovery;
+                    // The short drive text is used only when the save path equals the recovery
+                    // path and has the default length. Otherwise the text with the size and
+                    // RestoreFilesSAT is used.
+                    TipObject = savePathEqualRecovery && AnyDataConfiguration.SavePath.Length == CommonConstans.DefaultPathLen ?
+                    string.Format(strDrive, recoveryPath) : String.Format(saveDrive, size,
+                    AnyDataConfiguration.RestoreFilesSAT);
+                }
+            }
+        }
+
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
+        private void ClearHardwareAtIntervals()
+        {
+            //清理界面呈现的数据
+            CModel.DisplayUserScanResult();
+            try
+            {
+                //这里还可以预判一下几种场景：注意时序
+                //    ExportScanResultsThatMade=>MessageBoxResult.No => 不清理
+                //    ExportScanResultsThatMade=>MessageBoxResult.Yes => 清理
+                if (!AnyDataConfiguration.ExportScanResultsThatMade && AnyDataConfiguration.ScanStatusType != ScanStatus.NotFound && !IsDeviceDisconnected)
+                {
+                    // Cleaning happens only after an export was made, after NotFound, or after a
+                    // disconnect. In every other case the files on disk are kept.
+                    return;
+                }
+                //设置备份路径
+                string bakSavePath = AnyDataConfiguration.SavePath;
+                //初始化一个任务对象专用于清理扫描时产生的文件-防止程序异常关闭
+                Task.Factory.StartNew(() =>
+                {
+                    // Cleaning uses the save path captured before the task started, so a later
+                    // SavePath change does not redirect it.
+                    CModel.SafeCleaning(bakSavePath);
+                    if (Config.TestOn)
+                    {
+                        Diagnostic.Log("Safe Cleaning Finished");
+                    }
+                }).ContinueWith((prevTask) =>
+                {
+                    // The continuation runs with default options, so it runs whether cleaning
+                    // succeeded or faulted. The surrounding try only covers scheduling the task.
+                    AnyDataConfiguration.CommonInterruptDisconnectParameter();
+                    AnyDataConfiguration.ScheduleOfMatchFiles = 0;
+                    //页面刷新
+                    CModel.ScanPageRefreshing();
+                });
+            }
+            catch (Exception ex)
+            {
+                ExceptionLog.ExceptionWrite(ex);
+            }
+        }
+        #endregion
+    }
+}

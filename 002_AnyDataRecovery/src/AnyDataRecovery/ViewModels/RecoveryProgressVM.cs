@@ -1,0 +1,339 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+
+using TS.MvvmLight;
+using TS.MvvmLight.Command;
+
+using DataRecoveryParser;
+using DataRecoveryParser.Models;
+
+using CYSAREX.Language;
+using TS.Common.Extensions;
+
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Config;
+using AnyDataRecovery.Views;
+using AnyDataRecovery.Repair;
+
+namespace AnyDataRecovery.ViewModels
+{
+    public class RecoveryProgressVM : ViewModelBase
+    {
+
+        public DelegateCommand ExecuteLoaded { get; }
+
+        public DelegateCommand ExecuteStop { get; }
+
+        public DelegateCommand ExecuteViewResult { get; }
+
+        public DelegateCommand ExecuteClose { get; }
+
+        private double progress;
+        public double Progress
+        {
+            get { return progress; }
+            set { Set(() => Progress, ref progress, value); }
+        }
+
+        private string fileName;
+        public string FileName
+        {
+            get { return fileName; }
+            set { Set(() => FileName, ref fileName, value); }
+        }
+
+        private bool isCompleted = false;
+        public bool IsCompleted
+        {
+            get { return isCompleted; }
+            set { Set(() => IsCompleted, ref isCompleted, value); }
+        }
+
+        private string completeText = "0%";
+        public string CompleteText
+        {
+            get { return completeText; }
+            set { Set(() => CompleteText, ref completeText, value); }
+        }
+
+
+        private RecoveredFilesResult RecoveredFilesResult { get; set; }
+        private List<DiskFile> recoveryFiles = new List<DiskFile>();
+
+        public Action<int> CompletedAction { get; set; }
+
+        private bool hasRepaired = false;
+        public bool HasRepaired
+        {
+            get { return hasRepaired; }
+            set { Set(() => HasRepaired, ref hasRepaired, value); }
+        }
+
+
+        /// <summary>
+        /// These properties pass GlobalParameters fields by ref, so a change here alters the shared
+        /// global setting directly.
+        /// </summary>
+        public bool IsHasRename
+        {
+            get { return GlobalParameters.IS_HAS_RENAME; }
+            set { Set(() => IsHasRename, ref GlobalParameters.IS_HAS_RENAME, value); }
+        }
+
+        public bool IsIncludeFolder
+        {
+            get { return GlobalParameters.IS_INCLUDE_FOLDER; }
+            set { Set(() => IsIncludeFolder, ref GlobalParameters.IS_INCLUDE_FOLDER, value); }
+        }
+
+        public bool EnableRepair
+        {
+            get { return GlobalParameters.ENABLE_REPAIR; }
+            set { Set(() => EnableRepair, ref GlobalParameters.ENABLE_REPAIR, value); }
+        }
+
+        public List<DiskFile> RecoveryFiles
+        {
+            get { return recoveryFiles; }
+            set { Set(() => RecoveryFiles, ref recoveryFiles, value); }
+        }
+
+        public string SaveFolderPath
+        {
+            get { return GlobalParameters.SaveFolder; }
+            set { Set(() => SaveFolderPath, ref GlobalParameters.SaveFolder, value); }
+        }
+
+        public RecoveryProgressVM()
+        {
+            RecoveredFilesResult = new RecoveredFilesResult();
+            ExecuteClose = new DelegateCommand(CloseExecute);
+            ExecuteViewResult = new DelegateCommand(ViewResultExecute);
+            ExecuteStop = new DelegateCommand(StopExecute);
+            ExecuteLoaded = new DelegateCommand(RecoverLoadedExecute);
+
+        }
+
+        /// <summary>
+        /// The parser is told to stop only while recovery is still running.
+        /// </summary>
+        void CloseExecute()
+        {
+            if (IsCompleted == false)
+            {
+                DataParser.StopRecovery();
+            }
+            this.BroadcastClose();
+        }
+
+        void ViewResultExecute()
+        {
+            if (Common.IsShown(Consts.MW_NAME))
+            {
+                if (CompletedAction != null)
+                    CompletedAction(1);
+                CloseExecute();
+            }
+        }
+
+        /// <summary>
+        /// Setting IsCompleted makes the later completion and progress handlers return early. At
+        /// 10% or above the window stays open so the partial result can be viewed.
+        /// </summary>
+        void StopExecute()
+        {
+            DataParser.StopRecovery();
+            IsCompleted = true;
+
+            if (Progress < 10)
+            {
+                if (CompletedAction != null)
+                    CompletedAction(0);
+                CloseExecute();
+                return;
+            }
+        }
+
+        /// <summary>
+        /// The helper is reset on the UI thread first, and both handlers are attached before
+        /// StartRecoverFiles so that no early progress or completion event is missed.
+        /// </summary>
+        void RecoverLoadedExecute()
+        {
+            Common.UIInvoke(() =>
+            {
+                ExtraIndexRecoveryHelper.Clear();
+                ExtraIndexRecoveryHelper.InitExtraResult();
+            });
+            DataParser.RecoveryCompleted += RecoveryCompleted;
+            DataParser.DataRecoveryProgressEvent += DataCoverProgressChanged;
+            DataParser.StartRecoverFiles();
+        }
+
+        /// <summary>
+        /// Both this event and a progress message at 100% or End/SoftEnd can finish the run, so the
+        /// IsCompleted check keeps DataRecoverDispose from running twice.
+        /// </summary>
+        void RecoveryCompleted(object sender, EventArgs e)
+        {
+            if (IsCompleted)
+                return;
+            DataRecoverDispose();
+            Common.UIInvoke(() =>
+            {
+                ExtraIndexRecoveryHelper.Clear();
+            });
+        }
+
+        /// <summary>
+        /// Handlers are detached and IsCompleted is set before anything else, so events that arrive
+        /// afterwards are ignored.
+        /// </summary>
+        void DataRecoverDispose()
+        {
+            DataRepairer.RepairCompleted -= RepairCompleted;
+            DataParser.RecoveryCompleted -= RecoveryCompleted;
+            DataParser.DataRecoveryProgressEvent -= DataCoverProgressChanged;
+            IsCompleted = true;
+
+            DataParser.SoftEnd();
+
+            // A run that ends below 10% is reported with code 0 and no result. Otherwise code 1 is
+            // reported, either here or after the repair.
+            if (Progress < 10)
+            {
+                if (CompletedAction != null)
+                    CompletedAction(0);
+                CloseExecute();
+                return;
+            }
+
+            // Non-deleted files come first in the list handed to the repairer, followed by deleted
+            // ones.
+            var list = RecoveryFiles.Where(f => !f.IsDeleted).ToList();
+            list.AddRange(RecoveryFiles.Where(f => f.IsDeleted));
+
+            if (EnableRepair)
+            {
+                GlobalParameters.HasRepaired = true;
+
+                // Subscribe before starting so a repair that finishes at once still reaches
+                // RepairCompleted.
+                DataRepairer.RepairCompleted += RepairCompleted;
+                DataRepairer.StartRepair(list);
+            }
+            else
+            {
+                if (CompletedAction != null)
+                    CompletedAction(1);
+                CloseExecute();
+            }
+        }
+
+        void RepairCompleted(object sender, EventArgs e)
+        {
+            DataRepairer.RepairCompleted -= RepairCompleted;
+            if (CompletedAction != null)
+                CompletedAction(1);
+            CloseExecute();
+        }
+
+        void DataCoverProgressChanged(object sender, RecoveryProgressMessageEventArgs e)
+        {
+            // Everything here, including any dispose and the close it triggers, runs on the UI
+            // thread.
+            Common.UIInvoke(() =>
+            {
+                Progress = e.Message.Progress;
+                FileName = e.Message.FilePath;
+
+                var now = DateTime.Now;
+
+                // Progress events stop coming in from 98% on, so a 100% message or an End message
+                // may never arrive through this handler.
+                if (e.Message.Progress >= 98)
+                {
+                    DataParser.DataRecoveryProgressEvent -= DataCoverProgressChanged;
+                }
+                // Progress is cut down to a whole number, so 99.7 shows as 99 and the percentage
+                // text matches it.
+                Progress = (int)Progress;
+
+
+                if (e.Message.Progress >= 100)
+                {
+                    if (!IsCompleted)
+                        DataRecoverDispose();
+                }
+
+                CompleteText = String.Format("{0}%", (int)Progress);
+
+                if (e.Message.ProgressType == ProgressType.End || e.Message.ProgressType == ProgressType.SoftEnd)
+                {
+                    if (!IsCompleted)
+                        DataRecoverDispose();
+                    return;
+                }
+                if (e.Message.ProgressType == ProgressType.NextFolder)
+                {
+                    RecoveredFilesResult.GetFolder();
+                    if (RecoveredFilesResult.FolderResult != null)
+                    {
+                        if (RecoveredFilesResult.FolderResult.FolderType != FolderType.Lost)
+                        {
+                            if ((DateTime.Now - now.Date).TotalSeconds < 1.5)
+                            {
+                                Thread.Sleep(1500);
+                            }
+
+                            return;
+                        }
+                    }
+                }
+                else
+                {
+                    var folderItem = RecoveredFilesResult.FolderResult;
+
+                    foreach (DiskFile diskFile in e.Message.Files)
+                    {
+                        var resultItem = folderItem;
+
+                        // Only files that are not deleted and whose type is known get collected
+                        // into recoveryFiles.
+                        if (diskFile.IsDeleted)
+                            continue;
+                        if (diskFile.FileType == DiskFileTypes.Unknow)
+                        {
+                            continue;
+                        }
+                        recoveryFiles.Add(diskFile);
+                        if (IsIncludeFolder)
+                        {
+                            // This walks the result tree one path segment at a time, skipping
+                            // empty segments such as a leading backslash, and stops at the first
+                            // name it cannot find.
+                            foreach (string path in diskFile.FullPath.Split('\\'))
+                            {
+                                if (string.IsNullOrEmpty(path))
+                                    continue;
+                                resultItem = resultItem.FindItemByName(path);
+                                if (resultItem == null)
+                                    break;
+                            }
+                        }
+                        // Each collected file marks the result as a partition recovery when its
+                        // folder descriptor exists and is not Lost, and as a scan recovery
+                        // otherwise.
+                        if (folderItem.FolderResultDescer != null && folderItem.FolderResultDescer.FolderType != FolderType.Lost)
+                            GlobalParameters.RecoveredFilesType = GlobalParameters.RecoveredFilesType.AddToFlag(RecoveredType.Partition);
+                        else
+                            GlobalParameters.RecoveredFilesType = GlobalParameters.RecoveredFilesType.AddToFlag(RecoveredType.Scan);
+                    }
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,371 @@
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using AnyDataRecovery.Window;
+using DataRecoveryParser;
+using DataRecoveryParser.Helper;
+using DataRecoveryParser.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using TS.MvvmLight.Command;
+
+namespace AnyDataRecovery.ViewModels
+{
+	public partial class ScanSearchPageVM : ScanBaseVM
+	{
+		private bool _hasFilterCondition;
+
+		protected readonly Dictionary<DiskBase, List<DiskBase>> _backSearchDic;
+
+		private List<DiskFolder> _searchFolders;
+
+		private List<DiskFile> _searchFiles;
+
+		public DelegateCommand ExecuteBackScan
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public DelegateCommand ExecuteTrySearchWay
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public DelegateCommand ExecuteContactUs
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool HasFilterCondition
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this._hasFilterCondition;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this._hasFilterCondition = value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ScanSearchPageVM()
+		{
+			this._backSearchDic = new Dictionary<DiskBase, List<DiskBase>>();
+			this.Data.SetComparer(new DictionaryComparer());
+			this.ExecuteBackScan = new DelegateCommand(this.OnBackScan);
+			this.ExecuteTrySearchWay = new DelegateCommand(this.OnTrySearchWay);
+			this.ExecuteContactUs = new DelegateCommand(this.OnContactUs);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnBackScan()
+		{
+			FilterHelper.BackScan(this);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnTrySearchWay()
+		{
+			this.ShowMessage(MsgType.TrySearchWay);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnContactUs()
+		{
+			CommandHelper.ContactUs();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnDataDoubleClickChanged(object obj)
+		{
+			// Back-navigation entries from an earlier search are cleared before opening the item.
+			this._backSearchDic.Clear();
+			this.DataDoubleClick((DiskBase)obj);
+			this.Data.ReCalcSpaceSizeForSmb();
+			this.LoadFolderData((DiskBase)obj);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnOpenFilter()
+		{
+			this.Navigation.OpenMiddle(new FilterWindow());
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ResetSearchCondition()
+		{
+			FilterHelper.ResetFilter(this);
+			this.SearchKey = null;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnBackUpFolder()
+		{
+			// Normal folders reload only after the asynchronous back-up completes. Start folders
+			// go back synchronously and rebuild at once.
+			if (this.CurrentType == FolderType.NORMAL)
+			{
+				this.File.BackUpFolderAsync(this.ReloadCurrentFolder, null);
+			}
+			else if (this.CurrentType == FolderType.START)
+			{
+				this.File.BackUpFolder();
+				this.RebuidCurrentFolder();
+			}
+			else
+			{
+				// Any other folder type leaves the search view, so the back-navigation map is
+				// dropped.
+				this._backSearchDic.Clear();
+				this.LoadFolderData(null);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnFolderPathChanged(object obj)
+		{
+			// Folder-path changes are ignored while a search folder is shown, a search is running,
+			// or there is no data.
+			if (this.CurrentType == FolderType.SEARCH || this.IsSearching || this.Data == null)
+			{
+				return;
+			}
+			DiskFolder diskFolder = (DiskFolder)obj;
+			// Returning to the start folder or no folder also unchecks every item and rebuilds the
+			// tree.
+			if (diskFolder == null || diskFolder.FolderType == FolderType.START)
+			{
+				FilterHelper.ResetFilter(this);
+				this.SearchKey = null;
+				this.Data.ForEach(a => a.DiskIsChecked = false);
+				this.ClearSearchResult();
+				this.SearchIndex = null;
+				this.RefreshFolderTree();
+				this.LoadFolderData(this.CurrentFolder);
+				return;
+			}
+			FilterHelper.ResetFilter(this);
+			this.SearchKey = null;
+			// Recycler folders leave the current path and the total count unchanged.
+			if (diskFolder.FolderType != FolderType.DELETED_RECYCLER)
+			{
+				AndroidHelper.MainHelper.SetCurrentPath(diskFolder.FullName);
+				DataRecoveryHandler.Instance.DataReHandler.RecoveryTotalNum = diskFolder.ChildrenNumber;
+			}
+			this.ClearSearchResult();
+			this.SearchIndex = null;
+			this.LoadFolderData(diskFolder);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RestartSearch(object a)
+		{
+			this.ResetSearchFolders();
+			this._backSearchDic.Clear();
+			this.ClearSearchResult();
+			this.SearchKey = null;
+			this.SearchAsync(a as string);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnSearch()
+		{
+			if (this.CheckSearchWorking(this.SearchKey, true))
+			{
+				bool isHasFilter = this.IsFilter();
+				this.SearchAsync(this.SearchKey, isHasFilter);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnEnterSearch(KeyEventArgs e)
+		{
+			if (e.Key == Key.Return)
+			{
+				// The key comes straight from the TextBox so the search uses exactly what was
+				// typed.
+				this.SearchKey = ((TextBox)e.Source).Text;
+				this.OnSearch();
+				// IsFilter has already been read inside OnSearch, so this search keeps the filter
+				// flag and only later searches see it cleared.
+				FilterHelper.ResetFilter(this);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnClearSearch()
+		{
+			this._hasFilterCondition = false;
+			FilterHelper.ResetFilter(this);
+			// With no key there is nothing to redo, so only the filter is reset.
+			if (string.IsNullOrEmpty(this.SearchKey))
+			{
+				return;
+			}
+			this.SearchKey = string.Empty;
+			this.OnSearch();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnFilter()
+		{
+			this.OnSearch();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnResetFilter()
+		{
+			// Name matching runs first. The storage search runs only once ReloadAsync invokes its
+			// callback.
+			this.SearchCurrentFolder();
+			this.File.ReloadAsync(this.SearchCurrentStorage);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private async void SearchAsync(string searchText, bool isHasFilter = false)
+		{
+			this._hasFilterCondition = isHasFilter;
+			// SearchData runs off the UI thread. The code after the await updates bound
+			// collections, so it relies on resuming on the calling context.
+			List<DiskBase> list = await Task.Factory.StartNew(() => this.SearchData(searchText, isHasFilter));
+			// The previous search folder is kept so the new one reuses its ResourceIndex and icon.
+			DiskFolder dataRecoveryDataFolderSearch = this.CurrentFolderSearch;
+			this.ClearSearchFolders();
+			this.ClearFolderTree();
+			// With 12 hits the name is "\"12\"" and the display text is "\"12\" " followed by the
+			// "res" text from OfferProvider.
+			this.CurrentFolderSearch = new DiskFolder(dataRecoveryDataFolderSearch.ResourceIndex, string.Format("\"{0}\"", list.Count), string.Format("\"{0}\" {1}", list.Count, DataRecoveryHandler.Instance.DataReHandler.OfferProvider("res")))
+			{
+				DiskIcon = dataRecoveryDataFolderSearch.DiskIcon,
+				ChildrenNumber = list.Count
+			};
+			this.CurrentFolder = this.CurrentFolderSearch;
+			this.FolderTreeSource.Add(this.CurrentFolderSearch);
+			this.Data.ChangeSourceData(list, true);
+			this.SearchingNum = -1;
+			this.RefreshFolderTree();
+			base.UpdateStatus();
+			this.RebuidCurrentFolder();
+			this.UpdateSearchState();
+			// An empty search text means a filter-only search, so the filter window is opened
+			// again.
+			if (string.IsNullOrEmpty(searchText))
+			{
+				this.Navigation.OpenMiddle(new FilterWindow(), false);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SearchCurrentFolder()
+		{
+			this.SearchFolderByName(this.CurrentFolder);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SearchCurrentStorage()
+		{
+			this.SearchFolderByStorage(this.CurrentFolder);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ReloadCurrentFolder()
+		{
+			this.LoadFolderData(this.CurrentFolder);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnDataAllCheckChanged()
+		{
+			bool? diskIsChecked = base.GetAllChecked();
+			IEnumerable<DiskBase> sourceData = this.Data.SourceData;
+			// The tri-state value applies to every source item, not only the visible rows.
+			this.SetChecked(sourceData, diskIsChecked);
+			this.CheckStateChanged?.Invoke(diskIsChecked);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnDataGridSelectionChanged(SelectionChangedEventArgs e)
+		{
+			this.DataSelectedCount = DataRecoveryHandler.Instance.DataReHandler.MakeSelectionCountTitle((ISelectionInfo)e);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetChecked(IEnumerable<DiskBase> source, bool? b)
+		{
+			source.ForEach(delegate(DiskBase a)
+			{
+				a.DiskIsChecked = b;
+			});
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnDataCheckChanged(object obj)
+		{
+			this.CheckStateChanged?.Invoke(null);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ClearSearchState()
+		{
+			this.ClearSearchResult();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SearchFolderByName(DiskFolder folder)
+		{
+			string text = this.SearchKey;
+			this.PrepareSearchFolder();
+			DiskFolder _diskFolder = folder;
+			DiskFolder targetFolder = this.CurrentFolderSearch;
+			// The search folder is attached under the given folder before the parallel pass fills
+			// in its count.
+			_diskFolder.AddChild(targetFolder, true);
+			// Iterations run concurrently, so the shared total is only changed under the lock,
+			// because += is not atomic.
+			Parallel.For(0, this.Data.SourceData.Count(), delegate(int f)
+			{
+				DiskFolder diskFolder = (DiskFolder)this.Data.SourceData.ElementAt(f);
+				List<DiskBase> list = diskFolder.SearchByName(text, _diskFolder, true);
+				if (list.Count > 0)
+				{
+					lock (targetFolder)
+					{
+						targetFolder.ChildrenNumber += list.Count;
+					}
+				}
+			});
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SearchFolderByStorage(DiskFolder folder)
+		{
+			string text = this.SearchKey;
+			// With no search index nothing is searched and UpdateSearchResult is not called.
+			if (this.SearchIndex != null)
+			{
+				// Only index keys whose bits are all set in folder.Source take part. For example,
+				// Source 0x6 matches keys 2, 4 and 6 but not 1 or 3. Keys are cut to 16 bits
+				// before the test.
+				Parallel.ForEach(this.SearchIndex.Keys.Where((int a) => (folder.Source & (ushort)a) == (ushort)a), delegate(int a)
+				{
+					Parallel.ForEach(this.SearchIndex[a], delegate(int b)
+					{
+						((DiskFolder)this.File.GetItem(b)).SearchByNameAndStg(text, folder, true, false, a);
+					});
+				});
+				this.UpdateSearchResult(folder);
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Helper.CharsetDetector.Core.Models.SingleByte.Lithuanian
+{
+	/// <summary>
+	/// Lithuanian model for ISO-8859-10 bytes; only its byte-to-rank map is its own.
+	/// </summary>
+	public class Iso_8859_10_LithuanianModel : LithuanianModel
+	{
+		private static byte[] char_to_order_map;
+	}
+}

@@ -1,0 +1,189 @@
+using CommonRegister.Enums;
+using CommonRegister.Helpers;
+using CommonRegister.Models;
+using System;
+using System.Threading.Tasks;
+
+namespace CommonRegister.ViewModels
+{
+    internal class RegisterViewModelBase
+    {
+        /// <summary>
+        /// Static hooks shared by every view model type. Assigning one replaces the handler for all
+        /// instances, and a null hook is skipped.
+        /// </summary>
+        public static Action<EnumCommonRegisterOperateType, VMArg<object, bool>, ViewDataBase> VMActionProcessStartedWithArg { get; set; }
+
+        public static Action<EnumCommonRegisterOperateType, ViewDataBase> VMActionProcessEnded { get; set; }
+
+        public static Action<EnumResultType, ViewDataBase> VMActionResult { get; set; }
+    }
+    /// <summary>
+    /// T needs a public parameterless constructor. If creating it fails, the error is logged and
+    /// ViewData stays null, and later calls that use ViewData will throw.
+    /// </summary>
+    internal class RegisterViewModelBase<T> : RegisterViewModelBase where T : ViewDataBase
+    {
+        public T ViewData { get; protected set; }
+
+        internal RegisterViewModelBase()
+        {
+            T val = default(T);
+            try
+            {
+                val = (T)Activator.CreateInstance(typeof(T));
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog("Create viewModel Instance exception:{0},type={1}", ex.Message, GetType());
+            }
+            if ((object)val != null)
+            {
+                ViewData = val;
+            }
+        }
+
+        protected int OnVMProcessStarted(EnumCommonRegisterOperateType obj, object arg = null)
+        {
+            ViewData.CurrentOperate = obj;
+            // ReturnObj starts true, so a start handler can veto the operation by setting it to
+            // false.
+            VMArg<object, bool> vMArg = new VMArg<object, bool>(arg)
+            {
+                ReturnObj = true
+            };
+            LogHelper.WriteLog($"ViewModel Process Started: operate={obj},type={GetType()}");
+            VMActionProcessStartedWithArg?.Invoke(obj, vMArg, ViewData);
+            if (!vMArg.ReturnObj)
+            {
+                // A veto returns 200005 and the operation body is not run.
+                return 200005;
+            }
+            return 0;
+        }
+
+        protected void OnVMProcessComplete(EnumCommonRegisterOperateType obj, int res)
+        {
+            ViewData.ResultValue = res;
+            LogHelper.WriteLog($"ViewModel Process Completed: operate={obj},Result Code={res},Result Type={ViewData.ResultType},Class type={GetType()}");
+            VMActionProcessEnded?.Invoke(obj, ViewData);
+        }
+
+        protected virtual void OnVMReturnResult()
+        {
+            VMActionResult?.Invoke(ViewData.ResultType, ViewData);
+        }
+
+        protected bool OnVMNeedStop()
+        {
+            // A pending stop forces 200001, so any non-zero result, whether a stop or an earlier
+            // failure, reports that the caller should stop.
+            if (ViewData.IsStopping)
+            {
+                ViewData.ResultValue = 200001;
+            }
+            return ViewData.ResultValue != 0;
+        }
+
+        /// <summary>
+        /// Always raises started and then completed, even if func throws, in which case the result
+        /// is 200003. The isMultiThread argument is not read here.
+        /// </summary>
+        protected int SyncRunWithEvents(EnumCommonRegisterOperateType oper, Func<int> func, object arg = null, bool isMultiThread = false)
+        {
+            int num = 0;
+            try
+            {
+                num = OnVMProcessStarted(oper, arg);
+                if (num == 0 && func != null)
+                {
+                    num = func();
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog($"RunAction {oper} Exception:{ex.Message},type={GetType()}");
+                num = 200003;
+            }
+            OnVMProcessComplete(oper, num);
+            return num;
+        }
+
+        protected void MultiThreadRun(EnumCommonRegisterOperateType oper, Func<int> func, object arg = null)
+        {
+            Task.Factory.StartNew(delegate
+            {
+                SyncRunWithEvents(oper, func, arg, true);
+            });
+        }
+
+        /// <summary>
+        /// The IsRunning check and the set inside the task are separate steps, so two calls close
+        /// together can both pass the check before either task sets the flag.
+        /// </summary>
+        private void SingleThreadRun(Func<int> func)
+        {
+            if (ViewData.IsRunning)
+            {
+                LogHelper.WriteLog("the method " + func.Method.Name + " of " + GetType().Name + " will not run.Because this is running now.");
+            }
+            else
+            {
+                Task.Factory.StartNew(delegate
+                {
+                    ViewData.IsRunning = true;
+                    ViewData.IsStopping = false;
+                    ViewData.ResultValue = 0;
+                    int num = 0;
+                    try
+                    {
+                        num = func();
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.WriteErrorLog("RunAction " + func.Method.Name + " Exception:" + ex.Message + ",type=" + GetType().Name);
+                        num = 200003;
+                    }
+                    ViewData.IsRunning = false;
+                    // A stop requested while func ran overrides its result with 200001.
+                    if (ViewData.IsStopping)
+                    {
+                        num = 200001;
+                    }
+                    ViewData.IsStopping = false;
+                    ViewData.ResultValue = num;
+                    // The result hook fires only after IsRunning is cleared, so a handler may
+                    // start the next run.
+                    OnVMReturnResult();
+                });
+            }
+        }
+
+        protected void RunSingleStepMethod(EnumCommonRegisterOperateType operateType, Func<int> method)
+        {
+            SingleThreadRun(() => SyncRunWithEvents(operateType, () => method()));
+        }
+
+        /// <summary>
+        /// The flag is set before act runs, so a running task sees the stop even if act is slow.
+        /// Exceptions from act are discarded.
+        /// </summary>
+        protected void StopInTask(Action act, bool isShowCancel)
+        {
+            if (isShowCancel)
+            {
+                ViewData.IsStopping = true;
+            }
+            Task.Factory.StartNew(delegate
+            {
+                try
+                {
+                    act?.Invoke();
+                }
+                catch
+                {
+                }
+            });
+        }
+    }
+}
