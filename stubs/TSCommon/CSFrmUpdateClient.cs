@@ -85,18 +85,18 @@ namespace TSCommon
             }
         }
 
-        /// <summary>Copies the package into the temp folder. A download already running is left to finish.</summary>
+        /// <summary>Copies the package into the temp folder. A download already running (even one just cancelled) goes on instead.</summary>
         public void Download()
         {
             string source;
             lock (_lock)
             {
+                _cancel = false;
                 if (_downloading)
                 {
                     return;
                 }
                 _downloading = true;
-                _cancel = false;
                 _downloadedFile = null;
                 _updateInfo.TryGetValue("Package", out source);
                 source = source == null ? null : Path.Combine(Path.GetDirectoryName(_infoFile), source);
