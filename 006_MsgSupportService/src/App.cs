@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Threading;
+using AnalyticsService;
+using MsgSupportService.Properties;
 using System.Windows;
 using ProtoBuf;
 
@@ -7,6 +10,8 @@ namespace MsgSupportService
 {
 	public class App : Application
 	{
+		private static GAPipeServer s_server;
+
 		/// <summary>
 		/// WPF requires an STA thread for the application and its windows.
 		/// </summary>
@@ -19,25 +24,18 @@ namespace MsgSupportService
 
 		protected override void OnStartup(StartupEventArgs e)
 		{
+			base.OnStartup(e);
+			string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Settings.Default.GALogFile);
+			s_server = new GAPipeServer(Settings.Default.PipeName, new GAService(logFile));
+			new Thread(() => s_server.Run(HandlePipeMessage)) { IsBackground = true }.Start();
 		}
 
 		private static void HandlePipeMessage(GAPipeMsg msg)
 		{
-		}
-
-		/// <summary>
-		/// Returns null for null input instead of throwing; callers must null-check the result,
-		/// since an empty array still yields a default-valued instance.
-		/// </summary>
-		private static T DeserializeMessage<T>(byte[] data) where T : class
-		{
-			if (data == null)
+			s_server.Handle(msg);
+			if (msg != null && msg.IsExit)
 			{
-				return null;
-			}
-			using (MemoryStream stream = new MemoryStream(data))
-			{
-				return Serializer.Deserialize<T>(stream);
+				Current.Dispatcher.BeginInvoke(new Action(() => Current.Shutdown()));
 			}
 		}
 	}
