@@ -1,3 +1,4 @@
+using System;
 using System.Configuration;
 using System.Runtime.CompilerServices;
 
@@ -18,6 +19,7 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         static AppConfigHelper()
         {
+            Instance = new AppConfigHelper();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private AppConfigHelper()
@@ -26,6 +28,12 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Init(string exePath)
         {
+            lock (locker)
+            {
+                _filePate = exePath;
+                _configuration = ConfigurationManager.OpenExeConfiguration(exePath);
+                IsRegister = GetAppSettingValue("IsRegister", false);
+            }
         }
         /// <summary>
         /// Not read by Instance, which is a getter-only auto-property with its own backing field.
@@ -42,7 +50,22 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public T GetAppSettingValue<T>(string key, T defaultValue)
         {
-            return default(T);
+            lock (locker)
+            {
+                KeyValueConfigurationElement element = _configuration.AppSettings.Settings[key];
+                if (string.IsNullOrEmpty(element?.Value))
+                {
+                    return defaultValue;
+                }
+                try
+                {
+                    return (T)Convert.ChangeType(element.Value, typeof(T));
+                }
+                catch (FormatException)
+                {
+                    return defaultValue;
+                }
+            }
         }
         /// <summary>
         /// Values are passed as strings, so callers convert them before storing.
@@ -50,6 +73,19 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetAppSettingValue(string key, string value)
         {
+            lock (locker)
+            {
+                KeyValueConfigurationCollection settings = _configuration.AppSettings.Settings;
+                if (settings[key] == null)
+                {
+                    settings.Add(key, value);
+                }
+                else
+                {
+                    settings[key].Value = value;
+                }
+                _configuration.Save(ConfigurationSaveMode.Modified);
+            }
         }
     }
 }

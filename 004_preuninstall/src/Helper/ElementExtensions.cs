@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Media;
 
 namespace preuninstall.Helper
 {
@@ -13,6 +15,15 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static T FindVisualParent<T>(this object obj) where T : FrameworkElement
         {
+            DependencyObject current = obj as DependencyObject;
+            while (current != null)
+            {
+                current = VisualTreeHelper.GetParent(current);
+                if (current is T found)
+                {
+                    return found;
+                }
+            }
             return null;
         }
         /// <summary>
@@ -22,12 +33,25 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<T> FindVisualTree<T>(this object obj) where T : FrameworkElement
         {
-            return null;
+            List<T> list = new List<T>();
+            if (obj is DependencyObject parent)
+            {
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+                {
+                    DependencyObject child = VisualTreeHelper.GetChild(parent, i);
+                    if (child is T found)
+                    {
+                        list.Add(found);
+                    }
+                    list.AddRange(child.FindVisualTree<T>());
+                }
+            }
+            return list;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static T FindVisualTree<T>(this object obj, string name) where T : FrameworkElement
         {
-            return null;
+            return obj.FindVisualTree<T>().FirstOrDefault(e => e.Name == name);
         }
         /// <summary>
         /// This walks the logical tree instead of the visual tree. The two can differ, for example
@@ -36,17 +60,38 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static T FindLogicalParent<T>(this object obj) where T : FrameworkElement
         {
+            DependencyObject current = obj as DependencyObject;
+            while (current != null)
+            {
+                current = LogicalTreeHelper.GetParent(current);
+                if (current is T found)
+                {
+                    return found;
+                }
+            }
             return null;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<T> FindLogicalTree<T>(this object obj) where T : FrameworkElement
         {
-            return null;
+            List<T> list = new List<T>();
+            if (obj is DependencyObject parent)
+            {
+                foreach (object child in LogicalTreeHelper.GetChildren(parent))
+                {
+                    if (child is T found)
+                    {
+                        list.Add(found);
+                    }
+                    list.AddRange(child.FindLogicalTree<T>());
+                }
+            }
+            return list;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static T FindLogicalTree<T>(this object obj, string name) where T : FrameworkElement
         {
-            return null;
+            return obj.FindLogicalTree<T>().FirstOrDefault(e => e.Name == name);
         }
     }
 }

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using TS.MsgSupport;
-using TS.Json;
-using TS.Downloader.Helper;
+using MsgSupportService;
 using System.Net.NetworkInformation;
-using TS.MvvmLight.Mini;
+using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using TS.Downloader.Enums;
 
 namespace preuninstall.Helper
 {
@@ -58,6 +56,7 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static async void UpdateGAInfo(string appName)
         {
+            Dimension = string.Format("App={0}$IsRegistered={1}$Version={2}", appName, AppConfigHelper.Instance.IsRegister, AppVersion);
         }
         /// <summary>
         /// When no label is given, the string "Null" is sent rather than a null reference.
@@ -65,25 +64,44 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SendGA(GACategory category, GAction action, string label = "Null", bool isExit = false)
         {
+            GAInfo info = NewInfo(category, action);
+            info.Label = label;
+            MsgSupportClient.Send(new GAPipeMsg { Info = info, IsExit = isExit });
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SendGA(GACoreFuncName funcName, GACoreEventType eventType, GACategory category, GAction action)
         {
+            GAInfo info = NewInfo(category, action);
+            info.CoreFuncName = funcName.ToString();
+            info.EventType = eventType.ToString();
+            MsgSupportClient.Send(new GAPipeMsg { GAType = GAType.CoreFunc, Info = info });
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GenerateSiteConfig()
         {
+            SiteConfig = new Dictionary<string, bool>(_siteConfigMapToIsSupport ?? new Dictionary<string, bool>());
+        }
+        /// <summary>
+        /// The action goes without its "{category}_" prefix.
+        /// </summary>
+        private static GAInfo NewInfo(GACategory category, GAction action)
+        {
+            return new GAInfo { Pid = Pid, Category = category.ToString(), Action = action.ToString().Replace($"{category}_", ""), Dimension = Dimension };
         }
         #region 静态构造函数
         [MethodImpl(MethodImplOptions.NoInlining)]
         static GaHelper()
         {
+            AppVersion = newVersion;
+            Pid = Process.GetCurrentProcess().Id;
+            GenerateSiteConfig();
         }
         #endregion
         #region 释放资源
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Dispose()
         {
+            MsgSupportClient.Close();
         }
         #endregion
     }
