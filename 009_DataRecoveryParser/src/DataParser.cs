@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using DataRecoveryParser.Extensions;
 using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
 
@@ -56,13 +55,13 @@ namespace DataRecoveryParser
                     continue;
                 // Drops unknown-format volumes under 16 MiB (16777216) that are not lost
                 // partitions.
-                if (t.SystemType == FileSystemType.FILESYSTEM_UNKOWN && !t.IsLostPartition && t.TotalSize < 16777216)
+                if (t.SystemType == FileSystemType.FILESYSTEM_UNKNOWN && !t.IsLostPartition && t.TotalSize < 16777216)
                     continue;
                 // The limit here is 128 MiB (134217728). An unknown or lost volume is kept only if
                 // it starts below 128 MiB and is larger than 128 MiB, or starts above 128 MiB and
                 // is larger than 100 MiB. For example, offset 1 MiB with size 120 MiB is dropped,
                 // and offset 200 MiB with size 120 MiB is kept.
-                if ((t.SystemType == FileSystemType.FILESYSTEM_UNKOWN || t.IsLostPartition)
+                if ((t.SystemType == FileSystemType.FILESYSTEM_UNKNOWN || t.IsLostPartition)
                     && (t.DiskOffset >= 134217728 || t.TotalSize <= 134217728)
                     && (t.DiskOffset <= 134217728 || t.TotalSize <= 104857600)) continue;
                 if (t.IsLostPartition && t.TotalSize < 104857600) continue;//丢失分区过滤掉小于100M的分区
@@ -85,7 +84,7 @@ namespace DataRecoveryParser
                         p.Name = string.Empty;
                         p.LostIndex = lostIndex++; p.MountPoint = string.Format("LostPartition-{0}:", p.LostIndex);
                     }
-                    else p.PartitionType = p.SystemType == FileSystemType.FILESYSTEM_UNKOWN ? DiskPartitionType.LocalUnknow : DiskPartitionType.Local;
+                    else p.PartitionType = p.SystemType == FileSystemType.FILESYSTEM_UNKNOWN ? DiskPartitionType.LocalUnknow : DiskPartitionType.Local;
                     return p;
                 }).ToList();
 
@@ -113,7 +112,7 @@ namespace DataRecoveryParser
                         p.Name = string.Empty;
                         p.LostIndex = lostIndex++; p.MountPoint = string.Format("LostPartition-{0}:", p.LostIndex);
                     }
-                    else p.PartitionType = p.DiskDeviceType == DiskDeviceType.DEV_CAMERA ? DiskPartitionType.Camera : p.SystemType == FileSystemType.FILESYSTEM_UNKOWN ? DiskPartitionType.ExternalUnknow : DiskPartitionType.External;
+                    else p.PartitionType = p.DiskDeviceType == DiskDeviceType.DEV_CAMERA ? DiskPartitionType.Camera : p.SystemType == FileSystemType.FILESYSTEM_UNKNOWN ? DiskPartitionType.ExternalUnknow : DiskPartitionType.External;
                     return p;
                 }).ToList();
 
@@ -122,7 +121,7 @@ namespace DataRecoveryParser
             {
                 // Unlike the internal unmounted partitions, external ones keep their Camera,
                 // ExternalUnknow or External type.
-                p.PartitionType = p.DiskDeviceType == DiskDeviceType.DEV_CAMERA ? DiskPartitionType.Camera : p.SystemType == FileSystemType.FILESYSTEM_UNKOWN ? DiskPartitionType.ExternalUnknow : DiskPartitionType.External;
+                p.PartitionType = p.DiskDeviceType == DiskDeviceType.DEV_CAMERA ? DiskPartitionType.Camera : p.SystemType == FileSystemType.FILESYSTEM_UNKNOWN ? DiskPartitionType.ExternalUnknow : DiskPartitionType.External;
                 p.Name = string.IsNullOrWhiteSpace(p.Name) ? string.Empty : p.Name;
                 p.UnmountedIndex = unmountIndex++; p.MountPoint = string.Format("UnmountedPartition-{0}:", p.UnmountedIndex);
                 p.IsUnmountedPartition = true;

@@ -1,7 +1,6 @@
 using System;
 using DataRecoveryParser.Helper;
 using ProtoBuf;
-using DataRecoveryParser.Extensions;
 
 namespace DataRecoveryParser.Models
 {

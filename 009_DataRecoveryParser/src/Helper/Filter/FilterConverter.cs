@@ -41,38 +41,38 @@ namespace DataRecoveryParser.Helper.Filter
         /// </summary>
         private static readonly Dictionary<FolderType, FilterFileFormatType> _dictFileFormatType = new Dictionary<FolderType, FilterFileFormatType>()
         {
-            {FolderType.All, FilterFileFormatType.All},
-            {FolderType.Picture, FilterFileFormatType.Photo},
+            {FolderType.AllType, FilterFileFormatType.All},
+            {FolderType.Photo, FilterFileFormatType.Photo},
             {FolderType.Document, FilterFileFormatType.Document},
             {FolderType.Video, FilterFileFormatType.Video},
             {FolderType.Audio, FilterFileFormatType.Audio},
             {FolderType.Archive, FilterFileFormatType.Archive},
-            {FolderType.Email, FilterFileFormatType.Email},
-            {FolderType.Html, FilterFileFormatType.WebFile},
-            {FolderType.Others, FilterFileFormatType.Others},
-            {FolderType.NoExt, FilterFileFormatType.NoExt}
+            {FolderType.Mail, FilterFileFormatType.Email},
+            {FolderType.WebFile, FilterFileFormatType.WebFile},
+            {FolderType.Other, FilterFileFormatType.Others},
+            {FolderType.NoExtension, FilterFileFormatType.NoExt}
         };
 
         private static readonly Dictionary<FileStatusType, FilterFileStatusType> _dictFileStatusType = new Dictionary<FileStatusType, FilterFileStatusType>()
         {
-            {FileStatusType.All, FilterFileStatusType.All},
-            {FileStatusType.Normal, FilterFileStatusType.ExistingFiles},
-            {FileStatusType.Tag, FilterFileStatusType.TagFiles},
-            {FileStatusType.End, FilterFileStatusType.End},
-            {FileStatusType.Lost, FilterFileStatusType.LostFiles},
-            {FileStatusType.Raw, FilterFileStatusType.RAWFiles}
+            {FileStatusType.AllStatus, FilterFileStatusType.All},
+            {FileStatusType.ExistFile, FilterFileStatusType.ExistingFiles},
+            {FileStatusType.FileWithTag, FilterFileStatusType.TagFiles},
+            {FileStatusType.DeleteFile, FilterFileStatusType.End},
+            {FileStatusType.LostLocation, FilterFileStatusType.LostFiles},
+            {FileStatusType.RawFile, FilterFileStatusType.RAWFiles}
         };
 
         private static readonly Dictionary<FileSizeType, FilterFileSizeType> _dictFileSizeType = new Dictionary<FileSizeType, FilterFileSizeType>()
         {
-            {FileSizeType.All, FilterFileSizeType.All},
-            {FileSizeType.Byte0_512K, FilterFileSizeType.Size0_512K},
-            {FileSizeType.KB512_1MB, FilterFileSizeType.Size512K_1M},
-            {FileSizeType.MB1_10MB, FilterFileSizeType.Size1M_10M},
-            {FileSizeType.MB10_100MB, FilterFileSizeType.Size10M_100M},
-            {FileSizeType.MB100_500MB, FilterFileSizeType.Size100M_500M},
-            {FileSizeType.MB500_1GB, FilterFileSizeType.Size500M_1G},
-            {FileSizeType.GB1AndMore, FilterFileSizeType.Size1GMore},
+            {FileSizeType.AllSize, FilterFileSizeType.All},
+            {FileSizeType.Size_0_512KB, FilterFileSizeType.Size0_512K},
+            {FileSizeType.Size_512KB_1MB, FilterFileSizeType.Size512K_1M},
+            {FileSizeType.Size_1MB_10MB, FilterFileSizeType.Size1M_10M},
+            {FileSizeType.Size_10MB_100MB, FilterFileSizeType.Size10M_100M},
+            {FileSizeType.Size_100MB_500MB, FilterFileSizeType.Size100M_500M},
+            {FileSizeType.Size_500MB_1GB, FilterFileSizeType.Size500M_1G},
+            {FileSizeType.Size_Greater_1GB, FilterFileSizeType.Size1GMore},
         };
         #endregion
 
@@ -109,7 +109,7 @@ namespace DataRecoveryParser.Helper.Filter
             // non-blank tag name counts as a tag file, and everything else counts as RAW.
             if (isDeepScan)
             {
-                if (diskFile.TagType != TagType.None && !string.IsNullOrWhiteSpace(diskFile.TagName))
+                if (diskFile.TagType != TagsType.None && !string.IsNullOrWhiteSpace(diskFile.TagName))
                 {
                     return FilterFileStatusType.TagFiles;
                 }

@@ -414,9 +414,9 @@ namespace DataRecoveryParser.Helper.Filter
                 Parallel.ForEach(values, o =>
                 {
                     DiskFile file = DataParseHelper.FileDic[o];
-                    // Files whose tag type is All or whose tag name is blank never match a
+                    // Files whose tag type is None or whose tag name is blank never match a
                     // selection.
-                    if (file.TagType != TagsType.All && tagsDict.ContainsKey(file.TagType)
+                    if (file.TagType != TagsType.None && tagsDict.ContainsKey(file.TagType)
                         && !string.IsNullOrWhiteSpace(file.TagName) && tagsDict[file.TagType].ContainsKey(file.TagName))
                     {
                         filterFileDict.TryAdd(file.Id, file);
