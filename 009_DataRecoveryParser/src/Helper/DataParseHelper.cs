@@ -67,8 +67,9 @@ namespace DataRecoveryParser.Helper
 
         /// <summary>
         /// Reads one scan buffer of the engine (a DiskDataWrapper) into FileDic and
-        /// FilterKeyFileDic. The base filter keys files by their status; otherwise the deep-scan
-        /// rules apply (tag or RAW status, creation time as Today).
+        /// FilterKeyFileDic. A filter key sent by the engine is kept; else the key is built here,
+        /// by the base rules or, when isBaseFilter is false, the deep-scan rules (tag or RAW
+        /// status, creation time as Today).
         /// </summary>
         public static void ParseBuffer(byte[] buffer, bool isBaseFilter)
         {
@@ -95,7 +96,7 @@ namespace DataRecoveryParser.Helper
                 {
                     if (file == null) continue;
                     file.Id = Interlocked.Increment(ref _fileId);
-                    file.FilterKey = file.GetFilterKey(!isBaseFilter);
+                    if (file.FilterKey == 0) file.FilterKey = file.GetFilterKey(!isBaseFilter);
                     FileDic[file.Id] = file;
                     if (!FilterKeyFileDic.TryGetValue(file.FilterKey, out var ids))
                     {
