@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using IxdeNia.Helpers.Context;
-using IxdeNia.ViewModel;
 
 namespace IxdeNia.Helpers
 {

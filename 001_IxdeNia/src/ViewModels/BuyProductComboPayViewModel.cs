@@ -7,7 +7,6 @@ using System.Windows;
 using IxdeNia.Helpers;
 using IxdeNia.Helpers.Context;
 using IxdeNia.Models;
-using IxdeNia.Pages;
 using IxdeNia.Properties;
 using IxdeNia.Services;
 

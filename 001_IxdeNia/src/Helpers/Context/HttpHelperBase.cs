@@ -124,7 +124,7 @@ namespace IxdeNia.Helpers.Context
                         // whether to request again.
                         if ((int)taskret.Result.StatusCode == TooManyRequests)
                         {
-                            AidedBase.LogProt?.Info("GetProduct  status:", TooManyRequests);
+                            AidedBase.LogProt?.Info("GetProduct  status:" + TooManyRequests);
                             if (taskret.Result.Headers.Contains("Retry-After"))
                             {
                                 // This parses only the seconds form of Retry-After; a date value

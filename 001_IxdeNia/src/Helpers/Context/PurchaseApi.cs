@@ -1,3 +1,5 @@
+using IxdeNia.Properties;
+
 namespace IxdeNia.Helpers.Context
 {
     /// <summary>
@@ -12,8 +14,8 @@ namespace IxdeNia.Helpers.Context
 
         static PurchaseApi()
         {
-            HttpUrl = "https://data-service.vendor.example";
-            HttpUrlCommon= "https://apis.brand.example";     
+            HttpUrl = Settings.Default.HttpUrl;
+            HttpUrlCommon= Settings.Default.HttpUrlCommon;     
             bool icheck = ContextHelper.IsTestEnv();
             // Records the environment choice in AidedBase as a side effect of first touching these
             // URLs.
@@ -22,8 +24,8 @@ namespace IxdeNia.Helpers.Context
             {                                            
                 // The test data service URL uses plain http, so it bypasses the TLS settings made
                 // in HttpHelperBase.
-                HttpUrl = "http://data-service-test.vendor.example";
-                HttpUrlCommon = "https://apis-test.vendor.example";
+                HttpUrl = Settings.Default.TestHttpUrl;
+                HttpUrlCommon = Settings.Default.TestHttpUrlCommon;
             }
         }
     }

@@ -1,6 +1,5 @@
 using IxdeNia.Helpers;
 using IxdeNia.Helpers.Context;
-using IxdeNia.Resources;
 
 namespace IxdeNia.ViewModels.LinkText
 {
