@@ -49,6 +49,19 @@ namespace CommonRegister.Enums
         [Description("Expired")]
         Expired = 200017,
         [Description("Cracked")]
-        Cracked = 200018
+        Cracked = 200018,
+        [Description("Success")]
+        Passed = Success,
+        [Description("Success")]
+        Suc = Success,
+        /// <summary>
+        /// No answer or an HTTP error status: counted as a network error.
+        /// </summary>
+        [Description("NetworkError")]
+        HttpFailed = NetworkError,
+        [Description("HttpAnalysisResponseError")]
+        HttpAnalysisResponseError = 200019,
+        [Description("HttpAccessTokenIsNull")]
+        HttpAccessTokenIsNull = 200020
     }
 }

@@ -133,7 +133,7 @@ namespace CommonRegister.Helpers
         /// GA回调统计函数 
         /// </summary>
         public static Action<string, string,string> GACollectAction;
-        internal static void OnRegisterStateChanged(RegisterResult r,RegisterInfoModel rim)
+        internal static void OnRegisterStateChanged(RegisterResult r,RegisterInfoModel rim = null)
         {
             TryInvoke(() =>
             {

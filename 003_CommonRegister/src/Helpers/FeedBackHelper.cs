@@ -4,7 +4,7 @@ using System.Windows;
 using System.Globalization;
 using CommonRegister.ViewModels;
 using CommonRegister.Views;
-using TSICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using CommonRegister.Helpers;
 
 namespace CommonRegister.Helpers

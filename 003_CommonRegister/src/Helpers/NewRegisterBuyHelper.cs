@@ -99,7 +99,7 @@ namespace CommonRegister.Helpers
             {
                 if (IsTestEnv) return "https://account-test-api.melrivio.cn";
                 if (IsStageEnv) return "https://account-stage-api.melrivio.cn";
-                return _accountDomain;
+                return string.IsNullOrEmpty(_accountDomain) ? Properties.Settings.Default.AccountDomain : _accountDomain;
             }
             set => _accountDomain = value;
         }

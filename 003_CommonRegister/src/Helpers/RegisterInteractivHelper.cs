@@ -1,4 +1,3 @@
-using CommonRegister.Buy;
 using CommonRegister.Enums;
 using CommonRegister.Models;
 using CommonRegister.ViewModels;

@@ -6,7 +6,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
-using DllWrapper.HardInfo;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using System.Windows.Controls;
@@ -15,7 +14,6 @@ using TS.Base;
 using CommonRegister.ViewModels;
 using CommonRegister.Models;
 using CommonRegister.HelpersInternal;
-using TS.MvvmLight.Extensions;
 
 namespace CommonRegister.Helpers
 {

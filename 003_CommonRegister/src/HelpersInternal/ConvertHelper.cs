@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using CommonRegister.ViewModels;
 using System.Windows;
 using CommonRegister.Models.HttpJsons;
-using TsMvvmlight.MessageExNS;
 using CommonRegister.Models;
 using CommonRegister.Enums;
 using System.Security.Cryptography;

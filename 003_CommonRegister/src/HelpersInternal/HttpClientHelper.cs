@@ -7,10 +7,9 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Windows.Forms;
-using RegisterAndLog;
+using CommonRegister.Enums;
 using System.Net;
 using System.Threading;
-using CommonRegister.Models.JsonHelperModel;
 using CommonRegister.Helpers;
 using CommonRegister.Properties;
 

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using TS.Base.Controls;
 
 namespace CommonRegister.HelpersInternal
 {

@@ -3,7 +3,6 @@ using CommonRegister.Views;
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Media;
-using System.Windows.TS.AttachedProperty;
 
 namespace CommonRegister.HelpersInternal
 {

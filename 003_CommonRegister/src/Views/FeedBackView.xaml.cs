@@ -270,7 +270,7 @@ namespace CommonRegister.Views
             {
                 //获取文件夹中所有文件列表，不获取文件夹
                 string[] filenames = Directory.GetFiles(filesPath);
-                using (TSICSharpCode.SharpZipLib.Zip.ZipOutputStream s = new TSICSharpCode.SharpZipLib.Zip.ZipOutputStream(System.IO.File.Create(zipFileName)))
+                using (ICSharpCode.SharpZipLib.Zip.ZipOutputStream s = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(System.IO.File.Create(zipFileName)))
                 {
                     //压缩比设置为 9
                     s.SetLevel(9);
@@ -278,7 +278,7 @@ namespace CommonRegister.Views
 
                     foreach (string file in filenames)
                     {
-                        TSICSharpCode.SharpZipLib.Zip.ZipEntry entry = new TSICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetFileName(file));
+                        ICSharpCode.SharpZipLib.Zip.ZipEntry entry = new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetFileName(file));
                         entry.DateTime = DateTime.Now;
                         s.PutNextEntry(entry);
 

@@ -1,4 +1,3 @@
-using CommonRegister.Globals;
 using CommonRegister.Helpers;
 using CommonRegister.HelpersInternal;
 using CommonRegister.ViewModels;

@@ -1,4 +1,4 @@
-using CommonRegister.DllWrapper;
+using Weblog = DllWrapper.Weblog;
 using CommonRegister.Helpers;
 using CommonRegister.HelpersInternal;
 using CommonRegister.ViewModels;

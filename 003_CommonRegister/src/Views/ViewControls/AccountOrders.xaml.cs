@@ -1,4 +1,3 @@
-using CommonRegister.DllWrapper;
 using CommonRegister.Helpers;
 using CommonRegister.Models;
 using CommonRegister.Models.HttpJsons;
@@ -44,7 +43,7 @@ namespace CommonRegister.Views.ViewControls
                 // Re-enables the refresh control once the request ends, whatever the result.
                 ctlNoData.IsEnabled = true;
                 LoadData();
-                if(viewData.ResultType == ResultType.Success)
+                if(viewData.ResultType == Enums.EnumResultType.Success)
                 {
                     CommonUrlAction.OnGACollect("PageOfOrders", "ResultOfInfoLoadForOrders", "InfoLoadSuc");
                 }

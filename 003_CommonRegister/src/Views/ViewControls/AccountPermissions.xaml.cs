@@ -1,11 +1,8 @@
-using CommonRegister.DllWrapper;
-using CommonRegister.Globals;
 using CommonRegister.Helpers;
 using CommonRegister.Models;
 using CommonRegister.Models.HttpJsons;
 using CommonRegister.ViewModels;
 using CommonRegister.ViewModels.NewRegister;
-using CommonRegister.Visual;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -53,7 +50,7 @@ namespace CommonRegister.Views.ViewControls
                 // Re-enables the refresh control once the request ends, whatever the result.
                 ctlNoData.IsEnabled = true;
                 LoadData();
-                if (viewData.ResultType == ResultType.Success)
+                if (viewData.ResultType == Enums.EnumResultType.Success)
                 {
                     CommonUrlAction.OnGACollect("PageOfProductPermission", "ResultOfInfoLoadForProductPermit", "InfoLoadSuc");
                 }
