@@ -95,7 +95,7 @@ namespace CommonRegister.Web
     }
 
     [ComImport, Guid("34A715A0-6587-11D0-924A-0020AFC7AC4D"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FHidden)]
-    interface DWebBrowserEvents2
+    public interface DWebBrowserEvents2
     {
         [DispId(259)]
         void DocumentComplete([In, MarshalAs(UnmanagedType.IDispatch)] object pDisp, [In] ref object URL);
