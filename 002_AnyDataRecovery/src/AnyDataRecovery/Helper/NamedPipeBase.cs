@@ -55,14 +55,65 @@ namespace AnyDataRecovery.Helper
 
         public string ExePath
         {
+            // The engine's path comes from the appSettings key "DataRecoveryParserPath" when set.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return FileHelper.GetFullPath("DataRecoveryParser.exe"); }
+            get { return FileHelper.GetFullPath(AppConfigHelper.Instance.GetAppSettingValue("DataRecoveryParserPath", "DataRecoveryParser.exe")); }
         }
 
+        /// <summary>
+        /// Base names; each subclass appends its suffix, so every helper process gets its own pair of
+        /// pipes. The client writes requests to WritePipeName and reads replies from ReadPipeName.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected NamedPipeBase()
+        {
+            ProcessName = System.IO.Path.GetFileNameWithoutExtension(ExePath);
+            WritePipeName = "AnyDataRecovery" + Process.GetCurrentProcess().Id + "Write";
+            ReadPipeName = "AnyDataRecovery" + Process.GetCurrentProcess().Id + "Read";
+        }
+
+        /// <summary>
+        /// Starts the helper process when none runs and connects both pipes (byte mode). The process
+        /// gets the two pipe names as "-WritePipe=name" (it reads requests there) and "-ReadPipe=name"
+        /// (it writes replies there) after the subclass's arguments, and creates both pipes as server.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual bool InitPipe()
         {
-            return true;
+            if (_writePipe != null && _writePipe.IsConnected && _readPipe != null && _readPipe.IsConnected)
+                return true;
+            if (!CheckProcess())
+                return false;
+            _writePipe = new NamedPipeClientStream(".", WritePipeName, PipeDirection.Out);
+            _readPipe = new NamedPipeClientStream(".", ReadPipeName, PipeDirection.In);
+            return ConnectPipe(_writePipe, TimeOut) && ConnectPipe(_readPipe, TimeOut);
+        }
+
+        /// <summary>
+        /// Requests are UTF-8 JSON objects written one after another with no separator; each reply
+        /// is one UTF-8 JSON object ended by a line feed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void MSGListening(out PipeReturnResult result)
+        {
+            result = Newtonsoft.Json.JsonConvert.DeserializeObject<PipeReturnResult>(ReadLine());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void MSGListening<T>(out PipeReturnResult<T> result)
+        {
+            result = Newtonsoft.Json.JsonConvert.DeserializeObject<PipeReturnResult<T>>(ReadLine());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string ReadLine()
+        {
+            var bytes = new System.Collections.Generic.List<byte>();
+            var buffer = new byte[1];
+            // One byte at a time, so nothing after the line feed is taken from the pipe.
+            while (_readPipe.Read(buffer, 0, 1) == 1 && buffer[0] != (byte)'\n')
+                bytes.Add(buffer[0]);
+            return Encoding.UTF8.GetString(bytes.ToArray());
         }
 
         protected readonly object _synLock = new object();
@@ -70,7 +121,7 @@ namespace AnyDataRecovery.Helper
         //资源释放锁，非线程安全可重入
         protected readonly object _disposeLock = new object();
 
-        public int TimeOut { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public int TimeOut { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; } = 10000;
         public int? ExitCode { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] protected set; }
 
         [SecurityCritical]
@@ -187,7 +238,7 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual bool StartProcess()
         {
-            _process = new ProcessEx(this.ExePath, this.Arguments);
+            _process = new ProcessEx(this.ExePath, $"{this.Arguments} \"{ProductInfo.WritePipe}={this.WritePipeName}\" \"{ProductInfo.ReadPipe}={this.ReadPipeName}\"");
 
             _process.OnExitedEvent += _process_OnExitedEvent;
 

@@ -25,6 +25,38 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         private NamedPipeDiskPreview()
         {
+            InitPipe();
+        }
+
+        /// <summary>The map this process shares with its engine process, named after its pipes.</summary>
+        private string MapName => ReadPipeName + "Map";
+
+        /// <summary>
+        /// The map is created before the process starts, since the arguments name it; 64 MiB bound the
+        /// bytes one preview can hand back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool InitPipe()
+        {
+            if (memoryMappedFile == null)
+            {
+                memoryMappedFile = MemoryMappedFile.CreateNew(MapName, 64L << 20);
+                viewStream = memoryMappedFile.CreateViewStream();
+            }
+            return base.InitPipe();
+        }
+
+        /// <summary>
+        /// Sends a command whose request was written into the map from offset 0 up to the view's
+        /// position, and waits for the reply.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private CommandResult SendCommand(Command command)
+        {
+            if (!InitPipe())
+                return CommandResult.NoConnection;
+            var reply = SendMsg(Newtonsoft.Json.JsonConvert.SerializeObject(new CommandMethod { Cmd = (int)command, Length = (int)viewStream.Position }));
+            return reply == null ? CommandResult.NoConnection : (CommandResult)reply.Err_code;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         [SecurityCritical]
@@ -91,9 +123,8 @@ namespace AnyDataRecovery.Helper
                 stringBuilder.Append("\"");
                 stringBuilder.Append(ProductInfo.UseMemoryMappedFile);
                 stringBuilder.Append("=");
-                // The child process gets the map's handle as decimal text. The map must already
-                // exist when this getter is read, or it throws.
-                stringBuilder.Append(memoryMappedFile.SafeMemoryMappedFileHandle.DangerousGetHandle().ToInt32());
+                // The child process gets the map's name and opens it itself.
+                stringBuilder.Append(MapName);
                 stringBuilder.Append("\"");
                 return stringBuilder.ToString();
             }

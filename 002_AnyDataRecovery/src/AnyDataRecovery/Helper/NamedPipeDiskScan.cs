@@ -147,8 +147,7 @@ namespace AnyDataRecovery.Helper
             }
         }
         /// <summary>
-        /// Same layout as the preview arguments, plus SkipPreview and ModeScan. It reads the map
-        /// handle, so the map must exist first.
+        /// Same layout as the preview arguments, plus SkipPreview and ModeScan.
         /// </summary>
         public override string Arguments
         {
@@ -170,7 +169,7 @@ namespace AnyDataRecovery.Helper
                 stringBuilder.Append("\"");
                 stringBuilder.Append(ProductInfo.UseMemoryMappedFile);
                 stringBuilder.Append("=");
-                stringBuilder.Append(memoryMappedFile.SafeMemoryMappedFileHandle.DangerousGetHandle().ToInt32());
+                stringBuilder.Append(MapName);
                 stringBuilder.Append("\"");
                 return stringBuilder.ToString();
             }
@@ -226,6 +225,8 @@ namespace AnyDataRecovery.Helper
             {
                 // Stop runs first, while the base state and the map are still in place.
                 Stop();
+                cancellationTokenSource?.Cancel();
+                cancellationTokenSource = null;
                 base.Dispose();
                 memoryMappedFile?.Dispose();
                 viewStream?.Dispose();

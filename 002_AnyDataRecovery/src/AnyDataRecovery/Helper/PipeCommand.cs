@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+
+namespace AnyDataRecovery.Helper
+{
+    /// <summary>
+    /// Commands the engine process serves. A request is the JSON of CommandMethod; the reply is a
+    /// PipeReturnResult whose Err_code holds a CommandResult.
+    /// </summary>
+    public enum Command
+    {
+        /// <summary>The engine puts this machine's volumes as a DiskWrapper into the scan map (ScanDataType.Devices).</summary>
+        EnumDevice = 0,
+        /// <summary>Data holds a ScanParam; progress, files, small-memory info and the result follow in the scan map.</summary>
+        StartScan = 1,
+        PauseScan = 2,
+        ResumeScan = 3,
+        StopScan = 4,
+        /// <summary>The preview map holds a RecoveryFileInfo of Length bytes at offset 0; the engine writes the file's bytes back there, after an Int32 length.</summary>
+        MemMapRecover = 6,
+        /// <summary>The preview map holds the extension in UTF-16 (Length bytes); the engine writes an icon image back, after an Int32 length.</summary>
+        MemMapIcon = 7
+    }
+
+    public enum CommandResult
+    {
+        Ok = 0,
+        Failed = 1,
+        /// <summary>The engine did not answer.</summary>
+        NoConnection = -1
+    }
+
+    /// <summary>
+    /// One request: the command, the length of a request written into the map, and an optional payload
+    /// in base64 (a protobuf message).
+    /// </summary>
+    public class CommandMethod
+    {
+        public int Cmd { get; set; }
+        public int Length { get; set; }
+        public string Data { get; set; }
+    }
+
+    /// <summary>
+    /// Kinds of message the engine writes into the scan map. The map starts with a header of three
+    /// Int32: a flag (the engine sets 1 once a message is complete, the client sets 0 once it has read
+    /// it, and the engine writes the next one only after that), the kind and the length of the data
+    /// that follows at offset 12.
+    /// </summary>
+    public enum ScanDataType
+    {
+        /// <summary>DiskWrapper.</summary>
+        Devices = 1,
+        /// <summary>ProgressInfo: Progress done out of Total.</summary>
+        Progress = 2,
+        /// <summary>DiskDataWrapper: a batch of found files.</summary>
+        Files = 3,
+        /// <summary>SmallMemoryInfo.</summary>
+        SmallMemory = 4,
+        /// <summary>ScanResult: the scan has ended (also after a stop).</summary>
+        Result = 5
+    }
+
+    public static class Helper
+    {
+        /// <summary>
+        /// Reads an Int32 length and that many bytes from the stream's position; null when the length
+        /// is not positive or runs past the stream.
+        /// </summary>
+        public static byte[] GetDataBuffer(Stream stream)
+        {
+            var reader = new BinaryReader(stream);
+            int length = reader.ReadInt32();
+            if (length <= 0 || length > stream.Length - stream.Position)
+                return null;
+            return reader.ReadBytes(length);
+        }
+    }
+}
