@@ -91,7 +91,9 @@ namespace AnyDataRecovery.Helper
 
         /// <summary>
         /// Requests are UTF-8 JSON objects written one after another with no separator; each reply
-        /// is one UTF-8 JSON object ended by a line feed.
+        /// is one UTF-8 JSON object ended by a line feed. The non-generic reply reads its result code
+        /// from "Err_code" (0 is success); the generic one, which Mono cannot send since it waits for
+        /// the pipe to drain, from "Code".
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void MSGListening(out PipeReturnResult result)

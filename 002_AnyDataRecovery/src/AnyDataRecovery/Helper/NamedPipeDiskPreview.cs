@@ -31,6 +31,9 @@ namespace AnyDataRecovery.Helper
         /// <summary>The map this process shares with its engine process, named after its pipes.</summary>
         private string MapName => ReadPipeName + "Map";
 
+        /// <summary>The file behind the map, which the engine maps too.</summary>
+        private string MapPath => Path.Combine(Path.GetTempPath(), MapName);
+
         /// <summary>
         /// The map is created before the process starts, since the arguments name it; 64 MiB bound the
         /// bytes one preview can hand back.
@@ -40,7 +43,9 @@ namespace AnyDataRecovery.Helper
         {
             if (memoryMappedFile == null)
             {
-                memoryMappedFile = MemoryMappedFile.CreateNew(MapName, 64L << 20);
+                var file = new FileStream(MapPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
+                file.SetLength(64L << 20);
+                memoryMappedFile = MemoryMappedFile.CreateFromFile(file, MapName, 0, MemoryMappedFileAccess.ReadWrite, HandleInheritability.None, false);
                 viewStream = memoryMappedFile.CreateViewStream();
             }
             return base.InitPipe();
@@ -123,8 +128,8 @@ namespace AnyDataRecovery.Helper
                 stringBuilder.Append("\"");
                 stringBuilder.Append(ProductInfo.UseMemoryMappedFile);
                 stringBuilder.Append("=");
-                // The child process gets the map's name and opens it itself.
-                stringBuilder.Append(MapName);
+                // The child process gets the path of the file behind the map and maps it itself.
+                stringBuilder.Append(MapPath);
                 stringBuilder.Append("\"");
                 return stringBuilder.ToString();
             }

@@ -25,13 +25,18 @@ namespace AnyDataRecovery.Helper
 
         private string MapName => ReadPipeName + "Map";
 
+        /// <summary>The file behind the map, which the engine maps too.</summary>
+        private string MapPath => Path.Combine(Path.GetTempPath(), MapName);
+
         protected override bool InitPipe()
         {
             lock (syncLock)
             {
                 if (memoryMappedFile == null)
                 {
-                    memoryMappedFile = MemoryMappedFile.CreateNew(MapName, 16L << 20);
+                    var file = new FileStream(MapPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
+                    file.SetLength(16L << 20);
+                    memoryMappedFile = MemoryMappedFile.CreateFromFile(file, MapName, 0, MemoryMappedFileAccess.ReadWrite, HandleInheritability.None, false);
                     viewStream = memoryMappedFile.CreateViewStream();
                 }
                 if (!base.InitPipe())
@@ -52,7 +57,7 @@ namespace AnyDataRecovery.Helper
         public byte[] GetDeviceInfo()
         {
             devicesReceived.Reset();
-            if (SendCommand(Command.EnumDevice, null) != CommandResult.Ok)
+            if (SendCommand(Command.GetDeviceInfo, null) != CommandResult.Ok)
                 return null;
             return devicesReceived.WaitOne(TimeOut) ? devicesBuffer : null;
         }

@@ -169,7 +169,7 @@ namespace AnyDataRecovery.Helper
                 stringBuilder.Append("\"");
                 stringBuilder.Append(ProductInfo.UseMemoryMappedFile);
                 stringBuilder.Append("=");
-                stringBuilder.Append(MapName);
+                stringBuilder.Append(MapPath);
                 stringBuilder.Append("\"");
                 return stringBuilder.ToString();
             }

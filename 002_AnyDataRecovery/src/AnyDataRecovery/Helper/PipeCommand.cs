@@ -4,18 +4,18 @@ using System.IO;
 namespace AnyDataRecovery.Helper
 {
     /// <summary>
-    /// Commands the engine process serves. A request is the JSON of CommandMethod; the reply is a
-    /// PipeReturnResult whose Err_code holds a CommandResult.
+    /// Commands the engine process serves. A request is the JSON of CommandMethod; the reply is the
+    /// JSON of a PipeReturnResult, whose Err_code holds a CommandResult.
     /// </summary>
     public enum Command
     {
-        /// <summary>The engine puts this machine's volumes as a DiskWrapper into the scan map (ScanDataType.Devices).</summary>
-        EnumDevice = 0,
+        /// <summary>The engine writes this machine's volumes as a DiskWrapper into the scan map (ScanDataType.Devices) before it replies.</summary>
+        GetDeviceInfo = 1,
         /// <summary>Data holds a ScanParam; progress, files, small-memory info and the result follow in the scan map.</summary>
-        StartScan = 1,
-        PauseScan = 2,
-        ResumeScan = 3,
-        StopScan = 4,
+        StartScan = 2,
+        PauseScan = 3,
+        ResumeScan = 4,
+        StopScan = 5,
         /// <summary>The preview map holds a RecoveryFileInfo of Length bytes at offset 0; the engine writes the file's bytes back there, after an Int32 length.</summary>
         MemMapRecover = 6,
         /// <summary>The preview map holds the extension in UTF-16 (Length bytes); the engine writes an icon image back, after an Int32 length.</summary>
@@ -42,23 +42,24 @@ namespace AnyDataRecovery.Helper
     }
 
     /// <summary>
-    /// Kinds of message the engine writes into the scan map. The map starts with a header of three
-    /// Int32: a flag (the engine sets 1 once a message is complete, the client sets 0 once it has read
-    /// it, and the engine writes the next one only after that), the kind and the length of the data
-    /// that follows at offset 12.
+    /// Kinds of message the engine writes into the scan map. A map is a file (its path is passed to
+    /// the engine as UseMemoryMappedFile=path) that both processes map. The scan map starts with a
+    /// header of three Int32: a flag (the engine sets 1 once a message is complete, the client sets 0
+    /// once it has read it, and the engine writes the next one only after that), the kind and the
+    /// length of the data that follows at offset 12.
     /// </summary>
     public enum ScanDataType
     {
-        /// <summary>DiskWrapper.</summary>
-        Devices = 1,
+        /// <summary>DiskDataWrapper: a batch of found files.</summary>
+        Files = 1,
         /// <summary>ProgressInfo: Progress done out of Total.</summary>
         Progress = 2,
-        /// <summary>DiskDataWrapper: a batch of found files.</summary>
-        Files = 3,
         /// <summary>SmallMemoryInfo.</summary>
-        SmallMemory = 4,
-        /// <summary>ScanResult: the scan has ended (also after a stop).</summary>
-        Result = 5
+        SmallMemory = 3,
+        /// <summary>ScanResult: the scan has ended (also after a stop); the last message of a scan.</summary>
+        Result = 4,
+        /// <summary>DiskWrapper, the answer to GetDeviceInfo.</summary>
+        Devices = 5
     }
 
     public static class Helper
