@@ -12,6 +12,11 @@ namespace DataRecoveryParser.Helper
     /// </summary>
     public static class PathHelper
     {
+        /// <summary>
+        /// The program's folder, without a trailing separator; the engine process keeps its work files there.
+        /// </summary>
+        public static string RunTimeDirectory => AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
+
         private static readonly char[] _invalidFileNameChars = System.IO.Path.GetInvalidFileNameChars();
         /// <summary>
         /// Wildcards are added because they are not in the platform's invalid path list, so

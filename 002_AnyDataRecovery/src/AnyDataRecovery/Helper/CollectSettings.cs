@@ -1,7 +1,3 @@
-using AnyDataRecovery.Properties;
-using AnyDataRecovery.ViewModele;
-using CommonRegister;
-using NetVersionUpdaterCLR.Configuration;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using System.Windows;

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using DataRecoveryParser.Models;
 using System.Windows;
-using TS.MvvmLight.Language;
 using Microsoft.Win32;
 
 namespace AnyDataRecovery.Helper

@@ -1,9 +1,7 @@
 using GalaSoft.MvvmLight.Messaging;
 using DataRecoveryParser.Models;
 using System.Windows;
-using TS.MvvmLight.Language;
 using Microsoft.Win32;
-using TS.Common;
 
 namespace AnyDataRecovery.Helper
 {

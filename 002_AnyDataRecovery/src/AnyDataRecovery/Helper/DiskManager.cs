@@ -2,34 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
-using DataRecovery;
 using System.Windows;
-using AnyDataRecovery.Views;
 using DataRecoveryParser.Models;
-using DataRecoveryParser.Enums;
-using DataRecoveryParser.DriveSystem;
-using AnyDataRecovery.Utils;
-using TS.Launch;
+using DataRecoveryParser;
+using DataRecoveryParser.Helper;
 using System.Management;
 using System.Runtime.CompilerServices;
-using DataRecoveryParser.Sql;
-using DataRecoveryParser.NtfsDrive;
-using DataRecoveryParser.CdRom;
 using System.Windows.Controls;
-using AnyDataRecovery.ScanServer;
-using DataRecoveryParser.DriveSystem.ExFat;
-using DataRecoveryParser.SystemMBR;
-using DataRecoveryParser.iPod;
 using System.Security.Cryptography;
 using System.Security;
 using AnyDataRecovery.Models;
 using System.Resources;
 using NLog;
 using CYSAREX.Language;
-using DataRecoveryParser.PartitionIso;
-using TS.Commands;
-using DataRecoveryParser.UploadServer;
-using DataRecoveryParser.Helpers;
 
 namespace AnyDataRecovery.Helper
 {
@@ -102,6 +87,16 @@ namespace AnyDataRecovery.Helper
         private long m_ScanEndTicks;
         private long m_FastScanDuration;
         private long m_DeepScanDuration;
+
+        /// <summary>
+        /// Roots of the result tree (folders, file types), the folders by path, and the last file of
+        /// DataParseHelper.FileDic already placed in the tree.
+        /// </summary>
+        private Tuple<DiskFolder, DiskFolder> m_RootFolders;
+        private Dictionary<string, DiskFolder> m_FoldersByPath;
+        private Dictionary<DiskFolder, DiskFolder> m_ParentFolders;
+        private int m_LastFileId;
+        private int m_ScanResultCode;
         #endregion
 
         #region 属性
@@ -331,7 +326,15 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public bool UpdateDiskPartition()
         {
-            return true;
+            lock (m_LoadLock)
+            {
+                var scanDiskList = NamedPipeDiskScan.Instance.GetDeviceInfo().ParseDeviceInfo(out bool enableTRIM);
+                if (scanDiskList == null)
+                    return false;
+                m_ScanDiskList = scanDiskList;
+                IsSupportTRIM = enableTRIM;
+                return true;
+            }
         }
         #region 设备方法
 
@@ -342,7 +345,10 @@ namespace AnyDataRecovery.Helper
         /// <param name="param"></param>
         public void SetScanPartition(List<DiskPartition> scanPartitions, ScanSearchParam param = null)
         {
-           
+            ScanPartitions = scanPartitions;
+            SearchParam = param;
+            CurrentScanPartition = scanPartitions?.FirstOrDefault();
+            DiskPartitionChanged?.Invoke();
         }
 
         /// <summary>
@@ -361,7 +367,7 @@ namespace AnyDataRecovery.Helper
             // "root(name)" or "/name" ignoring case, where name comes from GetLocalDiskName. If
             // that name were "Data", root "c" would match "C", "c(data)" or "/DATA". The first
             // match in selection order wins.
-            DiskPartition result = m_ScanPartitions.Where(x => x.Major == root || x.Major?.ToLower() == $"{root}({DriveFileSystemFactory.GetLocalDiskName(root)})".ToLower() || x.Major?.ToLower() == $"/{DriveFileSystemFactory.GetLocalDiskName(root)}".ToLower()).FirstOrDefault();
+            DiskPartition result = m_ScanPartitions.Where(x => x.MountPoint == root || x.MountPoint?.ToLower() == $"{root}({DriveFileSystemFactory.GetLocalDiskName(root)})".ToLower() || x.MountPoint?.ToLower() == $"/{DriveFileSystemFactory.GetLocalDiskName(root)}".ToLower()).FirstOrDefault();
 
             return result;
         }
@@ -377,7 +383,7 @@ namespace AnyDataRecovery.Helper
             root = root.ToUpper();
             // Same three match forms as the scanned lookup, but searched over every detected
             // partition rather than the selection.
-            DiskPartition result = AllPartitons.Where(x => x.Major == root || x.Major?.ToLower() == $"{root}({DriveFileSystemFactory.GetLocalDiskName(root)})".ToLower() || x.Major?.ToLower() == $"/{DriveFileSystemFactory.GetLocalDiskName(root)}".ToLower()).FirstOrDefault();
+            DiskPartition result = AllPartitons.Where(x => x.MountPoint == root || x.MountPoint?.ToLower() == $"{root}({DriveFileSystemFactory.GetLocalDiskName(root)})".ToLower() || x.MountPoint?.ToLower() == $"/{DriveFileSystemFactory.GetLocalDiskName(root)}".ToLower()).FirstOrDefault();
            
             return result;
         }
@@ -393,10 +399,10 @@ namespace AnyDataRecovery.Helper
 
             // The mount point is a bare letter, so "D" matches Major "D:\". Unlike the root
             // lookups, this comparison is case-sensitive.
-            var result = AllPartitons.Where(x => x.Major == $"{mountPoint}:\\");
+            var result = AllPartitons.Where(x => x.MountPoint == $"{mountPoint}:\\");
             // Returns string.Empty when no devices are loaded but null when nothing matches, so
             // callers must handle both.
-            return result.FirstOrDefault()?.MajorDeviceID;
+            return result.FirstOrDefault()?.DeviceId;
         }
 
         /// <summary>
@@ -407,7 +413,7 @@ namespace AnyDataRecovery.Helper
             // Partitions of unknown file system are left out of the total. Casting each size to
             // double before Sum avoids long overflow. For example, selections of 500, 250 and an
             // unknown 100 give 750. No selection, or only unknown partitions, gives 0.
-            return ScanPartitions == null ? 0 : m_ScanPartitions.Where(x => x.FSType != FileSystemType.Unknown).Sum(x => (double)x.TotalSize);
+            return ScanPartitions == null ? 0 : m_ScanPartitions.Where(x => x.SystemType != FileSystemType.FILESYSTEM_UNKNOWN).Sum(x => (double)x.TotalSize);
         }
 
         /// <summary>
@@ -441,7 +447,54 @@ namespace AnyDataRecovery.Helper
         /// <param name="afterAction"></param>
         public void StartScan(Action<int> scanResult, Action<bool> gaAction, ScanType type, Action afterAction = null)
         {
-            
+            var partition = CurrentScanPartition;
+            if (partition == null || IsScaning)
+            {
+                gaAction?.Invoke(false);
+                return;
+            }
+            m_ScanType = type;
+            IsScaning = true;
+            ScanStatus = ScanStatus.Start;
+            m_ScanStartTicks = DateTime.Now.Ticks;
+            m_ScanPausedDuration = 0;
+
+            var history = ScanHistoryHepler.Instance;
+            history.CreateFile(partition.Uuid ?? partition.DeviceId, IsDeepScan);
+            CreateScanRootFolder(history.Add);
+
+            var scan = NamedPipeDiskScan.Instance;
+            scan.ScanCompleted = code =>
+            {
+                m_ScanEndTicks = DateTime.Now.Ticks;
+                var duration = m_ScanEndTicks - m_ScanStartTicks - m_ScanPausedDuration;
+                if (IsDeepScan) m_DeepScanDuration = duration; else m_FastScanDuration = duration;
+                m_ScanResultCode = code;
+                ScanStatus = code == 0 ? ScanStatus.Successful : code == 1 ? ScanStatus.Stop : ScanStatus.Failed;
+                history.Close(GetScanHistory(!IsDeepScan));
+                IsScaning = false;
+                scanResult?.Invoke(code);
+                afterAction?.Invoke();
+            };
+            var param = new ScanParam
+            {
+                DiskIndex = partition.DiskIndex,
+                PartitionIndex = partition.PartitionIndex,
+                ScanType = (int)(IsDeepScan ? DiskScanType.DEEP_SCAN : DiskScanType.FAST_SCAN),
+                ScanDataType = (int)DiskDataType.SCAN_ALL_DATA,
+                ScanFileTypes = GetScanFileTypes(),
+                ScanFolder = partition.ScanFolder,
+                PartitionInfo = partition,
+                ScanSearch = SearchParam
+            };
+            StartDeepScanChanged?.Invoke();
+            bool started = scan.Start(param);
+            if (!started)
+            {
+                IsScaning = false;
+                ScanStatus = ScanStatus.Failed;
+            }
+            gaAction?.Invoke(started);
         }
 
         /// <summary>
@@ -452,12 +505,17 @@ namespace AnyDataRecovery.Helper
         /// <param name="dataType"></param>
         int FilterScanResult(DataRecoveryParser.Models.DiskPartition partition, DiskScanType scanType, DiskDataType dataType)
         {
-            return 0;
+            // The files found under the partition's mount point (or scanned folder) by the given scan
+            // and of the given state (deleted, existing or both).
+            string root = partition?.ScanFolder ?? partition?.MountPoint ?? string.Empty;
+            return DataParseHelper.FileDic.Values.Count(f => (f.FullPath ?? string.Empty).StartsWith(root, StringComparison.OrdinalIgnoreCase)
+                && (scanType == DiskScanType.COMBINE_SCAN || f.ScanType == (scanType == DiskScanType.DEEP_SCAN ? FileScanType.FILE_INFO_RAW_SCAN : scanType == DiskScanType.FORMAT_SCAN ? FileScanType.FILE_INFO_FORMAT_SCAN : FileScanType.FILE_INFO_FAST_SCAN))
+                && ((dataType & DiskDataType.SCAN_EXIST_DATA) != 0 && f.IsExist || (dataType & DiskDataType.SCAN_DELETE_DATA) != 0 && !f.IsExist));
         }
 
         int FilterScanResult(DiskScanType scanType, DiskDataType dataType)
         {
-            return 0;
+            return FilterScanResult(CurrentScanPartition, scanType, dataType);
         }
 
         /// <summary>
@@ -467,7 +525,7 @@ namespace AnyDataRecovery.Helper
         /// <param name="scanType"></param>
         int FilterScanResult(DataRecoveryParser.Models.DiskPartition partition, DiskScanType scanType)
         {
-            return 0;
+            return FilterScanResult(partition, scanType, DiskDataType.SCAN_ALL_DATA);
         }
 
         /// <summary>
@@ -475,7 +533,7 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public static uint GetScanFileTypes()
         {
-            return 0;
+            return (uint)DiskFileType.SCAN_FILE_ALL;
         }
 
         /// <summary>
@@ -483,7 +541,7 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public ScanType GetScanType()
         {
-            return ScanType.All;
+            return m_ScanType;
         }
         /// <summary>
         /// 是否仅快速扫描
@@ -506,7 +564,108 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public Tuple<DiskFolder, DiskFolder> CreateScanRootFolder(Action<byte[]> zipFileAction = null)
         {
-            return null;
+            // Item1 holds the found files by folder, from the scanned folder or mount point down;
+            // Item2 holds them by file type. Files parsed from here on, from the scan or from a scan
+            // history being read, are placed in both.
+            var partition = CurrentScanPartition;
+            string rootPath = (partition?.ScanFolder ?? partition?.MountPoint ?? string.Empty).TrimEnd('\\', '/');
+            var pathRoot = new DiskFolder { Id = -1, FileName = partition?.Name, MountPoint = partition?.MountPoint, PartitionType = partition?.PartitionType ?? default(DiskPartitionType) };
+            var typeRoot = new DiskFolder { Id = -2, FileName = partition?.Name, MountPoint = partition?.MountPoint, IsTypeFolder = true };
+            lock (m_LoadLock)
+            {
+                m_RootFolders = Tuple.Create(pathRoot, typeRoot);
+                m_FoldersByPath = new Dictionary<string, DiskFolder>(StringComparer.OrdinalIgnoreCase) { { rootPath, pathRoot } };
+                m_ParentFolders = new Dictionary<DiskFolder, DiskFolder>();
+                m_LastFileId = DataParseHelper.FileDic.Count == 0 ? 0 : DataParseHelper.FileDic.Keys.Max();
+            }
+            NamedPipeDiskScan.Instance.ScanDataReceived = buffer =>
+            {
+                zipFileAction?.Invoke(buffer);
+                buffer.ParseBufferSync(true);
+                AddParsedFiles();
+            };
+            ScanHistoryHepler.ReadProgress -= OnHistoryReadProgress;
+            ScanHistoryHepler.ReadProgress += OnHistoryReadProgress;
+            return m_RootFolders;
+        }
+
+        void OnHistoryReadProgress(double progress)
+        {
+            AddParsedFiles();
+        }
+
+        /// <summary>
+        /// Places the files that DataParseHelper has parsed since the last call in the result tree.
+        /// </summary>
+        void AddParsedFiles()
+        {
+            lock (m_LoadLock)
+            {
+                if (m_RootFolders == null)
+                    return;
+                DiskFile file;
+                while (DataParseHelper.FileDic.TryGetValue(m_LastFileId + 1, out file))
+                {
+                    m_LastFileId++;
+                    var folder = GetFolder(DataParseHelper.UnCompressPath(file.ParentId) ?? string.Empty, file);
+                    folder.AddFileIds(new List<int> { file.Id });
+                    DiskFolder typeFolder;
+                    if (!m_RootFolders.Item2.ChildFolderDic.TryGetValue((int)file.FolderType, out typeFolder))
+                    {
+                        typeFolder = new DiskFolder { Id = (int)file.FolderType, ParentId = m_RootFolders.Item2.Id, FolderType = file.FolderType, FileName = file.FolderType.ToString(), IsTypeFolder = true, Level = 1 };
+                        AddChildFolder(m_RootFolders.Item2, typeFolder);
+                    }
+                    typeFolder.AddFileIds(new List<int> { file.Id });
+                    for (var item = folder; item != null; item = m_ParentFolders.TryGetValue(item, out var parent) ? parent : null)
+                        Count(item, file);
+                    Count(typeFolder, file);
+                    Count(m_RootFolders.Item2, file);
+                }
+            }
+        }
+
+        static void Count(DiskFolder folder, DiskFile file)
+        {
+            folder.Count++;
+            folder.Size = (folder.Size ?? 0) + (file.Size ?? 0);
+        }
+
+        /// <summary>
+        /// The tree folder of a directory of a found file, made with its missing parents; a directory
+        /// that is not under the scanned root hangs from the root as a whole.
+        /// </summary>
+        DiskFolder GetFolder(string dirPath, DiskFile sample)
+        {
+            dirPath = dirPath.TrimEnd('\\', '/');
+            DiskFolder folder;
+            if (m_FoldersByPath.TryGetValue(dirPath, out folder))
+                return folder;
+            int index = dirPath.LastIndexOfAny(new[] { '\\', '/' });
+            var parent = index <= 0 ? m_RootFolders.Item1 : GetFolder(dirPath.Substring(0, index), sample);
+            // The directory gets its id from the same table as the files' parents.
+            var probe = new DiskFile { FullPath = dirPath + (index < 0 ? "\\" : dirPath.Substring(index, 1)) };
+            folder = new DiskFolder
+            {
+                Id = probe.ParentId,
+                ParentId = parent.Id < 0 ? -1 : parent.Id,
+                FileName = dirPath.Substring(index + 1),
+                MountPoint = sample.MountPoint,
+                PartitionType = parent.PartitionType,
+                Level = (ushort)(parent.Level + 1)
+            };
+            m_FoldersByPath[dirPath] = folder;
+            m_ParentFolders[folder] = parent;
+            AddChildFolder(parent, folder);
+            return folder;
+        }
+
+        static void AddChildFolder(DiskFolder parent, DiskFolder folder)
+        {
+            parent.ChildFolderDic[folder.Id] = folder;
+            parent.IsHasChildItems = true;
+            // The view's list exists once the view has called CreateChilds.
+            if (parent.Children != null)
+                parent.Children.Insert(SortHelper.GetSortInsertIndex(parent.Children, folder), folder);
         }
 
         /// <summary>
@@ -514,7 +673,8 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public void PauseScan()
         {
-
+            if (IsScaning && NamedPipeDiskScan.Instance.Pause())
+                m_ScanPauseTicks = DateTime.Now.Ticks;
         }
 
         /// <summary>
@@ -522,7 +682,11 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public void ResumeScan()
         {
-
+            if (IsScaning && m_ScanPauseTicks != 0 && NamedPipeDiskScan.Instance.Resume())
+            {
+                m_ScanPausedDuration += DateTime.Now.Ticks - m_ScanPauseTicks;
+                m_ScanPauseTicks = 0;
+            }
         }
 
         /// <summary>
@@ -530,7 +694,9 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public void StopScan()
         {
-
+            // The scan ends through ScanCompleted, with the stop code.
+            if (IsScaning)
+                NamedPipeDiskScan.Instance.Stop();
         }
 
 
@@ -539,7 +705,25 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public ScanHistory GetScanHistory(bool isFastScan)
         {
-            return null;
+            var partition = CurrentScanPartition;
+            if (partition == null)
+                return null;
+            return new ScanHistory
+            {
+                ScanPartitionType = partition.PartitionType,
+                FileCount = (long)(m_RootFolders?.Item1.Count ?? 0),
+                FileSize = (long)(m_RootFolders?.Item1.Size ?? 0),
+                ScanTime = new DateTime(m_ScanStartTicks == 0 ? DateTime.Now.Ticks : m_ScanStartTicks),
+                ScanFolderPath = partition.ScanFolder,
+                ScanResultCode = m_ScanResultCode,
+                IsSupportMergeScan = IsSupportMergeScan,
+                IsBaseFilter = true,
+                Uuid = partition.Uuid,
+                ScanType = (int)(isFastScan ? DiskScanType.FAST_SCAN : DiskScanType.DEEP_SCAN),
+                SystemType = partition.SystemType,
+                VolumeName = partition.Name,
+                Partition = partition
+            };
         }
 
         /// <summary>
@@ -547,7 +731,7 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public string GetScanHistoryName()
         {
-            return null;
+            return ScanHistoryHepler.GetScanHistoryInfo(CurrentScanPartition, !IsDeepScan)?.SaveFilePath;
         }
        
         /// <summary>
@@ -555,7 +739,7 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public List<ScanHistory> GetScanHistory()
         {
-            return null;
+            return ScanHistoryHepler.GetScanHistorys(AllPartitons ?? ScanPartitions);
         }
 
         /// <summary>
@@ -571,7 +755,7 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public void DeleteManualScanHistory()
         {
-
+            ScanPartitions?.ForEach(ScanHistoryHepler.DeleteScanHistory);
         }
 
         #endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using AnyDataRecovery.Models;
-using DataRecoveryParser.Analyzer.Disk;
 
 namespace AnyDataRecovery.Helper
 {

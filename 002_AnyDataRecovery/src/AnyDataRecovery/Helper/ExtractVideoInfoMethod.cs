@@ -1,5 +1,3 @@
-using MP4.Container;
-using MP4.Navigation;
 
 
 namespace AnyDataRecovery.Helper

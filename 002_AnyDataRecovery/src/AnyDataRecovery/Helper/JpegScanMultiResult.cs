@@ -1,13 +1,3 @@
-using Apple;
-using DiskRecovery;
-using DllWrapper.Weblog;
-using MuDo;
-using RawFileParser;
-using Parser.AgentHelper;
-using Parser.Enums;
-using Parser.Helper;
-using Parser.Models;
-using RegisterAndLog;
 
 namespace AnyDataRecovery.Helper
 {

@@ -1,5 +1,3 @@
-using TS.Resource;
-using static TS.Resource.TSResource;
 
 namespace AnyDataRecovery.Helper
 {

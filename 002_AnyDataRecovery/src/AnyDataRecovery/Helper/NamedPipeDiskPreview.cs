@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Text;
+using DataRecoveryParser.Helper;
 
 namespace AnyDataRecovery.Helper
 {

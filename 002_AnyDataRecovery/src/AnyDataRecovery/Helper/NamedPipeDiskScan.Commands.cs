@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.IO.MemoryMappedFiles;
 using System.Threading;
+using TS.Utils;
 
 namespace AnyDataRecovery.Helper
 {

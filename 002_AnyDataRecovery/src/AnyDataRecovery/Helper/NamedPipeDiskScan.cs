@@ -7,6 +7,7 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Text;
 using System.Threading;
+using DataRecoveryParser.Helper;
 
 namespace AnyDataRecovery.Helper
 {

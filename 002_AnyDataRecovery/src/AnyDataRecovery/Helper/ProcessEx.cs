@@ -43,7 +43,7 @@ namespace AnyDataRecovery.Helper
             }
             catch (Exception ex)
             {
-                LoggerHelper.Error(ex);
+                TS.Utils.LogHelper.WriteLog(ex);
                 return false;
             }
         }

@@ -1,6 +1,3 @@
-using LSOpenGLDataRecoveryParser.FileSignatures;
-using MP4.Navigation;
-using MP4.Container;
 
 
 namespace AnyDataRecovery.Helper

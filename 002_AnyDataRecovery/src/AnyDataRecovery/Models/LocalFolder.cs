@@ -1,6 +1,5 @@
 namespace AnyDataRecovery.Models
 {
-    using DataRecoveryParser.HardDisk;
     using DataRecoveryParser.Models;
     using System.Collections.ObjectModel;
 

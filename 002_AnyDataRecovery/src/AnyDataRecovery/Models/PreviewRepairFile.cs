@@ -1,5 +1,4 @@
 using DataRecoveryParser.Models;
-using DataRecoveryParser.Utilities;
 
 namespace AnyDataRecovery.Models
 {
@@ -13,7 +12,7 @@ namespace AnyDataRecovery.Models
         public FileRepair File
         {
             get { return _File; }
-            set { if (_File != value) { _File = value; DoPropertyChanged(); } }
+            set { if (_File != value) { _File = value; RaisePropertyChanged(); } }
         }
 
         /// <summary>
@@ -23,14 +22,14 @@ namespace AnyDataRecovery.Models
         public PreviewStatus PreviewStatus
         {
             get { return _PreviewStatus; }
-            set { if (_PreviewStatus != value) { _PreviewStatus = value; DoPropertyChanged(); } }
+            set { if (_PreviewStatus != value) { _PreviewStatus = value; RaisePropertyChanged(); } }
         }
 
         protected PreviewFormat _PreviewFormat;
         public PreviewFormat PreviewFormat
         {
             get { return _PreviewFormat; }
-            set { if (_PreviewFormat != value) { _PreviewFormat = value; DoPropertyChanged(); } }
+            set { if (_PreviewFormat != value) { _PreviewFormat = value; RaisePropertyChanged(); } }
         }
     }
 }

@@ -1,5 +1,4 @@
 #region
-using BugSplatDotNet;
 using AnyDataRecovery.Helper;
 using System;
 using System.Collections.Concurrent;
