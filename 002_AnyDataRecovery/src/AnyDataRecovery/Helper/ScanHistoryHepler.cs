@@ -6,6 +6,13 @@ using System.IO;
 using System.Security;
 using ResultModel = DataRecoveryParser.Models.ScanHistory;
 using System.Runtime.ExceptionServices;
+using System.Linq;
+using DataRecoveryParser;
+using DataRecoveryParser.Helper;
+using SharpCompress.Archives.Zip;
+using SharpCompress.Common;
+using SharpCompress.Writers.Zip;
+using TS.Utils;
 
 /// <summary>
 /// Static members look up, reload and delete scan history per partition; instance members hold the
@@ -21,7 +28,32 @@ public class ScanHistoryHepler
     public static event Action<double> ReadProgress;
     public static event Action ReadCompleted;
     
-    public static ScanHistoryHepler Instance => null;
+    public static ScanHistoryHepler Instance
+    {
+        get
+        {
+            lock (thisLock_1)
+                return instance ?? (instance = new ScanHistoryHepler());
+        }
+    }
+
+    /// <summary>
+    /// Where the scans' archives and their index (ScanHistory.json, a list of ResultModel) are kept.
+    /// </summary>
+    static string HistoryFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AnyDataRecovery", "ScanHistory");
+
+    static string IndexPath => Path.Combine(HistoryFolder, "ScanHistory.json");
+
+    static List<ResultModel> LoadIndex()
+    {
+        return File.Exists(IndexPath) ? File.ReadAllText(IndexPath).DerializeJson<List<ResultModel>>() ?? new List<ResultModel>() : new List<ResultModel>();
+    }
+
+    static void SaveIndex(List<ResultModel> infos)
+    {
+        Directory.CreateDirectory(HistoryFolder);
+        File.WriteAllText(IndexPath, infos.SerializeJson());
+    }
         
     static readonly object thisLock_1 = new object();
     static ScanHistoryHepler instance;
@@ -51,8 +83,8 @@ public class ScanHistoryHepler
 
     public static bool IsLoading
     {
-        get { return true; }
-        private set { }
+        get { return isLoading; }
+        private set { isLoading = value; }
     }
     /// <summary>
     /// HandleProcessCorruptedStateExceptions lets catch blocks in this method see corrupted-state
@@ -61,48 +93,156 @@ public class ScanHistoryHepler
     [SecurityCritical, HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity]
     public static bool Exist(DiskPartition part, out ResultModel info)
     {
-        info = null;
-        return true;
+        info = GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault();
+        return info != null;
     }
     public static void UpdatePartitionInfo(ResultModel info)
     {
+        lock (thisLock_2)
+        {
+            var infos = LoadIndex();
+            infos.RemoveAll(p => p.Uuid == info.Uuid && p.ScanType == info.ScanType);
+            infos.Add(info);
+            SaveIndex(infos);
+        }
+    }
+
+    /// <summary>
+    /// The saved scans of these partitions whose archive is still there, each joined to its partition.
+    /// </summary>
+    [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
+    public static List<ResultModel> GetScanHistorys(List<DiskPartition> parts)
+    {
+        lock (thisLock_2)
+        {
+            var result = new List<ResultModel>();
+            foreach (var info in LoadIndex().Where(p => File.Exists(p.SaveFilePath)))
+            {
+                info.Partition = parts?.FirstOrDefault(p => p.Uuid == info.Uuid);
+                if (info.Partition != null)
+                    result.Add(info);
+            }
+            return result;
+        }
     }
 
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
-    public static List<ResultModel> GetScanHistorys(List<DiskPartition> parts)
-        => null;
-            
-
-    [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static ResultModel GetScanHistoryInfo(DiskPartition part, bool isFastScan)
-        => null;
+        => GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault(p => p.ScanType == (int)(isFastScan ? DiskScanType.FAST_SCAN : DiskScanType.DEEP_SCAN));
 
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static void DeleteScanHistory(DiskPartition part)
     {
+        lock (thisLock_2)
+        {
+            var infos = LoadIndex();
+            infos.RemoveAll(p => p.Uuid == part.Uuid);
+            RemoveDiskScanInfos(part, infos.SerializeJson());
+        }
     }
     
-    
+    /// <summary>
+    /// Deletes the partition's archives and keeps newData as the index.
+    /// </summary>
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     private static void RemoveDiskScanInfos(DiskPartition part, string newData)
     {
+        foreach (var info in LoadIndex().Where(p => p.Uuid == part.Uuid && File.Exists(p.SaveFilePath)))
+            File.Delete(info.SaveFilePath);
+        Directory.CreateDirectory(HistoryFolder);
+        File.WriteAllText(IndexPath, newData);
     }
 
-
+    /// <summary>
+    /// Replays a saved scan: each of its buffers goes through DataParser.ParseBufferSync in the order
+    /// the scan sent them, and ReadProgress and progressAction follow each one.
+    /// </summary>
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static void Read(string filePath, bool isBaseFilter, Action progressAction, Action afterAction)
     {
+        lock (thisLock_2)
+        {
+            IsLoading = true;
+            readLength = 0L;
+            ReadStarted?.Invoke();
+            try
+            {
+                using (var archive = ZipArchive.Open(filePath))
+                {
+                    var entries = archive.Entries.Where(p => !p.IsDirectory).OrderBy(p => p.Key).ToList();
+                    long total = entries.Sum(p => p.Size);
+                    foreach (var entry in entries)
+                    {
+                        var buffer = new MemoryStream();
+                        using (var stream = entry.OpenEntryStream())
+                            stream.CopyTo(buffer);
+                        buffer.ToArray().ParseBufferSync(isBaseFilter);
+                        readLength += buffer.Length;
+                        ReadProgress?.Invoke(total == 0 ? 100 : readLength * 100.0 / total);
+                        progressAction?.Invoke();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+            }
+            finally
+            {
+                IsLoading = false;
+                ReadCompleted?.Invoke();
+                afterAction?.Invoke();
+            }
+        }
     }
+
+    /// <summary>
+    /// Starts the archive of one scan of the device; any archive still open is dropped.
+    /// </summary>
     public void CreateFile(string deviceId, bool isDeepScan)
     {
+        Close(null);
+        Directory.CreateDirectory(HistoryFolder);
+        fileName = $"{PathHelper.GetFileName(deviceId ?? "Folder").Replace(':', '_')}_{(isDeepScan ? "Deep" : "Fast")}.zip";
+        filePath = Path.Combine(HistoryFolder, fileName);
+        fs = new FileStream(filePath, FileMode.Create, FileAccess.Write);
+        writer = new ZipWriter(fs, new ZipWriterOptions(CompressionType.Deflate));
+        addedFileCount = 0;
+        addedFileSize = 0L;
     }
 
     public void Add(byte[] buffer)
     {
+        lock (thisLock_1)
+        {
+            if (writer == null)
+                return;
+            writer.Write($"{addedFileCount:D8}.buf", new MemoryStream(buffer), DateTime.Now);
+            addedFileCount++;
+            addedFileSize += buffer.Length;
+        }
     }
        
-
+    /// <summary>
+    /// Ends the archive and records it with info in the index; a null info drops the archive.
+    /// </summary>
     public void Close(ResultModel info)
     {
+        lock (thisLock_1)
+        {
+            if (writer == null)
+                return;
+            writer.Dispose();
+            fs.Dispose();
+            writer = null;
+            fs = null;
+            if (info == null)
+            {
+                File.Delete(filePath);
+                return;
+            }
+        }
+        info.SaveFilePath = filePath;
+        UpdatePartitionInfo(info);
     }
 }
