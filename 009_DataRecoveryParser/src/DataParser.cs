@@ -7,7 +7,7 @@ using DataRecoveryParser.Models;
 
 namespace DataRecoveryParser
 {
-    public static class DataParser
+    public static partial class DataParser
     {
 		/// <summary>
         /// 解析磁盘信息

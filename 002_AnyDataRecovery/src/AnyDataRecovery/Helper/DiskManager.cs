@@ -307,6 +307,8 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         private DiskManager()
         {
+            // Recovery reads the found files' bytes through the preview engine.
+            DataParser.RecoverBufferHandler = buffer => NamedPipeDiskPreview.Instance.RecoverToBuffer(buffer, out byte[] bytes) == 1 ? bytes : null;
         }
         #endregion
 
@@ -348,6 +350,7 @@ namespace AnyDataRecovery.Helper
             ScanPartitions = scanPartitions;
             SearchParam = param;
             CurrentScanPartition = scanPartitions?.FirstOrDefault();
+            DataParser.RecoverPartition = CurrentScanPartition;
             DiskPartitionChanged?.Invoke();
         }
 
