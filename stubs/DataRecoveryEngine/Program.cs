@@ -1,57 +1,58 @@
 // Stand-in for the native recovery engine that 002's Helper/NamedPipeBase starts: lists this machine's volumes, scans a folder's files, hands back their bytes; no carving.
 /*
- Protocol (the engine is the pipe server; byte-mode pipes, one process per client subclass):
+ Protocol (the engine is the pipe server; byte-mode pipes; one process per client subclass):
 
- Start:  DataRecoveryEngine.exe [SkipPreview|SkipScan] [NoLog] [ModeScan] [RecoverPath="dir"] ["UseMemoryMappedFile=x"]
-                               [WritePipe=name] [ReadPipe=name] [ScanFolder="dir"]
+ Start:  DataRecoveryEngine.exe [-SkipPreview|-SkipScan] [-NoLog] [-ModeScan] [-RecoverPath="dir"]
+           ["-UseMemoryMappedFile=path"] ["-WritePipe=name"] ["-ReadPipe=name"] ["-ScanFolder=dir"]
    Switch names are matched without case and without a leading '-' or '/'; other words (002's disk
    enumerator passes its current directory) are ignored.
    Mode: ModeScan or SkipPreview = scan engine, SkipScan = preview engine, neither = disk enumerator.
-   Pipes (client's view; WritePipe/ReadPipe override them):
-     disk enumerator  AnyDataRecoveryDiskEnumWrite / AnyDataRecoveryDiskEnumRead
-     scan             AnyDataRecoveryWriteScan     / AnyDataRecoveryReadScan
-     preview          AnyDataRecoveryWritePreview  / AnyDataRecoveryReadPreview
-   Map: a named map does not cross processes under Mono, so the client backs its map with a file:
-   UseMemoryMappedFile=<path of that file>, or, when the value is no existing file (a handle number),
-   the file <RecoverPath>/Scan.map (scan) or <RecoverPath>/Preview.map (preview). The engine maps the
-   same file (MemoryMappedFile.CreateFromFile on a FileStream shared read/write).
+   Pipes, as the client names them: WritePipe carries its requests, ReadPipe the replies. Without
+   them: AnyDataRecoveryDiskEnumWrite/-Read (disk enumerator), AnyDataRecoveryWriteScan/ReadScan,
+   AnyDataRecoveryWritePreview/ReadPreview.
+   Map: a named map does not cross processes under Mono, so the client backs its map with a file and
+   passes its path as UseMemoryMappedFile (when that is no existing file, e.g. a handle number, the
+   engine takes <RecoverPath>/Scan.map or <RecoverPath>/Preview.map). The engine maps the same file.
    ScanFolder (argument, or appSettings key "ScanFolder" in DataRecoveryEngine.exe.config): every scan
    reads this folder, whatever volume it names.
    The engine exits when the client closes its write pipe, or 60 s after start if no client connects.
 
- Request: one UTF-8 JSON object on the client's write pipe, no framing needed (objects are split by
-   their braces): {"Cmd":<number or name>, "Data":"<base64>", "Length":<int>}; Data and Length are
-   optional. Reply: one JSON object and "\n" on the client's read pipe, shaped as 002's
-   PipeReturnResult<T>: {"Cmd":<number>,"Code":<0 ok, 1 failed, 2 unknown command>,"Msg":"...","Data":...}.
+ Request: one UTF-8 JSON object on the write pipe, no separator needed (objects are split by their
+   braces): {"Cmd":<number or name>, "Length":<int>, "Data":"<base64>"}; Length (bytes the client
+   wrote at offset 0 of the map; 0 = not given) and Data are optional.
+ Reply: one JSON object and "\n" on the read pipe, shaped as 002's PipeReturnResult(<T>):
+   {"Cmd":<number>,"Code":c,"Err_code":c,"Msg":"...","Data":...}, c = 0 ok, 1 failed, 2 unknown command.
    Every command is served on every pipe pair.
 
    1 GetDeviceInfo  Data of the reply = base64 protobuf DiskWrapper (009, DataParser.ParseDeviceInfo):
-                    one Disk and one DiskPartition per ready volume of this machine (DriveInfo).
+                    one Disk and one DiskPartition per ready volume of this machine (DriveInfo). The
+                    scan engine also posts it into its map (message 5) before it replies.
    2 StartScan      Data = base64 protobuf ScanParam (009). The folder read is ScanFolder if set,
                     else PartitionInfo.MountPoint, else the listed volume number DiskIndex (from 1).
                     ScanSearch narrows the found files (FileTypes = extensions, FileNames/DirNames =
                     parts of names, FileMinSize/FileMaxSize when nonzero). The reply comes once the
                     scan has started; its messages then come through the map (below).
    3 PauseScan, 4 ResumeScan, 5 StopScan (a stopped scan ends with ScanResult Code 1).
-   6 MemMapRecover  The client wrote a protobuf RecoveryFileInfo at offset 0 of the map ("Length" gives
-                    its size; without it the engine reads the fields up to the first that is out of
-                    order). The engine reads the file at SourcePath, copies it to Dest when Dest is
-                    set, and writes at offset 0: int32 length (little-endian) + the file's bytes
-                    (length 0 when they do not fit the map and Dest took them; Code 1 otherwise).
-   7 MemMapIcon     The client wrote the extension (".txt", UTF-16LE, no length) at offset 0; the
-                    engine writes int32 length + a blank 1x1 PNG there (no shell icons here).
+   6 MemMapRecover  The client wrote a protobuf RecoveryFileInfo at offset 0 of the map (without
+                    Length the engine reads its fields up to the first that is out of order). The
+                    engine reads the file at SourcePath, copies it to Dest when Dest is set, and
+                    writes at offset 0: int32 length (little-endian) + the file's bytes (length 0
+                    when they do not fit the map and Dest took them; Code 1 otherwise).
+   7 MemMapIcon     The client wrote the extension (".txt", UTF-16LE) at offset 0; the engine writes
+                    int32 length + a blank 1x1 PNG there (no shell icons here).
    8 Exit           The engine answers and exits.
 
  Scan messages (map of the scan engine, one message at a time):
-   offset 0 int32 state: 1 = a message is waiting (set by the engine last), 0 = read (set by the client)
+   offset 0 int32 flag: 1 = a message is waiting (set by the engine last), 0 = read (set by the client)
    offset 4 int32 type, offset 8 int32 length, offset 12 payload (protobuf, 009's models):
-     1 Data         DiskDataWrapper {Uuid of the volume, File_list} -> DataParser.ParseBufferAsync/Sync;
+     1 Files        DiskDataWrapper {Uuid of the volume, File_list} -> DataParser.ParseBufferAsync/Sync;
                     each DiskFile: FullPath = SourcePath = the file's path, Size, Create_time and
                     Modify_time in Unix seconds, IsExist, ScanType FILE_INFO_FAST_SCAN.
      2 Progress     ProgressInfo {Started/Progressing/Completed, TYPE_FAST_SCAN, Progress = folders
                     read, Total = folders to read} -> DataParser.ParseProgress
      3 SmallMemory  SmallMemoryInfo {FileCount, TotalFileSize found so far} -> ParseSmallMemoryInfo
-     4 ScanResult   ScanResult {Code 0 done, 1 stopped, -1 nothing to read} -> ParseScanResult; last.
+     4 Result       ScanResult {Code 0 done, 1 stopped, -1 nothing to read} -> ParseScanResult; last.
+     5 Devices      DiskWrapper, the answer to GetDeviceInfo.
 */
 using System;
 using System.Collections.Generic;
@@ -196,15 +197,17 @@ namespace DataRecoveryEngine
             int cmd = 0;
             if (cmdToken != null && cmdToken.Type == JTokenType.Integer) cmd = (int)cmdToken;
             else if (cmdToken != null && Enum.TryParse((string)cmdToken, true, out EngineCommand named)) cmd = (int)named;
-            var reply = new JObject { ["Cmd"] = cmd, ["Code"] = 0, ["Msg"] = string.Empty, ["Data"] = null };
+            var reply = new JObject { ["Cmd"] = cmd, ["Code"] = 0, ["Err_code"] = 0, ["Msg"] = string.Empty, ["Data"] = null };
             try
             {
                 var data = request["Data"]?.Type == JTokenType.String ? Convert.FromBase64String((string)request["Data"]) : null;
-                var length = (int?)request["Length"];
+                var length = (int?)request["Length"] > 0 ? (int?)request["Length"] : null;
                 switch ((EngineCommand)cmd)
                 {
                     case EngineCommand.GetDeviceInfo:
-                        reply["Data"] = Convert.ToBase64String(DataRecoveryParser.Helper.SerializableHelper.Serialize(Volumes.List()));
+                        var devices = DataRecoveryParser.Helper.SerializableHelper.Serialize(Volumes.List());
+                        if (_mode == "Scan") Scanner.Post(View(), Scanner.Devices, devices);
+                        reply["Data"] = Convert.ToBase64String(devices);
                         break;
                     case EngineCommand.StartScan:
                         if (_scanner != null && !_scanner.Finished) return Fail(reply, 1, "a scan is running");
@@ -226,7 +229,7 @@ namespace DataRecoveryEngine
                         var view = View();
                         var chars = ReadMap(view, length ?? 64);
                         var extension = Encoding.Unicode.GetString(chars, 0, chars.Length & ~1);
-                        if (length == null) extension = new string(extension.TakeWhile((c, i) => char.IsLetterOrDigit(c) || (i == 0 && c == '.')).ToArray());
+                        if (length == null) extension = new string(extension.TakeWhile((c, i) => (c < 128 && char.IsLetterOrDigit(c)) || (i == 0 && c == '.')).ToArray());
                         WriteMap(view, BlankPng);
                         reply["Msg"] = extension;
                         break;
@@ -247,6 +250,7 @@ namespace DataRecoveryEngine
         static JObject Fail(JObject reply, int code, string msg)
         {
             reply["Code"] = code;
+            reply["Err_code"] = code;
             reply["Msg"] = msg;
             return reply;
         }
@@ -288,7 +292,7 @@ namespace DataRecoveryEngine
                     {
                         case 0: ReadVarint(buffer, ref pos); break;
                         case 1: pos += 8; break;
-                        case 2: pos += (int)ReadVarint(buffer, ref pos); break;
+                        case 2: var length = (int)ReadVarint(buffer, ref pos); pos += length; break;
                         case 5: pos += 4; break;
                         default: return end;
                     }

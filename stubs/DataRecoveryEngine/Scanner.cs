@@ -13,7 +13,7 @@ namespace DataRecoveryEngine
 {
     public class Scanner
     {
-        const int Data = 1, Progress = 2, SmallMemory = 3, Result = 4;
+        public const int Data = 1, Progress = 2, SmallMemory = 3, Result = 4, Devices = 5;
         const int BatchSize = 256;
 
         readonly MemoryMappedViewAccessor _view;
@@ -60,7 +60,8 @@ namespace DataRecoveryEngine
                 PostProgress(ProgressType.Started, 0, folders.Count);
                 var batch = new List<DiskFile>();
                 var clock = Stopwatch.StartNew();
-                for (int i = 0; i < folders.Count && !_stop; i++)
+                int i = 0;
+                for (; i < folders.Count && !_stop; i++)
                 {
                     _running.Wait();
                     foreach (var file in Files(folders[i]))
@@ -77,7 +78,7 @@ namespace DataRecoveryEngine
                     }
                 }
                 PostFiles(uuid, batch);
-                PostProgress(ProgressType.Completed, folders.Count, folders.Count);
+                PostProgress(ProgressType.Completed, i, folders.Count);
                 Post(Result, new ScanResult { Code = _stop ? 1 : 0 }.Serialize());
             }
             catch (Exception ex)
@@ -197,17 +198,25 @@ namespace DataRecoveryEngine
             files.Clear();
         }
 
+        void Post(int type, byte[] payload)
+        {
+            Post(_view, type, payload);
+        }
+
         /// <summary>
         /// Waits until the client has read the last message, then writes this one and marks it.
         /// </summary>
-        void Post(int type, byte[] payload)
+        public static void Post(MemoryMappedViewAccessor view, int type, byte[] payload)
         {
-            while (_view.ReadInt32(0) != 0) Thread.Sleep(1);
-            _view.Write(4, type);
-            _view.Write(8, payload.Length);
-            _view.WriteArray(12, payload, 0, payload.Length);
-            Thread.MemoryBarrier();
-            _view.Write(0, 1);
+            lock (view)
+            {
+                while (view.ReadInt32(0) != 0) Thread.Sleep(1);
+                view.Write(4, type);
+                view.Write(8, payload.Length);
+                view.WriteArray(12, payload, 0, payload.Length);
+                Thread.MemoryBarrier();
+                view.Write(0, 1);
+            }
         }
     }
 }
