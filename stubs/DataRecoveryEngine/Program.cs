@@ -266,7 +266,8 @@ namespace DataRecoveryEngine
             {
                 var folder = Path.GetDirectoryName(info.Dest);
                 if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
-                File.Copy(info.SourcePath, info.Dest, true);
+                if (!string.Equals(Path.GetFullPath(info.Dest), Path.GetFullPath(info.SourcePath), StringComparison.OrdinalIgnoreCase))
+                    File.Copy(info.SourcePath, info.Dest, true);
             }
             var fits = new FileInfo(info.SourcePath).Length <= view.Capacity - 4;
             if (!fits && string.IsNullOrEmpty(info.Dest)) return Fail(reply, 1, "the file does not fit the map");
