@@ -26,7 +26,8 @@
 
    1 GetDeviceInfo  Data of the reply = base64 protobuf DiskWrapper (009, DataParser.ParseDeviceInfo):
                     one Disk and one DiskPartition per ready volume of this machine (DriveInfo). The
-                    scan engine also posts it into its map (message 5) before it replies.
+                    scan engine also posts it into its map (message 5) before it replies (Code 1
+                    when the client has not read the map's last message within 10 s).
    2 StartScan      Data = base64 protobuf ScanParam (009). The folder read is ScanFolder if set,
                     else PartitionInfo.MountPoint, else the listed volume number DiskIndex (from 1).
                     ScanSearch narrows the found files (FileTypes = extensions, FileNames/DirNames =
@@ -206,7 +207,7 @@ namespace DataRecoveryEngine
                 {
                     case EngineCommand.GetDeviceInfo:
                         var devices = DataRecoveryParser.Helper.SerializableHelper.Serialize(Volumes.List());
-                        if (_mode == "Scan") Scanner.Post(View(), Scanner.Devices, devices);
+                        if (_mode == "Scan" && !Scanner.Post(View(), Scanner.Devices, devices, 10000)) return Fail(reply, 1, "the map was not read");
                         reply["Data"] = Convert.ToBase64String(devices);
                         break;
                     case EngineCommand.StartScan:

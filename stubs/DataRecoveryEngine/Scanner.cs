@@ -204,18 +204,25 @@ namespace DataRecoveryEngine
         }
 
         /// <summary>
-        /// Waits until the client has read the last message, then writes this one and marks it.
+        /// Waits until the client has read the last message (at most timeout ms, -1 = no limit),
+        /// then writes this one and marks it.
         /// </summary>
-        public static void Post(MemoryMappedViewAccessor view, int type, byte[] payload)
+        public static bool Post(MemoryMappedViewAccessor view, int type, byte[] payload, int timeout = -1)
         {
+            var clock = Stopwatch.StartNew();
             lock (view)
             {
-                while (view.ReadInt32(0) != 0) Thread.Sleep(1);
+                while (view.ReadInt32(0) != 0)
+                {
+                    if (timeout >= 0 && clock.ElapsedMilliseconds > timeout) return false;
+                    Thread.Sleep(1);
+                }
                 view.Write(4, type);
                 view.Write(8, payload.Length);
                 view.WriteArray(12, payload, 0, payload.Length);
                 Thread.MemoryBarrier();
                 view.Write(0, 1);
+                return true;
             }
         }
     }
