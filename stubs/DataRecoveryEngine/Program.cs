@@ -111,13 +111,19 @@ namespace DataRecoveryEngine
                 watchdog.Dispose();
 
                 var engine = new Engine(mode);
-                foreach (var request in ReadRequests(input))
+                try
                 {
-                    var reply = engine.Handle(request);
-                    var bytes = Encoding.UTF8.GetBytes(reply.ToString(Formatting.None) + "\n");
-                    output.Write(bytes, 0, bytes.Length);
-                    output.Flush();
-                    if ((int?)reply["Cmd"] == (int)EngineCommand.Exit) break;
+                    foreach (var request in ReadRequests(input))
+                    {
+                        var reply = engine.Handle(request);
+                        var bytes = Encoding.UTF8.GetBytes(reply.ToString(Formatting.None) + "\n");
+                        output.Write(bytes, 0, bytes.Length);
+                        output.Flush();
+                        if ((int?)reply["Cmd"] == (int)EngineCommand.Exit) break;
+                    }
+                }
+                catch (IOException)
+                {
                 }
             }
             // The client has gone: a scan still running ends with the process.
