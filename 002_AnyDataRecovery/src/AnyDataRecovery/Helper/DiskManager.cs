@@ -462,9 +462,10 @@ namespace AnyDataRecovery.Helper
             m_ScanStartTicks = DateTime.Now.Ticks;
             m_ScanPausedDuration = 0;
 
+            // The caller has made the result tree with CreateScanRootFolder(ScanHistoryHepler.Instance.Add),
+            // so the buffers from here on also go to this scan's archive.
             var history = ScanHistoryHepler.Instance;
             history.CreateFile(partition.Uuid ?? partition.DeviceId, IsDeepScan);
-            CreateScanRootFolder(history.Add);
 
             var scan = NamedPipeDiskScan.Instance;
             scan.ScanCompleted = code =>
