@@ -62,7 +62,7 @@ namespace AnyDataRecovery.Models
         {
             get
             {
-                return null;
+                return System.IO.Path.GetFileNameWithoutExtension(this.filePath);
             }
         }
 
@@ -70,7 +70,7 @@ namespace AnyDataRecovery.Models
         {
             get
             {
-                return true;
+                return this.Extension == "MKV";
             }
         }
 
@@ -78,15 +78,18 @@ namespace AnyDataRecovery.Models
         {
             get
             {
-                return true;
+                return this.Extension == "JPG" || this.Extension == "JPEG";
             }
         }
 
+        /// <summary>
+        /// Upper case without the dot, as DiskBase.Extension.
+        /// </summary>
         public string Extension
         {
             get
             {
-                return null;
+                return DataRecoveryParser.Helper.PathHelper.GetExtension(this.filePath).ToUpperInvariant().TrimStart('.');
             }
         }
 
@@ -94,7 +97,7 @@ namespace AnyDataRecovery.Models
         {
             get
             {
-                return null;
+                return System.IO.Path.GetFileName(this.filePath);
             }
         }
 

@@ -19,5 +19,18 @@ namespace AnyDataRecovery.Models
                 }
             }
         }
+
+        public string IP { get; set; }
+
+        public int Port { get; set; }
+
+        public string UserName { get; set; }
+
+        public string Password { get; set; }
+
+        /// <summary>
+        /// Where the connection is saved for the next start.
+        /// </summary>
+        public string FileName => System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "AnyDataRecovery", "NASConnect.dat");
     }
 }
