@@ -3,22 +3,18 @@ using System.Collections.Generic;
 using AnyDataRecovery;
 using AnyDataRecovery.Helper;
 using DataRecoveryParser.Models;
-using AnyDataRecovery.ViewModel;
 using AnyDataRecovery.Models;
 using System.Collections.Concurrent;
 using DataRecoveryParser;
-using AnyDataRecovery.DataBase.DataBaseOption;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows;
 using System.Windows.Controls;
 using TS.Common;
 using CYSAREX.Language;
 using TS.MsgSupport;
-using IxdeNia;
-using TS.Common.Events;
-using TS.Common.Helpers;
-using TS.Common.Structures;
-using TS.Common.TSException;
+using MsgSupportService;
+using System.IO;
+using System.Linq;
 
 namespace AnyDataRecovery.Helper
 {
@@ -82,8 +78,12 @@ namespace AnyDataRecovery.Helper
 
         private static readonly Dictionary<GAction, uint> s_actionPurpose = new Dictionary<GAction, uint>();
 
+        /// <summary>
+        /// The analytics relay (MsgSupportService.exe) is started from the program's folder.
+        /// </summary>
         public static void InitPipe(string exeDir, Version exeVersion)
         {
+            MsgSupportClient.ServicePath = Path.Combine(exeDir, "MsgSupportService.exe");
         }
 
         public static void UpdateGAInfo()
@@ -121,7 +121,7 @@ namespace AnyDataRecovery.Helper
         public static void SendGA(GACategory category, GAction action, Dictionary<string,string> labels, bool isSync = false, bool isExit = false)
         {
             // Forwards with default function name and event type, and a core step of -1.
-            GaHelper.SendGA(GACoreFuncName.Default, GACoreEventType.Default, -1, category, action, labels, isSync, isExit);
+            GaHelper.SendGA(GACoreFuncName.Null, GACoreEventType.Event, -1, category, action, labels, isSync, isExit);
         }
 
         public static void SendGA(GACoreFuncName funcName, GACoreEventType eventType, int coreStep, GACategory category, GAction action, Dictionary<string, string> labels, bool isSync = false, bool isExit = false)
@@ -129,17 +129,30 @@ namespace AnyDataRecovery.Helper
             GaHelper.SendGANew(funcName, eventType, coreStep, category, action, labels, isSync, isExit);
         }
 
+        /// <summary>
+        /// Sends the event to the analytics relay; the action goes without its "{category}_" prefix.
+        /// A core-function event carries its function, event type and step.
+        /// </summary>
         public static void SendGANew(GACoreFuncName funcName, GACoreEventType eventType, int coreStep, GACategory category, GAction action, Dictionary<string, string> labels, bool isSync = false, bool isExit = false)
         {
+            var info = new GAInfo { Pid = Pid, Account = Account, Dimension = Dimension, Category = category.ToString(), Action = action.ToString().Replace($"{category}_", ""), Label = labels?.Keys.FirstOrDefault(), Labels = labels };
+            if (funcName != GACoreFuncName.Null)
+            {
+                info.CoreFuncName = funcName.ToString();
+                info.EventType = eventType.ToString();
+                info.StepNum = coreStep;
+            }
+            MsgSupportClient.Send(new GAPipeMsg { GAType = funcName != GACoreFuncName.Null ? GAType.CoreFunc : GAType.Multi, Info = info, IsSync = isSync, IsExit = isExit });
         }
 
         public static void SendGA(string ga4ID, string category, string action, string label, string dimension, bool isSync = false)
         {
-           
+            MsgSupportClient.Send(new GAPipeMsg { GAType = GAType.GA4Id, Info = new GAInfo { Pid = Pid, Account = Account, GA4Id = ga4ID, Category = category, Action = action, Label = label, Dimension = dimension }, IsSync = isSync });
         }
 
         public static void UpdateLoginState(bool isLogin)
         {
+            MsgSupportClient.Send(new GAPipeMsg { GAType = GAType.Login, Info = new GAInfo { Pid = Pid, Account = Account, Dimension = Dimension }, IsLogin = isLogin });
         }
     }
 }
