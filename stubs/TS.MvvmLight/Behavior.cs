@@ -1,0 +1,9 @@
+// Stand-in for the maker's TS.MvvmLight behaviours (PLAN §3): the Interactivity behaviour that MVVM Light ships, under the maker's name.
+using System.Windows;
+
+namespace TS.MvvmLight.Interactivity
+{
+    public abstract class Behavior<T> : System.Windows.Interactivity.Behavior<T> where T : DependencyObject
+    {
+    }
+}

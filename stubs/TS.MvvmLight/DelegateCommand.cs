@@ -1,0 +1,47 @@
+// Stand-in for the maker's TS.MvvmLight commands (PLAN §3): only the members the project calls; the action can be set after construction.
+using System;
+using System.Windows.Input;
+
+namespace TS.MvvmLight.Command
+{
+    public class DelegateCommand : ICommand
+    {
+        public DelegateCommand()
+        {
+        }
+
+        public DelegateCommand(Action execute)
+        {
+            ExecuteAction = parameter => execute();
+        }
+
+        public DelegateCommand(Action<object> execute)
+        {
+            ExecuteAction = execute;
+        }
+
+        public Action<object> ExecuteAction { get; set; }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter) => true;
+
+        public void Execute(object parameter) => ExecuteAction?.Invoke(parameter);
+    }
+
+    public class DelegateCommand<T> : ICommand
+    {
+        public DelegateCommand(Action<T> execute)
+        {
+            ExecuteAction = execute;
+        }
+
+        public Action<T> ExecuteAction { get; set; }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter) => true;
+
+        public void Execute(object parameter) => ExecuteAction?.Invoke(parameter is T value ? value : default(T));
+    }
+}
