@@ -64,6 +64,7 @@ namespace DataRecoveryEngine
                 for (; i < folders.Count && !_stop; i++)
                 {
                     _running.Wait();
+                    if (_stop) break;
                     foreach (var file in Files(folders[i]))
                     {
                         batch.Add(file);
