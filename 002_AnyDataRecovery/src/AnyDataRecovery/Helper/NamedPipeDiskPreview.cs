@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Text;
+using DataRecoveryParser.Helper;
 
 namespace AnyDataRecovery.Helper
 {
@@ -25,6 +26,43 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         private NamedPipeDiskPreview()
         {
+            InitPipe();
+        }
+
+        /// <summary>The map this process shares with its engine process, named after its pipes.</summary>
+        private string MapName => ReadPipeName + "Map";
+
+        /// <summary>The file behind the map, which the engine maps too.</summary>
+        private string MapPath => Path.Combine(Path.GetTempPath(), MapName);
+
+        /// <summary>
+        /// The map is created before the process starts, since the arguments name it; 64 MiB bound the
+        /// bytes one preview can hand back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool InitPipe()
+        {
+            if (memoryMappedFile == null)
+            {
+                var file = new FileStream(MapPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
+                file.SetLength(64L << 20);
+                memoryMappedFile = MemoryMappedFile.CreateFromFile(file, MapName, 0, MemoryMappedFileAccess.ReadWrite, HandleInheritability.None, false);
+                viewStream = memoryMappedFile.CreateViewStream();
+            }
+            return base.InitPipe();
+        }
+
+        /// <summary>
+        /// Sends a command whose request was written into the map from offset 0 up to the view's
+        /// position, and waits for the reply.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private CommandResult SendCommand(Command command)
+        {
+            if (!InitPipe())
+                return CommandResult.NoConnection;
+            var reply = SendMsg(Newtonsoft.Json.JsonConvert.SerializeObject(new CommandMethod { Cmd = (int)command, Length = (int)viewStream.Position }));
+            return reply == null ? CommandResult.NoConnection : (CommandResult)reply.Err_code;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         [SecurityCritical]
@@ -91,9 +129,8 @@ namespace AnyDataRecovery.Helper
                 stringBuilder.Append("\"");
                 stringBuilder.Append(ProductInfo.UseMemoryMappedFile);
                 stringBuilder.Append("=");
-                // The child process gets the map's handle as decimal text. The map must already
-                // exist when this getter is read, or it throws.
-                stringBuilder.Append(memoryMappedFile.SafeMemoryMappedFileHandle.DangerousGetHandle().ToInt32());
+                // The child process gets the path of the file behind the map and maps it itself.
+                stringBuilder.Append(MapPath);
                 stringBuilder.Append("\"");
                 return stringBuilder.ToString();
             }

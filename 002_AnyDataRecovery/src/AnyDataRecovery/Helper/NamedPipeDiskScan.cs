@@ -7,6 +7,7 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Text;
 using System.Threading;
+using DataRecoveryParser.Helper;
 
 namespace AnyDataRecovery.Helper
 {
@@ -147,8 +148,7 @@ namespace AnyDataRecovery.Helper
             }
         }
         /// <summary>
-        /// Same layout as the preview arguments, plus SkipPreview and ModeScan. It reads the map
-        /// handle, so the map must exist first.
+        /// Same layout as the preview arguments, plus SkipPreview and ModeScan.
         /// </summary>
         public override string Arguments
         {
@@ -170,7 +170,7 @@ namespace AnyDataRecovery.Helper
                 stringBuilder.Append("\"");
                 stringBuilder.Append(ProductInfo.UseMemoryMappedFile);
                 stringBuilder.Append("=");
-                stringBuilder.Append(memoryMappedFile.SafeMemoryMappedFileHandle.DangerousGetHandle().ToInt32());
+                stringBuilder.Append(MapPath);
                 stringBuilder.Append("\"");
                 return stringBuilder.ToString();
             }
@@ -226,6 +226,8 @@ namespace AnyDataRecovery.Helper
             {
                 // Stop runs first, while the base state and the map are still in place.
                 Stop();
+                cancellationTokenSource?.Cancel();
+                cancellationTokenSource = null;
                 base.Dispose();
                 memoryMappedFile?.Dispose();
                 viewStream?.Dispose();
