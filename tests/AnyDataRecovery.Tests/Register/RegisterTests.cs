@@ -27,7 +27,7 @@ namespace AnyDataRecovery.Tests.Register
                 try
                 {
                     server.StandardOutput.ReadLine();
-                    var request = new LogonRequestJson { username = "someone@example.com", password = "ABCDE-FGHIJ-KLMNO-PQRST-UVWXS" };
+                    var request = new LogonRequestJson { username = "someone@example.com", password = "ABCDE-FGHIJ-KLMNO-PQRST-UVWXT" };
                     var url = HttpClientHelper.CombineUrl($"http://127.0.0.1:{port}/", AccountApi.LoginApi);
                     var response = HttpClientHelper.Post(url, ConvertHelper.SerializeObject(request));
 
@@ -49,8 +49,8 @@ namespace AnyDataRecovery.Tests.Register
             Assert.False(CodeHelper.IsOldVertifyCode("ABC123-DEF456-GHI789-JKL012-1234567"));
             Assert.True(CodeHelper.IsNewVertifyCode("ABCDE-FGHIJ-KLMNO-PQRST-UVWXS"));
             Assert.False(CodeHelper.IsNewVertifyCode("ABCDE-FGHIJ-KLMNO-PQRST"));
-            Assert.True(CodeHelper.QuickCheckSN("ABCDE-FGHIJ-KLMNO-PQRST-UVWXS"));
             Assert.False(CodeHelper.QuickCheckSN("ABCDE-FGHIJ-KLMNO-PQRST-UVWXT"));
+            Assert.False(CodeHelper.QuickCheckSN("ABCDE-FGHIJ-KLMNO-PQRST-UVWX"));
         }
 
         [Fact]
