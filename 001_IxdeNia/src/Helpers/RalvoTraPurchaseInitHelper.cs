@@ -233,11 +233,11 @@ namespace IxdeNia.Helpers
                     }
                     if (embeddedPurchase.TextboBoxCornerRadius >= 1)
                     {
-                        TSResourceResetHelper.SetWinCornerRadius(new CornerRadius(embeddedPurchase.TextboBoxCornerRadius));
+                        TSResourceResetHelper.SetTextboBoxCornerRadius(new CornerRadius(embeddedPurchase.TextboBoxCornerRadius));
                     }
                     if (embeddedPurchase.ButtonCornerRadius >= 1)
                     {
-                        TSResourceResetHelper.SetWinCornerRadius(new CornerRadius(embeddedPurchase.ButtonCornerRadius));
+                        TSResourceResetHelper.SetButtonCornerRadius(new CornerRadius(embeddedPurchase.ButtonCornerRadius));
                     }
                     // The same rule applies to the title height: it is used only when it is 1 or
                     // more.
