@@ -14,19 +14,17 @@ namespace PurchaseServer
 {
     /// <summary>
     /// Serves the goods list, sends SMS codes (to its console), creates orders with a QR code
-    /// and answers the order poll. An order stays unpaid until someone calls /pay for it, as the
-    /// payment page behind the QR code would. Every answer is HTTP 200 with a "status" field.
+    /// and answers the order poll, always unpaid: no payment can be made here (PLAN §3). Every
+    /// answer is HTTP 200 with a "status" field.
     /// </summary>
     internal class Program
     {
         private class Order
         {
-            public string Token, Oid, Phone, Email = "", Currency;
+            public string Token, Oid, Phone, Currency;
             public JObject Goods;
             public double Amount;
             public long Created;
-            public bool Paid;
-            public int PlatformType;
         }
 
         private static readonly object Sync = new object();
@@ -70,7 +68,6 @@ namespace PurchaseServer
                         case "/v1/sms-code": body = SmsCode(q["phone"]); break;
                         case "/v1/cart": body = Cart(q); break;
                         case "/v1/cart/order": body = OrderDetail(q["token"] ?? ctx.Request.Headers["Access-Token"]); break;
-                        case "/pay": body = Pay(q["token"], q["type"], q["email"]); break;
                         case "/go": _showCount++; body = Answer(200, "shown " + _showCount); break;
                         default: code = 404; body = "not found"; break;
                     }
@@ -147,7 +144,7 @@ namespace PurchaseServer
                 Created = DateTimeOffset.Now.ToUnixTimeSeconds()
             };
             Orders[order.Token] = order;
-            string png = Convert.ToBase64String(PngByteQRCodeHelper.GetQRCode($"{_baseUrl}/pay?token={order.Token}", QRCodeGenerator.ECCLevel.M, 5));
+            string png = Convert.ToBase64String(PngByteQRCodeHelper.GetQRCode(order.Oid, QRCodeGenerator.ECCLevel.M, 5));
             return Answer(200, "ok", new
             {
                 custom_oid = order.Oid,
@@ -163,39 +160,13 @@ namespace PurchaseServer
         }
 
         /// <summary>
-        /// Unpaid: status 200 with an empty list; unknown token: 1004; paid: the order detail.
+        /// Unpaid: status 200 with an empty list; unknown token: 1004.
         /// </summary>
         private static string OrderDetail(string token)
         {
-            if (token == null || !Orders.TryGetValue(token, out var order))
+            if (token == null || !Orders.ContainsKey(token))
                 return Answer(1004, "order not found");
-            if (!order.Paid)
-                return Answer(200, "unpaid", new object[0]);
-            return Answer(200, "ok", new
-            {
-                custom_oid = order.Oid,
-                platform_oid = "P" + order.Oid,
-                platform_type = order.PlatformType,
-                create_time = DateTimeOffset.FromUnixTimeSeconds(order.Created).LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss"),
-                currency = order.Currency,
-                email = order.Email,
-                phone = order.Phone,
-                // No licence code is made here: the register stand-in refuses every code anyway.
-                items = new[] { new { amount = order.Amount, reg_code = "", goods_name = (string)order.Goods["name"], pid = (int)order.Goods["id"], download_url = "", currency = order.Currency, quantity = 1 } }
-            });
-        }
-
-        /// <summary>
-        /// The payment page behind the QR code: marks the order paid (type 1 WeChat, 2 Alipay).
-        /// </summary>
-        private static string Pay(string token, string type, string email)
-        {
-            if (token == null || !Orders.TryGetValue(token, out var order))
-                return Answer(1004, "order not found");
-            order.Paid = true;
-            order.PlatformType = type == "1" ? 1 : 2;
-            order.Email = email ?? "";
-            return Answer(200, "paid");
+            return Answer(200, "unpaid", new object[0]);
         }
     }
 }
