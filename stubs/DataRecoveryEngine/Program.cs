@@ -28,8 +28,9 @@
                     one Disk and one DiskPartition per ready volume of this machine (DriveInfo). The
                     scan engine also posts it into its map (message 5) before it replies (Code 1
                     when the client has not read the map's last message within 10 s).
-   2 StartScan      Data = base64 protobuf ScanParam (009). The folder read is ScanFolder if set,
-                    else PartitionInfo.MountPoint, else the listed volume number DiskIndex (from 1).
+   2 StartScan      Data = base64 protobuf ScanParam (009). The folder read is the ScanFolder option if
+                    set, else ScanParam.ScanFolder, else PartitionInfo.MountPoint, else the listed
+                    volume number DiskIndex (from 1).
                     ScanSearch narrows the found files (FileTypes = extensions, FileNames/DirNames =
                     parts of names, FileMinSize/FileMaxSize when nonzero). The reply comes once the
                     scan has started; its messages then come through the map (below).

@@ -94,11 +94,11 @@ namespace DataRecoveryEngine
         }
 
         /// <summary>
-        /// The engine's ScanFolder, else the partition's mount point, else the listed volume.
+        /// The engine's ScanFolder, else the scan's ScanFolder, else the partition's mount point, else the listed volume.
         /// </summary>
         string Root()
         {
-            var folder = Program.Option("ScanFolder") ?? _param?.PartitionInfo?.MountPoint;
+            var folder = Program.Option("ScanFolder") ?? _param?.ScanFolder ?? _param?.PartitionInfo?.MountPoint;
             if (folder != null) return folder;
             var volumes = Volumes.List().Volumes;
             var index = (_param?.DiskIndex ?? 1) - 1;

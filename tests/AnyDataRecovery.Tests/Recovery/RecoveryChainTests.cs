@@ -40,7 +40,7 @@ namespace AnyDataRecovery.Tests.Recovery
         /// <summary>Scans the folder as the program does; afterStart runs once the scan has started.</summary>
         public static int Scan(string folder, out DiskPartition partition, out Tuple<DiskFolder, DiskFolder> roots, Action afterStart = null)
         {
-            partition = new DiskPartition { Uuid = "test-" + Path.GetFileName(folder), DeviceId = folder, MountPoint = folder, ScanFolder = folder, Name = "T" };
+            partition = new DiskPartition { Uuid = "test-" + Path.GetFileName(folder), DeviceId = folder, MountPoint = Path.GetDirectoryName(folder), ScanFolder = folder, Name = "T" };
             int code = int.MinValue;
             var done = new ManualResetEventSlim();
             DiskManager.Instance.SetScanPartition(new List<DiskPartition> { partition });
