@@ -328,9 +328,11 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public bool UpdateDiskPartition()
         {
+            // Asked outside the lock: the map reader that delivers the answer takes it for scan files.
+            var devices = NamedPipeDiskScan.Instance.GetDeviceInfo();
             lock (m_LoadLock)
             {
-                var scanDiskList = NamedPipeDiskScan.Instance.GetDeviceInfo().ParseDeviceInfo(out bool enableTRIM);
+                var scanDiskList = devices.ParseDeviceInfo(out bool enableTRIM);
                 if (scanDiskList == null)
                     return false;
                 m_ScanDiskList = scanDiskList;
@@ -366,7 +368,7 @@ namespace AnyDataRecovery.Helper
             if (AllPartitons == null || m_ScanPartitions == null)
                 return null;
             root = root.ToUpper();
-            // A partition matches if its Major equals the upper-cased root exactly, or equals
+            // A partition matches if its MountPoint equals the upper-cased root exactly, or equals
             // "root(name)" or "/name" ignoring case, where name comes from GetLocalDiskName. If
             // that name were "Data", root "c" would match "C", "c(data)" or "/DATA". The first
             // match in selection order wins.
@@ -400,7 +402,7 @@ namespace AnyDataRecovery.Helper
             if (AllPartitons == null)
                 return string.Empty;
 
-            // The mount point is a bare letter, so "D" matches Major "D:\". Unlike the root
+            // The mount point is a bare letter, so "D" matches MountPoint "D:\". Unlike the root
             // lookups, this comparison is case-sensitive.
             var result = AllPartitons.Where(x => x.MountPoint == $"{mountPoint}:\\");
             // Returns string.Empty when no devices are loaded but null when nothing matches, so
