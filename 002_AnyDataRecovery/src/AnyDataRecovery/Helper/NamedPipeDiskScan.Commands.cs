@@ -17,7 +17,7 @@ namespace AnyDataRecovery.Helper
     {
         /// <summary>
         /// Receives each batch of found files (a DiskDataWrapper buffer). Unset, a batch is parsed into
-        /// the result tree as it comes.
+        /// DataParseHelper.FileDic in the background, outside any result tree.
         /// </summary>
         public Action<byte[]> ScanDataReceived;
 
