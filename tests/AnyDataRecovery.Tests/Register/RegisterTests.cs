@@ -47,7 +47,7 @@ namespace AnyDataRecovery.Tests.Register
         {
             Assert.True(CodeHelper.IsOldVertifyCode("ABC123-DEF456-GHI789-JKL012-12345678"));
             Assert.False(CodeHelper.IsOldVertifyCode("ABC123-DEF456-GHI789-JKL012-1234567"));
-            Assert.True(CodeHelper.IsNewVertifyCode("ABCDE-FGHIJ-KLMNO-PQRST-UVWXS"));
+            Assert.True(CodeHelper.IsNewVertifyCode("ABCDE-FGHIJ-KLMNO-PQRST-UVWXT"));
             Assert.False(CodeHelper.IsNewVertifyCode("ABCDE-FGHIJ-KLMNO-PQRST"));
             Assert.False(CodeHelper.QuickCheckSN("ABCDE-FGHIJ-KLMNO-PQRST-UVWXT"));
             Assert.False(CodeHelper.QuickCheckSN("ABCDE-FGHIJ-KLMNO-PQRST-UVWX"));
