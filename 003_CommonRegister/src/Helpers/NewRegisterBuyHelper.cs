@@ -358,7 +358,7 @@ namespace CommonRegister.Helpers
 
             {
 
-                int i = deviceids.Except(devices).ToArray().Count();
+                int i = devices.Except(deviceids).ToArray().Count();
 
                 if (i == 0)
 
