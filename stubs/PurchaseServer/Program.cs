@@ -21,9 +21,7 @@ namespace PurchaseServer
     {
         private class Order
         {
-            public string Token, Oid, Phone, Currency;
-            public JObject Goods;
-            public double Amount;
+            public string Token, Oid;
             public long Created;
         }
 
@@ -137,10 +135,6 @@ namespace PurchaseServer
             {
                 Token = Guid.NewGuid().ToString("N"),
                 Oid = "SI" + DateTime.Now.ToString("yyyyMMddHHmmss") + Rng.Next(1000, 9999),
-                Phone = phone,
-                Goods = goods,
-                Amount = amount,
-                Currency = q["currency"] ?? (string)goods["currency"],
                 Created = DateTimeOffset.Now.ToUnixTimeSeconds()
             };
             Orders[order.Token] = order;
