@@ -176,6 +176,30 @@ namespace AnyDataRecovery.Helper
             return ret;
         }
 
+        /// <summary>The file behind this helper's map, which the engine maps too (named maps don't cross processes under Mono).</summary>
+        protected string MapPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), ReadPipeName + "Map");
+
+        /// <summary>Creates the map over a new file of the given size at MapPath.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected System.IO.MemoryMappedFiles.MemoryMappedFile CreateMap(long size)
+        {
+            var file = new System.IO.FileStream(MapPath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite | System.IO.FileShare.Delete);
+            file.SetLength(size);
+            return System.IO.MemoryMappedFiles.MemoryMappedFile.CreateFromFile(file, ReadPipeName + "Map", 0, System.IO.MemoryMappedFiles.MemoryMappedFileAccess.ReadWrite, System.IO.HandleInheritability.None, false);
+        }
+
+        /// <summary>
+        /// Sends a command (starting the engine and its pipes when needed) and gives back the engine's result.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected CommandResult SendCommand(Command command, int length, byte[] data = null)
+        {
+            if (!InitPipe())
+                return CommandResult.NoConnection;
+            var reply = SendMsg(Newtonsoft.Json.JsonConvert.SerializeObject(new CommandMethod { Cmd = (int)command, Length = length, Data = data == null ? null : Convert.ToBase64String(data) }));
+            return reply == null ? CommandResult.NoConnection : (CommandResult)reply.Err_code;
+        }
+
         [SecurityCritical]
         [MethodImpl(MethodImplOptions.NoInlining)]
         [HandleProcessCorruptedStateExceptions]

@@ -29,12 +29,6 @@ namespace AnyDataRecovery.Helper
             InitPipe();
         }
 
-        /// <summary>The map this process shares with its engine process, named after its pipes.</summary>
-        private string MapName => ReadPipeName + "Map";
-
-        /// <summary>The file behind the map, which the engine maps too.</summary>
-        private string MapPath => Path.Combine(Path.GetTempPath(), MapName);
-
         /// <summary>
         /// The map is created before the process starts, since the arguments name it; 64 MiB bound the
         /// bytes one preview can hand back.
@@ -44,26 +38,12 @@ namespace AnyDataRecovery.Helper
         {
             if (memoryMappedFile == null)
             {
-                var file = new FileStream(MapPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
-                file.SetLength(64L << 20);
-                memoryMappedFile = MemoryMappedFile.CreateFromFile(file, MapName, 0, MemoryMappedFileAccess.ReadWrite, HandleInheritability.None, false);
+                memoryMappedFile = CreateMap(64L << 20);
                 viewStream = memoryMappedFile.CreateViewStream();
             }
             return base.InitPipe();
         }
 
-        /// <summary>
-        /// Sends a command whose request was written into the map from offset 0 up to the view's
-        /// position, and waits for the reply.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private CommandResult SendCommand(Command command)
-        {
-            if (!InitPipe())
-                return CommandResult.NoConnection;
-            var reply = SendMsg(Newtonsoft.Json.JsonConvert.SerializeObject(new CommandMethod { Cmd = (int)command, Length = (int)viewStream.Position }));
-            return reply == null ? CommandResult.NoConnection : (CommandResult)reply.Err_code;
-        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         [SecurityCritical]
         [HandleProcessCorruptedStateExceptions]
@@ -182,7 +162,7 @@ namespace AnyDataRecovery.Helper
                     viewStream.Seek(0L, SeekOrigin.Begin);
                     viewStream.Write(inputBuffer, 0, inputBuffer.Length);
                     viewStream.Flush();
-                    CommandResult commandResult = SendCommand(Command.MemMapRecover);
+                    CommandResult commandResult = SendCommand(Command.MemMapRecover, (int)viewStream.Position);
                     if (commandResult == CommandResult.Ok)
                     {
                         // The reply is read from offset 0, over the region where the request was
@@ -236,7 +216,7 @@ namespace AnyDataRecovery.Helper
                     viewStream.Seek(0L, SeekOrigin.Begin);
                     viewStream.Write(bytes, 0, bytes.Length);
                     viewStream.Flush();
-                    CommandResult commandResult = SendCommand(Command.MemMapIcon);
+                    CommandResult commandResult = SendCommand(Command.MemMapIcon, (int)viewStream.Position);
                     if (commandResult == CommandResult.Ok)
                     {
                         viewStream.Seek(0L, SeekOrigin.Begin);

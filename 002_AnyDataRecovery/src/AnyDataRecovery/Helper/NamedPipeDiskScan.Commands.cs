@@ -3,7 +3,6 @@ using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
 using System;
 using System.IO;
-using System.IO.MemoryMappedFiles;
 using System.Threading;
 using TS.Utils;
 
@@ -24,20 +23,13 @@ namespace AnyDataRecovery.Helper
         private byte[] devicesBuffer;
         private readonly AutoResetEvent devicesReceived = new AutoResetEvent(false);
 
-        private string MapName => ReadPipeName + "Map";
-
-        /// <summary>The file behind the map, which the engine maps too.</summary>
-        private string MapPath => Path.Combine(Path.GetTempPath(), MapName);
-
         protected override bool InitPipe()
         {
             lock (syncLock)
             {
                 if (memoryMappedFile == null)
                 {
-                    var file = new FileStream(MapPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete);
-                    file.SetLength(16L << 20);
-                    memoryMappedFile = MemoryMappedFile.CreateFromFile(file, MapName, 0, MemoryMappedFileAccess.ReadWrite, HandleInheritability.None, false);
+                    memoryMappedFile = CreateMap(16L << 20);
                     viewStream = memoryMappedFile.CreateViewStream();
                 }
                 if (!base.InitPipe())
@@ -58,7 +50,7 @@ namespace AnyDataRecovery.Helper
         public byte[] GetDeviceInfo()
         {
             devicesReceived.Reset();
-            if (SendCommand(Command.GetDeviceInfo, null) != CommandResult.Ok)
+            if (SendCommand(Command.GetDeviceInfo, 0) != CommandResult.Ok)
                 return null;
             return devicesReceived.WaitOne(TimeOut) ? devicesBuffer : null;
         }
@@ -67,17 +59,18 @@ namespace AnyDataRecovery.Helper
         {
             scanStartTime = DateTime.Now;
             LastProgress = 0;
-            return SendCommand(Command.StartScan, param.Serialize()) == CommandResult.Ok;
+            var data = param.Serialize();
+            return SendCommand(Command.StartScan, data.Length, data) == CommandResult.Ok;
         }
 
         public bool Pause()
         {
-            return SendCommand(Command.PauseScan, null) == CommandResult.Ok;
+            return SendCommand(Command.PauseScan, 0) == CommandResult.Ok;
         }
 
         public bool Resume()
         {
-            return SendCommand(Command.ResumeScan, null) == CommandResult.Ok;
+            return SendCommand(Command.ResumeScan, 0) == CommandResult.Ok;
         }
 
         /// <summary>
@@ -88,16 +81,7 @@ namespace AnyDataRecovery.Helper
         {
             if (_writePipe == null || !_writePipe.IsConnected)
                 return false;
-            return SendCommand(Command.StopScan, null) == CommandResult.Ok;
-        }
-
-        private CommandResult SendCommand(Command command, byte[] data)
-        {
-            if (!InitPipe())
-                return CommandResult.NoConnection;
-            var json = Newtonsoft.Json.JsonConvert.SerializeObject(new CommandMethod { Cmd = (int)command, Length = data?.Length ?? 0, Data = data == null ? null : Convert.ToBase64String(data) });
-            var reply = SendMsg(json);
-            return reply == null ? CommandResult.NoConnection : (CommandResult)reply.Err_code;
+            return SendCommand(Command.StopScan, 0) == CommandResult.Ok;
         }
 
         private void ReadMap(CancellationToken token)
