@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using TS.MvvmLight.Command;
-using TS.MvvmLight.Converters;
 
 namespace AnyDataRecovery.ViewModels
 {
@@ -9,6 +8,12 @@ namespace AnyDataRecovery.ViewModels
 	/// </summary>
 	public class PageVMBase : VMBase
 	{
+		public PageVMBase()
+		{
+			ExecutePageLoaded = new DelegateCommand(OnPageLoaded);
+			ExecutePageUnLoaded = new DelegateCommand(OnPageUnLoaded);
+		}
+
 		public DelegateCommand ExecutePageLoaded { get; }
 
 		public DelegateCommand ExecutePageUnLoaded { get; }
