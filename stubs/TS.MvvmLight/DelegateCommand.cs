@@ -20,11 +20,20 @@ namespace TS.MvvmLight.Command
             ExecuteAction = execute;
         }
 
+        /// <summary>A command that can run only while <paramref name="canExecute"/> says so.</summary>
+        public DelegateCommand(Action<object> execute, Func<object, bool> canExecute)
+        {
+            ExecuteAction = execute;
+            _canExecute = canExecute;
+        }
+
+        private readonly Func<object, bool> _canExecute;
+
         public Action<object> ExecuteAction { get; set; }
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => true;
+        public bool CanExecute(object parameter) => _canExecute?.Invoke(parameter) ?? true;
 
         public void Execute(object parameter) => ExecuteAction?.Invoke(parameter);
     }

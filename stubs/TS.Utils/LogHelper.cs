@@ -16,6 +16,16 @@ namespace TS.Utils
             Trace.WriteLine(exception.ToString());
         }
 
+        public static void WriteInfoLog(string message)
+        {
+            Trace.TraceInformation(message);
+        }
+
+        public static void WriteErrorLog(string message)
+        {
+            Trace.TraceError(message);
+        }
+
         /// <summary>Logs the message under a category; the stand-in sends nothing.</summary>
         public static void WriteAndSendLog(string message, string category)
         {

@@ -1,14 +1,22 @@
 namespace AnyDataRecovery.Helper
 {
     /// <summary>
-    /// Burnsuccess is 0, so an unset code reads as success.
+    /// Burnsuccess is 0, so an unset code reads as success. One list for the USB burn and the disc
+    /// burn (PEDeviceManager.BurnDVD); None is the disc burn's name for success.
     /// </summary>
     public enum BurnErrorCode
     {
         Burnsuccess,
         Formatfail,
         Unzipfail,
-        FirmwareError
+        FirmwareError,
+        NoMedia,
+        FileNotFound,
+        UnspecifiedError,
+        PathIsDirectory,
+        BUSY,
+        IOError,
+        None = Burnsuccess
     }
 
     public enum BuyDialogType

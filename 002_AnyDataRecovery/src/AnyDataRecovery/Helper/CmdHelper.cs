@@ -16,6 +16,7 @@ using SharpCompress.Archives.Tar;
 using SharpCompress.Archives.Zip;
 using SharpCompress.Readers;
 using System.Runtime.CompilerServices;
+using TS.Utils;
 
 namespace AnyDataRecovery.Helper
 {

@@ -25,6 +25,7 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DiscFormat2Data_SinkHelper(DiscFormat2Data_EventsHandler eventHandler)
 		{
+			updateDelegate = eventHandler;
 		}
 
 		/// <summary>
@@ -34,6 +35,7 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update([In][MarshalAs(UnmanagedType.IDispatch)] object sender, [In][MarshalAs(UnmanagedType.IDispatch)] object args)
 		{
+			updateDelegate?.Invoke(sender, args);
 		}
 
 		public int Cookie
@@ -41,11 +43,12 @@ namespace AnyDataRecovery.Helper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return 0;
+				return cookie;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				cookie = value;
 			}
 		}
 
@@ -54,11 +57,12 @@ namespace AnyDataRecovery.Helper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return updateDelegate;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				updateDelegate = value;
 			}
 		}
 

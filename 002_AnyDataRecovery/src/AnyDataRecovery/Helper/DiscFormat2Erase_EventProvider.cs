@@ -12,7 +12,7 @@ namespace AnyDataRecovery.Helper
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	[ClassInterface(ClassInterfaceType.None)]
-	internal sealed class DiscFormat2Erase_EventProvider : DiscFormat2Erase_Events, IDisposable
+	internal sealed class DiscFormat2Erase_EventsProvider : DiscFormat2Erase_Events, IDisposable
 	{
 		private readonly object connectionPointContainer;
 
@@ -28,12 +28,14 @@ namespace AnyDataRecovery.Helper
 		private static IConnectionPoint connectionPoint;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public DiscFormat2Erase_EventProvider(object source)
+		public DiscFormat2Erase_EventsProvider(object source)
 		{
+			connectionPointContainer = source;
+			eventSinkHelpers = new Hashtable();
 		}
 
 		/// <summary>
-		/// Add and remove take the Lock/Unlock pair. This keeps the table and the connection point
+		/// Add and remove take the table's lock. This keeps the table and the connection point
 		/// consistent when subscriptions happen concurrently.
 		/// </summary>
 		public event DiscFormat2Erase_EventsHandler Update
@@ -41,10 +43,29 @@ namespace AnyDataRecovery.Helper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				lock (eventSinkHelpers)
+				{
+					if (connectionPoint == null)
+					{
+						Init();
+					}
+					DiscFormat2Erase_SinkHelper sink = new DiscFormat2Erase_SinkHelper(value);
+					connectionPoint.Advise(sink, out int cookie);
+					sink.Cookie = cookie;
+					eventSinkHelpers.Add(value, sink);
+				}
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				lock (eventSinkHelpers)
+				{
+					if (eventSinkHelpers[value] is DiscFormat2Erase_SinkHelper sink)
+					{
+						connectionPoint.Unadvise(sink.Cookie);
+						eventSinkHelpers.Remove(value);
+					}
+				}
 			}
 		}
 
@@ -55,11 +76,26 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			lock (eventSinkHelpers)
+			{
+				foreach (DiscFormat2Erase_SinkHelper sink in eventSinkHelpers.Values)
+				{
+					connectionPoint.Unadvise(sink.Cookie);
+				}
+				eventSinkHelpers.Clear();
+				if (connectionPoint != null)
+				{
+					Marshal.ReleaseComObject(connectionPoint);
+					connectionPoint = null;
+				}
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Init()
 		{
+			Guid riid = typeof(DDiscFormat2EraseEvents).GUID;
+			((IConnectionPointContainer)connectionPointContainer).FindConnectionPoint(ref riid, out connectionPoint);
 		}
 
 		/// <summary>
@@ -67,7 +103,7 @@ namespace AnyDataRecovery.Helper
 		/// used.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		static DiscFormat2Erase_EventProvider()
+		static DiscFormat2Erase_EventsProvider()
 		{
 			InitializeType();
 		}

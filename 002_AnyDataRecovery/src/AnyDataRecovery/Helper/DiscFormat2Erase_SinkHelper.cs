@@ -23,6 +23,7 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DiscFormat2Erase_SinkHelper(DiscFormat2Erase_EventsHandler eventHandler)
 		{
+			updateDelegate = eventHandler;
 		}
 
 		/// <summary>
@@ -32,6 +33,7 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update([In][MarshalAs(UnmanagedType.IDispatch)] object sender, [In][MarshalAs(UnmanagedType.IDispatch)] int elapsedTime, [In][MarshalAs(UnmanagedType.IDispatch)] int estimatedTotalSeconds)
 		{
+			updateDelegate?.Invoke(sender, elapsedTime, estimatedTotalSeconds);
 		}
 
 		public int Cookie
@@ -39,11 +41,12 @@ namespace AnyDataRecovery.Helper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return 0;
+				return cookie;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				cookie = value;
 			}
 		}
 
@@ -52,11 +55,12 @@ namespace AnyDataRecovery.Helper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return updateDelegate;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				updateDelegate = value;
 			}
 		}
 

@@ -68,4 +68,14 @@ namespace AnyDataRecovery.Helper
     {
         event DiscFormat2Erase_EventsHandler Update;
     }
+
+    /// <summary>
+    /// Handler of the data writer's Update event; progress is the IDiscFormat2DataEventArgs object.
+    /// </summary>
+    public delegate void DiscFormat2Data_EventsHandler(object sender, object progress);
+
+    /// <summary>
+    /// Handler of the erase object's Update event, with the seconds elapsed and the estimated total.
+    /// </summary>
+    public delegate void DiscFormat2Erase_EventsHandler(object sender, int elapsedTime, int estimatedTotalSeconds);
 }

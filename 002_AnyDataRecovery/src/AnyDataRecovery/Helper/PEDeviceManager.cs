@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO.IsolatedStorage;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
 using AnyDataRecovery.Models;
-using DataRecoveryParser.Common;
-using DataRecoveryParser.Interop;
+using DiscUtils.Iso9660;
 
 namespace AnyDataRecovery.Helper
 {
@@ -22,14 +21,12 @@ namespace AnyDataRecovery.Helper
 		private static List<DeviceInfo> devices;
 
 		/// <summary>
-		/// Cdecl must match how DiskUtil.dll exports these functions. On x86 a mismatch unbalances
-		/// the stack. The string arguments use the default ANSI marshalling.
+		/// The disc library DiskUtil (its stand-in under stubs/DiskUtil) activates the partition and
+		/// burns the image.
 		/// </summary>
-		[DllImport("DiskUtil.dll", EntryPoint = "ActiveDrivePartition", CallingConvention = CallingConvention.Cdecl)]
-		private static extern int ActiveDrivePartition(string drive);
+		private static int ActiveDrivePartition(string drive) => DiskUtil.Exports.ActiveDrivePartition(drive);
 
-		[DllImport("DiskUtil.dll", EntryPoint = "BurnBootableCD", CallingConvention = CallingConvention.Cdecl)]
-		private static extern int BurnBootableCD(string drive, string isoPath, string volumeName, int startOption, int bootOption);
+		private static int BurnBootableCD(string drive, string isoPath, string volumeName, int startOption, int bootOption) => DiskUtil.Exports.BurnBootableCD(drive, isoPath, volumeName, startOption, bootOption);
 
 		/// <summary>
 		/// The W entry point takes UTF-16, so CharSet.Unicode is needed for both the command and
@@ -43,19 +40,21 @@ namespace AnyDataRecovery.Helper
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return devices;
 			}
 			// The setter is private, so only this class can replace the list; callers get the list
 			// through RefreshDevices.
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				devices = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void RefreshDevices()
 		{
+			Devices = LoadDevices();
 		}
 
 		/// <summary>
@@ -68,7 +67,14 @@ namespace AnyDataRecovery.Helper
 		[SecurityCritical]
 		private static List<DeviceInfo> LoadDevices()
 		{
-			return null;
+			try
+			{
+				return QueryDevices();
+			}
+			catch (Exception)
+			{
+				return new List<DeviceInfo>();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -77,7 +83,24 @@ namespace AnyDataRecovery.Helper
 		[SecurityCritical]
 		private static List<DeviceInfo> QueryDevices()
 		{
-			return null;
+			// The removable drives that are ready, and the disc writers holding writable media.
+			List<DeviceInfo> list = new List<DeviceInfo>();
+			foreach (DriveInfo drive in DriveInfo.GetDrives())
+			{
+				bool isUSB = drive.DriveType == DriveType.Removable;
+				if (isUSB ? !drive.IsReady : drive.DriveType != DriveType.CDRom || !CDDVDCanWritable(drive.RootDirectory.FullName))
+				{
+					continue;
+				}
+				list.Add(new DeviceInfo
+				{
+					DeviceName = drive.IsReady && !string.IsNullOrEmpty(drive.VolumeLabel) ? drive.VolumeLabel : drive.Name,
+					RootDirectory = drive.RootDirectory.FullName,
+					TotalSpace = drive.IsReady ? drive.TotalSize : 0,
+					IsUSB = isUSB
+				});
+			}
+			return list;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -86,13 +109,58 @@ namespace AnyDataRecovery.Helper
 		[SecurityCritical]
 		public static bool CDDVDCanWritable(string rootDirectory)
 		{
-			return true;
+			// IMAPI2, late bound: the recorder whose volume is this root, and the media in it.
+			Type masterType = Type.GetTypeFromProgID("IMAPI2.MsftDiscMaster2");
+			if (masterType == null)
+			{
+				return false;
+			}
+			try
+			{
+				dynamic master = Activator.CreateInstance(masterType);
+				foreach (string recorderId in master)
+				{
+					dynamic recorder = Activator.CreateInstance(Type.GetTypeFromProgID("IMAPI2.MsftDiscRecorder2"));
+					recorder.InitializeDiscRecorder(recorderId);
+					foreach (string volume in recorder.VolumePathNames)
+					{
+						if (string.Equals(volume, rootDirectory, StringComparison.OrdinalIgnoreCase))
+						{
+							dynamic format = Activator.CreateInstance(Type.GetTypeFromProgID("IMAPI2.MsftDiscFormat2Data"));
+							format.Recorder = recorder;
+							return IsWritableMediaType((IMAPI_MEDIA_PHYSICAL_TYPE)format.CurrentPhysicalMediaType);
+						}
+					}
+				}
+			}
+			catch (COMException)
+			{
+				// No media in the drive, or the drive can't be asked.
+			}
+			return false;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static bool IsWritableMediaType(IMAPI_MEDIA_PHYSICAL_TYPE mediaType)
 		{
-			return true;
+			switch (mediaType)
+			{
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_CDR:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_CDRW:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDRAM:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDPLUSR:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDPLUSRW:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDPLUSR_DUALLAYER:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDDASHR:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDDASHRW:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDDASHR_DUALLAYER:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_DVDPLUSRW_DUALLAYER:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_BDR:
+				case IMAPI_MEDIA_PHYSICAL_TYPE.IMAPI_MEDIA_TYPE_BDRE:
+					return true;
+				default:
+					return false;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,9 +205,60 @@ namespace AnyDataRecovery.Helper
 			errorCode = BurnErrorCode.None;
 			// With no device or no Root, the method returns -1 but errorCode stays None. Callers
 			// must therefore check the return value and not just errorCode.
-			if (deviceInfo == null || deviceInfo.Root == null)
+			if (deviceInfo == null || deviceInfo.RootDirectory == null)
 			{
 				return result;
+			}
+			if (Directory.Exists(isoPath))
+			{
+				errorCode = BurnErrorCode.PathIsDirectory;
+				return result;
+			}
+			if (!File.Exists(isoPath))
+			{
+				errorCode = BurnErrorCode.FileNotFound;
+				return result;
+			}
+			if (!Directory.Exists(deviceInfo.RootDirectory))
+			{
+				errorCode = BurnErrorCode.NoMedia;
+				return result;
+			}
+			// The image's files are written onto the drive as they are (without ISO 9660's "." after a
+			// name with no extension); the drive is not formatted.
+			FileStream isoStream = null;
+			CDReader reader;
+			try
+			{
+				isoStream = File.OpenRead(isoPath);
+				reader = new CDReader(isoStream, true, true);
+			}
+			catch (Exception)
+			{
+				isoStream?.Dispose();
+				errorCode = BurnErrorCode.Unzipfail;
+				return result;
+			}
+			using (isoStream)
+			{
+				try
+				{
+					foreach (string file in reader.GetFiles("", "*.*", SearchOption.AllDirectories))
+					{
+						string target = Path.Combine(deviceInfo.RootDirectory, file.Replace('\\', Path.DirectorySeparatorChar).Trim(Path.DirectorySeparatorChar).TrimEnd('.'));
+						Directory.CreateDirectory(Path.GetDirectoryName(target));
+						using (Stream source = reader.OpenFile(file, FileMode.Open))
+						using (FileStream destination = File.Create(target))
+						{
+							source.CopyTo(destination);
+						}
+					}
+				}
+				catch (Exception)
+				{
+					errorCode = BurnErrorCode.IOError;
+					return result;
+				}
 			}
 			return 0;
 		}
@@ -147,11 +266,13 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void OpenDVDRW()
 		{
+			MciSendString("set cdaudio door open", null, 0, IntPtr.Zero);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void CloseDVDRW()
 		{
+			MciSendString("set cdaudio door closed", null, 0, IntPtr.Zero);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
+using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
 using TS.MvvmLight.Command;
+using TS.Utils;
 
 namespace AnyDataRecovery.ViewModels
 {
@@ -19,18 +22,80 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         public DelegateCommand ExecuteHelp => new DelegateCommand((obj) =>
         {
+            GaHelper.SendGA(GACategory.PECreate, GAction.PECreate_PEHelp);
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("PEHelpLink"));
         });
 
+        /// <summary>
+        /// Not while a burn runs: the page stays until it ends.
+        /// </summary>
         public DelegateCommand ExecuteBackHome => new DelegateCommand((obj) =>
         {
+            if (PEStep == PEStep.Burning)
+            {
+                return;
+            }
+            aTimer?.Stop();
+            OnSwitchPage(PageToken.Home);
         });
 
+        /// <summary>
+        /// Lists the removable drives and disc writers again, off the UI thread, and chooses the
+        /// first.
+        /// </summary>
         public DelegateCommand ExecuteRefreshDisk => new DelegateCommand((obj) =>
         {
+            if (IsRefreshing || PEStep == PEStep.Burning)
+            {
+                return;
+            }
+            IsRefreshing = true;
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                PEDeviceManager.RefreshDevices();
+                Devices = PEDeviceManager.Devices;
+                SelectedDevice = Devices.FirstOrDefault();
+                IsRefreshing = false;
+            });
         });
 
+        /// <summary>
+        /// Choose a drive (step one) with the PE image beside the program (step two), then burn it
+        /// on _burnThread (step three); after a burn, starts over at the choice.
+        /// </summary>
         public DelegateCommand ExecuteBurnStep => new DelegateCommand((obj) =>
         {
+            if (PEStep == PEStep.Burning)
+            {
+                return;
+            }
+            if (PEStep == PEStep.Finished)
+            {
+                StepOneStatus = StepTwoStatus = StepThreeStatus = null;
+                BurnStatus = BurnStatus.None;
+                BurnProgress = 0;
+                PEStep = PEStep.SelectDevice;
+                return;
+            }
+            DeviceInfo device = SelectedDevice;
+            string isoPath = FileHelper.GetFullPath(AppConfigHelper.Instance.GetAppSettingValue("PEImageFile", string.Empty));
+            StepOneStatus = device != null;
+            StepTwoStatus = device != null ? System.IO.File.Exists(isoPath) : (bool?)null;
+            if (device == null || StepTwoStatus == false)
+            {
+                OnBurnFinished(-1, device == null ? BurnErrorCode.NoMedia : BurnErrorCode.FileNotFound);
+                return;
+            }
+            GaHelper.SendGA(GACategory.PECreate, GAction.PECreate_SelectDrive, device.IsUSB ? "USB" : "DVD");
+            GaHelper.SendGA(GACategory.PECreate, GAction.PECreate_StartBurn);
+            StepThreeStatus = null;
+            BurnStatus = BurnStatus.Burning;
+            BurnProgress = 0;
+            _targetProgress = 99;
+            PEStep = PEStep.Burning;
+            aTimer?.Start();
+            _burnThread = new Thread(() => Burn(device, isoPath)) { IsBackground = true };
+            _burnThread.Start();
         });
 
 
@@ -39,22 +104,34 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         public DelegateCommand ExecuteOpenBIOSGuide => new DelegateCommand((obj) =>
         {
+            OnSwitchPage(PageToken.PEGuide);
         }, obj => IsOpenBIOSGuide);
 
         public DelegateCommand ExecuteOpenVideoGuide => new DelegateCommand((obj) =>
         {
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("PEVideoGuideLink"));
         }, obj => IsOpenBIOSGuide);
 
         public DelegateCommand ExecuteContactus => new DelegateCommand((obj) =>
         {
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("PEContactUsLink"));
         });
 
         public DelegateCommand ExecuteHideGuide => new DelegateCommand((obj) =>
         {
+            DisplayGuide = false;
         });
 
+        /// <summary>
+        /// Hides the guide and goes on to choosing the drive.
+        /// </summary>
         public DelegateCommand ExecuteSkipGuide => new DelegateCommand((obj) =>
         {
+            DisplayGuide = false;
+            if (PEStep != PEStep.Burning)
+            {
+                PEStep = PEStep.SelectDevice;
+            }
         });
 
         public bool IsOpenBIOSGuide { get; set; }
@@ -213,15 +290,108 @@ namespace AnyDataRecovery.ViewModels
 
         private double _targetProgress;
 
-        private int _progressStep;
+        private int _progressStep = 1;
+
+        private BurnErrorCode _errorCode;
+
+        /// <summary>
+        /// Why the last burn failed; Burnsuccess after a successful one.
+        /// </summary>
+        public BurnErrorCode ErrorCode
+        {
+            get => _errorCode;
+            set
+            {
+                _errorCode = value;
+                RaisePropertyChanged(() => ErrorCode);
+            }
+        }
+
+        /// <summary>
+        /// Runs on _burnThread: a USB drive through BurnUSB, a disc through BurnDVD with the tray
+        /// closed before and opened after.
+        /// </summary>
+        private void Burn(DeviceInfo device, string isoPath)
+        {
+            int result;
+            BurnErrorCode errorCode;
+            try
+            {
+                if (device.IsUSB)
+                {
+                    result = PEDeviceManager.BurnUSB(device, isoPath, out errorCode);
+                }
+                else
+                {
+                    PEDeviceManager.CloseDVDRW();
+                    result = PEDeviceManager.BurnDVD(device.RootDirectory, isoPath, out errorCode);
+                    if (result == 0)
+                    {
+                        PEDeviceManager.OpenDVDRW();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                result = -1;
+                errorCode = BurnErrorCode.UnspecifiedError;
+            }
+            OnBurnFinished(result, errorCode);
+        }
+
+        private void OnBurnFinished(int result, BurnErrorCode errorCode)
+        {
+            aTimer?.Stop();
+            bool success = result == 0 && errorCode == BurnErrorCode.None;
+            if (success)
+            {
+                BurnProgress = 100;
+            }
+            ErrorCode = result != 0 && errorCode == BurnErrorCode.None ? BurnErrorCode.UnspecifiedError : errorCode;
+            StepThreeStatus = success;
+            BurnStatus = success ? BurnStatus.Success : BurnStatus.Failed;
+            IsOpenBIOSGuide = success;
+            PEStep = PEStep.Finished;
+            RaisePropertyChanged(() => ExecuteOpenBIOSGuide);
+            RaisePropertyChanged(() => ExecuteOpenVideoGuide);
+            GaHelper.SendGA(GACategory.PECreate, GAction.PECreate_BurnStatus, success ? "Success" : "Fail");
+            if (!success)
+            {
+                GaHelper.SendGA(GACategory.PECreate, GAction.PECreate_ErrorType, ErrorCode.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The burn reports no progress, so the timer moves it a step at a time towards
+        /// _targetProgress; the end of the burn sets 100.
+        /// </summary>
+        private void OnTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            if (BurnProgress < _targetProgress)
+            {
+                BurnProgress = Math.Min(BurnProgress + _progressStep, _targetProgress);
+            }
+        }
 
         protected override void OnPageLoaded()
         {
-         
+            if (aTimer == null)
+            {
+                aTimer = new System.Timers.Timer(1000);
+                aTimer.Elapsed += OnTimerElapsed;
+            }
+            if (PEStep == PEStep.Burning)
+            {
+                aTimer.Start();
+                return;
+            }
+            ExecuteRefreshDisk.Execute(null);
         }
 
         protected override void OnPageUnLoaded()
         {
+            aTimer?.Stop();
         }
     }
 }

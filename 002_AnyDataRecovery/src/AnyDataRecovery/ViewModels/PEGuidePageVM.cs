@@ -1,13 +1,6 @@
-using System.Security.Cryptography;
-using AnyDataRecovery.PEModule;
-using AnyDataRecovery.Services;
-using System.Windows.Forms;
-using TSAgent;
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
 using TS.MvvmLight.Command;
-using TSRegisterAndLog;
-using System.Management;
-using TS.Common;
-using AnyDataRecovery.Utils;
 
 namespace AnyDataRecovery.ViewModels {
     public class PEGuidePageVM : PageVMBase {
@@ -29,8 +22,8 @@ namespace AnyDataRecovery.ViewModels {
                 // The command parameter is ignored; the usage event is recorded before switching
                 // to the preview page.
                 return executePreview = executePreview ?? new DelegateCommand<object>((a) => {
-                    DataDoctor.SharedInstance.LogActionReport(@event: "execute_preview");
-                    base.OnSwitchPage(DataRecoveryPage.PEGuidePreview);
+                    GaHelper.SendGA(GACategory.PECreate, GAction.PECreate_PEHelp, "execute_preview");
+                    base.OnSwitchPage(PageToken.PEGuidePreview);
                 });
             }
         }
