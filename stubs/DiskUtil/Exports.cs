@@ -9,10 +9,10 @@ namespace DiskUtil
     {
         private static readonly object s_burnLock = new object();
 
-        /// <summary>Makes the drive's partition the active one; 0 when the drive ("E:\") is there, 3 (no media) when not.</summary>
+        /// <summary>Makes the partition of the drive (its letter first, as in "E\") the active one; 0 when the drive is there, 3 (no media) when not.</summary>
         public static int ActiveDrivePartition(string drive)
         {
-            return Directory.Exists(drive) ? 0 : 3;
+            return Directory.Exists(drive[0] + ":" + Path.DirectorySeparatorChar) ? 0 : 3;
         }
 
         /// <summary>

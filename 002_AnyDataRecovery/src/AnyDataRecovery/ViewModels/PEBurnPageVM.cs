@@ -52,6 +52,7 @@ namespace AnyDataRecovery.ViewModels
             IsRefreshing = true;
             ThreadPool.QueueUserWorkItem(state =>
             {
+                LogStep("refreshDisk");
                 PEDeviceManager.RefreshDevices();
                 Devices = PEDeviceManager.Devices;
                 SelectedDevice = Devices.FirstOrDefault();
@@ -323,10 +324,13 @@ namespace AnyDataRecovery.ViewModels
                 }
                 else
                 {
+                    LogStep("bootCdClose");
                     PEDeviceManager.CloseDVDRW();
+                    LogStep(@"E:\system\vscrcap");
                     result = PEDeviceManager.BurnDVD(device.RootDirectory, isoPath, out errorCode);
                     if (result == 0)
                     {
+                        LogStep("bootCdOpen");
                         PEDeviceManager.OpenDVDRW();
                     }
                 }
@@ -338,6 +342,14 @@ namespace AnyDataRecovery.ViewModels
                 errorCode = BurnErrorCode.UnspecifiedError;
             }
             OnBurnFinished(result, errorCode);
+        }
+
+        /// <summary>
+        /// Logs a step of the media copy under its MediaCopyCommandDictionary label.
+        /// </summary>
+        private void LogStep(string command)
+        {
+            LogHelper.WriteLog("PE burn: " + MediaCopyCommandDictionary[command]);
         }
 
         private void OnBurnFinished(int result, BurnErrorCode errorCode)
