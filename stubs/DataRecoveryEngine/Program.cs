@@ -17,6 +17,7 @@
    reads this folder, whatever volume it names.
    The engine exits when the client closes its write pipe, or 60 s after start if no client connects.
 
+ Repair requests ("Method" or "DataObject" instead of "Cmd") are answered as Repair.cs says.
  Request: one UTF-8 JSON object on the write pipe, no separator needed (objects are split by their
    braces): {"Cmd":<number or name>, "Length":<int>, "Data":"<base64>"}; Length (bytes the client
    wrote at offset 0 of the map; 0 = not given) and Data are optional.
@@ -201,6 +202,7 @@ namespace DataRecoveryEngine
 
         public JObject Handle(JObject request)
         {
+            if (Repair.IsRepairRequest(request)) return Repair.Handle(request);
             var cmdToken = request["Cmd"];
             int cmd = 0;
             if (cmdToken != null && cmdToken.Type == JTokenType.Integer) cmd = (int)cmdToken;

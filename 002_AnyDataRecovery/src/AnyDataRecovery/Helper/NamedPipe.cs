@@ -1,9 +1,4 @@
 using System;
-using System.Windows;
-using CYSAREX.Language;
-using AnyDataRecovery.src;
-using TS.Log;
-using System.IO.Pipes;
 
 namespace AnyDataRecovery.Helper
 {
@@ -289,12 +284,25 @@ namespace AnyDataRecovery.Helper
             {
                 myMethod.HResult = -11111;
             }
+            ExtractVideoInfoMethod extractVideoInfoMethod = new ExtractVideoInfoMethod();
+            // 6, as the photo client's ExtractJpgInfo.
+            extractVideoInfoMethod.Method = 6;
+            extractVideoInfoMethod.Video = videoFile;
+            myMethod.DataObject = extractVideoInfoMethod;
+            writeData(myMethod);
+
+            // The reply carries Width, Height and Duration (milliseconds).
+            PipeReturnResult pipeReturnResult = ReadData();
+            if (pipeReturnResult != null && pipeReturnResult.HResult != null && pipeReturnResult.ReturnData != null)
+            {
+                return pipeReturnResult;
+            }
             return null;
         }
 
         protected override bool InitPipe()
         {
-            return true;
+            return base.InitPipe();
         }
     }
 

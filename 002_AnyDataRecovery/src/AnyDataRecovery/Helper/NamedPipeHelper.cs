@@ -1,10 +1,5 @@
-using System.IO.Pipes;
-using System.Windows;
 using System.Runtime.CompilerServices;
-using System.Security;
-using System.Runtime.ExceptionServices;
-
-using DataRecoveryParser.DocParser;
+using Newtonsoft.Json;
 
 namespace AnyDataRecovery.Helper
 {
@@ -25,28 +20,28 @@ namespace AnyDataRecovery.Helper
 		public override string ProcessName {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return "DocRepair";
 			}
 		}
 
 		public override string WritePipeName {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return base.WritePipeName + "DocRepair";
 			}
 		}
 
 		public override string ReadPipeName {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return base.ReadPipeName + "DocRepair";
 			}
 		}
 
 		public override string Arguments {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return "";
 			}
 		}
 
@@ -54,7 +49,17 @@ namespace AnyDataRecovery.Helper
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				if (docrepair_ == null)
+				{
+					lock (locker_)
+					{
+						if (docrepair_ == null)
+						{
+							docrepair_ = new NamedPipeDocRepair();
+						}
+					}
+				}
+				return docrepair_;
 			}
 		}
 
@@ -72,19 +77,22 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int RepairDoc(string intput, string output, bool isPreview = false)
 		{
-			return 0;
+			var res = InvokeCplusplus(JsonConvert.SerializeObject(new RepairDocMethod { Input = intput, Output = output, Preview = isPreview }));
+			return res.Count > 0 ? int.Parse(res[0]) : -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int RepairPdf(string intput, string output)
 		{
-			return 0;
+			var res = InvokeCplusplus(JsonConvert.SerializeObject(new RepairPdfMethod { Input = intput, Output = output }));
+			return res.Count > 0 ? int.Parse(res[0]) : -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsNormalPdfFile(string intput)
 		{
-			return true;
+			var res = InvokeCplusplus(JsonConvert.SerializeObject(new RepairCheckMethod { Input = intput }));
+			return res.Count > 0 && int.Parse(res[0]) == 0;
 		}
 	}
 
@@ -101,20 +109,22 @@ namespace AnyDataRecovery.Helper
 		public int Method {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return 0;
+				return method;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				method = value;
 			}
 		}
 
 		public string Input {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return filePath;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				filePath = value;
 			}
 		}
 
@@ -135,30 +145,33 @@ namespace AnyDataRecovery.Helper
 		public int Method {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return 0;
+				return method;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				method = value;
 			}
 		}
 
 		public string Input {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return filePath;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				filePath = value;
 			}
 		}
 
 		public string Output {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return fatherPath;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				fatherPath = value;
 			}
 		}
 
@@ -184,40 +197,44 @@ namespace AnyDataRecovery.Helper
 		public int Method {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return 0;
+				return method;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				method = value;
 			}
 		}
 
 		public string Input {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return docFilePath;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				docFilePath = value;
 			}
 		}
 
 		public string Output {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return null;
+				return docRepairPath;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				docRepairPath = value;
 			}
 		}
 
 		public bool Preview {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return true;
+				return isPreview;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				isPreview = value;
 			}
 		}
 
