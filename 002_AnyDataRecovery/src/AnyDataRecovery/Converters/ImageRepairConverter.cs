@@ -1,10 +1,13 @@
 using System;
 using System.Globalization;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using AnyDataRecovery.Models;
 using DataRecoveryParser.Helper;
@@ -40,7 +43,12 @@ namespace AnyDataRecovery.Converters
                     break;
                 }
 
-                foreach (var key in Tasks.GetKeys())
+                int[] keys;
+                lock (Tasks)
+                {
+                    keys = Tasks.Keys.ToArray();
+                }
+                foreach (var key in keys)
                 {
                     var task = Tasks[key];
                     // An entry without a file stays queued for a later pass; an entry without an
@@ -51,7 +59,7 @@ namespace AnyDataRecovery.Converters
                     }
                     if (task.Item2 == null)
                     {
-                        Tasks.Remove(key);
+                        Tasks.TryRemove(key, out _);
                         continue;
                     }
 
@@ -60,14 +68,14 @@ namespace AnyDataRecovery.Converters
 
                     // A successfully decoded file shows the picture from its bytes; any other
                     // state shows the icon for its extension.
-                    if (file.Decode == FileDecode.Success)
+                    if (file.FileDecode == FileDecode.Normal)
                     {
-                        var source = GetImageFromBytes(file.Data, 48);
+                        var source = GetImageFromBytes(System.IO.File.ReadAllBytes(file.RepairPath), 48);
                         // A preview that fails to load is dropped so it is not retried on every
                         // pass.
                         if (source == null)
                         {
-                            Tasks.Remove(key);
+                            Tasks.TryRemove(key, out _);
                             continue;
                         }
                         // Source must be set on the control's own dispatcher thread; Invoke blocks
@@ -77,17 +85,17 @@ namespace AnyDataRecovery.Converters
                     }
                     else
                     {
-                        var source = GetImageFromIcon(file.ExtentionName, 256);
+                        var source = GetImageFromIcon(file.Extension, 256);
                         if (source == null)
                         {
-                            Tasks.Remove(key);
+                            Tasks.TryRemove(key, out _);
                             continue;
                         }
                         imageControl.Dispatcher.Invoke(delegate { imageControl.Source = source; },
                             DispatcherPriority.Background);
                     }
 
-                    Tasks.Remove(key);
+                    Tasks.TryRemove(key, out _);
                 }
 
                 // Sleeps until signalled, then scans the queue again.
@@ -95,15 +103,98 @@ namespace AnyDataRecovery.Converters
             }
         }
 
+        /// <summary>
+        /// Gives an Image for a FileRepair; once it is loaded the worker puts the repaired picture (or the icon of the
+        /// file's type) into it.
+        /// </summary>
         public object Convert(object value, Type targetType, object parameter,
             CultureInfo culture)
         {
-            return null;
+            var file = value as FileRepair;
+            if (file == null)
+            {
+                return null;
+            }
+            var image = new Image { Tag = file };
+            image.Loaded += Image_Loaded;
+            return image;
         }
 
         private void Image_Loaded (object sender, RoutedEventArgs e)
         {
+            var image = (Image)sender;
+            image.Loaded -= Image_Loaded;
+            var file = (FileRepair)image.Tag;
+            lock (Tasks)
+            {
+                Tasks[file.Id] = Tuple.Create(file, image);
+            }
+            AutoResetEvent.Set();
         }
+
+        /// <summary>
+        /// The picture in the bytes, decoded to the given width (0: full size), frozen for use on any thread; null
+        /// when the bytes hold no picture.
+        /// </summary>
+        public static BitmapSource GetImageFromBytes(byte[] bytes, int width)
+        {
+            try
+            {
+                var bitmap = new BitmapImage();
+                bitmap.BeginInit();
+                bitmap.CacheOption = BitmapCacheOption.OnLoad;
+                bitmap.DecodePixelWidth = width;
+                bitmap.StreamSource = new System.IO.MemoryStream(bytes);
+                bitmap.EndInit();
+                bitmap.Freeze();
+                return bitmap;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The system's icon for files of the extension (upper case, no dot), frozen; null when there is none.
+        /// </summary>
+        private static BitmapSource GetImageFromIcon(string extension, int size)
+        {
+            var info = new SHFILEINFO();
+            // SHGFI_ICON | SHGFI_LARGEICON | SHGFI_USEFILEATTRIBUTES: the file need not exist.
+            if (SHGetFileInfo("file." + extension, 0x80, ref info, (uint)Marshal.SizeOf(info), 0x100 | 0x0 | 0x10) == IntPtr.Zero || info.hIcon == IntPtr.Zero)
+            {
+                return null;
+            }
+            try
+            {
+                var source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHIcon(info.hIcon, Int32Rect.Empty, BitmapSizeOptions.FromWidthAndHeight(size, size));
+                source.Freeze();
+                return source;
+            }
+            finally
+            {
+                DestroyIcon(info.hIcon);
+            }
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private struct SHFILEINFO
+        {
+            public IntPtr hIcon;
+            public int iIcon;
+            public uint dwAttributes;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+            public string szDisplayName;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)]
+            public string szTypeName;
+        }
+
+        [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
+        private static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags);
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
 
         public object ConvertBack (object value, Type targetType, object parameter,

@@ -25,6 +25,23 @@ namespace AnyDataRecovery.Models
             set { if (_PreviewStatus != value) { _PreviewStatus = value; RaisePropertyChanged(); } }
         }
 
+        protected RepairStatus _Status;
+        public RepairStatus Status
+        {
+            get { return _Status; }
+            set { if (_Status != value) { _Status = value; RaisePropertyChanged(); } }
+        }
+
+        /// <summary>
+        /// The picture the preview shows; null when the file gives none.
+        /// </summary>
+        protected System.Windows.Media.ImageSource _PreviewedImage;
+        public System.Windows.Media.ImageSource PreviewedImage
+        {
+            get { return _PreviewedImage; }
+            set { if (_PreviewedImage != value) { _PreviewedImage = value; RaisePropertyChanged(); } }
+        }
+
         protected PreviewFormat _PreviewFormat;
         public PreviewFormat PreviewFormat
         {

@@ -1,13 +1,12 @@
 using System;
 using System.Linq;
 using AnyDataRecovery.Models;
-using AnyDataRecovery.Native;
-using AnyDataRecovery.Service;
 using TS.MvvmLight;
 using TS.MvvmLight.Command;
-using IxdeNia.EmbeddedPurchase;
+using AnyDataRecovery.Helper;
 using System.Windows.Threading;
-using AnyDataRecovery.Class;
+using TS.Utils;
+using CommonRegister.Helpers;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -67,6 +66,7 @@ namespace AnyDataRecovery.ViewModels
             set
             {
                 _currentFile = value;
+                RaisePropertyChanged();
             }
         }
         #endregion
@@ -90,7 +90,7 @@ namespace AnyDataRecovery.ViewModels
             {
                 // Errors are logged and not rethrown, so a failure while loading leaves the window
                 // open with no current file.
-                Log.Info(nameof(OnLoaded) + ":" + ex);
+                LogHelper.WriteLog(nameof(OnLoaded) + ":" + ex);
             }
         }
 
@@ -104,7 +104,7 @@ namespace AnyDataRecovery.ViewModels
             }
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() =>
             {
-                ImageFrame.Source = frame;
+                CurrentFile = repairFile;
                 repairFile.PreviewStatus = PreviewStatus.Done;
             }));
         }
@@ -126,13 +126,18 @@ namespace AnyDataRecovery.ViewModels
             {
                 EmbeddedPurchase. PurchaseDialog(MethodType.AdvanceRepair, EmbeddedPurchase.PageRole.Advance_Repair_default);
             }
+            // Only a registered copy goes on to the advanced repair.
+            if (RegisterHelper.IsRegsitered())
+            {
+                RepairAction.AdvancedRepair?.Invoke(CurrentFile);
+            }
         }
 
         private void OnFileExport()
         {
             // Only files whose repair passed are exported. When HandleStuffStatus or its file list
             // is null, the list passed on is null.
-            FileExportHelper.ExportFiles(SourceFile.SourceId, RepairAction.HandleStuffStatus?.RepairFiles?.Where(x => x.Status == RepairStatus.Passed).ToList(), RepairAction);
+            FileExportHelper.ExportFiles(SourceFile.Id, RepairAction.HandleStuffStatus?.RepairFiles?.Where(x => x.Status == RepairStatus.Passed).ToList(), RepairAction);
         }
 
         private void OnMediaOpened(object obj)
@@ -178,7 +183,7 @@ namespace AnyDataRecovery.ViewModels
                 {
                     mediaElement.Stop();
                     CurrentFile.PreviewStatus = PreviewStatus.Failed;
-                    Log.Info("MediaError:" + e.ErrorException.ToString());
+                    LogHelper.WriteLog("MediaError:" + e.ErrorException.ToString());
                 });
             }
             catch (Exception ex)

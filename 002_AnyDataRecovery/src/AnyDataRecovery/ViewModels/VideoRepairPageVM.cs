@@ -1,5 +1,5 @@
+using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
-using AnyDataRecovery.Util;
 using AnyDataRecovery.Views;
 using DataRecoveryParser;
 using System.Windows;
@@ -10,12 +10,14 @@ namespace AnyDataRecovery.ViewModels
 {
 	public class VideoRepairPageVM : RepairVMBase
 	{
+		protected override string FileFilter => VideoHelper.GetVideoRepairFilterFormat();
+
 		/// <summary>
-		/// Left empty without calling base, so page load runs nothing here.
+		/// Reports the page's opening, without calling base.
 		/// </summary>
 		protected override void OnPageLoaded()
 		{
-			
+			GaHelper.SendGA(GACategory.VideoRepair, GAction.VideoRepair_VideoRepairEnter);
 		}
 	}
 }

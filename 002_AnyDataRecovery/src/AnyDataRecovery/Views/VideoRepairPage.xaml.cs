@@ -3,7 +3,7 @@ using System.Windows.Controls;
 
 namespace AnyDataRecovery.Views
 {
-    public partial class VideoRepairPage : Page
+    public partial class VideoRepairPage : UserControl
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public VideoRepairPage()
