@@ -157,7 +157,7 @@ namespace AnyDataRecovery.ViewModels
                     code = string.IsNullOrEmpty(sample) ? NamedPipeImageRepair.Instance.RepairJpg(file.FilePath, save) : NamedPipeImageRepair.Instance.AdvancedRepairJpg(sample, file.FilePath, save);
                 else if (file.IsMkv)
                     code = NamedPipeVideoRepair.Instance.RepairMkv(file.FilePath, save);
-                else if (file.FilePath.IsSupportVideoRepair())
+                else if (file.Extension == "MP4" || file.FilePath.IsSupportVideoRepair())
                     code = string.IsNullOrEmpty(sample) ? NamedPipeVideoRepair.Instance.RepairMp4(file.FilePath, save) : NamedPipeVideoRepair.Instance.AdvancedRepairMp4(sample, file.FilePath, save);
                 else if (file.Extension == "DOCX" || file.Extension == "XLSX" || file.Extension == "PPTX")
                     code = NamedPipeDocRepair.Instance.RepairDoc(file.FilePath, save);
@@ -166,6 +166,8 @@ namespace AnyDataRecovery.ViewModels
                 else
                     code = -1;
                 file.RepairPath = code == 0 && File.Exists(save) ? save : null;
+                if (file.RepairPath != null)
+                    file.RepairImageSize = RepairedSize(file);
             }
             catch (Exception ex)
             {
@@ -173,6 +175,20 @@ namespace AnyDataRecovery.ViewModels
                 file.RepairPath = null;
             }
             return file.RepairPath != null;
+        }
+
+        /// <summary>
+        /// The picture size of the repaired photo or video, as the engine reads it; 0 x 0 when it can't.
+        /// </summary>
+        private static Size RepairedSize(FileRepair file)
+        {
+            if (file.IsJpg)
+            {
+                var info = NamedPipeImageRepair.Instance.GetJpegInfo(file.RepairPath).Split('x');
+                return info.Length == 2 && int.TryParse(info[0], out var width) && int.TryParse(info[1], out var height) ? new Size(width, height) : new Size();
+            }
+            var video = file.IsMkv || file.Extension == "MP4" ? NamedPipeVideoRepair.Instance.GetVideoInfo(file.RepairPath) : null;
+            return video != null ? new Size(video.Width, video.Height) : new Size();
         }
 
         /// <summary>
