@@ -150,5 +150,23 @@ namespace AnyDataRecovery.Tests.Repair
 
             Assert.False(Directory.Exists(PathOf("out")));
         }
+
+        [Fact]
+        public void WithoutTheEngine_NoDocumentOrVideoIsReportedRepaired()
+        {
+            File.WriteAllText(PathOf("a.pdf"), "%PDF-1.4 %%EOF");
+            AppConfigHelper.Instance.SetAppSettingValue("DataRecoveryParserPath", PathOf("missing.exe"));
+            try
+            {
+                Assert.NotEqual(0, NamedPipeDocRepair.Instance.RepairDoc(PathOf("a.docx"), PathOf("b.docx")));
+                Assert.False(NamedPipeDocRepair.Instance.IsNormalPdfFile(PathOf("a.pdf")));
+                Assert.Null(NamedPipeVideoRepair.Instance.GetVideoInfo(PathOf("a.mp4")));
+            }
+            finally
+            {
+                AppConfigHelper.Instance.SetAppSettingValue("DataRecoveryParserPath", "DataRecoveryEngine.exe");
+            }
+            Assert.True(NamedPipeDocRepair.Instance.IsNormalPdfFile(PathOf("a.pdf")));
+        }
     }
 }

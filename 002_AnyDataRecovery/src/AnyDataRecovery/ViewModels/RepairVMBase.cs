@@ -130,8 +130,8 @@ namespace AnyDataRecovery.ViewModels
             file.Status = RepairStatus.Repairing;
             var passed = await Task.Run(() => Repair(file.File));
             file.Status = passed ? RepairStatus.Passed : RepairStatus.Failed;
-            file.File.FileDecode = passed ? FileDecode.Normal : FileDecode.Fail;
-            // The thumbnail (ImageRepairConverter) is made again from the repaired copy.
+            file.File.FileDecode = passed && file.File.IsJpg ? FileDecode.Normal : FileDecode.Fail;
+            // The thumbnail (ImageRepairConverter) is made again: the repaired photo, else the icon of the file's type.
             file.RaisePropertyChanged(nameof(PreviewRepairFile.File));
             PassedCount = RepairFiles.Count(f => f.Status == RepairStatus.Passed);
             FailedCount = RepairFiles.Count(f => f.Status == RepairStatus.Failed);
