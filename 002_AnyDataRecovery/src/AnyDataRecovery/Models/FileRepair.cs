@@ -145,7 +145,7 @@ namespace AnyDataRecovery.Models
         {
             get
             {
-                return true;
+                return !string.IsNullOrEmpty(this.RepairPath) && System.IO.File.Exists(this.RepairPath);
             }
         }
 
@@ -153,7 +153,7 @@ namespace AnyDataRecovery.Models
         {
             get
             {
-                return true;
+                return !string.IsNullOrEmpty(this.EnhancedPath) && System.IO.File.Exists(this.EnhancedPath);
             }
         }
 
@@ -161,7 +161,7 @@ namespace AnyDataRecovery.Models
         {
             get
             {
-                return true;
+                return !string.IsNullOrEmpty(this.MergedPath) && System.IO.File.Exists(this.MergedPath);
             }
         }
 

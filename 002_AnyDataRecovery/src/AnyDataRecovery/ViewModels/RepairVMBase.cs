@@ -174,7 +174,7 @@ namespace AnyDataRecovery.ViewModels
                 TS.Utils.LogHelper.WriteLog(ex);
                 file.RepairPath = null;
             }
-            return file.RepairPath != null;
+            return file.IsHasRepaired;
         }
 
         /// <summary>
