@@ -43,6 +43,7 @@
    7 MemMapIcon     The client wrote the extension (".txt", UTF-16LE) at offset 0; the engine writes
                     int32 length + a blank 1x1 PNG there (no shell icons here).
    8 Exit           The engine answers and exits.
+   9 NAS            Data = base64 protobuf NASCommand; the answer comes through the map (Nas.cs).
 
  Scan messages (map of the scan engine, one message at a time):
    offset 0 int32 flag: 1 = a message is waiting (set by the engine last), 0 = read (set by the client)
@@ -80,6 +81,7 @@ namespace DataRecoveryEngine
         MemMapRecover = 6,
         MemMapIcon = 7,
         Exit = 8,
+        NAS = 9,
     }
 
     public static class Program
@@ -242,6 +244,9 @@ namespace DataRecoveryEngine
                         reply["Msg"] = extension;
                         break;
                     case EngineCommand.Exit:
+                        break;
+                    case EngineCommand.NAS:
+                        WriteMap(View(), Nas.Answer(data));
                         break;
                     default:
                         return Fail(reply, 2, "unknown command " + cmdToken);

@@ -69,7 +69,7 @@ namespace DataRecoveryEngine
                 return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(name))).ToString();
         }
 
-        static FileSystemType FileSystem(string format)
+        internal static FileSystemType FileSystem(string format)
         {
             switch ((format ?? string.Empty).ToLowerInvariant())
             {

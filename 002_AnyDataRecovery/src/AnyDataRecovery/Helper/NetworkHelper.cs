@@ -79,6 +79,15 @@ namespace AnyDataRecovery.Helper
             return (userIp >= begin) && (userIp <= end);
         }
 
+        /// <summary>
+        /// A dotted IPv4 address of four numbers 0-255.
+        /// </summary>
+        public static bool IP4Check(this string ip)
+        {
+            IPAddress address;
+            return ip != null && ip.Split('.').Length == 4 && IPAddress.TryParse(ip, out address) && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork;
+        }
+
         public static bool IsIP(this string ip)
         {
             // This also accepts IPv6 and short forms, which IsInnerIP cannot parse.

@@ -19,7 +19,9 @@ namespace AnyDataRecovery.Helper
         /// <summary>The preview map holds a RecoveryFileInfo of Length bytes at offset 0; the engine writes the file's bytes back there, after an Int32 length.</summary>
         MemMapRecover = 6,
         /// <summary>The preview map holds the extension in UTF-16 (Length bytes); the engine writes an icon image back, after an Int32 length.</summary>
-        MemMapIcon = 7
+        MemMapIcon = 7,
+        /// <summary>Data holds a NASCommand; the engine writes its answer (NASCommon, or NASVoumeWrapper for Enum) into the map, after an Int32 length.</summary>
+        NAS = 9
     }
 
     public enum CommandResult

@@ -26,6 +26,10 @@ namespace AnyDataRecovery.Models
 
         public string UserName { get; set; }
 
+        /// <summary>
+        /// Not saved: the file keeps no password.
+        /// </summary>
+        [System.Runtime.Serialization.IgnoreDataMember]
         public string Password { get; set; }
 
         /// <summary>

@@ -1,12 +1,11 @@
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
+using DataRecoveryParser.Helper;
+using DataRecoveryParser.Models;
 using System;
-using System.Net.NetworkInformation;
+using System.IO;
 using System.Threading.Tasks;
-using TS.Downloader.Helper;
 using TS.MvvmLight.Command;
-using TS.Services;
-using TS.Utility;
 
 namespace AnyDataRecovery.ViewModels
 {
@@ -125,11 +124,6 @@ namespace AnyDataRecovery.ViewModels
 		protected override void OnPageLoaded()
 		{
 			base.OnPageLoaded();
-			// These limits replace the defaults set in InitWindow for as long as this page is
-			// loaded.
-			CommonVM.m_Main.MinimumWidth = 900.0;
-			CommonVM.m_Main.MinimumHeight = 520.0;
-			base.OnPageLoaded();
 			// The status is reset on every load, so an error from an earlier visit is not shown
 			// again.
 			this.ConnectStatus = NASErrorStatus.CONNECT_PLEASENAS;
@@ -141,7 +135,7 @@ namespace AnyDataRecovery.ViewModels
 			{
 				// The address is checked first, so a bad address reports ERR_IPERROR even when the
 				// port is also invalid.
-				if (!MyNetWorkHelper.IP4Check(this.NASIP))
+				if (!NetworkHelper.IP4Check(this.NASIP))
 				{
 					this.ConnectStatus = NASErrorStatus.ERR_IPERROR;
 					return;
@@ -160,17 +154,18 @@ namespace AnyDataRecovery.ViewModels
 						// text.
 						connectStatus.Port = int.Parse(this.NASPort);
 						connectStatus.Password = this.NASPassword;
-						CommonVM.m_Main.m_NASConnect = connectStatus;
-						if (File.Exists(CommonVM.m_Main.m_NASConnect.FileName))
+						if (File.Exists(connectStatus.FileName))
 						{
-							File.Delete(CommonVM.m_Main.m_NASConnect.FileName);
+							File.Delete(connectStatus.FileName);
 						}
-						File.Serialize(CommonVM.m_Main.m_NASConnect, CommonVM.m_Main.m_NASConnect.FileName, null);
+						Directory.CreateDirectory(Path.GetDirectoryName(connectStatus.FileName));
+						File.WriteAllText(connectStatus.FileName, connectStatus.SerializeJson());
 						base.IsLoading = true;
 						this.ConnectStatus = NASErrorStatus.CONNECT_CONNECTING;
-						Task<ScanErrorCode> scanTask = Task.Factory.StartNew(() => Win32.ScanDisk());
-						// This runs on the thread that ran the command, which waits in 2.5-second
-						// steps until the scan task ends.
+						NASServerInfo serverInfo = new NASServerInfo { Ip = connectStatus.IP, Port = connectStatus.Port, UserName = connectStatus.UserName, Password = connectStatus.Password };
+						Task<ScanErrorCode> scanTask = Task.Factory.StartNew(() => NamedPipeNAS.Instance.Connect(serverInfo));
+						// This runs on a worker, which waits in 2.5-second steps until the connect
+						// task ends.
 						Action waitingConnect = delegate
 						{
 							while (!scanTask.Wait(TimeSpan.FromSeconds(2.5)))
@@ -178,27 +173,24 @@ namespace AnyDataRecovery.ViewModels
 							}
 							Task.Factory.StartNew(delegate
 							{
-								// The outcome is read from m_ScanErrorCode, not from the value the
-								// scan task returns.
-								if (CommonVM.m_Main.m_ScanErrorCode == ScanErrorCode.CHECK_SUCCESS)
+								if (scanTask.Result == ScanErrorCode.CHECK_SUCCESS)
 								{
 									base.IsLoading = false;
-									CommonVM.SureSelectedFileType = 16;
-									base.NavigationTo(PageIndex.NASPage, null);
+									base.NavigationTo(PageToken.NASScan, null);
 								}
-								else if (CommonVM.m_Main.m_ScanErrorCode == ScanErrorCode.NASConnect_Fail_IPOrPort)
+								else if (scanTask.Result == ScanErrorCode.NASConnect_Fail_IPOrPort)
 								{
 									base.IsLoading = false;
 									this.ConnectStatus = NASErrorStatus.CONNECT_FAIL;
 								}
-								else if (CommonVM.m_Main.m_ScanErrorCode == ScanErrorCode.NASConnect_Fail_PathOrUserOrPassword)
+								else if (scanTask.Result == ScanErrorCode.NASConnect_Fail_PathOrUserOrPassword)
 								{
 									base.IsLoading = false;
 									this.ConnectStatus = NASErrorStatus.NAS_FAIL_INPUT;
 								}
 							});
 						};
-						waitingConnect();
+						Task.Factory.StartNew(waitingConnect);
 					}
 					else
 					{
@@ -214,7 +206,7 @@ namespace AnyDataRecovery.ViewModels
 		{
 			this.ExecuteBackHome.ExecuteAction = delegate
 			{
-				base.NavigationTo(PageIndex.SelectDeviceTypePage, null);
+				base.NavigationTo(PageToken.Home, null);
 			};
 		}
 
@@ -250,23 +242,12 @@ namespace AnyDataRecovery.ViewModels
 			return false;
 		}
 
-		private void InitWindow()
-		{
-			CommonVM.m_Main.WindowTheme = CommonVM.DATA_RECOVERY_WIN_THEME_SELECTDEVWITH_NAS;
-			CommonVM.m_Main.MinimumWidth = CommonVM.DEFAULT_WIN_MIN_WIDTH;
-			CommonVM.m_Main.MinimumHeight = CommonVM.DEFAULT_WIN_MIN_HEIGHT;
-			CommonVM.m_Main.WindowWidth = 0.0;
-			CommonVM.m_Main.WindowHeight = 0.0;
-			CommonVM.m_Main.IsMultiDriveOptionenable = true;
-		}
-
 		public NASConnectPageVM()
 		{
 			this.InitBackHomeCommand();
 			this.InitHelpCommand();
 			this.InitConnectCommand();
 			this.InitClearErrorCommand();
-			this.InitWindow();
 		}
 	}
 }
