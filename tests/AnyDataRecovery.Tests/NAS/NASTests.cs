@@ -106,6 +106,7 @@ namespace AnyDataRecovery.Tests.NAS
             }
             Assert.Equal(PageToken.NASScan, VMBase.Navigator.CurrentPage);
             Assert.DoesNotContain(NASShare.Password, File.ReadAllText(new NASConnectStatus().FileName));
+            File.Delete(new NASConnectStatus().FileName);
         }
 
         [Theory]
