@@ -8,7 +8,6 @@ using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
 using AnyDataRecovery.Tests.Recovery;
 using AnyDataRecovery.ViewModels;
-using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
 using Xunit;
 
