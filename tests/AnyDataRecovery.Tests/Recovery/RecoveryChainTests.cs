@@ -65,7 +65,16 @@ namespace AnyDataRecovery.Tests.Recovery
         }
     }
 
-    public class RecoveryChainTests : IClassFixture<ScannedFolder>
+    /// <summary>
+    /// The classes that share the one scanned folder: its Dispose ends the engine clients for the process.
+    /// </summary>
+    [CollectionDefinition(nameof(ScannedFolder))]
+    public class ScannedFolderCollection : ICollectionFixture<ScannedFolder>
+    {
+    }
+
+    [Collection(nameof(ScannedFolder))]
+    public class RecoveryChainTests
     {
         readonly ScannedFolder scanned;
         readonly DiskFile a, b;

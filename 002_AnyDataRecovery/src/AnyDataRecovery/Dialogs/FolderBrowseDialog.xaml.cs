@@ -1,9 +1,4 @@
-using AnyDataRecovery.Models;
 using System.Windows;
-using System.Windows.Controls;
-using TS.Common.SysConfig;
-using TS.Common.Util;
-using TS.MvvmLight.Common.Settings;
 
 namespace AnyDataRecovery.Dialogs
 {

@@ -10,13 +10,10 @@ using TS.MvvmLight.Command;
 using DataRecoveryParser;
 using DataRecoveryParser.Models;
 
-using CYSAREX.Language;
 using TS.Common.Extensions;
 
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Config;
-using AnyDataRecovery.Views;
-using AnyDataRecovery.Repair;
 
 namespace AnyDataRecovery.ViewModels
 {
@@ -158,16 +155,12 @@ namespace AnyDataRecovery.ViewModels
         }
 
         /// <summary>
-        /// The helper is reset on the UI thread first, and both handlers are attached before
+        /// The files go to the chosen save folder, and both handlers are attached before
         /// StartRecoverFiles so that no early progress or completion event is missed.
         /// </summary>
         void RecoverLoadedExecute()
         {
-            Common.UIInvoke(() =>
-            {
-                ExtraIndexRecoveryHelper.Clear();
-                ExtraIndexRecoveryHelper.InitExtraResult();
-            });
+            DataParser.RecoverFolder = SaveFolderPath;
             DataParser.RecoveryCompleted += RecoveryCompleted;
             DataParser.DataRecoveryProgressEvent += DataCoverProgressChanged;
             DataParser.StartRecoverFiles();
@@ -182,10 +175,6 @@ namespace AnyDataRecovery.ViewModels
             if (IsCompleted)
                 return;
             DataRecoverDispose();
-            Common.UIInvoke(() =>
-            {
-                ExtraIndexRecoveryHelper.Clear();
-            });
         }
 
         /// <summary>
@@ -194,7 +183,6 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         void DataRecoverDispose()
         {
-            DataRepairer.RepairCompleted -= RepairCompleted;
             DataParser.RecoveryCompleted -= RecoveryCompleted;
             DataParser.DataRecoveryProgressEvent -= DataCoverProgressChanged;
             IsCompleted = true;
@@ -211,31 +199,8 @@ namespace AnyDataRecovery.ViewModels
                 return;
             }
 
-            // Non-deleted files come first in the list handed to the repairer, followed by deleted
-            // ones.
-            var list = RecoveryFiles.Where(f => !f.IsDeleted).ToList();
-            list.AddRange(RecoveryFiles.Where(f => f.IsDeleted));
-
-            if (EnableRepair)
-            {
-                GlobalParameters.HasRepaired = true;
-
-                // Subscribe before starting so a repair that finishes at once still reaches
-                // RepairCompleted.
-                DataRepairer.RepairCompleted += RepairCompleted;
-                DataRepairer.StartRepair(list);
-            }
-            else
-            {
-                if (CompletedAction != null)
-                    CompletedAction(1);
-                CloseExecute();
-            }
-        }
-
-        void RepairCompleted(object sender, EventArgs e)
-        {
-            DataRepairer.RepairCompleted -= RepairCompleted;
+            // No document repairer is in this program, so ENABLE_REPAIR is never set and the
+            // result is reported at once.
             if (CompletedAction != null)
                 CompletedAction(1);
             CloseExecute();
@@ -250,10 +215,8 @@ namespace AnyDataRecovery.ViewModels
                 Progress = e.Message.Progress;
                 FileName = e.Message.FilePath;
 
-                var now = DateTime.Now;
-
-                // Progress events stop coming in from 98% on, so a 100% message or an End message
-                // may never arrive through this handler.
+                // Progress events stop coming in from 98% on, so a 100% message may never arrive
+                // through this handler; RecoveryCompleted ends the run then.
                 if (e.Message.Progress >= 98)
                 {
                     DataParser.DataRecoveryProgressEvent -= DataCoverProgressChanged;
@@ -263,75 +226,32 @@ namespace AnyDataRecovery.ViewModels
                 Progress = (int)Progress;
 
 
+                CompleteText = String.Format("{0}%", (int)Progress);
+
+                foreach (DiskFile diskFile in e.Message.Files)
+                {
+                    // Only files that are not deleted and whose type is known get collected
+                    // into recoveryFiles.
+                    if (!diskFile.IsExist)
+                        continue;
+                    if (diskFile.FolderType == FolderType.NoExtension)
+                    {
+                        continue;
+                    }
+                    recoveryFiles.Add(diskFile);
+                    // Each collected file marks the result as a partition recovery when its
+                    // folder is known, and as a scan recovery when the scan lost its place.
+                    if (!diskFile.IsLostLocation)
+                        GlobalParameters.RecoveredFilesType = GlobalParameters.RecoveredFilesType.AddToFlag(RecoveredType.Partition);
+                    else
+                        GlobalParameters.RecoveredFilesType = GlobalParameters.RecoveredFilesType.AddToFlag(RecoveredType.Scan);
+                }
+
+                // The message of the last file, at 100%, ends the run once its file is collected.
                 if (e.Message.Progress >= 100)
                 {
                     if (!IsCompleted)
                         DataRecoverDispose();
-                }
-
-                CompleteText = String.Format("{0}%", (int)Progress);
-
-                if (e.Message.ProgressType == ProgressType.End || e.Message.ProgressType == ProgressType.SoftEnd)
-                {
-                    if (!IsCompleted)
-                        DataRecoverDispose();
-                    return;
-                }
-                if (e.Message.ProgressType == ProgressType.NextFolder)
-                {
-                    RecoveredFilesResult.GetFolder();
-                    if (RecoveredFilesResult.FolderResult != null)
-                    {
-                        if (RecoveredFilesResult.FolderResult.FolderType != FolderType.Lost)
-                        {
-                            if ((DateTime.Now - now.Date).TotalSeconds < 1.5)
-                            {
-                                Thread.Sleep(1500);
-                            }
-
-                            return;
-                        }
-                    }
-                }
-                else
-                {
-                    var folderItem = RecoveredFilesResult.FolderResult;
-
-                    foreach (DiskFile diskFile in e.Message.Files)
-                    {
-                        var resultItem = folderItem;
-
-                        // Only files that are not deleted and whose type is known get collected
-                        // into recoveryFiles.
-                        if (diskFile.IsDeleted)
-                            continue;
-                        if (diskFile.FileType == DiskFileTypes.Unknow)
-                        {
-                            continue;
-                        }
-                        recoveryFiles.Add(diskFile);
-                        if (IsIncludeFolder)
-                        {
-                            // This walks the result tree one path segment at a time, skipping
-                            // empty segments such as a leading backslash, and stops at the first
-                            // name it cannot find.
-                            foreach (string path in diskFile.FullPath.Split('\\'))
-                            {
-                                if (string.IsNullOrEmpty(path))
-                                    continue;
-                                resultItem = resultItem.FindItemByName(path);
-                                if (resultItem == null)
-                                    break;
-                            }
-                        }
-                        // Each collected file marks the result as a partition recovery when its
-                        // folder descriptor exists and is not Lost, and as a scan recovery
-                        // otherwise.
-                        if (folderItem.FolderResultDescer != null && folderItem.FolderResultDescer.FolderType != FolderType.Lost)
-                            GlobalParameters.RecoveredFilesType = GlobalParameters.RecoveredFilesType.AddToFlag(RecoveredType.Partition);
-                        else
-                            GlobalParameters.RecoveredFilesType = GlobalParameters.RecoveredFilesType.AddToFlag(RecoveredType.Scan);
-                    }
                 }
             });
         }
