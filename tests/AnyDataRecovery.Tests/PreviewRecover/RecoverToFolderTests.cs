@@ -100,6 +100,21 @@ namespace AnyDataRecovery.Tests.PreviewRecover
         }
 
         [Fact]
+        public void Preview_WritesTheFilesBytesUnderItsNameForTheViews()
+        {
+            string path = PreviewHelper.RecoverToTempFile(a);
+            try
+            {
+                Assert.Equal("a.txt", Path.GetFileName(path));
+                Assert.Equal("hello a", File.ReadAllText(path));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(path), true);
+            }
+        }
+
+        [Fact]
         public void AnUnregisteredCopyIsOfferedThePurchaseAndRecoversNothing()
         {
             int offered = 0;

@@ -1,8 +1,5 @@
-using AnyDataRecovery.Application;
+using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
-using AnyDataRecovery.Pages;
-using DataRecoveryParser.Helpers;
-using DataRecoveryParser.Models;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -10,10 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using AnyDataRecovery.Application.Managers;
 using System.Threading.Tasks;
-using DataRecoveryParserCLR.Helpers;
-using TS.LibUtil.Item;
 using CYSAREX.Media;
 using TS.MvvmLight.Common.Controls;
 
@@ -64,6 +58,13 @@ namespace AnyDataRecovery.Controls
 
         private bool IsCurrentFilePlaying;
 
+        /// <summary>
+        /// The player's state: Empty until a file has opened, then Stopped, Running or Paused.
+        /// </summary>
+        private PlayState _playState = PlayState.Empty;
+
+        private bool IsPlaying => _playState == PlayState.Running;
+
         private void MediaControlClick(object sender, RoutedEventArgs e)
         {
             media.Source = new System.Uri(Source);
@@ -74,31 +75,25 @@ namespace AnyDataRecovery.Controls
         {
         }
         #region MediaOpened
-        private void OnMediaOpened(object sender, MediaOpenedEventArgs e)
+        private void OnMediaOpened(object sender, RoutedEventArgs e)
         {
+            _playState = PlayState.Stopped;
+            RaiseEvent(new MediaOpenedEventArgs(MediaOpenedEvent, true));
         }
 
         #endregion
         private async Task ReloadMediaAsync(PreviewDiskFile file)
         {
-            var guid = Guid.NewGuid().ToString();
-            FileDecode fLocalFileDecode = file.LocalFileDecode;
             // Captured before the await, so the check further down uses the playing state from
             // before the preview call, not after it.
             var playing = IsCurrentFilePlaying;
-            // An existing UUID is kept; a new GUID is assigned only when it is null or empty.
-            if (string.IsNullOrEmpty(fLocalFileDecode.UUID))
+            // The file is recovered for preview on a pool thread so the UI thread is not blocked.
+            var url = await Task.Run(() => PreviewHelper.RecoverToTempFile(file.DiskFile));
+            // A file the engine gives no bytes for gets a failed preview status.
+            if (url == null)
             {
-                fLocalFileDecode.UUID = guid;
-            }
-            // The synchronous preview operation runs on a pool thread so the UI thread is not
-            // blocked while the file's cluster range is processed.
-            var url = await Task.Run(() => DAFactory.Controller.ExecuteOperationSync(Operation.DA_PREVIEW_IMAGE, null, null, fLocalFileDecode.ClusterRange, null));
-            // A recovered item whose type is the folder type gets a failed preview status, but the
-            // source is still assigned below.
-            if (file.IsRecovered && file.FileType.FileType == (int)DataRecoveryCLR.Helpers.FileType.FILE_FOLDE)
-            {
-                file.PreviewImageStatus = PreviewStatus.FAIL;
+                file.PreviewStatus = PreviewStatus.Failed;
+                return;
             }
             // If this same file was already playing and is still the selected one, the current
             // playback is left alone instead of being restarted.
@@ -112,13 +107,19 @@ namespace AnyDataRecovery.Controls
             {
                 Reset();
             }
-            media.Source = new Uri($"file://{url}");
+            media.Source = new Uri(url);
         }
         private void OnMediaCompleted(object sender, RoutedEventArgs e)
         {
+            media.Stop();
+            _playState = PlayState.Stopped;
+            playTB.IsChecked = false;
         }
         private void Reset()
         {
+            media.Stop();
+            _playState = PlayState.Empty;
+            playTB.IsChecked = false;
         }
 
         /// <summary>
@@ -128,29 +129,35 @@ namespace AnyDataRecovery.Controls
         /// <param name="e"></param>
         static void SourcePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
+            var control = (BigAudioControl)d;
+            control.Reset();
+            if (e.NewValue is string path && path.Length != 0)
+                control.media.Source = new Uri(path);
         }
 
         public BigAudioControl()
         {
-            DefaultPreviewBitmapImage = new BitmapImage(new Uri(DataRecoveryCLR.Helpers.Constant.AUDIO_PICTURE));
+            DefaultPreviewBitmapImage = new BitmapImage(new Uri("pack://application:,,,/AnyDataRecovery;component/Resources/audio.png"));
             InitializeComponent();
+            cover.Source = DefaultPreviewBitmapImage;
             playTB.Click += PlayTBClick;
             audio.Click += AudioClick;
             media.MouseDown += MediaClick;
-            media.Completed += OnMediaCompleted;
+            media.MediaEnded += OnMediaCompleted;
             media.MediaOpened += OnMediaOpened;
             cover.MouseDown += CoverMouseDown;
         }
         private void CoverMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // Clicking the cover only starts or resumes playback; it never pauses.
-            if (!media.IsPlaying)
+            if (!IsPlaying)
             {
                 PlayOrPauseOrResume();
             }
         }
         private void AudioClick(object sender, RoutedEventArgs e)
         {
+            media.IsMuted = audio.IsChecked == true;
         }
 
         private void PlayTBClick(object sender, RoutedEventArgs e)
@@ -169,11 +176,15 @@ namespace AnyDataRecovery.Controls
         {
             // IsPlaying is checked before Paused, so a playing player always takes the first
             // branch.
-            if (media.IsPlaying)
+            if (IsPlaying)
             {
+                media.Pause();
+                _playState = PlayState.Paused;
             }
-            else if (media.PlayState == PlayState.Paused)
+            else if (_playState == PlayState.Paused)
             {
+                media.Play();
+                _playState = PlayState.Running;
             }
             else
             {
@@ -181,11 +192,16 @@ namespace AnyDataRecovery.Controls
 
                 //所以只有一个 PlayState 为空的情况也是无法开始播放的，
                 //如果你强行的开始播放，那么很有可能什么怪问题都会见鬼出现的。
-                if (media.PlayState == PlayState.Empty || (media.PlayState == PlayState.Stopped && !media.CanPlay))
+                if (_playState == PlayState.Empty || (_playState == PlayState.Stopped && media.Source == null))
                 {
                     // When the player cannot start, the file is marked for recovery first so it
                     // can be previewed afterwards.
                     App.g_PreviewModel.PreRecoverFile = PreviewFile;
+                }
+                else
+                {
+                    media.Play();
+                    _playState = PlayState.Running;
                 }
             }
         }

@@ -5,11 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using AnyDataRecovery.Common;
 using AnyDataRecovery.Models;
-using CYSAREX.Language.Interface;
-using CYSAREX.Media;
-using TS.MvvmLight.Common.Push;
 using TS.MvvmLight.Common.Controls;
 
 namespace AnyDataRecovery.Controls
@@ -63,13 +59,13 @@ namespace AnyDataRecovery.Controls
             playTB.IsChecked = false;
         }
 
-        private void OnMediaOpened(object sender, MediaOpenedEventArgs e)
+        private void OnMediaOpened(object sender, RoutedEventArgs e)
         {
             try
             {
                 // Reading NaturalDuration.TimeSpan throws when the duration has no TimeSpan. The
                 // catch then stops the player and reopens the source.
-                if (media.MediaPlayer.NaturalDuration.TimeSpan.Ticks <= 0)
+                if (media.NaturalDuration.TimeSpan.Ticks <= 0)
                 {
                     playTB.Visibility = Visibility.Collapsed;
                 }
@@ -80,8 +76,8 @@ namespace AnyDataRecovery.Controls
             }
             catch (Exception)
             {
-                media.MediaPlayer.Stop();
-                media.MediaPlayer.Open(new Uri(Source));
+                media.Stop();
+                media.Source = new Uri(Source);
             }
         }
 
@@ -97,8 +93,8 @@ namespace AnyDataRecovery.Controls
         private static void OnSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = (BigVideoControl)d;
-            // A new source stops the previous position task and resets the play toggle.
-            control.media.MediaPlayer.PositionChangedTaskStop();
+            // A new source stops the previous playback and resets the play toggle.
+            control.media.Stop();
             control.playTB.IsChecked = false;
             control.playTB.Visibility = Visibility.Visible;
         }
@@ -109,52 +105,12 @@ namespace AnyDataRecovery.Controls
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            media.MediaPlayer.IsShowingBackGroundImage = false;
-            // A fully recovered file needs no position watch and opens from a relative URI. A
-            // partial one is watched so playback never runs past the recovered part.
-            if (PreviewFile.PreviewStatus == PreviewStatus.Completed)
-            {
-                media.Source = new Uri(Source, UriKind.Relative);
-                media.MediaPlayer.IsShowingBackGroundImage = true;
-            }
-            else
-            {
-                media.MediaPlayer.PositionChanged += async (o, args) =>
-                {
-                    // The check runs 200 ms after the event, but it still uses the position
-                    // carried in args.
-                    await Task.Delay(200);
-                    // Milliseconds times 10,000 gives ticks, the same unit OnUnloaded reads from
-                    // Position.Ticks. Playback stops once ticks plus SizeTolerance reach
-                    // RestoredSize. For example, at 2,000 ms the left side is 20,000,000 + 15,000.
-                    if (args.Position.TotalMilliseconds * 10000 + SizeTolerance >= PreviewFile.RestoredSize)
-                    {
-                        media.MediaPlayer.PositionChangedTaskStop();
-                        media.MediaPlayer.Close();
-                        var textBlock = new TextBlock
-                        {
-                            Text = ApplicationLanguage.ToCurrentLanguage(CommonStrings.RestoredSizeMessage),
-                            Margin = new Thickness(10),
-                            TextAlignment = TextAlignment.Center,
-                            TextWrapping = TextWrapping.Wrap,
-                            VerticalAlignment = VerticalAlignment.Center
-                        };
-
-                        playTB.Visibility = Visibility.Collapsed;
-                        // The notice is shown only when Content is a Panel.
-                        var panel = this.Content as Panel;
-                        if (panel != null)
-                        {
-                            panel.Children.Add(textBlock);
-                        }
-                    }
-                };
-
-                media.Source = new Uri(Source);
-            }
+            // The preview hands over the whole recovered file, so playback needs no watch for the
+            // end of a partly recovered one.
+            media.Source = new Uri(Source);
         }
 
-        private void OnPlayTBClicked(object sender, MouseButtonEventArgs e)
+        private void OnPlayTBClicked(object sender, RoutedEventArgs e)
         {
             if (playTB.IsChecked == true)
             {
@@ -166,7 +122,7 @@ namespace AnyDataRecovery.Controls
             }
         }
 
-        private void OnAudioClicked(object sender, MouseButtonEventArgs e)
+        private void OnAudioClicked(object sender, RoutedEventArgs e)
         {
             if (!(audio.IsChecked == true))
             {
@@ -188,27 +144,22 @@ namespace AnyDataRecovery.Controls
             media.MediaEnded -= this.OnMediaCompleted;
             Loaded -= this.OnLoaded;
             Unloaded -= this.OnUnloaded;
-            media.MediaPlayer.PositionChangedTaskStop();
-                // The partial preview file is deleted only when playback reached the same
-                // threshold; otherwise it stays on disk.
-                if (media.MediaPlayer.Position.Ticks + SizeTolerance >= PreviewFile.RestoredSize)
-                {
-                    File.Delete(media.Source.LocalPath);
-                }
+            media.Stop();
+            media.Close();
         }
 
         private void OnStop(object sender, KeywordRoutedEventArgs e)
         {
-            media.MediaPlayer.Stop();
-            media.MediaPlayer.Close();
+            media.Stop();
+            media.Close();
         }
 
         private void SliderValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // Seeks only when the value differs, so an unchanged position causes no seek.
-            if (media.MediaPlayer.Position.TotalMilliseconds != e.NewValue)
+            if (media.Position.TotalMilliseconds != e.NewValue)
             {
-                media.MediaPlayer.Position = TimeSpan.FromMilliseconds(e.NewValue);
+                media.Position = TimeSpan.FromMilliseconds(e.NewValue);
             }
         }
         #endregion

@@ -3,9 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using AnyDataRecovery.Helper;
-using AnyDataRecovery.Pages;
-using AnyDataRecovery.Properties;
 using System.Windows.Media.Animation;
 
 

@@ -27,6 +27,7 @@ namespace AnyDataRecovery.Controls
 
         public VideoPreviewControl()
         {
+            InitializeComponent();
         }
 
         public object PreviewObject
@@ -59,7 +60,7 @@ namespace AnyDataRecovery.Controls
         /// <summary>
         /// Empty handler, so the slider range is not set when media opens.
         /// </summary>
-        private void media_MediaOpened(object e, CYSAREX.Media.MediaOpenedEventArgs o)
+        private void media_MediaOpened(object e, RoutedEventArgs o)
         {
         }
 

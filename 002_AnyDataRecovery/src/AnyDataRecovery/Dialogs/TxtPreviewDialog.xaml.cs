@@ -5,24 +5,17 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
 
-using AnyDataRecovery.Service;
-using AnyDataRecovery.Manager;
-using AnyDataRecovery.Controls;
+using AnyDataRecovery.Helper;
+using CYSAREX.Language;
+using TS.Utils;
 namespace AnyDataRecovery.Dialogs
 {
     /// <summary>
     /// TxtPreviewDialog.xaml 的交互逻辑
     /// </summary>
-    public partial class TxtPreviewDialog : TS.UI.Controls.ModernWindow
+    public partial class TxtPreviewDialog : Window
     {
-        log4net.ILog logger = log4net.LogManager.GetLogger("TxtPreviewDialog");
-        ILanguageService lanService;
-        IRegisterService regSer;
-        AppService.Helper.AppConfigHelper helper = new AppService.Helper.AppConfigHelper("App.config");
-        #region  //Folder Manager
-        adrDiskManager _adrDiskManager;
-        private IScanManager _scanManager;
-        #endregion
+        LanguageService lanService = LanguageService.Instance;
         private string txtPath;
         /// <summary>
         /// The path points to a temporary copy of the file, which the Closed handler deletes.
@@ -30,11 +23,7 @@ namespace AnyDataRecovery.Dialogs
         public TxtPreviewDialog(string path)
         {
             this.InitializeComponent();
-            lanService = AppService.Core.IoC.Get<ILanguageService>();
-            linkService = AppService.Core.IoC.Get<ILinkerService>();
-            regSer = AppService.Core.IoC.Get<IRegisterService>();
-            _scanManager = AppService.Core.IoC.Get<IScanManager>();
-            _adrDiskManager = adrDiskManager.GetInstance();
+            this.Owner = Application.Current.MainWindow;
             txtPath = path;
         }
         private void ModernWindow_Loaded(object sender, RoutedEventArgs e)
@@ -49,45 +38,21 @@ namespace AnyDataRecovery.Dialogs
             {
                 this.PART_txtshow.FlowDirection = FlowDirection.LeftToRight;
             }
-            //添加监听如果磁盘盘符移除就执行的操作
-            _adrDiskManager.DiskPartitionRemovedChanged += DiskPartitionRemovedHandler;
             ShowTxt();
         }
         private void Btn_Preview_Click(object sender, RoutedEventArgs e)
         {
-            if (!regSer.IsRegisted())
+            // The free limit of recovery holds for the export too: an unregistered copy is offered
+            // the purchase, and registration is checked again, so a registration completed there
+            // goes straight on to saving.
+            if (RecoveryHelper.CanRecover())
             {
-                var result = RegPreviewMessageDialog.ShowMessage(lanService.GetString("register_need_txt"), "", lanService.GetString("btn_buy"), lanService.GetString("btn_register_later"), lanService.GetString("btn_register"));
-                // Ignore opens the purchase page, Cancel starts registration and OK means "later".
-                // Any other result leaves without saving.
-                if (result == TS.UI.Controls.MessageBoxResult.Ignore)
-                {
-                    UtilFunc.OpenWebSite(linkService.GetLinkString(helper.ReadConfig("VersionName"), lanService.CurrentCulture.Name, LinkType.Purchase));
-                }
-                else if (result == TS.UI.Controls.MessageBoxResult.Cancel)
-                {
-                    RegisterManager.GetInstance().Register();
-                }
-                else if (result == TS.UI.Controls.MessageBoxResult.OK)
-                {
-                    GAManager.GetInstance().SendGAReport(GACategory.Register, GAction.Register_RegisterClickLater, "");
-                    return;
-                }
-                else
-                {
-                    return;
-                }
-            }
-            // Registration is checked again, so a registration completed in the prompt goes
-            // straight on to saving.
-            if (regSer.IsRegisted())
-            {
-                System.Windows.Forms.FolderBrowserDialog FBD = new System.Windows.Forms.FolderBrowserDialog();
-                if (System.Windows.Forms.DialogResult.OK == FBD.ShowDialog())
+                string folder = FolderExportDialog.ChooseFolder();
+                if (folder != null)
                 {
                     // The original file name is kept, so "D:\Out" and "a.txt" give "D:\Out\a.txt".
                     // An existing file there is overwritten.
-                    string path = System.IO.Path.Combine(FBD.SelectedPath, System.IO.Path.GetFileName(txtPath));
+                    string path = System.IO.Path.Combine(folder, System.IO.Path.GetFileName(txtPath));
                     System.IO.File.Copy(txtPath, path, true);
                 }
                 // The window also closes when the folder choice is cancelled, which deletes the
@@ -107,14 +72,14 @@ namespace AnyDataRecovery.Dialogs
             }
             catch (Exception ex)
             {
-                logger.Error("Delete Error:" + ex);
+                LogHelper.WriteLog(ex);
             }
         }
         private void ShowTxt()
         {
             try
             {
-                GAManager.GetInstance().SendGAReport(GACategory.FilesType, GAction.FilesType_ViewFiles, "TXT");
+                GaHelper.SendGA(GACategory.FilesType, GAction.FilesType_DocView, "TXT");
                 // Encoding.Default is the system ANSI code page. It is used unless the file starts
                 // with a byte order mark.
                 System.IO.StreamReader sr = new System.IO.StreamReader(txtPath, System.Text.Encoding.Default);
@@ -124,26 +89,18 @@ namespace AnyDataRecovery.Dialogs
             }
             catch(Exception ex)
             {
-                GAManager.GetInstance().SendGAReport(GACategory.FilesType, GAction.FilesType_ViewFiles, "Damage");
-                this.text_preview.Text = AppService.Core.IoC.Get<ILanguageService>().GetString("recovery_file_preview_file_damaged");
+                GaHelper.SendGA(GACategory.FilesType, GAction.FilesType_DocView, "Damage");
+                this.text_preview.Text = lanService.GetString("recovery_file_preview_file_damaged");
                 this.btn_Preview.IsEnabled = false;
                 // This is deferred so the Loaded handler that called ShowTxt finishes before the
                 // window closes and the message appears.
-                AppService.Core.Execute.UIThreadBeginInvoke(new Action(()=>{
-                    // Any failure message already open is closed first.
-                    if(dialog != null)
-                    {
-                        dialog.Close();
-                        dialog = null;
-                    }
+                this.Dispatcher.BeginInvoke(new Action(()=>{
                     this.Close(); 
-                    OkMessageDialogExtend.FailedShowMessage(AppService.Core.IoC.Get<ILanguageService>().GetString("recovery_file_preview_file_damaged"),"",AppService.Core.IoC.Get<ILanguageService>().GetString("button_anticrack_ok"),out dialog);
-                    dialog = null;
+                    MessageDialog.Show(lanService.GetString("recovery_file_preview_file_damaged"), lanService.GetString("button_anticrack_ok"), lanService.GetString("DialogClose"), null);
                 }));
-                logger.Error("Open txt File Error:" + ex);
+                LogHelper.WriteLog(ex);
             }
         }
-        private OkMessageDialogExtend dialog;
         /// <summary>
         /// 禁止执行复制、剪切、粘贴命令
         /// </summary>
@@ -154,7 +111,6 @@ namespace AnyDataRecovery.Dialogs
             // paste stay disabled.
             e.Handled = true;
         }
-        ILinkerService linkService;
 
         /// <summary>
         ///  Disk self-loading -> if disk is removed then close this window.
@@ -165,7 +121,7 @@ namespace AnyDataRecovery.Dialogs
         {
             // The event may be raised off the UI thread. The window closes whichever partition
             // letter is removed.
-            AppService.Core.Execute.OnUIThread(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 this.Close();
             });

@@ -28,7 +28,7 @@ namespace AnyDataRecovery.Helper
             var list = files?.Where(f => f != null).Distinct().ToList();
             if (list == null || list.Count == 0)
                 return;
-            if (!CanRecover(OfferPurchase))
+            if (!CanRecover())
                 return;
             string folder = FolderRecoveryDialog.ChooseFolder();
             if (string.IsNullOrEmpty(folder))
@@ -52,6 +52,14 @@ namespace AnyDataRecovery.Helper
                 foreach (var file in DataParseHelper.FileDic.Values)
                     file.IsChecked = restore.Contains(file);
             }
+        }
+
+        /// <summary>
+        /// The free limit, with the limit dialog's offer to buy.
+        /// </summary>
+        public static bool CanRecover()
+        {
+            return CanRecover(OfferPurchase);
         }
 
         /// <summary>

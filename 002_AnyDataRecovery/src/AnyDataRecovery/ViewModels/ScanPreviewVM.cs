@@ -1,11 +1,4 @@
-using AnyDataRecovery.Action;
-using AnyDataRecovery.Common;
-using AnyDataRecovery.Enums;
-using AnyDataRecovery.Log;
 using AnyDataRecovery.Models;
-using AnyDataRecovery.Properties;
-using AnyDataRecovery.UserCustomControls;
-using AnyDataRecovery.Views;
 using DataRecoveryParser.Models;
 using System;
 using System.Linq;
@@ -123,11 +116,11 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void OnDataAllCheckChanged()
         {
-            int a = DiskFiles.Count(d => d.IsChecked);
+            int a = DiskFiles.Count(d => d.IsChecked == true);
             CheckedItemCount = a;
             // Sizes are summed as long and then stored as a double, e.g. 1,500 and 2,500 give
             // 4,000.
-            long b = DiskFiles.Where(d => d.IsChecked).Sum(d => (long)d.SizeNumber);
+            long b = DiskFiles.Where(d => d.IsChecked == true).Sum(d => (long)(d.Size ?? 0));
             CheckedItemSize = b;
             // Tick-all is three-state: none ticked gives false, all ticked gives true, and a mix
             // such as 3 of 5 gives null.
@@ -145,7 +138,7 @@ namespace AnyDataRecovery.ViewModels
         /// <param name="parameter"></param>
         private void OnDataCheckChanged(object parameter)
         {
-            if (parameter is DiskFile c && c.IsChecked)
+            if (parameter is DiskFile c && c.IsChecked == true)
             {
                 Interlocked.Increment(ref this._checkedItemCount);
             }

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AnyDataRecovery.ViewModels;
+using AnyDataRecovery.Views;
+using DataRecoveryParser;
+using DataRecoveryParser.Helper;
+using DataRecoveryParser.Models;
+
+namespace AnyDataRecovery.Helper
+{
+    /// <summary>
+    /// The preview of the result screen: the window over the listed files, and each file's bytes
+    /// from the preview engine as a temporary file that the image, text and media views open.
+    /// </summary>
+    public static class PreviewHelper
+    {
+        static string PreviewFolder => Path.Combine(Path.GetTempPath(), "AnyDataRecovery", "Preview");
+
+        /// <summary>
+        /// Opens the preview window on the selected file; the other listed files can be previewed,
+        /// checked and recovered there too.
+        /// </summary>
+        public static void OpenPreview(IEnumerable<DiskFile> files, DiskFile selected)
+        {
+            var list = files?.Where(f => f != null).ToList() ?? new List<DiskFile>();
+            if (selected != null && !list.Contains(selected))
+                list.Insert(0, selected);
+            if (list.Count == 0)
+                return;
+            new ScanPreviewWindow(new ScanPreviewVM(list, selected)).ShowDialog();
+        }
+
+        /// <summary>
+        /// Writes the file's bytes, as the engine reads them from the scanned partition, to a new
+        /// temporary folder under the file's own name; null when the engine gives none.
+        /// </summary>
+        public static string RecoverToTempFile(DiskFile file)
+        {
+            var request = file.ToProtoBuf(DataParser.RecoverPartition ?? new DiskPartition(), null);
+            if (request == null || NamedPipeDiskPreview.Instance.RecoverToBuffer(request, out byte[] bytes) != 1)
+                return null;
+            string path = PathHelper.GetValidFilePath(Path.Combine(PreviewFolder, Guid.NewGuid().ToString("N")), file.FileName, true);
+            File.WriteAllBytes(path, bytes);
+            return path;
+        }
+    }
+}

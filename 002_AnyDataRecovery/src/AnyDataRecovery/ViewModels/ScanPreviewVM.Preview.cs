@@ -1,0 +1,101 @@
+using System.Threading;
+using AnyDataRecovery.Dialogs;
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using DataRecoveryParser.Models;
+using IxdeNia.Helpers;
+
+namespace AnyDataRecovery.ViewModels
+{
+    /// <summary>
+    /// The preview work: a worker previews the file in preview whenever it changes, until the
+    /// window closes; text opens in the text preview dialog, images and media in this window.
+    /// </summary>
+    public partial class ScanPreviewVM
+    {
+        private volatile bool _isClosed;
+        private DiskFile _previewedFile;
+
+        /// <summary>
+        /// Set by a player that could not start its file: the file is previewed again.
+        /// </summary>
+        public PreviewDiskFile PreRecoverFile
+        {
+            get => null;
+            set
+            {
+                if (value?.DiskFile != null && value.DiskFile == _previewingFile)
+                    _previewedFile = null;
+            }
+        }
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            RaisePropertyChanged(propertyName);
+        }
+
+        private void InitializePreview()
+        {
+            App.g_PreviewModel = this;
+            SelectItemIndex = DiskFiles.IndexOf(SelectedItem);
+            OnDataAllCheckChanged();
+            SetPreviewingFile();
+        }
+
+        private void PreviewWork()
+        {
+            while (!_isClosed)
+            {
+                var file = _previewingFile;
+                if (file != null && file != _previewedFile)
+                {
+                    _previewedFile = file;
+                    PreviewFile = new PreviewDiskFile { DiskFile = file, PreviewStatus = PreviewStatus.Running };
+                    NotifyPropertyChanged(nameof(PreviewFile));
+                    string path = PreviewHelper.RecoverToTempFile(file);
+                    if (file != _previewingFile || _isClosed)
+                        continue;
+                    PreviewFile = new PreviewDiskFile
+                    {
+                        DiskFile = file,
+                        PreviewStatus = path == null ? PreviewStatus.Failed : PreviewStatus.Completed,
+                        PreviewContent = path
+                    };
+                    NotifyPropertyChanged(nameof(PreviewFile));
+                    if (path != null && file.Extension == "TXT")
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() => new TxtPreviewDialog(path).ShowDialog()));
+                }
+                Thread.Sleep(100);
+            }
+        }
+
+        private void OnLoaded(object obj)
+        {
+            OnFileSelectChanged();
+        }
+
+        private void OnClose()
+        {
+            _isClosed = true;
+            if (App.g_PreviewModel == this)
+                App.g_PreviewModel = null;
+            this.BroadcastClose();
+        }
+
+        private void OnFilesRecovery()
+        {
+            RecoveryHelper.Recover(DiskFiles.FindAll(d => d.IsChecked == true));
+            OnDataAllCheckChanged();
+        }
+
+        private void OnFileRecovery()
+        {
+            RecoveryHelper.Recover(new[] { SelectedItem });
+        }
+
+        private void OnBuy()
+        {
+            RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
+        }
+    }
+}
