@@ -15,6 +15,16 @@ namespace AnyDataRecovery.Dialogs
     /// </summary>
     public bool Result { get; private set; }
 
+    /// <summary>
+    /// Asks over the main window whether to page the scan results for a small memory; true for OK.
+    /// </summary>
+    public static bool Ask()
+    {
+      var dialog = new SmallMemoryDialog { Owner = Application.Current.MainWindow };
+      dialog.ShowDialog();
+      return dialog.Result;
+    }
+
     private void OkBtn_Click(object sender,
         RoutedEventArgs e)
     {
