@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AnyDataRecovery.Models;
 using AnyDataRecovery.ViewModels;
 using AnyDataRecovery.Views;
 using DataRecoveryParser;
@@ -17,6 +18,24 @@ namespace AnyDataRecovery.Helper
     public static class PreviewHelper
     {
         static string PreviewFolder => Path.Combine(Path.GetTempPath(), "AnyDataRecovery", "Preview");
+
+        /// <summary>
+        /// What the preview can show, by extension: the images WPF decodes, text, and the audio and
+        /// video WPF's MediaElement plays.
+        /// </summary>
+        static readonly Dictionary<string, PreviewFormat> Formats = new Dictionary<string, PreviewFormat>
+        {
+            { "JPG", PreviewFormat.Image }, { "JPEG", PreviewFormat.Image }, { "PNG", PreviewFormat.Image }, { "BMP", PreviewFormat.Image },
+            { "GIF", PreviewFormat.Image }, { "TIF", PreviewFormat.Image }, { "TIFF", PreviewFormat.Image }, { "ICO", PreviewFormat.Image },
+            { "TXT", PreviewFormat.Text }, { "LOG", PreviewFormat.Text },
+            { "MP3", PreviewFormat.Audio }, { "WAV", PreviewFormat.Audio }, { "WMA", PreviewFormat.Audio }, { "M4A", PreviewFormat.Audio },
+            { "MP4", PreviewFormat.Video }, { "M4V", PreviewFormat.Video }, { "WMV", PreviewFormat.Video }, { "AVI", PreviewFormat.Video }, { "MOV", PreviewFormat.Video },
+        };
+
+        public static PreviewFormat GetPreviewFormat(DiskFile file)
+        {
+            return Formats.TryGetValue(file.Extension, out var format) ? format : PreviewFormat.None;
+        }
 
         /// <summary>
         /// Opens the preview window on the selected file; the other listed files can be previewed,

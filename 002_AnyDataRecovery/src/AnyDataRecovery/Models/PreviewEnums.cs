@@ -18,7 +18,11 @@ namespace AnyDataRecovery.Models
     /// </summary>
     public enum PreviewFormat
     {
-        None
+        None,
+        Image,
+        Text,
+        Audio,
+        Video
     }
 
     /// <summary>

@@ -50,19 +50,23 @@ namespace AnyDataRecovery.ViewModels
                 if (file != null && file != _previewedFile)
                 {
                     _previewedFile = file;
-                    PreviewFile = new PreviewDiskFile { DiskFile = file, PreviewStatus = PreviewStatus.Running };
+                    var format = PreviewHelper.GetPreviewFormat(file);
+                    PreviewFile = new PreviewDiskFile { DiskFile = file, PreviewFormat = format, PreviewStatus = format == PreviewFormat.None ? PreviewStatus.NonPreview : PreviewStatus.Running };
                     NotifyPropertyChanged(nameof(PreviewFile));
+                    if (format == PreviewFormat.None)
+                        continue;
                     string path = PreviewHelper.RecoverToTempFile(file);
                     if (file != _previewingFile || _isClosed)
                         continue;
                     PreviewFile = new PreviewDiskFile
                     {
                         DiskFile = file,
+                        PreviewFormat = format,
                         PreviewStatus = path == null ? PreviewStatus.Failed : PreviewStatus.Completed,
                         PreviewContent = path
                     };
                     NotifyPropertyChanged(nameof(PreviewFile));
-                    if (path != null && file.Extension == "TXT")
+                    if (path != null && format == PreviewFormat.Text)
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() => new TxtPreviewDialog(path).ShowDialog()));
                 }
                 Thread.Sleep(100);
