@@ -15,8 +15,9 @@ using Xunit;
 namespace AnyDataRecovery.Tests.PreviewRecover
 {
     /// <summary>
-    /// The recover command of the result and preview screens, as far as it runs without WPF: the
-    /// save folder set through GlobalParameters, the progress model over DataParser, the free limit.
+    /// The preview and recover commands of the result and preview screens, as far as they run without
+    /// WPF: the preview's temporary file, the save folder set through GlobalParameters, the progress
+    /// model over DataParser, the free limit.
     /// </summary>
     [Collection(nameof(ScannedFolder))]
     public class RecoverToFolderTests
