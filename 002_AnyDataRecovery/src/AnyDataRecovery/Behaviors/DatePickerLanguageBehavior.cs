@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using CYSAREX.MvvmLight.Interactivity;
+using TS.MvvmLight.Interactivity;
 
 namespace AnyDataRecovery.Behaviors
 {

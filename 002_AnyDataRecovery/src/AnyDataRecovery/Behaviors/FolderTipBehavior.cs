@@ -94,12 +94,12 @@ namespace AnyDataRecovery.Behaviors
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void OnFolderTreeTipMouseLeftButtonDown(ImageEx sender)
+        private static void OnFolderTreeTipMouseLeftButtonDown(Image sender)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void OnFolderTreeTipMouseLeftButtonUp(ImageEx sender)
+        private static void OnFolderTreeTipMouseLeftButtonUp(Image sender)
         {
         }
 

@@ -1,6 +1,5 @@
 using AnyDataRecovery.Models;
 using AnyDataRecovery.ViewModels;
-using AnyDataRecovery.Views;
 using System.Windows;
 using System.Windows.Controls;
 using TS.MvvmLight.Interactivity;

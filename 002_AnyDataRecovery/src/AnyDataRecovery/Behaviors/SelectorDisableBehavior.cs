@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using CYSAREX.MvvmLight.Interactivity;
+using TS.MvvmLight.Interactivity;
 
 namespace AnyDataRecovery.Behaviors
 {

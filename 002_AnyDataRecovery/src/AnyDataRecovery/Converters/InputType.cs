@@ -6,6 +6,7 @@ namespace AnyDataRecovery.Converters
     public enum InputType
     {
         Int,
-        Double
+        Double,
+        InputPath
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using DataRecoveryParser.Manager;
+using DataRecoveryParser.Helper;
 
 namespace AnyDataRecovery.Converters
 {
@@ -21,7 +21,7 @@ namespace AnyDataRecovery.Converters
             // Fractional or non-numeric values give null.
             if (!long.TryParse(value.ToString(), out timestamp))
                 return null;
-            var time = ProviderManager.UnixToDateTime(timestamp);
+            var time = DataParseHelper.TimestampToDataTime(timestamp);
             // This formats with the thread's current culture, not the binding's culture argument.
             return time.ToString();
 

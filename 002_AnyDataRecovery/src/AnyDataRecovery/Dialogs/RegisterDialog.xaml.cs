@@ -1,6 +1,3 @@
-using AnyDataRecovery.DataAccess;
-using AnyDataRecovery.Utils;
-using DataRecoveryWrapper;
 using DllWrapper.Register;
 using System.Windows;
 
