@@ -1,16 +1,16 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
-using TS.Common.Utils;
 using TS.MvvmLight.Interactivity;
 using AnyDataRecovery.Ext.Enum;
-using AnyDataRecovery.Models;
+using AnyDataRecovery.Helper;
 using System.Diagnostics;
-using AnyDataRecovery.Properties;
+using CYSAREX.Language;
 using System.Threading.Tasks;
 
 namespace AnyDataRecovery.Behaviors
@@ -83,7 +83,7 @@ namespace AnyDataRecovery.Behaviors
                     // Prompts whenever either scale differs from 1.25, that is anything but 120
                     // DPI.
                     if (source.CompositionTarget.TransformToDevice.M11 != 1.25 || source.CompositionTarget.TransformToDevice.M22 != 1.25)
-                        MessageBox.Show(Resources.MainWin_ScreenRatioTip, "Prompt", MessageBoxButton.OK, MessageBoxImage.Information);
+                        MessageBox.Show(LanguageService.Instance.GetString("MainWin_ScreenRatioTip"), "Prompt", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
             };
             base.AssociatedObject.KeyDown += (o, s) =>
@@ -101,7 +101,7 @@ namespace AnyDataRecovery.Behaviors
         {
             var deviceMsg = DeviceMsgCode;
             if (deviceMsg == DeviceStatus.Invalid)
-                new TSMessageBox(Resources.AlertMessageBox_DeviceRemoved, Resources.MsgBox_MsgTitle, MessageBoxButton.OK, MessageBoxImage.Information) { Owner = App.Current.MainWindow }.ShowDialog();
+                MessageBox.Show(LanguageService.Instance.GetString("AlertMessageBox_DeviceRemoved"), LanguageService.Instance.GetString("MsgBox_MsgTitle"), MessageBoxButton.OK, MessageBoxImage.Information);
             DeviceMsgCode = DeviceStatus.Normal;
         });
 
@@ -151,12 +151,9 @@ namespace AnyDataRecovery.Behaviors
                                     Task.Factory.StartNew(() =>
                                     {
                                         CheckDeviceExist();
-                                        var flag = false;
-                                        foreach (var data in App.DeviceList)
-                                            if (data.SerialNumber != USBDiskInfo.dbcc_name && data.IsMatch(USBDiskInfo.dbcc_name))
-                                                flag = data.WatchDeviceInsert();
+                                        var flag = DiskManager.Instance.UpdateDiskPartition();
                                         if (flag)
-                                            Unit.HasDeivceInsert = flag;
+                                            NotifyDiskListChanged();
                                         Marshal.FreeHGlobal(buffer);
                                         Marshal.DestroyStructure(buffer, USBDiskInfo.GetType());
                                     }, TaskCreationOptions.LongRunning);
@@ -183,13 +180,10 @@ namespace AnyDataRecovery.Behaviors
                                             Task.Factory.StartNew(() =>
                                             {
                                                 CheckDeviceExist();
-                                                var flag = false;
-                                                foreach (var data in App.DeviceList)
-                                                    if (data.IsMatch(disk))
-                                                        flag = data.WatchDeviceInsert();
+                                                var flag = DiskManager.Instance.UpdateDiskPartition();
 
                                                 if (flag)
-                                                    Unit.HasDeivceInsert = flag;
+                                                    NotifyDiskListChanged();
                                             }, TaskCreationOptions.LongRunning);
 
                                             // Holds the message thread up to 100 ms per drive so
@@ -242,6 +236,30 @@ namespace AnyDataRecovery.Behaviors
             }
             // Lets the volume loop in WndProc move on to the next letter.
             _resetEvent.Set();
+        }
+
+        /// <summary>
+        /// The disk lists bound to DiskManager read the refreshed device list.
+        /// </summary>
+        private static void NotifyDiskListChanged()
+        {
+            DiskManager.Instance.RaisePropertyChanged(nameof(DiskManager.AllDisks));
+            DiskManager.Instance.RaisePropertyChanged(nameof(DiskManager.AllPartitons));
+            DiskManager.Instance.RaisePropertyChanged(nameof(DiskManager.LocalPartitons));
+            DiskManager.Instance.RaisePropertyChanged(nameof(DiskManager.ExternalPartitons));
+        }
+
+        /// <summary>
+        /// Whether the partitions chosen for the scan are still on this machine: all of them
+        /// (Normal, also when none is chosen), some (SomeValid) or none (Invalid).
+        /// </summary>
+        private static DeviceStatus CheckDeviceMsg()
+        {
+            var chosen = DiskManager.Instance.ScanPartitions;
+            if (chosen == null || chosen.Count == 0 || !DiskManager.Instance.UpdateDiskPartition())
+                return DeviceStatus.Normal;
+            var found = chosen.Count(p => string.IsNullOrEmpty(p.MountPoint) || DiskManager.Instance.GetDiskPartitionByRoot(p.MountPoint) != null);
+            return found == chosen.Count ? DeviceStatus.Normal : found == 0 ? DeviceStatus.Invalid : DeviceStatus.SomeValid;
         }
     }
 }
