@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Management;
 using DataRecoveryDLL;
-using DataRecoveryWrapper;
 using log4net;
 
 namespace AnyDataRecovery.Manager

@@ -1,7 +1,6 @@
 using AnyDataRecovery.Service;
 using AppService;
 using AppService.Core;
-using DllWrapper;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -61,9 +60,9 @@ namespace AnyDataRecovery.Manager
         {
             regService = IoC.Get<IRegisterService>();
             isTrial = !(regService.IsRegisted());
-            regService.CheckRegisterEvent += delegate (object p, Register.RegisterResult q)
+            regService.CheckRegisterEvent += delegate (object p, DllWrapper.Register.RegisterResult q)
             {
-                isTrial = q == Register.RegisterResult.Success ? false : true;
+                isTrial = q == DllWrapper.Register.RegisterResult.CheckRegisterSuccess ? false : true;
 
                 dimension = string.Format("&cd1={0}&cd2={1}", version, Convert.ToInt32(!isTrial));
             };

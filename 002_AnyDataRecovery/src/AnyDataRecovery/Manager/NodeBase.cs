@@ -3,7 +3,6 @@ using System;
 using System.ComponentModel;
 using System.Text;
 using AppService.Core;
-using static DataRecoveryDLL.CommonData;
 
 namespace AnyDataRecovery.Manager
 {

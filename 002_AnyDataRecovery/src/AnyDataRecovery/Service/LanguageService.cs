@@ -1,5 +1,4 @@
 using AnyDataRecovery.Helper;
-using DataRecoveryWrapper;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

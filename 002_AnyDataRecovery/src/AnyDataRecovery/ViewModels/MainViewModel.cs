@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Threading;
-using AnyDataRecovery.DataAccess;
 using AnyDataRecovery.Manager;
 using AnyDataRecovery.Service;
 using AnyDataRecovery.ViewModels;

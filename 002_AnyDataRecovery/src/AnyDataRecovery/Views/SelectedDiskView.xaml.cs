@@ -26,7 +26,7 @@ namespace AnyDataRecovery.Views
     /// <summary>
     /// SelectedDiskView.xaml 的交互逻辑
     /// </summary>
-    public partial class SelectedDiskView : ViewBase
+    public partial class SelectedDiskView : TS.UI.UIBase.ViewBase
     {
         /// <summary>
         /// Sentinel outside the named ScanPlaceType values, meaning "no fixed place chosen; a

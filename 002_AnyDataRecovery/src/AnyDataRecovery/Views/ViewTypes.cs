@@ -1,5 +1,4 @@
 using AnyDataRecovery.ViewModels;
-using AnyDataRecovery.Utils;
 using System.Windows.Threading;
 using AnyDataRecovery.Manager;
 

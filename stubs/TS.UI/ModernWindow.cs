@@ -1,0 +1,13 @@
+// Stand-in for TS.UI's ModernWindow (PLAN §3): a plain WPF window, centred on its owner.
+using System.Windows;
+
+namespace TS.UI.Controls
+{
+    public class ModernWindow : Window
+    {
+        public ModernWindow()
+        {
+            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+        }
+    }
+}
