@@ -8,6 +8,8 @@ using AnyDataRecovery.Controls;
 using AnyDataRecovery.Dialogs;
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Manager;
+using GACategory = AnyDataRecovery.Manager.GACategory;
+using GAction = AnyDataRecovery.Manager.GAction;
 using AnyDataRecovery.Service;
 using AppService.Core;
 using AppService.Helper;
@@ -25,7 +27,7 @@ namespace AnyDataRecovery.Views
         readonly ILog logger = LogManager.GetLogger("PreviewContent");
         string pathSave;
         Process exep;
-        private AppConfigHelper helper = new AppConfigHelper("App.config");
+        private AppService.Helper.AppConfigHelper helper = new AppService.Helper.AppConfigHelper("App.config");
         private ILanguageService lanService;
         private ILinkerService linkService;
 
