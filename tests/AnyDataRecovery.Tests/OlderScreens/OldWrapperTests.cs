@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Tests.Recovery;
 using DataRecoveryDLL;
@@ -9,13 +11,50 @@ using Xunit;
 namespace AnyDataRecovery.Tests.OlderScreens
 {
     /// <summary>
+    /// A folder scanned with engine clients of its own: a client another class disposed is dropped first, and this class's
+    /// clients are dropped at its end, so the next user of Instance gets a live one.
+    /// </summary>
+    public class FreshScannedFolder : IDisposable
+    {
+        public readonly string Folder = ScannedFolder.NewFolder();
+        public readonly DiskPartition Partition;
+        public readonly Tuple<DiskFolder, DiskFolder> Roots;
+
+        public FreshScannedFolder()
+        {
+            DropClients();
+            AppConfigHelper.Instance.SetAppSettingValue("DataRecoveryParserPath", "DataRecoveryEngine.exe");
+            Directory.CreateDirectory(Folder);
+            File.WriteAllText(Path.Combine(Folder, "a.txt"), "hello a");
+            Assert.Equal(0, ScannedFolder.Scan(Folder, out Partition, out Roots));
+        }
+
+        static void DropClients()
+        {
+            foreach (var type in new[] { typeof(NamedPipeDiskScan), typeof(NamedPipeDiskPreview) })
+            {
+                var field = type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                (field.GetValue(null) as IDisposable)?.Dispose();
+                field.SetValue(null, null);
+            }
+        }
+
+        public void Dispose()
+        {
+            ScanHistoryHepler.DeleteScanHistory(Partition);
+            DropClients();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    /// <summary>
     /// The older preview's file recovery (PreviewContent's DataRecovery.RecoveryFile) over the engine stand-in.
     /// </summary>
-    public class OldWrapperTests : IClassFixture<ScannedFolder>
+    public class OldWrapperTests : IClassFixture<FreshScannedFolder>
     {
-        readonly ScannedFolder scanned;
+        readonly FreshScannedFolder scanned;
 
-        public OldWrapperTests(ScannedFolder scanned)
+        public OldWrapperTests(FreshScannedFolder scanned)
         {
             this.scanned = scanned;
             DiskManager.Instance.SetScanPartition(new List<DiskPartition> { scanned.Partition });
@@ -24,7 +63,7 @@ namespace AnyDataRecovery.Tests.OlderScreens
         [Fact]
         public void RecoveryFile_SavesTheFoundFilesBytesAtThePath()
         {
-            var target = Path.Combine(Path.GetTempPath(), "adr-old-" + System.Guid.NewGuid().ToString("N") + ".txt");
+            var target = Path.Combine(Path.GetTempPath(), "adr-old-" + Guid.NewGuid().ToString("N") + ".txt");
             try
             {
                 var file = new FileDataInfo(ScannedFolder.FileIn(scanned.Roots.Item1, "a.txt"));
