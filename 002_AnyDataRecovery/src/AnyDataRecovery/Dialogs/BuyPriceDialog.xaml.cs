@@ -3,9 +3,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using TS.Common.SysConfig;
 using TS.MvvmLight.Common.Controls;
-using TS.MvvmLight.Common.Settings;
 
 namespace AnyDataRecovery.Dialogs
 {
