@@ -20,9 +20,9 @@ namespace AnyDataRecovery.Service
         List<LanguageCulture> lans = new List<LanguageCulture>();
         public LanguageService()
         {
-            // The en-US dictionary loaded by the application is the one edited in place, so any
-            // key a translation lacks keeps its English text.
-            defaultRD = Application.Current.Resources.MergedDictionaries.FirstOrDefault(p => p.Source.OriginalString.Contains("en-US"));
+            // The en-US dictionary the application loaded (through 005's language service) is the
+            // one edited in place, so any key a translation lacks keeps its English text.
+            defaultRD = CYSAREX.Language.LanguageService.Instance.Languages.FirstOrDefault(p => p.Name == "en-US").RD;
         }
         /// <summary>
         /// 切换语言
