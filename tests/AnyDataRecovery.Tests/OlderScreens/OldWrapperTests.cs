@@ -77,6 +77,15 @@ namespace AnyDataRecovery.Tests.OlderScreens
         }
 
         [Fact]
+        public void KeywordSearch_FindsTheScannedFileByPartOfItsNameInAnyCase()
+        {
+            SearchManager.Instance().StartSearch("A.T");
+            var found = Assert.Single(SearchManager.Instance().GetResult(), f => f.FullPath.StartsWith(scanned.Folder));
+            Assert.Equal("a.txt", found.Name);
+            Assert.Equal(7ul, found.Size);
+        }
+
+        [Fact]
         public void RecoveryFile_IntoAFolderThatIsGone_FailsAndWritesNothing()
         {
             var target = Path.Combine(ScannedFolder.NewFolder(), "a.txt");
