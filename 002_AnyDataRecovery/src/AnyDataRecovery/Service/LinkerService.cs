@@ -4,7 +4,7 @@ using AnyDataRecovery.Helper;
 namespace AnyDataRecovery.Service
 {
     /// <summary>
-    /// The older screens' addresses: the app setting "Link" + the link type (for example LinkPurchase), through the
+    /// The older screens' addresses: the app setting "Link" + the link type's number (Link4 for Purchase), through the
     /// program's URL settings; site and language don't change the address.
     /// </summary>
     [Export(typeof(ILinkerService))]
@@ -12,7 +12,7 @@ namespace AnyDataRecovery.Service
     {
         public string GetLinkString(string site, string languageName, LinkType linkType)
         {
-            return BrowserHelper.GetLink("Link" + linkType);
+            return BrowserHelper.GetLink("Link" + (int)linkType);
         }
     }
 }
