@@ -49,7 +49,8 @@
    offset 4 int32 type, offset 8 int32 length, offset 12 payload (protobuf, 009's models):
      1 Files        DiskDataWrapper {Uuid of the volume, File_list} -> DataParser.ParseBufferAsync/Sync;
                     each DiskFile: FullPath = SourcePath = the file's path, Size, Create_time and
-                    Modify_time in Unix seconds, IsExist, ScanType FILE_INFO_FAST_SCAN.
+                    Modify_time in Unix seconds, IsExist, ScanType FILE_INFO_FAST_SCAN, FolderType
+                    from the extension (FileCategories.cs).
      2 Progress     ProgressInfo {Started/Progressing/Completed, TYPE_FAST_SCAN, Progress = folders
                     read, Total = folders to read} -> DataParser.ParseProgress
      3 SmallMemory  SmallMemoryInfo {FileCount, TotalFileSize found so far} -> ParseSmallMemoryInfo
@@ -110,6 +111,8 @@ namespace DataRecoveryEngine
                 input.WaitForConnection();
                 output.WaitForConnection();
                 watchdog.Dispose();
+                // Connected pipes need no socket files (Unix): none is left behind, however the engine ends.
+                foreach (var name in new[] { writePipe, readPipe }) File.Delete(Path.Combine(Path.GetTempPath(), "CoreFxPipe_" + name));
 
                 var engine = new Engine(mode);
                 try

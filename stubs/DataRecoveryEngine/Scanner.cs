@@ -149,6 +149,7 @@ namespace DataRecoveryEngine
                 {
                     ScanType = FileScanType.FILE_INFO_FAST_SCAN,
                     IsExist = true,
+                    FolderType = FileCategories.Of(info.Name),
                     FullPath = info.FullName,
                     SourcePath = info.FullName,
                     Size = (ulong)info.Length,

@@ -50,7 +50,7 @@ namespace DataRecoveryParser.Models
         /// <summary>
         /// 文档类型,视频/图片/文档等等
         /// </summary>
-        public FolderType FolderType { get; set; }
+        public virtual FolderType FolderType { get; set; }
 
         /// <summary>
         /// 分区类型

@@ -27,6 +27,16 @@ namespace DataRecoveryParser.Models
 		/// False：已删除
 		/// True：正常文件
 		/// </summary>
+		/// <summary>
+		/// The file's category, as the engine sends it.
+		/// </summary>
+		[ProtoMember(2, DataFormat = DataFormat.FixedSize)]
+		public override FolderType FolderType
+		{
+			get => base.FolderType;
+			set => base.FolderType = value;
+		}
+
 		[ProtoMember(3)]
 		public bool IsExist { get; set; }
 

@@ -477,7 +477,8 @@ namespace AnyDataRecovery.Helper
                 if (IsDeepScan) m_DeepScanDuration = duration; else m_FastScanDuration = duration;
                 m_ScanResultCode = code;
                 ScanStatus = code == 0 ? ScanStatus.Successful : code == 1 ? ScanStatus.Stop : ScanStatus.Failed;
-                history.Close(GetScanHistory(!IsDeepScan));
+                // A failed scan keeps the partition's earlier history.
+                history.Close(ScanStatus == ScanStatus.Failed ? null : GetScanHistory(!IsDeepScan));
                 IsScaning = false;
                 scanResult?.Invoke(code);
                 afterAction?.Invoke();
@@ -497,6 +498,7 @@ namespace AnyDataRecovery.Helper
             bool started = scan.Start(param);
             if (!started)
             {
+                history.Close(null);
                 IsScaning = false;
                 ScanStatus = ScanStatus.Failed;
             }

@@ -179,11 +179,11 @@ namespace AnyDataRecovery.Helper
         /// <summary>The file behind this helper's map, which the engine maps too (named maps don't cross processes under Mono).</summary>
         protected string MapPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), ReadPipeName + "Map");
 
-        /// <summary>Creates the map over a new file of the given size at MapPath.</summary>
+        /// <summary>Creates the map over a new file of the given size at MapPath; the file goes when the map is disposed.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected System.IO.MemoryMappedFiles.MemoryMappedFile CreateMap(long size)
         {
-            var file = new System.IO.FileStream(MapPath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite | System.IO.FileShare.Delete);
+            var file = new System.IO.FileStream(MapPath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite | System.IO.FileShare.Delete, 4096, System.IO.FileOptions.DeleteOnClose);
             file.SetLength(size);
             return System.IO.MemoryMappedFiles.MemoryMappedFile.CreateFromFile(file, ReadPipeName + "Map", 0, System.IO.MemoryMappedFiles.MemoryMappedFileAccess.ReadWrite, System.IO.HandleInheritability.None, false);
         }

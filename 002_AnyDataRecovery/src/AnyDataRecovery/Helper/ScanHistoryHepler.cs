@@ -197,7 +197,8 @@ public class ScanHistoryHepler
     }
 
     /// <summary>
-    /// Starts the archive of one scan of the device; any archive still open is dropped.
+    /// Starts the archive of one scan of the device; any archive still open is dropped. It is written
+    /// beside the device's saved archive, which it replaces only when it is closed with an info.
     /// </summary>
     public void CreateFile(string deviceId, bool isDeepScan)
     {
@@ -205,7 +206,7 @@ public class ScanHistoryHepler
         Directory.CreateDirectory(HistoryFolder);
         fileName = $"{PathHelper.GetFileName(deviceId ?? "Folder").Replace(':', '_')}_{(isDeepScan ? "Deep" : "Fast")}.zip";
         filePath = Path.Combine(HistoryFolder, fileName);
-        fs = new FileStream(filePath, FileMode.Create, FileAccess.Write);
+        fs = new FileStream(filePath + ".part", FileMode.Create, FileAccess.Write);
         writer = new ZipWriter(fs, new ZipWriterOptions(CompressionType.Deflate));
         addedFileCount = 0;
         addedFileSize = 0L;
@@ -224,7 +225,8 @@ public class ScanHistoryHepler
     }
        
     /// <summary>
-    /// Ends the archive and records it with info in the index; a null info drops the archive.
+    /// Ends the archive and records it with info in the index, in place of the device's earlier one;
+    /// a null info drops the archive and keeps the earlier one.
     /// </summary>
     public void Close(ResultModel info)
     {
@@ -238,9 +240,11 @@ public class ScanHistoryHepler
             fs = null;
             if (info == null)
             {
-                File.Delete(filePath);
+                File.Delete(filePath + ".part");
                 return;
             }
+            File.Delete(filePath);
+            File.Move(filePath + ".part", filePath);
         }
         info.SaveFilePath = filePath;
         UpdatePartitionInfo(info);
