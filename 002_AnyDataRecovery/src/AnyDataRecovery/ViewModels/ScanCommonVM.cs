@@ -476,7 +476,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// 要展开的列表
         /// </summary>
-        protected readonly SafeDictionary<DiskFolder, byte> _expandFolderDic = new SafeDictionary<DiskFolder, byte>(64);
+        protected readonly SafeDictionary<DiskFolder, byte> _expandFolderDic = new SafeDictionary<DiskFolder, byte>();
 
         /// <summary>
         /// 是否弹出完成的引导页面

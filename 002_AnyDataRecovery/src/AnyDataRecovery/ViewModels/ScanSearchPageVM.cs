@@ -1,6 +1,7 @@
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
-using AnyDataRecovery.Window;
+using AnyDataRecovery.Views;
+using CYSAREX.Language;
 using DataRecoveryParser;
 using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
@@ -11,6 +12,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using TS.MvvmLight.Command;
 
@@ -83,7 +85,7 @@ namespace AnyDataRecovery.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnContactUs()
 		{
-			CommandHelper.ContactUs();
+			BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("ContactUs"));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -114,11 +116,11 @@ namespace AnyDataRecovery.ViewModels
 		{
 			// Normal folders reload only after the asynchronous back-up completes. Start folders
 			// go back synchronously and rebuild at once.
-			if (this.CurrentType == FolderType.NORMAL)
+			if (this.CurrentType == ScanFolderType.NORMAL)
 			{
 				this.File.BackUpFolderAsync(this.ReloadCurrentFolder, null);
 			}
-			else if (this.CurrentType == FolderType.START)
+			else if (this.CurrentType == ScanFolderType.START)
 			{
 				this.File.BackUpFolder();
 				this.RebuidCurrentFolder();
@@ -137,18 +139,18 @@ namespace AnyDataRecovery.ViewModels
 		{
 			// Folder-path changes are ignored while a search folder is shown, a search is running,
 			// or there is no data.
-			if (this.CurrentType == FolderType.SEARCH || this.IsSearching || this.Data == null)
+			if (this.CurrentType == ScanFolderType.SEARCH || this.IsSearching || this.Data == null)
 			{
 				return;
 			}
 			DiskFolder diskFolder = (DiskFolder)obj;
 			// Returning to the start folder or no folder also unchecks every item and rebuilds the
 			// tree.
-			if (diskFolder == null || diskFolder.FolderType == FolderType.START)
+			if (diskFolder == null || this.GetFolderType(diskFolder) == ScanFolderType.START)
 			{
 				FilterHelper.ResetFilter(this);
 				this.SearchKey = null;
-				this.Data.ForEach(a => a.DiskIsChecked = false);
+				this.Data.ForEach(a => a.IsChecked = false);
 				this.ClearSearchResult();
 				this.SearchIndex = null;
 				this.RefreshFolderTree();
@@ -157,11 +159,10 @@ namespace AnyDataRecovery.ViewModels
 			}
 			FilterHelper.ResetFilter(this);
 			this.SearchKey = null;
-			// Recycler folders leave the current path and the total count unchanged.
-			if (diskFolder.FolderType != FolderType.DELETED_RECYCLER)
+			// Recycler folders leave the current path unchanged; the count follows the loaded folder.
+			if (this.CurrentType != ScanFolderType.DELETED_RECYCLER)
 			{
-				AndroidHelper.MainHelper.SetCurrentPath(diskFolder.FullName);
-				DataRecoveryHandler.Instance.DataReHandler.RecoveryTotalNum = diskFolder.ChildrenNumber;
+				this.CurrentFolder = diskFolder;
 			}
 			this.ClearSearchResult();
 			this.SearchIndex = null;
@@ -239,16 +240,14 @@ namespace AnyDataRecovery.ViewModels
 			// SearchData runs off the UI thread. The code after the await updates bound
 			// collections, so it relies on resuming on the calling context.
 			List<DiskBase> list = await Task.Factory.StartNew(() => this.SearchData(searchText, isHasFilter));
-			// The previous search folder is kept so the new one reuses its ResourceIndex and icon.
-			DiskFolder dataRecoveryDataFolderSearch = this.CurrentFolderSearch;
 			this.ClearSearchFolders();
 			this.ClearFolderTree();
-			// With 12 hits the name is "\"12\"" and the display text is "\"12\" " followed by the
-			// "res" text from OfferProvider.
-			this.CurrentFolderSearch = new DiskFolder(dataRecoveryDataFolderSearch.ResourceIndex, string.Format("\"{0}\"", list.Count), string.Format("\"{0}\" {1}", list.Count, DataRecoveryHandler.Instance.DataReHandler.OfferProvider("res")))
+			// With 12 hits the name is "\"12\" " followed by the "SearchResults" text.
+			this.CurrentFolderSearch = new DiskFolder
 			{
-				DiskIcon = dataRecoveryDataFolderSearch.DiskIcon,
-				ChildrenNumber = list.Count
+				IsTypeFolder = true,
+				FileName = string.Format("\"{0}\" {1}", list.Count, LanguageService.Instance.GetString("SearchResults")),
+				Count = (uint)list.Count
 			};
 			this.CurrentFolder = this.CurrentFolderSearch;
 			this.FolderTreeSource.Add(this.CurrentFolderSearch);
@@ -297,15 +296,15 @@ namespace AnyDataRecovery.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnDataGridSelectionChanged(SelectionChangedEventArgs e)
 		{
-			this.DataSelectedCount = DataRecoveryHandler.Instance.DataReHandler.MakeSelectionCountTitle((ISelectionInfo)e);
+			this.DataSelectedCount = (e.Source as MultiSelector)?.SelectedItems.Count ?? 0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SetChecked(IEnumerable<DiskBase> source, bool? b)
 		{
-			source.ForEach(delegate(DiskBase a)
+			source.ToList().ForEach(delegate(DiskBase a)
 			{
-				a.DiskIsChecked = b;
+				a.IsChecked = b;
 			});
 		}
 
@@ -326,25 +325,13 @@ namespace AnyDataRecovery.ViewModels
 		{
 			string text = this.SearchKey;
 			this.PrepareSearchFolder();
-			DiskFolder _diskFolder = folder;
 			DiskFolder targetFolder = this.CurrentFolderSearch;
-			// The search folder is attached under the given folder before the parallel pass fills
-			// in its count.
-			_diskFolder.AddChild(targetFolder, true);
-			// Iterations run concurrently, so the shared total is only changed under the lock,
-			// because += is not atomic.
-			Parallel.For(0, this.Data.SourceData.Count(), delegate(int f)
-			{
-				DiskFolder diskFolder = (DiskFolder)this.Data.SourceData.ElementAt(f);
-				List<DiskBase> list = diskFolder.SearchByName(text, _diskFolder, true);
-				if (list.Count > 0)
-				{
-					lock (targetFolder)
-					{
-						targetFolder.ChildrenNumber += list.Count;
-					}
-				}
-			});
+			// The filter is reset: the name alone is searched again, in the folder the search runs in.
+			FilterHelper.ResetFilter(this);
+			List<DiskBase> list = this.SearchData(text, false);
+			targetFolder.Count = (uint)list.Count;
+			this.Data.ChangeSourceData(list, true);
+			this.UpdateSearchState();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -354,16 +341,6 @@ namespace AnyDataRecovery.ViewModels
 			// With no search index nothing is searched and UpdateSearchResult is not called.
 			if (this.SearchIndex != null)
 			{
-				// Only index keys whose bits are all set in folder.Source take part. For example,
-				// Source 0x6 matches keys 2, 4 and 6 but not 1 or 3. Keys are cut to 16 bits
-				// before the test.
-				Parallel.ForEach(this.SearchIndex.Keys.Where((int a) => (folder.Source & (ushort)a) == (ushort)a), delegate(int a)
-				{
-					Parallel.ForEach(this.SearchIndex[a], delegate(int b)
-					{
-						((DiskFolder)this.File.GetItem(b)).SearchByNameAndStg(text, folder, true, false, a);
-					});
-				});
 				this.UpdateSearchResult(folder);
 			}
 		}

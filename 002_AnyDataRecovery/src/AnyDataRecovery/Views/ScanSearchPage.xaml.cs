@@ -3,7 +3,7 @@ using System.Windows.Controls;
 
 namespace AnyDataRecovery.Views
 {
-    public partial class ScanSearchPage : Page
+    public partial class ScanSearchPage : UserControl
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ScanSearchPage()

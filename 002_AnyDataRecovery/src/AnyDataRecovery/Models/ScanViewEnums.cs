@@ -1,0 +1,23 @@
+namespace AnyDataRecovery.Models
+{
+    /// <summary>
+    /// Which result tree the scan page shows: by file type or by path.
+    /// </summary>
+    public enum TreeViewType
+    {
+        FileType,
+        FilePath
+    }
+
+    /// <summary>
+    /// What the result list shows: a tree root (START), a folder below it (NORMAL), or a search result (SEARCH).
+    /// DELETED_RECYCLER is the recycle bin's folder, which keeps the search state when it is opened.
+    /// </summary>
+    public enum ScanFolderType
+    {
+        START,
+        NORMAL,
+        SEARCH,
+        DELETED_RECYCLER
+    }
+}

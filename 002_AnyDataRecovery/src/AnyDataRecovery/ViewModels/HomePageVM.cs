@@ -1,0 +1,123 @@
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using DataRecoveryParser.Models;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using TS.MvvmLight.Command;
+
+namespace AnyDataRecovery.ViewModels
+{
+    /// <summary>
+    /// The first page: this machine's partitions to scan, a folder, the desktop or the recycle bin to scan,
+    /// and the program's other functions (precise scan, photo and video repair, NAS scan, PE burn, scan history).
+    /// </summary>
+    public class HomePageVM : PageVMBase
+    {
+        private List<DiskPartition> _partitions;
+
+        public HomePageVM()
+        {
+            ExecuteRefreshDisks = new DelegateCommand(OnRefreshDisks);
+            ExecuteDiskScan = new DelegateCommand<object>(OnDiskScan);
+            ExecuteFolderScan = new DelegateCommand(OnFolderScan);
+            ExecuteDesktopScan = new DelegateCommand(() => ScanFolder(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), DiskPartitionType.Desktop));
+            ExecuteTrashScan = new DelegateCommand(OnTrashScan);
+            ExecutePreciseScan = new DelegateCommand(() => OnSwitchPage(PageToken.DiskSearch));
+            ExecutePhotoRepair = new DelegateCommand(() => OnSwitchPage(PageToken.PhotoRepair));
+            ExecuteVideoRepair = new DelegateCommand(() => OnSwitchPage(PageToken.VideoRepair));
+            ExecuteNASScan = new DelegateCommand(() => OnSwitchPage(PageToken.NASConnect));
+            ExecutePEBurn = new DelegateCommand(() => OnSwitchPage(PageToken.PEBurn));
+            ExecuteScanHistory = new DelegateCommand(() => OnSwitchPage(PageToken.ScanHistory));
+        }
+
+        #region Commands
+        public DelegateCommand ExecuteRefreshDisks { get; }
+        public DelegateCommand<object> ExecuteDiskScan { get; }
+        public DelegateCommand ExecuteFolderScan { get; }
+        public DelegateCommand ExecuteDesktopScan { get; }
+        public DelegateCommand ExecuteTrashScan { get; }
+        public DelegateCommand ExecutePreciseScan { get; }
+        public DelegateCommand ExecutePhotoRepair { get; }
+        public DelegateCommand ExecuteVideoRepair { get; }
+        public DelegateCommand ExecuteNASScan { get; }
+        public DelegateCommand ExecutePEBurn { get; }
+        public DelegateCommand ExecuteScanHistory { get; }
+        #endregion
+
+        /// <summary>
+        /// This machine's partitions, as the engine lists them.
+        /// </summary>
+        public List<DiskPartition> Partitions
+        {
+            get { return _partitions; }
+            set { SetProperty(ref _partitions, value); }
+        }
+
+        protected override void OnPageLoaded()
+        {
+            if (Partitions == null)
+                OnRefreshDisks();
+        }
+
+        private async void OnRefreshDisks()
+        {
+            IsLoading = true;
+            var loaded = await Task.Run(() => DiskManager.Instance.UpdateDiskPartition());
+            Partitions = loaded ? DiskManager.Instance.AllPartitons?.ToList() : new List<DiskPartition>();
+            IsLoading = false;
+        }
+
+        private void OnDiskScan(object obj)
+        {
+            if (obj is DiskPartition partition)
+                NavigationTo(PageToken.Scan, new List<DiskPartition> { partition });
+        }
+
+        private void OnFolderScan()
+        {
+            using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
+            {
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    ScanFolder(dialog.SelectedPath, DiskPartitionType.Document);
+            }
+        }
+
+        /// <summary>
+        /// The recycle bin of the system partition.
+        /// </summary>
+        private void OnTrashScan()
+        {
+            var root = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+            ScanFolder(Path.Combine(string.IsNullOrEmpty(root) ? Path.GetPathRoot(Path.GetTempPath()) : root, "$Recycle.Bin"), DiskPartitionType.ReycleBin);
+        }
+
+        /// <summary>
+        /// Scans a folder as a partition of its own: the partition that holds it, with the folder to read.
+        /// </summary>
+        private void ScanFolder(string folder, DiskPartitionType type)
+        {
+            if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
+                return;
+            if (DiskManager.Instance.AllPartitons == null)
+                DiskManager.Instance.UpdateDiskPartition();
+            var holder = DiskManager.Instance.AllPartitons?.Where(p => !string.IsNullOrEmpty(p.MountPoint) && folder.StartsWith(p.MountPoint, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(p => p.MountPoint.Length).FirstOrDefault();
+            var partition = new DiskPartition
+            {
+                Uuid = folder,
+                DeviceId = folder,
+                Name = Path.GetFileName(folder.TrimEnd('\\', '/')),
+                ScanFolder = folder,
+                PartitionType = type,
+                MountPoint = holder?.MountPoint ?? Path.GetPathRoot(folder),
+                DiskIndex = holder?.DiskIndex ?? 0,
+                PartitionIndex = holder?.PartitionIndex ?? 0,
+                SystemType = holder?.SystemType ?? default(FileSystemType)
+            };
+            NavigationTo(PageToken.Scan, new List<DiskPartition> { partition });
+        }
+    }
+}

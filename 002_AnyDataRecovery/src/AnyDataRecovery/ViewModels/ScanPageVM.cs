@@ -1,0 +1,182 @@
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using DataRecoveryParser.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+
+namespace AnyDataRecovery.ViewModels
+{
+    /// <summary>
+    /// The scan page: scans the partitions (or folder) the page is opened with, through DiskManager, and shows
+    /// the result tree by path and by type as it grows; start/pause/resume, stop, deep scan, and the result page.
+    /// </summary>
+    public class ScanPageVM : ScanCommonVM
+    {
+        private object _scanParameter;
+        private List<DiskPartition> _scanPartitions;
+        private bool _isPaused;
+
+        /// <summary>
+        /// Whether the running scan is paused.
+        /// </summary>
+        public bool IsPaused
+        {
+            get { return _isPaused; }
+            set { SetProperty(ref _isPaused, value); }
+        }
+
+        public ScanPageVM()
+        {
+            NamedPipeDiskScan.Instance.ScanProgressChanged += progress => ScanProgress = progress;
+            NamedPipeDiskScan.Instance.ScanSmallMemoryInfoChanged += (count, size) => ScanItemSize = count;
+        }
+
+        /// <summary>
+        /// Opened with partitions (a list, or one) the page scans them; opened again without, it keeps its result.
+        /// </summary>
+        protected override void OnPageLoaded()
+        {
+            var parameter = Navigate.CurrentParameter;
+            if (parameter == null || parameter == _scanParameter)
+                return;
+            _scanParameter = parameter;
+            var partitions = parameter as List<DiskPartition> ?? (parameter is DiskPartition partition ? new List<DiskPartition> { partition } : null);
+            if (partitions != null && partitions.Count > 0)
+                StartScan(partitions, false);
+        }
+
+        void StartScan(List<DiskPartition> partitions, bool isDeepScan)
+        {
+            var disk = DiskManager.Instance;
+            if (disk.IsScaning)
+                return;
+            _scanPartitions = partitions;
+            disk.IsDeepScan = isDeepScan;
+            disk.SetScanPartition(partitions);
+            var roots = disk.CreateScanRootFolder(ScanHistoryHepler.Instance.Add);
+            // The trees take the folders the scan adds from here on.
+            roots.Item1.CreateChilds();
+            roots.Item2.CreateChilds();
+            RootFolder = roots.Item1;
+            RootTypeFolder = roots.Item2;
+            DiskFolders = new List<DiskFolder> { roots.Item1 };
+            DiskTypeFolders = new List<DiskFolder> { roots.Item2 };
+            SetRoot(CurrTreeType == TreeViewType.FileType ? roots.Item2 : roots.Item1);
+            _startScanTime = DateTime.Now;
+            ScanProgress = 0;
+            ScanItemSize = 0;
+            IsPaused = false;
+            IsHasDeepScan = isDeepScan;
+            EnableLoadResult = false;
+            ScanStatus = ScanStatus.Start;
+            disk.StartScan(OnScanEnded, started => { if (!started) ScanStatus = disk.ScanStatus; }, partitions[0].ScanFolder != null ? ScanType.NoPartition : ScanType.All);
+        }
+
+        void OnScanEnded(int code)
+        {
+            ScanStatus = DiskManager.Instance.ScanStatus;
+            if (ScanStatus == ScanStatus.Successful)
+                ScanProgress = 100;
+            IsPaused = false;
+            EnableLoadResult = true;
+            Application.Current?.Dispatcher.BeginInvoke(new Action(() => LoadFolderData(CurrentFolder)));
+        }
+
+        protected override void OnBackHome()
+        {
+            DiskManager.Instance.StopScan();
+            OnSwitchPage(PageToken.Home);
+        }
+
+        /// <summary>
+        /// Starts the scan again when none runs, else pauses or resumes it.
+        /// </summary>
+        protected override void OnScanStartUICommand()
+        {
+            var disk = DiskManager.Instance;
+            if (!disk.IsScaning)
+            {
+                if (_scanPartitions != null)
+                    StartScan(_scanPartitions, disk.IsDeepScan);
+            }
+            else if (IsPaused)
+            {
+                disk.ResumeScan();
+                IsPaused = false;
+            }
+            else
+            {
+                disk.PauseScan();
+                IsPaused = true;
+            }
+        }
+
+        protected override void OnScanStop()
+        {
+            DiskManager.Instance.StopScan();
+        }
+
+        protected override void OnDeepScanCommand()
+        {
+            if (_scanPartitions != null && !DiskManager.Instance.IsScaning)
+                StartScan(_scanPartitions, true);
+        }
+
+        /// <summary>
+        /// The result page, over the tree the page shows.
+        /// </summary>
+        protected override void OnLookScanResult()
+        {
+            var root = CurrTreeType == TreeViewType.FileType ? RootTypeFolder : RootFolder;
+            if (root != null)
+                NavigationTo(PageToken.ScanSearch, root);
+        }
+
+        /// <summary>
+        /// Hands the folder's child folders to the tree, each with its own list, so the next level can open too.
+        /// </summary>
+        protected override void OnFolderExpanded(object obj)
+        {
+            if (!(obj is DiskFolder folder))
+                return;
+            folder.CreateChilds();
+            var shown = folder.Children.ToList();
+            foreach (var child in folder.ChildFolderDic.Values.OrderBy(f => f.FileName, StringComparer.OrdinalIgnoreCase))
+            {
+                if (!shown.Contains(child))
+                    folder.AddChild(child);
+                if (child.Children == null)
+                {
+                    child.CreateChilds();
+                    child.AddChild(child.ChildFolderDic.Values.OrderBy(f => f.FileName, StringComparer.OrdinalIgnoreCase).ToList());
+                }
+            }
+        }
+
+        protected override void OnDoubleClickFolderExpanded(object obj)
+        {
+            if (obj is DiskFolder folder)
+            {
+                OnFolderExpanded(folder);
+                folder.IsExpanded = !folder.IsExpanded;
+            }
+        }
+
+        /// <summary>
+        /// Lists the chosen folder of either tree; the tree it belongs to becomes the page's tree.
+        /// </summary>
+        protected override void OnSelectedFolderChanged(object obj)
+        {
+            if (!(obj is DiskFolder folder))
+                return;
+            CurrTreeType = folder.IsTypeFolder ? TreeViewType.FileType : TreeViewType.FilePath;
+            var root = folder.IsTypeFolder ? RootTypeFolder : RootFolder;
+            if (root != null && FolderTreeSource.FirstOrDefault() != root)
+                SetRoot(root);
+            OnFolderExpanded(folder);
+            LoadFolderData(folder);
+        }
+    }
+}
