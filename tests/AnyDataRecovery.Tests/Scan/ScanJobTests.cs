@@ -37,6 +37,35 @@ namespace AnyDataRecovery.Tests.Scan
         }
 
         [Fact]
+        public void SearchAndFilter_MatchANamePartTheTypesASizeAndAModifyTime()
+        {
+            var folder = ScannedFolder.NewFolder();
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "Holiday.JPG"), new byte[2 << 20]);
+            File.WriteAllBytes(Path.Combine(folder, "small.jpg"), new byte[10]);
+            File.WriteAllText(Path.Combine(folder, "holiday-notes.txt"), "notes");
+            File.SetLastWriteTime(Path.Combine(folder, "small.jpg"), System.DateTime.Now.AddDays(-40));
+            try
+            {
+                Assert.Equal(0, ScannedFolder.Scan(folder, out var partition, out var roots));
+                ScanHistoryHepler.DeleteScanHistory(partition);
+                var files = roots.Item1.ChildFileIds.Select(id => DataParseHelper.FileDic[id]).ToList();
+                string[] Names(System.Collections.Generic.List<DiskBase> found) => found.Select(f => f.FileName).OrderBy(n => n).ToArray();
+                var photo = new System.Collections.Generic.List<FolderType> { FolderType.Photo };
+                Assert.Equal(new[] { "Holiday.JPG", "holiday-notes.txt" }, Names(FilterHelper.Search(files, "HOLIDAY")));
+                Assert.Equal(new[] { "Holiday.JPG", "small.jpg" }, Names(FilterHelper.Search(files, "", photo)));
+                Assert.Equal(new[] { "Holiday.JPG" }, Names(FilterHelper.Search(files, null, photo, FileSizeType.Size_1MB_10MB)));
+                Assert.Equal(new[] { "Holiday.JPG", "holiday-notes.txt" }, Names(FilterHelper.Search(files, "", null, FileSizeType.AllSize, new DateTimeFilter { Name = DateTimeType.Recent7Days })));
+                var range = new DateTimeFilter { Name = DateTimeType.Customized, StartTime = System.DateTime.Today.AddDays(-45), EndTime = System.DateTime.Today.AddDays(-35) };
+                Assert.Equal(new[] { "small.jpg" }, Names(FilterHelper.Search(files, "", null, FileSizeType.AllSize, range)));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void FailedRescan_KeepsThePartitionsEarlierHistory()
         {
             var folder = ScannedFolder.NewFolder();
