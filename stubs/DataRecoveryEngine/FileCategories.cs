@@ -28,6 +28,24 @@ namespace DataRecoveryEngine
         }
 
         /// <summary>
+        /// Whether the file's category is in the scan's ScanFileTypes mask (002's DiskFileType: photo 0x1, video 0x2,
+        /// audio 0x4, document 0x8, every other category 0x1000); 0 or 0xFFFF takes every file.
+        /// </summary>
+        public static bool InScanFileTypes(string fileName, uint mask)
+        {
+            if (mask == 0 || (mask & 0xFFFF) == 0xFFFF)
+                return true;
+            switch (Of(fileName))
+            {
+                case FolderType.Photo: return (mask & 0x1) != 0;
+                case FolderType.Video: return (mask & 0x2) != 0;
+                case FolderType.Audio: return (mask & 0x4) != 0;
+                case FolderType.Document: return (mask & 0x8) != 0;
+                default: return (mask & 0x1000) != 0;
+            }
+        }
+
+        /// <summary>
         /// Photo, Video, Document, Audio, Archive, Mail or WebFile by the extension; NoExtension without one; Other else.
         /// </summary>
         public static FolderType Of(string fileName)

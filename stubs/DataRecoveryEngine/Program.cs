@@ -31,6 +31,7 @@
    2 StartScan      Data = base64 protobuf ScanParam (009). The folder read is the ScanFolder option if
                     set, else ScanParam.ScanFolder, else PartitionInfo.MountPoint, else the listed
                     volume number DiskIndex (from 1).
+                    ScanFileTypes (002's DiskFileType bits) keeps the files of those categories;
                     ScanSearch narrows the found files (FileTypes = extensions, FileNames/DirNames =
                     parts of names, FileMinSize/FileMaxSize when nonzero). The reply comes once the
                     scan has started; its messages then come through the map (below).

@@ -160,10 +160,11 @@ namespace DataRecoveryEngine
         }
 
         /// <summary>
-        /// The search of ScanParam.ScanSearch; no search keeps every file.
+        /// The types of ScanParam.ScanFileTypes and the search of ScanParam.ScanSearch; no search keeps every file.
         /// </summary>
         bool Wanted(FileInfo info)
         {
+            if (!FileCategories.InScanFileTypes(info.Name, _param?.ScanFileTypes ?? 0)) return false;
             var search = _param?.ScanSearch;
             if (search == null) return true;
             if (search.FileTypes?.Count > 0 && !search.FileTypes.Any(t => string.Equals(t.TrimStart('.'), info.Extension.TrimStart('.'), StringComparison.OrdinalIgnoreCase))) return false;

@@ -66,6 +66,27 @@ namespace AnyDataRecovery.Tests.Scan
         }
 
         [Fact]
+        public void ScanTypeChoice_ScansOnlyTheCheckedTypes()
+        {
+            var folder = ScannedFolder.NewFolder();
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "p.png"), new byte[10]);
+            File.WriteAllText(Path.Combine(folder, "n.txt"), "note");
+            DiskManager.ScanFileTypes = new System.Collections.Generic.List<FolderType> { FolderType.Photo };
+            try
+            {
+                Assert.Equal(0, ScannedFolder.Scan(folder, out var partition, out var roots));
+                ScanHistoryHepler.DeleteScanHistory(partition);
+                Assert.Equal("p.png", DataParseHelper.FileDic[roots.Item1.ChildFileIds.Single()].FileName);
+            }
+            finally
+            {
+                DiskManager.ScanFileTypes = null;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void FailedRescan_KeepsThePartitionsEarlierHistory()
         {
             var folder = ScannedFolder.NewFolder();

@@ -537,11 +537,23 @@ namespace AnyDataRecovery.Helper
         }
 
         /// <summary>
+        /// The file types the scan-type choice checked; null scans every type.
+        /// </summary>
+        public static List<FolderType> ScanFileTypes { get; set; }
+
+        /// <summary>
         /// 获取过滤类型
         /// </summary>
         public static uint GetScanFileTypes()
         {
-            return (uint)DiskFileType.SCAN_FILE_ALL;
+            var types = ScanFileTypes;
+            if (types == null || types.Count == Enum.GetValues(typeof(FolderType)).Length - 1)
+                return (uint)DiskFileType.SCAN_FILE_ALL;
+            uint mask = 0;
+            foreach (var type in types)
+                mask |= (uint)(type == FolderType.Photo ? DiskFileType.SCAN_FILE_PHOTO : type == FolderType.Video ? DiskFileType.SCAN_FILE_VIDEO
+                    : type == FolderType.Audio ? DiskFileType.SCAN_FILE_AUDIO : type == FolderType.Document ? DiskFileType.SCAN_FILE_DOCUMENT : DiskFileType.SCAN_FILE_OTHER);
+            return mask;
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace AnyDataRecovery.ViewModels
         private void OnDiskScan(object obj)
         {
             if (obj is DiskPartition partition)
-                NavigationTo(PageToken.Scan, new List<DiskPartition> { partition });
+                ChooseScanTypes(new List<DiskPartition> { partition });
         }
 
         private void OnFolderScan()
@@ -117,7 +117,21 @@ namespace AnyDataRecovery.ViewModels
                 PartitionIndex = holder?.PartitionIndex ?? 0,
                 SystemType = holder?.SystemType ?? default(FileSystemType)
             };
-            NavigationTo(PageToken.Scan, new List<DiskPartition> { partition });
+            ChooseScanTypes(new List<DiskPartition> { partition });
+        }
+
+        /// <summary>
+        /// The scan-type choice; its start opens the scan page on the partitions.
+        /// </summary>
+        private void ChooseScanTypes(List<DiskPartition> partitions)
+        {
+            var choice = new ScanFileTypeVM { Partitions = partitions };
+            var window = new Views.ScanFileTypeWindow { DataContext = choice };
+            var owner = System.Windows.Application.Current?.MainWindow;
+            if (owner != null && owner.IsLoaded)
+                window.Owner = owner;
+            choice.Closed += window.Close;
+            window.ShowDialog();
         }
     }
 }

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using TS.MvvmLight;
-using CYSAREX.Language;
 using System.Linq;
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using TS.Utils;
 using TS.MvvmLight.Command;
 using DataRecoveryParser.Models;
-using TS.Common;
 
 namespace AnyDataRecovery.ViewModels
 {
@@ -58,29 +59,41 @@ namespace AnyDataRecovery.ViewModels
             NASSelectCount = NASVoumes.Where(i => i.IsSelected == true)?.Count() ?? 0;
         }
 
+        /// <summary>
+        /// The partitions the choice is for; the scan starts on them with the checked types.
+        /// </summary>
+        public List<DiskPartition> Partitions { get; set; }
+
+        /// <summary>
+        /// Raised when the choice ends, started or cancelled, so its window closes.
+        /// </summary>
+        public event System.Action Closed;
+
         void OnStartScan()
         {
-            // NASVoumes must also be assigned here. Unselected volumes add no tip.
-            foreach (var item in NASVoumes)
+            // Only checked types are scanned; none checked scans nothing, so the start waits.
+            if (ScanTypes.Count(i => i.IsSelected) == 0)
+                return;
+            DiskManager.ScanFileTypes = ScanTypes.Where(i => i.IsSelected).Select(i => i.Name).ToList();
+            if (NASVoumes != null)
             {
-                if(item.IsSelected)
+                // Unselected volumes add no tip. The volume's folder is scanned as a partition.
+                foreach (var item in NASVoumes)
                 {
-                    // Any volume type other than DeviceSdVoume is reported as a NAS volume.
-                    if(item.VoumeType == FolderType.DeviceSdVoume)
+                    if(item.IsSelected)
                     {
-                        MessageHepler.AddTipsString($"SD Volume:{item.DevicePath}");
+                        LogHelper.WriteLog($"NAS Volume:{item.MountPath}");
                     }
-                    else
-                        MessageHepler.AddTipsString($"NAS Volume:{item.DevicePath}");
                 }
-                
             }
+            Closed?.Invoke();
+            VMBase.Navigator.NavigateTo(PageToken.Scan, Partitions);
         }
 
         void OnFileTypeChanged()
         {
             // ScanTypes starts empty, so this count stays 0 until entries are added.
-            ScanTypeCount = ScanTypes.Where(i => i.IsChecked == true)?.Count() ?? 0;
+            ScanTypeCount = ScanTypes.Where(i => i.IsSelected == true)?.Count() ?? 0;
         }
         
         void OnOpenSmallMemory()
@@ -94,7 +107,7 @@ namespace AnyDataRecovery.ViewModels
         }
         void OnCancelStartScan()
         {
-
+            Closed?.Invoke();
         }
 
         #region
@@ -107,7 +120,10 @@ namespace AnyDataRecovery.ViewModels
             ExecuteOpenSmallMemory = new DelegateCommand(OnOpenSmallMemory);
             ExecuteSmallMemoryGuide = new DelegateCommand(OnSmallMemoryGuide);
 
-            _allPartionType = BackStageImage.GetPartionTypeTemplates(DataRecoveryParser.Helpers.ConfigurationHelper.Singleton.CacheImages.BackStageImages);
+            // One choice per file type, all checked.
+            _allPartionType = System.Enum.GetValues(typeof(FolderType)).Cast<FolderType>().Where(t => t != FolderType.AllType).Select(t => new FileTypeFilter { Name = t, IsSelected = true }).ToList();
+            ScanTypes.AddRange(_allPartionType);
+            OnFileTypeChanged();
             // First throws when the template list is empty, so at least one template must load.
             // The first one becomes the default selection.
             SelectedType = _allPartionType.First();
