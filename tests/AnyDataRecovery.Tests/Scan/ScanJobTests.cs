@@ -87,6 +87,32 @@ namespace AnyDataRecovery.Tests.Scan
         }
 
         [Fact]
+        public void PreciseScan_FindsOnlyTheTypedFormatsAndNames()
+        {
+            var folder = ScannedFolder.NewFolder();
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "Holiday.jpg"), new byte[10]);
+            File.WriteAllBytes(Path.Combine(folder, "work.png"), new byte[10]);
+            File.WriteAllText(Path.Combine(folder, "holiday.txt"), "note");
+            var partition = new DiskPartition { Uuid = "test-" + Path.GetFileName(folder), DeviceId = folder, MountPoint = Path.GetDirectoryName(folder), ScanFolder = folder, Name = "T" };
+            try
+            {
+                DiskManager.Instance.SetScanPartition(new System.Collections.Generic.List<DiskPartition> { partition }, SearchTextMatcher.GetSearchParam(".JPG, png", "holi", "", ""));
+                var roots = DiskManager.Instance.CreateScanRootFolder(ScanHistoryHepler.Instance.Add);
+                var done = new System.Threading.ManualResetEventSlim();
+                DiskManager.Instance.StartScan(c => done.Set(), null, ScanType.NoPartition);
+                Assert.True(done.Wait(60000));
+                Assert.Equal("Holiday.jpg", DataParseHelper.FileDic[roots.Item1.ChildFileIds.Single()].FileName);
+            }
+            finally
+            {
+                DiskManager.Instance.SetScanPartition(null);
+                ScanHistoryHepler.DeleteScanHistory(partition);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void FailedRescan_KeepsThePartitionsEarlierHistory()
         {
             var folder = ScannedFolder.NewFolder();

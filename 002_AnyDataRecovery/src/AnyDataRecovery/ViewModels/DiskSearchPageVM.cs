@@ -1,11 +1,10 @@
-using AnyDataRecovery.Language;
-using AnyDataRecovery.Managers;
+using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
-using AnyDataRecovery.Utils;
-using AnyDataRecovery.ViewModels.DataViewing;
-using AnyDataRecovery.ViewModels.Dialogs;
 using DataRecoveryParser.Models;
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows;
@@ -36,17 +35,18 @@ namespace AnyDataRecovery.ViewModels
         private List<TextInputFormat> _commonAudios;
         private List<TextInputFormat> _commonDocs;
         /// <summary>
-        /// Localized folder names are mapped to folder types. If two AppStrings values were equal,
+        /// Localized folder names are mapped to the folders of this machine. If two AppStrings values were equal,
         /// the initializer would throw when the page model is constructed.
         /// </summary>
-        private readonly Dictionary<string, FolderType> _folderTypes = new Dictionary<string, FolderType>
+        private readonly Dictionary<string, string> _folderTypes = new Dictionary<string, string>
         {
-                            { AppStrings.FileSystem_RootDirectory, FolderType.Root },
-                            { AppStrings.FileSystem_UsersDirectory,FolderType.User },
-                            { AppStrings.FileSystem_ProgramFilesDirectory,FolderType.Program },
-                            { AppStrings.FileSystem_WindowsDirectory,FolderType.Windows },
-                            { AppStrings.FileSystem_UserDirectory,FolderType.UserD },
+                            { AppStrings.FileSystem_RootDirectory, Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System)) },
+                            { AppStrings.FileSystem_UsersDirectory,Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile)) },
+                            { AppStrings.FileSystem_ProgramFilesDirectory,Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) },
+                            { AppStrings.FileSystem_WindowsDirectory,Environment.GetFolderPath(Environment.SpecialFolder.Windows) },
+                            { AppStrings.FileSystem_UserDirectory,Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) },
                         };
+        private DiskPartition _searchPartition;
         #endregion
 
         #region Public Properties
@@ -209,6 +209,23 @@ namespace AnyDataRecovery.ViewModels
             }
         }
 
+        /// <summary>
+        /// The folders the search can be narrowed to (keys of the folder map).
+        /// </summary>
+        public IEnumerable<string> SearchFolders => _folderTypes.Keys;
+
+        /// <summary>
+        /// The partition searched: the one the page is opened with, else the system partition.
+        /// </summary>
+        public DiskPartition SearchPartition
+        {
+            get => _searchPartition;
+            set
+            {
+                SetProperty(ref _searchPartition, value);
+            }
+        }
+
         #endregion Public Properties
 
         #region Initialize Functions
@@ -227,6 +244,9 @@ namespace AnyDataRecovery.ViewModels
             CommonVideos = SearchTextMatcher.Videos_Formats;
             CommonAudios = SearchTextMatcher.Audios_Formats;
             CommonDocs = SearchTextMatcher.Docs_Formats;
+            FormatItems = new ObservableCollection<string>();
+            NameItems = new ObservableCollection<string>();
+            NameItems.CollectionChanged += OnNameItemsChanged;
         }
 
         #endregion Initialize Functions
@@ -235,6 +255,18 @@ namespace AnyDataRecovery.ViewModels
 
         protected override void OnPageLoaded()
         {
+            if (Navigate.CurrentParameter is DiskPartition partition)
+            {
+                SearchPartition = partition;
+                return;
+            }
+            if (SearchPartition != null)
+                return;
+            if (DiskManager.Instance.AllPartitons == null)
+                DiskManager.Instance.UpdateDiskPartition();
+            var systemRoot = _folderTypes[AppStrings.FileSystem_RootDirectory];
+            SearchPartition = DiskManager.Instance.AllPartitons?.FirstOrDefault(p => string.Equals(p.MountPoint, systemRoot, StringComparison.OrdinalIgnoreCase))
+                ?? DiskManager.Instance.AllPartitons?.FirstOrDefault();
         }
 
         protected override void OnPageUnLoaded()
@@ -246,20 +278,43 @@ namespace AnyDataRecovery.ViewModels
 
         #region Private Functions
 
+        /// <summary>
+        /// The names kept in the list are the ones searched.
+        /// </summary>
         private void OnNameItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            NameText = string.Join(",", NameItems);
         }
 
         private void OnBackHome()
         {
+            OnSwitchPage(PageToken.Home);
         }
 
+        /// <summary>
+        /// The parameter is a folder name of SearchFolders (or none, the whole partition).
+        /// </summary>
         private void OnStartSearch(object parameter)
         {
+            string folder = null;
+            if (parameter is string name && _folderTypes.TryGetValue(name, out folder))
+                SearchTextMatcher.SearchFolder(folder, null);
+            else
+                SearchTextMatcher.SearchFolder(string.Empty, null);
+            OnLostKeyboardFocus();
+            if (FormatStatus == InputFormatStatus.Invalid || IsNameOutOfRange)
+                return;
+            OnStartScan();
         }
 
+        /// <summary>
+        /// The typed formats are checked and kept in the format list.
+        /// </summary>
         private void OnLostKeyboardFocus()
         {
+            FormatStatus = SearchTextMatcher.IsValidFormat(FormatText) ? InputFormatStatus.Normal : InputFormatStatus.Invalid;
+            if (FormatStatus == InputFormatStatus.Normal && !string.IsNullOrWhiteSpace(FormatText) && !FormatItems.Contains(FormatText))
+                FormatItems.Add(FormatText);
         }
 
         private void OnFormatSelected(object obj)
@@ -269,14 +324,38 @@ namespace AnyDataRecovery.ViewModels
             App._GlobalInstance.CommonDisk.SearchFormat = obj.ToString();
         }
 
+        /// <summary>
+        /// Scans the partition (or the chosen folder of it) for the files of the typed formats, names and sizes.
+        /// </summary>
         private void OnStartScan()
         {
+            var common = App._GlobalInstance.CommonDisk;
+            if (SearchPartition == null)
+                return;
+            var partition = SearchPartition;
+            if (!string.IsNullOrEmpty(common.SearchFolder))
+            {
+                partition = new DiskPartition
+                {
+                    Uuid = common.SearchFolder,
+                    DeviceId = common.SearchFolder,
+                    Name = common.SearchFolder,
+                    ScanFolder = common.SearchFolder,
+                    MountPoint = SearchPartition.MountPoint,
+                    DiskIndex = SearchPartition.DiskIndex,
+                    PartitionIndex = SearchPartition.PartitionIndex,
+                    SystemType = SearchPartition.SystemType,
+                    PartitionType = DiskPartitionType.DiskSearch
+                };
+            }
+            var search = SearchTextMatcher.GetSearchParam(common.SearchFormat, common.SearchName, MinSize, MaxSize);
+            NavigationTo(PageToken.Scan, Tuple.Create(new List<DiskPartition> { partition }, search));
         }
 
         /// <summary>
         /// Only the search path and purchase prompt titles are handled. Any other title is ignored.
         /// </summary>
-        private void OnMessageReceived(MsgType msg)
+        private void OnMessageReceived(SearchMessage msg)
         {
             switch (msg.Title)
             {
@@ -293,7 +372,7 @@ namespace AnyDataRecovery.ViewModels
                         // Unlike the search path case, a null body passes through as a null
                         // header.
                         string header = (string)msg.Body;
-                        PurchaseVM.ShowPurchaseDialog(header, DialogType.BuyLicense, false, DialogType.BuyLicense);
+                        IxdeNia.Helpers.RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
                         break;
                     }
             }

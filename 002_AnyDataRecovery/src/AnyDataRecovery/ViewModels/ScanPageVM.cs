@@ -16,6 +16,7 @@ namespace AnyDataRecovery.ViewModels
     {
         private object _scanParameter;
         private List<DiskPartition> _scanPartitions;
+        private ScanSearchParam _scanSearch;
         private bool _isPaused;
 
         /// <summary>
@@ -34,7 +35,8 @@ namespace AnyDataRecovery.ViewModels
         }
 
         /// <summary>
-        /// Opened with partitions (a list, or one) the page scans them; opened again without, it keeps its result.
+        /// Opened with partitions (a list, or one, or a list with the precise scan's search) the page scans them;
+        /// opened again without, it keeps its result.
         /// </summary>
         protected override void OnPageLoaded()
         {
@@ -42,7 +44,9 @@ namespace AnyDataRecovery.ViewModels
             if (parameter == null || parameter == _scanParameter)
                 return;
             _scanParameter = parameter;
-            var partitions = parameter as List<DiskPartition> ?? (parameter is DiskPartition partition ? new List<DiskPartition> { partition } : null);
+            var precise = parameter as Tuple<List<DiskPartition>, ScanSearchParam>;
+            _scanSearch = precise?.Item2;
+            var partitions = precise?.Item1 ?? parameter as List<DiskPartition> ?? (parameter is DiskPartition partition ? new List<DiskPartition> { partition } : null);
             if (partitions != null && partitions.Count > 0)
                 StartScan(partitions, false);
         }
@@ -54,7 +58,7 @@ namespace AnyDataRecovery.ViewModels
                 return;
             _scanPartitions = partitions;
             disk.IsDeepScan = isDeepScan;
-            disk.SetScanPartition(partitions);
+            disk.SetScanPartition(partitions, _scanSearch);
             var roots = disk.CreateScanRootFolder(ScanHistoryHepler.Instance.Add);
             // The trees take the folders the scan adds from here on.
             roots.Item1.CreateChilds();
