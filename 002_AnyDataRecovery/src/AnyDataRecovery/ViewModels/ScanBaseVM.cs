@@ -223,7 +223,6 @@ namespace AnyDataRecovery.ViewModels
             var folder = item as DiskFolder ?? (item == null ? _searchBase ?? _root : null);
             if (folder == null)
                 return;
-            CurrentFolder = folder;
             int index = FolderTreeSource.IndexOf(folder);
             if (index >= 0)
             {
@@ -236,6 +235,7 @@ namespace AnyDataRecovery.ViewModels
                 foreach (var step in PathTo(_root, folder) ?? new List<DiskFolder> { folder })
                     FolderTreeSource.Add(step);
             }
+            CurrentFolder = folder;
             if (folder == CurrentFolderSearch)
             {
                 // A search result keeps its list.
