@@ -11,7 +11,7 @@ namespace AnyDataRecovery.Models
 
     /// <summary>
     /// What the result list shows: a tree root (START), a folder below it (NORMAL), or a search result (SEARCH).
-    /// DELETED_RECYCLER is the recycle bin's folder, which keeps the search state when it is opened.
+    /// DELETED_RECYCLER names a recycle-bin folder, which the result page keeps out of the folder path; no folder here is of that kind.
     /// </summary>
     public enum ScanFolderType
     {

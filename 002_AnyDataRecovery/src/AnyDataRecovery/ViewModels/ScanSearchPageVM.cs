@@ -160,7 +160,7 @@ namespace AnyDataRecovery.ViewModels
 			FilterHelper.ResetFilter(this);
 			this.SearchKey = null;
 			// Recycler folders leave the current path unchanged; the count follows the loaded folder.
-			if (this.CurrentType != ScanFolderType.DELETED_RECYCLER)
+			if (this.GetFolderType(diskFolder) != ScanFolderType.DELETED_RECYCLER)
 			{
 				this.CurrentFolder = diskFolder;
 			}
