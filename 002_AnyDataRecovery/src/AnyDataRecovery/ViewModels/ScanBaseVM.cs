@@ -21,14 +21,14 @@ namespace AnyDataRecovery.ViewModels
     public class ScanBaseVM : PageVMBase
     {
         /// <summary>
-        /// Set by the preview screens: shows a found file (double-click on a file of the list).
+        /// Set by the preview screens: shows a found file among the listed files (double-click on a file of the list).
         /// </summary>
-        public static Action<DiskFile> PreviewFile;
+        public static Action<IEnumerable<DiskFile>, DiskFile> PreviewFile;
 
         /// <summary>
         /// Set by the recovery screens: recovers the checked files (ExecuteRecover).
         /// </summary>
-        public static Action<List<DiskFile>> RecoverFiles;
+        public static Action<IEnumerable<DiskFile>> RecoverFiles;
 
         private DiskFolder _root;
         private DiskFolder _searchBase;
@@ -282,7 +282,7 @@ namespace AnyDataRecovery.ViewModels
         protected void DataDoubleClick(DiskBase item)
         {
             if (item is DiskFile file)
-                PreviewFile?.Invoke(file);
+                PreviewFile?.Invoke(Data.SourceData.OfType<DiskFile>().ToList(), file);
         }
 
         protected void RebuidCurrentFolder()

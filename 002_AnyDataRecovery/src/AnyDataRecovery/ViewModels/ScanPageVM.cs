@@ -36,6 +36,7 @@ namespace AnyDataRecovery.ViewModels
 
         /// <summary>
         /// Opened with partitions (a list, or one, or a list with the precise scan's search) the page scans them;
+        /// opened with a result tree (by path, by type: a scan started elsewhere, a loaded history) it shows it;
         /// opened again without, it keeps its result.
         /// </summary>
         protected override void OnPageLoaded()
@@ -44,6 +45,14 @@ namespace AnyDataRecovery.ViewModels
             if (parameter == null || parameter == _scanParameter)
                 return;
             _scanParameter = parameter;
+            if (parameter is Tuple<DiskFolder, DiskFolder> roots)
+            {
+                _scanPartitions = null;
+                ShowRoots(roots);
+                ScanStatus = DiskManager.Instance.IsScaning ? ScanStatus.Start : DiskManager.Instance.ScanStatus;
+                EnableLoadResult = true;
+                return;
+            }
             var precise = parameter as Tuple<List<DiskPartition>, ScanSearchParam>;
             _scanSearch = precise?.Item2;
             var partitions = precise?.Item1 ?? parameter as List<DiskPartition> ?? (parameter is DiskPartition partition ? new List<DiskPartition> { partition } : null);
@@ -59,15 +68,7 @@ namespace AnyDataRecovery.ViewModels
             _scanPartitions = partitions;
             disk.IsDeepScan = isDeepScan;
             disk.SetScanPartition(partitions, _scanSearch);
-            var roots = disk.CreateScanRootFolder(ScanHistoryHepler.Instance.Add);
-            // The trees take the folders the scan adds from here on.
-            roots.Item1.CreateChilds();
-            roots.Item2.CreateChilds();
-            RootFolder = roots.Item1;
-            RootTypeFolder = roots.Item2;
-            DiskFolders = new List<DiskFolder> { roots.Item1 };
-            DiskTypeFolders = new List<DiskFolder> { roots.Item2 };
-            SetRoot(CurrTreeType == TreeViewType.FileType ? roots.Item2 : roots.Item1);
+            ShowRoots(disk.CreateScanRootFolder(ScanHistoryHepler.Instance.Add));
             _startScanTime = DateTime.Now;
             ScanProgress = 0;
             ScanItemSize = 0;
@@ -76,6 +77,20 @@ namespace AnyDataRecovery.ViewModels
             EnableLoadResult = false;
             ScanStatus = ScanStatus.Start;
             disk.StartScan(OnScanEnded, started => { if (!started) ScanStatus = disk.ScanStatus; }, partitions[0].ScanFolder != null ? ScanType.NoPartition : ScanType.All);
+        }
+
+        /// <summary>
+        /// The trees show the result tree, and take the folders a scan adds to it from here on.
+        /// </summary>
+        void ShowRoots(Tuple<DiskFolder, DiskFolder> roots)
+        {
+            OnFolderExpanded(roots.Item1);
+            OnFolderExpanded(roots.Item2);
+            RootFolder = roots.Item1;
+            RootTypeFolder = roots.Item2;
+            DiskFolders = new List<DiskFolder> { roots.Item1 };
+            DiskTypeFolders = new List<DiskFolder> { roots.Item2 };
+            SetRoot(CurrTreeType == TreeViewType.FileType ? roots.Item2 : roots.Item1);
         }
 
         void OnScanEnded(int code)
