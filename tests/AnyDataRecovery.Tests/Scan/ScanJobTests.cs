@@ -72,15 +72,20 @@ namespace AnyDataRecovery.Tests.Scan
             Directory.CreateDirectory(folder);
             File.WriteAllBytes(Path.Combine(folder, "p.png"), new byte[10]);
             File.WriteAllText(Path.Combine(folder, "n.txt"), "note");
-            DiskManager.ScanFileTypes = new System.Collections.Generic.List<FolderType> { FolderType.Photo };
+            var choice = new AnyDataRecovery.ViewModels.ScanFileTypeVM { Partitions = new System.Collections.Generic.List<DiskPartition>() };
+            choice.ScanTypes.ForEach(t => t.IsSelected = t.Name == FolderType.Photo);
+            choice.ExecuteStartScan.Execute(null);
             try
             {
+                Assert.Equal(PageToken.Scan, AnyDataRecovery.ViewModels.VMBase.Navigator.CurrentPage);
+                Assert.Same(choice.Partitions, AnyDataRecovery.ViewModels.VMBase.Navigator.CurrentParameter);
                 Assert.Equal(0, ScannedFolder.Scan(folder, out var partition, out var roots));
                 ScanHistoryHepler.DeleteScanHistory(partition);
                 Assert.Equal("p.png", DataParseHelper.FileDic[roots.Item1.ChildFileIds.Single()].FileName);
             }
             finally
             {
+                AnyDataRecovery.ViewModels.VMBase.Navigator.GoBack();
                 DiskManager.ScanFileTypes = null;
                 Directory.Delete(folder, true);
             }
