@@ -32,6 +32,7 @@
    2 StartScan      Data = base64 protobuf ScanParam (009). The folder read is the ScanFolder option if
                     set, else ScanParam.ScanFolder, else PartitionInfo.MountPoint, else the listed
                     volume number DiskIndex (from 1).
+                    ScanFileTypes (002's DiskFileType bits) keeps the files of those categories;
                     ScanSearch narrows the found files (FileTypes = extensions, FileNames/DirNames =
                     parts of names, FileMinSize/FileMaxSize when nonzero). The reply comes once the
                     scan has started; its messages then come through the map (below).
@@ -51,7 +52,8 @@
    offset 4 int32 type, offset 8 int32 length, offset 12 payload (protobuf, 009's models):
      1 Files        DiskDataWrapper {Uuid of the volume, File_list} -> DataParser.ParseBufferAsync/Sync;
                     each DiskFile: FullPath = SourcePath = the file's path, Size, Create_time and
-                    Modify_time in Unix seconds, IsExist, ScanType FILE_INFO_FAST_SCAN.
+                    Modify_time in Unix seconds, IsExist, ScanType FILE_INFO_FAST_SCAN, FolderType
+                    from the extension (FileCategories.cs).
      2 Progress     ProgressInfo {Started/Progressing/Completed, TYPE_FAST_SCAN, Progress = folders
                     read, Total = folders to read} -> DataParser.ParseProgress
      3 SmallMemory  SmallMemoryInfo {FileCount, TotalFileSize found so far} -> ParseSmallMemoryInfo
@@ -113,6 +115,8 @@ namespace DataRecoveryEngine
                 input.WaitForConnection();
                 output.WaitForConnection();
                 watchdog.Dispose();
+                // Connected pipes need no socket files (Unix): none is left behind, however the engine ends.
+                foreach (var name in new[] { writePipe, readPipe }) File.Delete(Path.Combine(Path.GetTempPath(), "CoreFxPipe_" + name));
 
                 var engine = new Engine(mode);
                 try

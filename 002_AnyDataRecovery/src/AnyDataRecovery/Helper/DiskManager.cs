@@ -477,7 +477,8 @@ namespace AnyDataRecovery.Helper
                 if (IsDeepScan) m_DeepScanDuration = duration; else m_FastScanDuration = duration;
                 m_ScanResultCode = code;
                 ScanStatus = code == 0 ? ScanStatus.Successful : code == 1 ? ScanStatus.Stop : ScanStatus.Failed;
-                history.Close(GetScanHistory(!IsDeepScan));
+                // A failed scan keeps the partition's earlier history.
+                history.Close(ScanStatus == ScanStatus.Failed ? null : GetScanHistory(!IsDeepScan));
                 IsScaning = false;
                 scanResult?.Invoke(code);
                 afterAction?.Invoke();
@@ -497,6 +498,7 @@ namespace AnyDataRecovery.Helper
             bool started = scan.Start(param);
             if (!started)
             {
+                history.Close(null);
                 IsScaning = false;
                 ScanStatus = ScanStatus.Failed;
             }
@@ -535,11 +537,23 @@ namespace AnyDataRecovery.Helper
         }
 
         /// <summary>
+        /// The file types the scan-type choice checked; null scans every type.
+        /// </summary>
+        public static List<FolderType> ScanFileTypes { get; set; }
+
+        /// <summary>
         /// 获取过滤类型
         /// </summary>
         public static uint GetScanFileTypes()
         {
-            return (uint)DiskFileType.SCAN_FILE_ALL;
+            var types = ScanFileTypes;
+            if (types == null || types.Count == Enum.GetValues(typeof(FolderType)).Length - 1)
+                return (uint)DiskFileType.SCAN_FILE_ALL;
+            uint mask = 0;
+            foreach (var type in types)
+                mask |= (uint)(type == FolderType.Photo ? DiskFileType.SCAN_FILE_PHOTO : type == FolderType.Video ? DiskFileType.SCAN_FILE_VIDEO
+                    : type == FolderType.Audio ? DiskFileType.SCAN_FILE_AUDIO : type == FolderType.Document ? DiskFileType.SCAN_FILE_DOCUMENT : DiskFileType.SCAN_FILE_OTHER);
+            return mask;
         }
 
         /// <summary>
