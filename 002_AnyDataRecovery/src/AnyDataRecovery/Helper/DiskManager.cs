@@ -280,7 +280,7 @@ namespace AnyDataRecovery.Helper
         /// <summary>
         /// 当前扫描状态
         /// </summary>
-        public ScanStatus ScanStatus { get; private set; } = ScanStatus.Free;
+        public ScanStatus ScanStatus { get; set; } = ScanStatus.Free;
 
         /// <summary>
         /// 当前是否正在扫描MP4文件

@@ -42,7 +42,7 @@ public class ScanHistoryHepler
     /// </summary>
     static string HistoryFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AnyDataRecovery", "ScanHistory");
 
-    static string IndexPath => Path.Combine(HistoryFolder, "ScanHistory.json");
+    internal static string IndexPath => Path.Combine(HistoryFolder, "ScanHistory.json");
 
     static List<ResultModel> LoadIndex()
     {

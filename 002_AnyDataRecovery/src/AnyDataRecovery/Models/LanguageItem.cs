@@ -26,5 +26,18 @@ namespace AnyDataRecovery.Models
         public LanguageItem()
         {
         }
+
+        public LanguageItem(LanguageItemInfo info)
+        {
+            this.info = info;
+        }
+
+        /// <summary>
+        /// Views bound to the item read it again, in the language now in use.
+        /// </summary>
+        public void Update()
+        {
+            RaisePropertyChanged(nameof(Info));
+        }
     }
 }

@@ -10,7 +10,8 @@ namespace AnyDataRecovery.Models
     }
 
     /// <summary>
-    /// State of the current scan, as DiskManager reports it.
+    /// State of the current scan, as DiskManager reports it; the stages after Failed are the ones the main window's tips
+    /// name, and None is the free state.
     /// </summary>
     public enum ScanStatus
     {
@@ -18,6 +19,25 @@ namespace AnyDataRecovery.Models
         Start,
         Stop,
         Successful,
-        Failed
+        Failed,
+        Loading,
+        NotFound,
+        StartSubmit,
+        RawTableScan,
+        DirTreeTransformDirItems,
+        MainFatScan,
+        TargetScanProcess,
+        RootItemAdd,
+        InitMatchItem,
+        DetermineCocation,
+        MatchItem,
+        TargetCatalog,
+        GetMatch,
+        ScanMftDeviceInfo,
+        FileCategoryInit,
+        CompleteScanDirectory,
+        NTFSRaTable,
+        NTFSNewRaTable,
+        None = Free
     }
 }

@@ -4,6 +4,7 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Windows;
 using AnyDataRecovery.Helper;
+using IxdeNia.Helpers;
 using TS.MvvmLight.Command;
 
 namespace AnyDataRecovery.ViewModels
@@ -16,6 +17,14 @@ namespace AnyDataRecovery.ViewModels
         public DiscountCodeExitVM(Action exitAction)
         {
             this.exitAction = exitAction;
+            ExecuteBuy = new DelegateCommand(RalvoTraPurchaseBaseHelper.ShowPurchaseDialog);
+            ExecuteHelp = new DelegateCommand(() => BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("HelpsUri")));
+            ExecuteClose = new DelegateCommand(() => exitAction?.Invoke());
+            ExecuteExit = new DelegateCommand(() =>
+            {
+                ExitApplication();
+                exitAction?.Invoke();
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using TS.MvvmLight.Command;
 using AnyDataRecovery.Helper;
+using IxdeNia.Helpers;
 
 namespace AnyDataRecovery.ViewModels
 {
@@ -22,6 +23,12 @@ namespace AnyDataRecovery.ViewModels
             this.exitAction = exitAction;
             this.funcName = funcName;
             this.dialogAfterDisplay = dialogAfterDisplay;
+            ExecuteBuy = new DelegateCommand(() =>
+            {
+                CloseDialog();
+                RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
+            });
+            ExecuteClose = new DelegateCommand(CloseDialog);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

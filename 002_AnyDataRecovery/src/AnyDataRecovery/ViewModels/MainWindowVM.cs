@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime;
@@ -14,50 +15,21 @@ using System.Windows.Forms;
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
 using AnyDataRecovery.Views;
-using AnyDataRecovery.Views.Controls;
-using AnyDataRecovery.Views.Controls.AdvancedRepair;
-using AnyDataRecovery.Views.Controls.Device;
-using AnyDataRecovery.Views.Controls.Guides;
-using AnyDataRecovery.Views.Controls.PartitionScan;
-using AnyDataRecovery.Views.Controls.Tips;
-using BugSplatDotNetStandard;
 using CommonRegister;
 using CommonRegister.Helpers;
 using CommonRegister.ViewModels;
 using DataRecoveryParser;
-using DataRecoveryParser.Dismount;
 using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
-using DataRecoveryParser.Partition;
-using DataRecoveryParser.Win32;
-using DllWrapper.Agent;
 using DllWrapper.Register;
-using Svg;
-using TS.Common.Helper;
-using TS.Downloader;
-using TS.Downloader.Client;
 using CYSAREX.Language;
 using TS.MvvmLight.Command;
 using TS.MvvmLight.Messaging;
-using TS.Purchase;
 using TSCommon;
-using TSCommon.Extensions;
-using IxdeNia.Models;
-using AnyDataRecovery.Helpers;
-using AnyDataRecovery.Controls;
-using DataRecoveryParser.DataEntity;
-using DataRecoveryParser.DataRecovery;
-using DataRecoveryParser.Extensions;
+using IxdeNia.Helpers;
+using UpdateCom.Helpers;
 using Microsoft.Win32;
-using DataRecoveryParser.Repair;
-using DataRecoveryParser.Monitor;
-using IxdeNia.Constants;
-using IxdeNia.ServerAgent;
-using TS.Purchase.Helpers;
-using AnyDataRecovery.Converters;
-using TS.Common.UI.DPI;
 using CommonRegister.Models;
-using TSCommon.Helper;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
 
@@ -729,8 +701,7 @@ namespace AnyDataRecovery.ViewModels
             {
                 if (_CurrentPage != value)
                 {
-                    _CurrentPage = value;
-                    OnPropertyChanged(nameof(CurrentPage));
+                    Navigate.NavigateTo(value);
                 }
             }
         }
@@ -1212,7 +1183,6 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private ScanHistory ScanHistory;
 
-        private MultiDownloadClient _DownloadClient;
         private DateTime _DownloadStartTime;
         #endregion
 
@@ -1234,24 +1204,16 @@ namespace AnyDataRecovery.ViewModels
         private void InitializeComponent()
         {
             //Optimize home page guide UI interface.
-            IsDisplayGuide = CModel.IsFreeDynamic() && !WhiteDeviceManger.IsAdded();
+            IsDisplayGuide = IsFreeDynamic && !WhiteDevices.Any();
 
-            CModel.TemplateCheckBoxChanged += OnOptimizationTimeChanged;
-            if (!IsDisplayGuide)
-            {
-                AnyDataConfiguration.UpgradeTipsShowTimesFreeUserToActiveUser();
-            }
-
-            EnableHistory = CModel.IsSupportHistory();
+            EnableHistory = DiskManager.Instance.IsSupportHistory();
             //初始化语言库
-            LanguageItems = LanguageProxyInstance.CurrentLanguageType
-                .AvailableLanguageItemInfos()
+            LanguageItems = LanguageService.Instance.Languages
                 .Select(item => new LanguageItem(item))
                 .ToList();
-            LanguageProxyInstance.CurrentLanguageType = AnyDataConfiguration.LanguageType;
-            IsRegsitered = CModel.IsRegistered();
-            IsFreeShared = CModel.IsFreeDynamic();
-            HomeGuideStep = CModel.DisplayGuideStep();
+            IsRegsitered = RegisterHelper.IsRegsitered();
+            IsFreeShared = IsFreeDynamic;
+            _CurrentPage = Navigate.CurrentPage;
             LoadTopTipsType();
             LoadTipsType();
             LoadGuideTipsType();
@@ -1264,16 +1226,10 @@ namespace AnyDataRecovery.ViewModels
         {
             // Disk and partition scan statuses both drive OnScanStatusChanged, and the last status
             // raised wins.
-            PartitionScanVM.ScanStatusChanged += OnScanStatusChanged;
-            RepairVM.RepairStatusChanged += OnRepairStatusChanged;
-            DeviceVM.ScanStatusChanged += OnScanStatusChanged;
-            AnyDataConfiguration.RegisterResult += OnRegisterResult;
-            AnyDataConfiguration.IsSupportPurchasing += OnIsSupportPurchasing;
-            UserVM.Event_AdvancedChanged += ValueChanged;
-            // Both advanced-repair events only refresh the home guide step, and only while
-            // IsDisplayGuide is set.
-            DeviceVM.Event_ShowAdvancedRepair += DisplayPopupStepGuide;
-            PartitionScanVM.Event_ShowAdvancedRepair += DisplayPopupStepGuide;
+            Navigate.Navigated += OnNavigated;
+            ScanHistoryHepler.ReadProgress += progress => HotProgress = progress;
+            CommonUrlAction.RegisterStateChangedAction += OnRegisterResult;
+            CommonUrlAction.BuyProductAction += buyType => OnIsSupportPurchasing();
         }
 
         #region PurchasingControl
@@ -1287,7 +1243,7 @@ namespace AnyDataRecovery.ViewModels
         {
             try
             {
-                AnyDataConfiguration.EnterManualLanuchSelfBuy();
+                RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
             }
             catch
             {
@@ -1298,10 +1254,10 @@ namespace AnyDataRecovery.ViewModels
         {
             // The list is read again inside AddPurchaseHotkeys. This check only decides whether
             // that method runs at all, so an empty list registers nothing.
-            List<string> optimizeHotKeys = AnyDataConfiguration.OptimizeWrongVersionPurchaseHotkeys;
+            List<string> optimizeHotKeys = OptimizeWrongVersionPurchaseHotkeys;
             if (optimizeHotKeys.Any())
             {
-                CModel.TryCatchOrIgnoreAction(AddPurchaseHotkeys);
+                TryCatchOrIgnoreAction(AddPurchaseHotkeys);
             }
         }
 
@@ -1315,32 +1271,32 @@ namespace AnyDataRecovery.ViewModels
         {
             void TryCatchAction()
             {
-                List<string> optimizeHotKeys = AnyDataConfiguration.OptimizeWrongVersionPurchaseHotkeys;
+                List<string> optimizeHotKeys = OptimizeWrongVersionPurchaseHotkeys;
                 if (optimizeHotKeys.Any())
                 {
                     // Indexing entry 36 needs at least 37 entries; Any() only guarantees one. A
                     // shorter list throws out of this method and into the
-                    // CModel.TryCatchOrIgnoreAction wrapper in OptimizeWrongTime.
+                    // TryCatchOrIgnoreAction wrapper in OptimizeWrongTime.
                     int backHashCode = optimizeHotKeys[36].GetHashCode();
-                    if (LanguageProxyInstance.CurrentLanguageType != LanguageType.Traditional)
+                    if (LanguageService.Instance.CurrentLanguage.Culture.Name != "zh-TW")
                     {
-                        backHashCode ^= LanguageProxyInstance.CurrentLanguageType.GetDeterministicHashCode();
+                        backHashCode ^= LanguageService.Instance.CurrentLanguage.Culture.LCID;
                     }
 
-                    if (backHashCode != AnyDataConfiguration.TemplateEnvironmentRCharString)
+                    if (backHashCode != TemplateEnvironmentRCharString)
                     {
                         //Modify the value of backAction if not matched.
                         optimizeHotKeys.RemoveAt(0);
                         // After the first RemoveAt, this is the entry that was at index 1.
                         var item = optimizeHotKeys.FirstOrDefault();
-                        HotkeyParser.AddHotkey(item, () => ImplBuy(null), false);
+                        Hotkeys[item] = () => ImplBuy(null);
                         // The second RemoveAt leaves only the entries that started at index 2 and
                         // later, so the entry bound to ImplBuy never also gets the
                         // TemplateDisplayingWindow action.
                         optimizeHotKeys.RemoveAt(0);
                         foreach (var key in optimizeHotKeys)
                         {
-                            HotkeyParser.AddHotkey(key, () => TemplateDisplayingWindow());
+                            Hotkeys[key] = () => TemplateDisplayingWindow();
                         }
                     }
                 }
@@ -1363,13 +1319,13 @@ namespace AnyDataRecovery.ViewModels
             {
                 // The registration state is read again at dispatch time, since registration may
                 // have changed after construction.
-                IsRegsitered = CModel.IsRegistered();
+                IsRegsitered = RegisterHelper.IsRegsitered();
                 // The await holds back hotkey setup until CheckNetAndPurchase returns. On the
                 // dialog paths that is after the modal PurchasingPage closes, because ShowDialog
                 // blocks until then. So InitHotkeyDictionary and DownloadHotKeys always run after
                 // the purchase page has loaded.
-                await CheckNetAndPurchase(CModel.IsNotRegisteredFirstLoad());
-                HotkeyParser.InitHotkeyDictionary();
+                await CheckNetAndPurchase(!RegisterHelper.IsRegsitered());
+                Hotkeys.Clear();
                 /*
                 1.执行顺序：InitHotkeyDictionary=>AddCustomizedHotkeys
                 2.基于步骤1的执行顺序，InitHotkeyDictionary会将数据初始化为默认值
@@ -1379,12 +1335,11 @@ namespace AnyDataRecovery.ViewModels
                 5.因为购买页面加载时的最后一步检查是否全部修改。
                 6.注意：这个方法执行时间要早于没有注册时弹出购买的第一个窗口。
                  */
-                HotkeyParser.DownloadHotKeys();
                 //This is an optimization to avoid overriding the initial hotkey.
                 OptimizeWrongTime();
                 // The shared-window counter is bumped only for free dynamic users who have taken
                 // no action.
-                if (IsFreeShared && CModel.IsFreeDynamicNoAction())
+                if (IsFreeShared && IsFreeDynamicNoAction)
                 {
                     TryCatchOrIgnoreAction(CheckedFreeSharingTimeOut);
                 }
@@ -1395,8 +1350,10 @@ namespace AnyDataRecovery.ViewModels
                 // This second queued item is not held back by the first one. The first yields at
                 // its await, or at the nested message loop of ShowDialog, so ScanHardDriveDisk can
                 // run before the hotkeys are initialized.
-                return CModel.ScanHardDriveDisk();
+                return DiskManager.Instance.UpdateDiskPartition();
             });
+            //自动检查更新
+            UpdaterHelper.CheckUpdateWithAutoCheck(LanguageService.Instance.CurrentLanguage.Culture, GaHelper.Pid, Application.Current.MainWindow);
         }
 
         private void CheckedFreeSharingTimeOut()
@@ -1411,14 +1368,14 @@ namespace AnyDataRecovery.ViewModels
         private void IsFreeShareWindow()
         {
             // Free-share detection applies only in free dynamic mode.
-            if (!CModel.IsFreeDynamic()) return;
-            var regInfo = AnyDataConfiguration.RegisterInfo;
-            if (regInfo.IsValid())
+            if (!IsFreeDynamic) return;
+            RegisterHelper.GetRegisterInfo(out string regEmail, out string regCode);
+            if (!string.IsNullOrEmpty(regCode))
             {
-                var isFreeRu = AnyDataConfiguration.FreeRsCode;
+                var isFreeRu = FreeRsCode;
                 // string.Equals treats two nulls as equal, so a null password matches a null
                 // FreeRsCode.
-                var isShare = string.Equals(regInfo.Password, isFreeRu);
+                var isShare = string.Equals(regCode, isFreeRu);
                 // IsShareRu is written only when the registration info is valid; otherwise it
                 // keeps its previous value.
                 IsShareRu = isShare;
@@ -1427,50 +1384,7 @@ namespace AnyDataRecovery.ViewModels
                     return;
                 }
                 // Only a share code sets IsInputPassword. A non-share code leaves it unchanged.
-                AnyDataConfiguration.IsInputPassword = true;
-            }
-        }
-
-        /// <summary>
-        /// On failure, the query state becomes Faulted and the failure event fires only when no
-        /// valid product link is already known.
-        /// </summary>
-        [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
-        private void QueryPurchasingInfo()
-        {
-            try
-            {
-                AnyDataConfiguration.PurchasingInfoState = PurchaseState.Querying;
-                // The product link is cleared before the request, so a failed query cannot leave
-                // an old link in place.
-                AnyDataConfiguration.ProductLink = null;
-
-                const int requestInfoTag = 0;
-                if (AnyDataConfiguration.ContactService != null)
-                {
-                    EnumOpRes opResult = AnyDataConfiguration.ContactService.RequestPurchasingInfo(requestInfoTag);
-                    // A non-success result is turned into an exception so it follows the same
-                    // failure path as a thrown call.
-                    if (opResult != EnumOpRes.SUCCESS)
-                    {
-                        //Exception is converted to get the opr fail event.
-                        throw new Exception(opResult.DescriptionAttr());
-                    }
-                }
-                else
-                {
-                    // Without a contact service there is no exception, and the state stays
-                    // Querying.
-                    AnyDataConfiguration.Instance.OnChannelNotFounded(this);
-                }
-            }
-            catch
-            {
-                if (!AnyDataConfiguration.ActiveProductLink.IsValid())
-                {
-                    AnyDataConfiguration.PurchasingInfoState = PurchaseState.Faulted;
-                    AnyDataConfiguration.Instance.OnPurchasingInfoQueryFailed(AnyDataConfiguration.ContactService);
-                }
+                IsInputPassword = true;
             }
         }
 
@@ -1486,28 +1400,22 @@ namespace AnyDataRecovery.ViewModels
 
             // The hotkey and no-action cases force the dialog without any network check, so it
             // opens even offline.
-            if (HotkeyParser.IsHotkey || CModel.IsFreeDynamicNoAction())
+            if (IsHotkey || IsFreeDynamicNoAction)
             {
                 //支持热键样式强制打开购买
-                AnyDataConfiguration.CurrentPurchasingWindowTemplate = PurchasingWindowTemplate.Forced;
-                //购买透明样式
-                PurchasingPage purchasing = new PurchasingPage();
-                purchasing.ShowDialog();
+                RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
             }
             else
             {
                 bool isConnected = false;
                 // The network check runs on a pool thread. The await resumes on the dispatcher, so
                 // ShowDialog runs on the UI thread.
-                await Task.Factory.StartNew(() => isConnected = CModel.IsNetConnect());
+                await Task.Factory.StartNew(() => isConnected = IsNetConnect());
                 // When offline on this path, no purchase dialog is shown at all.
                 if (isConnected)
                 {
-                    //从服务器获取购买信息
-                    QueryPurchasingInfo();
-                    //购买弹窗
-                    PurchasingPage purchasing = new PurchasingPage();
-                    purchasing.ShowDialog();
+                    //购买弹窗 (it asks the server for the goods itself)
+                    RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
                 }
             }
         }
@@ -1518,7 +1426,7 @@ namespace AnyDataRecovery.ViewModels
         /// <param name="arg"></param>
         private void ImplWindowClosing(CancelEventArgs arg)
         {
-            bool isWindowCanClosed = CModel.RemoteDeviceManger.IsWindowCanClosed();
+            bool isWindowCanClosed = !DiskManager.Instance.IsScaning;
             bool isTaskOrBackGrounded = AnythingNeedToHandle();
             // The window closes without a prompt only when no work is pending and the remote
             // device manager allows it. Either one failing leads to the closing request.
@@ -1544,7 +1452,7 @@ namespace AnyDataRecovery.ViewModels
                 // Cancel keeps the window alive. The app is only minimized, so scans keep running.
                 arg.Cancel = true;
                 //Set WindowState property to minimize.
-                GAction.MainWindow.WindowState = WindowState.Minimized;
+                Application.Current.MainWindow.WindowState = WindowState.Minimized;
                 return;
             }
 
@@ -1553,12 +1461,14 @@ namespace AnyDataRecovery.ViewModels
             {
                 // IsCloseApp is set only when the remote device manager allows closing. Otherwise
                 // the navigation below receives the close with it unset.
-                AnyDataConfiguration.IsCloseApp = true;
+                IsCloseApp = true;
             }
-            WindowClosingSupportData data = GetWindowClosingSupportData();
-            // arg is passed on, so the Window_Closing handler can still set Cancel after the user
-            // chose to close.
-            CModel.NavigateAction(SupportData.MainWindow.Window_Closing, data, arg);
+            WindowClosingSupportData? data = GetWindowClosingSupportData();
+            // The work that held the window open is stopped, and the window closes.
+            if (data != null)
+            {
+                CancelTasks(true);
+            }
         }
 
         /// <summary>
@@ -1576,20 +1486,14 @@ namespace AnyDataRecovery.ViewModels
             }
 
             //判断是否需要切换
-            if (View.Language.CurrentLanguageType == targetlanguage.Info.LanguageType)
+            if (LanguageService.Instance.CurrentLanguage == targetlanguage.Info)
             {
                 // Picking the current language returns before the cache is cleared.
                 return;
             }
 
-            //切换语言
-            View.Language.CurrentLanguageType = targetlanguage.Info.LanguageType;
-            //清除缓存
-            LanguageProxyInstance.ClearCache();
-            //更新资源
-            LanguageProxyInstance.Update();
-            //设置语言 Refresh user setting configration
-            AnyDataConfiguration.LanguageType = targetlanguage.Info.LanguageType;
+            //切换语言: 更新资源, 设置语言 Refresh user setting configration
+            LanguageService.Instance.ChangeLanguage(targetlanguage.Info.Culture);
             //通知语言改变 Refresh display UI interface
             Messenger.Default.Send(MsgToken.LanguageChanged);
             //更新指南图片源
@@ -1607,26 +1511,8 @@ namespace AnyDataRecovery.ViewModels
         private void ImplBuy(object param)
         {
             /* 热键相关的代码要求在购买窗口加载前就已经保存好 Ctrl+Shift+W 的热键指令*/
-            bool isNotConnected = !CModel.IsNetConnect();
-            // The template is set only for hotkeys. Otherwise the last template stays, including
-            // Forced from the startup check.
-            if (HotkeyParser.IsHotkey)
-            {
-                //热键
-                AnyDataConfiguration.CurrentPurchasingWindowTemplate = PurchasingWindowTemplate.Hotkey;
-            }
-
-            // The network check runs synchronously on the UI thread. Offline, only the local QR
-            // data is cleared, and the dialog still opens.
-            if (isNotConnected)
-            {
-                AnyDataConfiguration.LocalPurchasingInfo.Ewm = null;
-            }
-            else
-            {
-                QueryPurchasingInfo();
-            }
-            new PurchasingPage().ShowDialog();
+            // The purchase dialog asks the server for the goods itself; offline it says so.
+            RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
         }
 
         /// <summary>
@@ -1652,7 +1538,7 @@ namespace AnyDataRecovery.ViewModels
             {
                 // BeginInvoke defers loading, so the window appears before ScanHistorys is filled.
                 // While IsOpenHistory stays true, later calls reuse the loaded list.
-                Application.Current.Dispatcher.BeginInvoke(new Action(() => ScanHistorys = AnyDataConfiguration.GetScanHistoryList()));
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => ScanHistorys = DiskManager.Instance.GetScanHistory()));
                 IsOpenHistory = true;
             }
             // A new non-modal window is created on each call.
@@ -1664,7 +1550,7 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ImplOpenDiskManagement()
         {
-            CModel.OpenDiskManagement();
+            Process.Start("diskmgmt.msc");
         }
 
         /// <summary>
@@ -1681,7 +1567,8 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void OnImportExportHistory()
         {
-            var typeDialog = PageToken.ScanHistory.ProcessMultfunctionButton();
+            var typeDialog = MessageBox.Show(LanguageService.Instance.GetString(LangKeys.HistoryExportImport),
+                LanguageService.Instance.GetString(LangKeys.ReminTitle), MessageBoxButton.YesNoCancel);
             try
             {
                 string filename;
@@ -1690,15 +1577,15 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // The left button exports the history database.
                     case MessageBoxDialogLeft:
-                        filename = LanguageProxyInstance.Get(LangKeys.HistoryExportFileName);
+                        filename = LanguageService.Instance.GetString(LangKeys.HistoryExportFileName);
                         result = CommonOpenFileDialog.SaveFile(filename,
-                        LanguageProxyInstance.Get(LangKeys.HistoryExportFileType), "atk");
+                        LanguageService.Instance.GetString(LangKeys.HistoryExportFileType), "atk");
                         if (result == System.Windows.Forms.DialogResult.OK)
                         {
                             string filepath = CommonOpenFileDialog.FileName;
                             // The target is removed first because File.Copy without overwrite
                             // throws on an existing file.
-                            TSCommon.Helper.FileHelper.DeleteBeforeCreate(filepath, false);
+                            File.Delete(filepath);
                             //导录文件
                             if (File.Exists(Config.HistoryTableDBFilePath))
                             {
@@ -1709,17 +1596,17 @@ namespace AnyDataRecovery.ViewModels
                         break;
                     // The right button imports a history file.
                     case MessageBoxDialogRight:
-                        filename = LanguageProxyInstance.Get(LangKeys.HistoryImportFileName);
+                        filename = LanguageService.Instance.GetString(LangKeys.HistoryImportFileName);
                         result = CommonOpenFileDialog.CommonOpenFileDialogShow(filename,
-                            LanguageProxyInstance.Get(LangKeys.HistoryExportFileType),
+                            LanguageService.Instance.GetString(LangKeys.HistoryExportFileType),
                             new List<string> { "atk" });
                         // Import requires both an OK result and a file that still exists.
                         if (result == System.Windows.Forms.DialogResult.OK && File.Exists(CommonOpenFileDialog.FileName))
                         {
                             //导入文件
-                            DBDictionary.Instance.UpdateHistoryData(CommonOpenFileDialog.FileName);
+                            UpdateHistoryData(CommonOpenFileDialog.FileName);
                             //历史
-                            ScanHistorys = AnyDataConfiguration.GetScanHistoryList();
+                            ScanHistorys = DiskManager.Instance.GetScanHistory();
                         }
                         break;
                     default:
@@ -1750,18 +1637,18 @@ namespace AnyDataRecovery.ViewModels
 
                 if (ri == HistoryClickType.LastScan)
                 {
-                    List<ScanHistory> historyList = AnyDataConfiguration.GetScanHistoryList();
+                    List<ScanHistory> historyList = DiskManager.Instance.GetScanHistory();
                     if (Config.IsNotContinueLastScan)
                     {
                         // When the last scan is not continued, its partition is hidden from the
                         // last-scan view.
-                        historyList = historyList.Where(item => item.PartitionIndex != Config.ScanPartitionIndex).ToList();
+                        historyList = historyList.Where(item => item.Partition?.PartitionIndex != Config.ScanPartitionIndex).ToList();
                     }
                     ScanHistorys = historyList;
                 }
                 else
                 {
-                    ScanHistorys = AnyDataConfiguration.GetScanHistoryList();
+                    ScanHistorys = DiskManager.Instance.GetScanHistory();
                 }
             }, false);
         }
@@ -1772,8 +1659,7 @@ namespace AnyDataRecovery.ViewModels
         /// <param name="param"></param>
         private void ImplRegister(object param)
         {
-            LicenseRegisterWindow licenseRegister = new LicenseRegisterWindow();
-            licenseRegister.ShowDialog();
+            RegisterHelper.ShowReigster(LanguageService.Instance.CurrentLanguage.Culture, UpdaterHelper.ProductName, Application.Current.MainWindow);
         }
 
         /// <summary>
@@ -1781,13 +1667,13 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ImplHelp()
         {
-            BrowserHelper.OpenHyperlink(CModel.HelpsUri);
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("HelpsUri"));
         }
 
         //Open the help center link
         private void ImplHelpCenter()
         {
-            BrowserHelper.OpenHyperlink(CModel.HelpsCenterUri);
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("HelpsCenterUri"));
         }
 
         /// <summary>
@@ -1795,7 +1681,7 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ImplFeedback()
         {
-            BrowserHelper.OpenHyperlink(CModel.FeedbackUri);
+            FeedBackHelper.ShowFeedBackWin(LanguageService.Instance.CurrentLanguage.Culture, GaHelper.Pid, string.Empty, Application.Current.MainWindow);
         }
 
         /// <summary>
@@ -1803,7 +1689,8 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ImplLookLog()
         {
-            FileHelper.OpenLocation(AnyDataConfiguration.FullLogFileName);
+            Directory.CreateDirectory(ExceptionLog.LogFolder);
+            Process.Start("explorer.exe", ExceptionLog.LogFolder);
         }
 
         /// <summary>
@@ -1811,7 +1698,7 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ImplCheckUpdate()
         {
-            CommonMethod.CheckUpdate();
+            UpdaterHelper.CheckUpdateWithMenu(LanguageService.Instance.CurrentLanguage.Culture, GaHelper.Pid, Application.Current.MainWindow);
         }
 
         /// <summary>
@@ -1837,9 +1724,9 @@ namespace AnyDataRecovery.ViewModels
         {
             // StateLogRecord is cleared before the cleanup, so a second cancel does not run
             // ImplFreeRecoverySoftware again.
-            if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null && AnyDataConfiguration.StateLogRecord != null)
+            if (OriginationIdentifyProvisionAssert != null && StateLogRecord != null)
             {
-                AnyDataConfiguration.StateLogRecord = null;
+                StateLogRecord = null;
                 ImplFreeRecoverySoftware();
             }
             // Whatever path was taken above, the tip always ends as None.
@@ -1859,23 +1746,23 @@ namespace AnyDataRecovery.ViewModels
             {
                 // Leaving the disk scan always moves the page on to PartitionScan.
                 case PageToken.DiskScan:
-                    size = CModel.ClearScanningAndCreatedSubdirectoriesInfo();
+                    size = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert?.ScanThumbFolder);
                     CurrentPage = PageToken.PartitionScan;
                     break;
                 case PageToken.PartitionScan:
-                    if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                    if (OriginationIdentifyProvisionAssert != null)
                     {
-                        size = CModel.ClearScanningAndCreatedSubdirectoriesInfo(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
-                        AnyDataConfiguration.OriginationIdentifyProvisionAssert = null;
+                        size = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert.ScanThumbFolder);
+                        OriginationIdentifyProvisionAssert = null;
                     }
                     break;
                 // Only here, and only with an origin partition, does the page move back to
                 // PartitionScan.
                 case PageToken.AdvancedRepair:
-                    if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                    if (OriginationIdentifyProvisionAssert != null)
                     {
-                        size = CModel.ClearScanningAndCreatedSubdirectoriesInfo(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
-                        AnyDataConfiguration.OriginationIdentifyProvisionAssert = null;
+                        size = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert.ScanThumbFolder);
+                        OriginationIdentifyProvisionAssert = null;
                         CurrentPage = PageToken.PartitionScan;
                     }
                     break;
@@ -1889,10 +1776,10 @@ namespace AnyDataRecovery.ViewModels
                      prompt page. */
                 if (size > 0)
                 {
-                    path = AnyDataConfiguration.Instance.SavePath;
+                    path = SavePath;
                     if (!Path.IsPathRooted(path))
                     {
-                        path = FileHelper.GetAbsPath(path);
+                        path = TS.Utils.FileHelper.GetFullPath(path);
                     }
 
                     // The deletion is skipped when the save path already sits inside an
@@ -1903,10 +1790,9 @@ namespace AnyDataRecovery.ViewModels
                         // match, null is passed on.
                         string[] anyRecoveryFolderPath = Directory.GetDirectories(path, "$AnyRecovery$-*",
                             SearchOption.AllDirectories);
-                        FileHelper.RemoveSubFoldsOrFiles(anyRecoveryFolderPath.FirstOrDefault(),
-                            1, true);
-                        Diagnostic.Log($"Delete the {AnyDataConfiguration.Instance.SavePath} or " +
-                            $"{anyRecoveryFolderPath.FirstOrDefault()} directory.", LogLevel.Info);
+                        Directory.Delete(anyRecoveryFolderPath.FirstOrDefault(), true);
+                        _log.Info($"Delete the {SavePath} or " +
+                            $"{anyRecoveryFolderPath.FirstOrDefault()} directory.");
                     }
                 }
             }
@@ -1922,8 +1808,8 @@ namespace AnyDataRecovery.ViewModels
             // The second path swaps \$AnyRecovery$-* for \Dump\RecoveryFiles-*; for example,
             // D:\Out\$AnyRecovery$-* gives D:\Out\Dump\RecoveryFiles-*. Only the catch block adds
             // that suffix, so on success or with size 0 both paths are the same.
-            CModel.NavigateAction(UserHandleInterruptionCaching, size, path,
-                path.Replace(@"\$AnyRecovery$-*", @"\Dump\RecoveryFiles-*"));
+            _log.Info($"Free recovery cleared {size} bytes of {path}");
+            NavigateAction(CurrentPage);
         }
 
         /// <summary>
@@ -1940,7 +1826,7 @@ namespace AnyDataRecovery.ViewModels
         private void ImplDeviceStop()
         {
             //Manually the interruption issued by the user.
-            if (CModel.CancelTasks(true, SoftInterruptData.HardStopScan))
+            if (CancelTasks(true, SoftInterruptData.HardStopScan))
             {
                 // The stop tip appears only when CancelTasks reports that the tasks were
                 // cancelled.
@@ -1958,49 +1844,13 @@ namespace AnyDataRecovery.ViewModels
 
         private void ImplOpenDiskSolution()
         {
-            ReceivableSpecialPaymentInfo localPurchasingInfo = AnyDataConfiguration.LocalPurchasingInfo;
-            // pid stays null unless the local purchasing info is valid.
-            string pid = default;
-            if (localPurchasingInfo.IsValid())
-            {
-                pid = localPurchasingInfo.Paypal;
-            }
-
-            SoftPurchaseTerminal terminal = default;
-            // A terminal is built only for PD-password users who are online; otherwise it stays
-            // null.
-            if (AnyDataConfiguration.IsInputPDUserPassword && TS.Common.Net.NetworkHelper.IsNetworkConnected())
-            {
-                terminal = new SoftPurchaseTerminal();
-                terminal.ExecuteRender(ExpressCheck.CurrentExpress.ToString());
-                if (terminal.ValidateConfiguration())
-                {
-                    terminal.LoadConfiguration();
-                }
-                else
-                {
-                    // An invalid rendered configuration falls back to the default terminal.
-                    terminal = CommonMethod.GetDefaultTerminal();
-                }
-            }
-
-
             //磁盘连接解决方案。
-            string solution = CModel.DiskConnectionSolution(pid, terminal);
-            if (CModel.IsDynamicEqualModeDefAllowLink(pid, terminal))
-            {
-                // Only the last character of pid is used, uppercased: "ab7x" gives "X". Without a
-                // pid, the value is empty.
-                string str = localPurchasingInfo.IsValid() && !string.IsNullOrEmpty(pid) ? pid.Substring(pid.Length - 1).ToUpper() : "";
-                solution = CModel.DiskConnectionSolutionDynamic(str, terminal);
-            }
-
-            HelpHelper.OpenHyperlink(solution);
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("DiskConnectionSolution"));
         }
 
         private void ImplUltDataLink()
         {
-            HelpHelper.OpenHyperlink(CModel.RepairUltData);
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("RepairUltData"));
         }
 
         /// <summary>
@@ -2012,23 +1862,23 @@ namespace AnyDataRecovery.ViewModels
             DiskPartition part = LockPartition;
             if (part != null)
             {
-                Diagnostic.Log(string.Format(nameof(ImplSkipLockPartition) + " SkipLockPartition \n{0}", part.CloneData()));
-                AnyDataConfiguration.OriginationIdentifyProvisionAssert = part;
+                _log.Info(string.Format(nameof(ImplSkipLockPartition) + " SkipLockPartition \n{0}", part.MountPoint));
+                OriginationIdentifyProvisionAssert = part;
                 // Only an MBR primary partition moves SdCardEngagement to int.MaxValue. Other
                 // types keep the current value.
-                AnyDataConfiguration.SdCardEngagement = part.PartitionType == DiskPartitionType.Primary_MBR
-                    ? int.MaxValue : AnyDataConfiguration.SdCardEngagement;
+                SdCardEngagement = IsPrimaryMbr(part)
+                    ? int.MaxValue : SdCardEngagement;
             }
 
             // Only on the AdvancedRepair page in advance-repair mode does skipping land on a
             // completion tip. Everywhere else the tip closes.
-            if (CModel.IsAdvanceRepair && CModel.CurrentPage == PageToken.AdvancedRepair)
+            if (CurrentScanMode == ScanMode.ModeRepair && CurrentPage == PageToken.AdvancedRepair)
             {
                 if (IsDeviceDisconnected)
                 {
                     // When disconnected, the repair connection state picks between the
                     // connect-failed and scan-complete tips.
-                    TipsType = CModel.IsConnectionFailedOfRepair() ?
+                    TipsType = IsConnectionFailedOfRepair ?
                         TipsType.DeviceScanOverConnectFailed : TipsType.ScanComplete;
                 }
                 else
@@ -2053,9 +1903,9 @@ namespace AnyDataRecovery.ViewModels
             {
                 // The origin partition is set before any unlock attempt. A failed attempt leaves
                 // it pointing at this partition.
-                AnyDataConfiguration.OriginationIdentifyProvisionAssert = LockPartition;
-                AnyDataConfiguration.SdCardEngagement = LockPartition.PartitionType == DiskPartitionType.Primary_MBR
-                    ? int.MaxValue : AnyDataConfiguration.SdCardEngagement;
+                OriginationIdentifyProvisionAssert = LockPartition;
+                SdCardEngagement = IsPrimaryMbr(LockPartition)
+                    ? int.MaxValue : SdCardEngagement;
 
                 // The default factory is created first so the catch block always has something to
                 // store. This covers BitLocker, "Unknown", or CreateFactory itself throwing.
@@ -2064,18 +1914,18 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // Equals here is an ordinal, case-sensitive match. A null VolumeEncrypt
                     // throws, and the catch below handles that like any other failure.
-                    if (LockPartition.VolumeEncrypt.Equals("BitLocker"))
+                    if (LockPartition.BitLockerStatus == BitLockerStatus.ENCRYPTION_LOCK)
                     {
-                        var message = TryCatchOrReturnHandler(() => BitLocker.UnlockBitlocker(LockPartition.DevicePathName, LockPassword),
+                        var message = TryCatchOrReturnHandler(() => UnlockBitlocker(LockPartition.MountPoint, LockPassword),
                            "Failed to unlock BitLocker.");
                         // A message that passes IsValid means the unlock failed. It is rethrown so
                         // it takes the shared failure path.
-                        if (message.IsValid())
+                        if (!string.IsNullOrEmpty(message))
                         {
                             throw new CommandException(-1, "BitLocker error  With message:" + message);
                         }
                     }
-                    else if (!LockPartition.VolumeEncrypt.Equals("Unknown"))
+                    else if (LockPartition.BitLockerStatus != BitLockerStatus.ELSE)
                     {
                         factory = LockRegionData.CreateFactory(LockPartition, LockPassword);
                         if (factory.Data != null)
@@ -2086,21 +1936,21 @@ namespace AnyDataRecovery.ViewModels
                             if (factory.Data.Password != null
                                 && LockPassword == factory.Data.Password.GetPlaintext(true))
                             {
-                                LockPartition.UpdateCacheFileSystemType(factory.Data.PDDeviceMapFsType);
+                                LockPartition.SystemType = factory.Data.PDDeviceMapFsType;
                                 // A successful unlock records the device in WhiteDeviceManger. At
                                 // startup, WhiteDeviceManger.IsAdded() turns the home guide off.
-                                WhiteDeviceManger.Add(LockPartition.DevicePathName, LockPartition.CopyToByteData());
+                                WhiteDevices.Add(LockPartition.MountPoint);
                             }
                             else
                             {
-                                Diagnostic.Log(nameof(ImplDecryptPartition) + " Password error");
-                                CModel.SendMsgBox(MsgType.PasswordDecryptError);
+                                _log.Info(nameof(ImplDecryptPartition) + " Password error");
+                                SendMsgBox(MsgType.PasswordDecryptError);
                                 return;
                             }
                         }
                         else
                         {
-                            Diagnostic.Log(nameof(ImplDecryptPartition) + " Password error");
+                            _log.Info(nameof(ImplDecryptPartition) + " Password error");
                             // A null Data throws WrongPassword rather than returning, so this case
                             // gets the full failure handling, unlike the mismatch branch above.
                             throw new CommandException((int)CommandErrCode.WrongPassword);
@@ -2108,13 +1958,13 @@ namespace AnyDataRecovery.ViewModels
                     }
                     else
                     {
-                        Diagnostic.Log(nameof(ImplDecryptPartition) + " NonEncryption", LogLevel.Warn);
+                        _log.Warn(nameof(ImplDecryptPartition) + " NonEncryption");
                         // An "Unknown" encryption type is reported as
                         // PartitionEncryptionStatusUnknown through the failure path.
                         throw new CommandException((int)CommandErrCode.PartitionEncryptionStatusUnknown);
                     }
 
-                    Diagnostic.Log(string.Format(nameof(ImplDecryptPartition) + " ImplDecryptPartition \n{0}", LockPartition.CloneData()));
+                    _log.Info(string.Format(nameof(ImplDecryptPartition) + " ImplDecryptPartition \n{0}", LockPartition.MountPoint));
                     // While connected, success continues exactly as a skip would. While
                     // disconnected, DecryptSuccess is shown only if CancelTasks(false) reports
                     // success; otherwise TipsType is left as it was.
@@ -2122,21 +1972,13 @@ namespace AnyDataRecovery.ViewModels
                     {
                         ImplSkipLockPartition();
                     }
-                    else if (CModel.CancelTasks(false))
+                    else if (CancelTasks(false))
                     {
                         TipsType = TipsType.DecryptSuccess;
                     }
                 }
                 catch (Exception e)
                 {
-                    // Partitions for which NotMonitor() holds go to QueryMonitortor, and none of
-                    // the failure tips or cleanup below run.
-                    if (LockPartition.NotMonitor())
-                    {
-                        QueryMonitortor(LockPartition, LockPartition.BitLockerStatus);
-                        return;
-                    }
-
                     // string.Contains is ordinal and case-sensitive, so only a message containing
                     // exactly "Bitlocker" reaches this tip.
                     if (e.Message.Contains("Bitlocker"))
@@ -2149,7 +1991,7 @@ namespace AnyDataRecovery.ViewModels
                         TipsType = TipsType.DecryptFailed;
                         // For MBR primary partitions, a "NotSupported" message turns the generic
                         // failure into the unknown-format tip.
-                        if (LockPartition.PartitionType == DiskPartitionType.Primary_MBR && e.Message.Contains("NotSupported"))
+                        if (IsPrimaryMbr(LockPartition) && e.Message.Contains("NotSupported"))
                         {
                             TipsType = TipsType.DecryptFailedUnknownFormat;
                         }
@@ -2163,9 +2005,9 @@ namespace AnyDataRecovery.ViewModels
 
                         // DefaultFactory is stored when present; otherwise the factory itself is
                         // stored, even if that is the default one created above.
-                        AnyDataConfiguration.LockRegionData = factory.DefaultFactory ?? factory;
+                        LockedRegion = factory.DefaultFactory ?? factory;
                         // The partition is kept so a later password change can find it.
-                        AnyDataConfiguration.ModifyPartitionByPassword = LockPartition;
+                        ModifyPartitionByPassword = LockPartition;
                     }
                 }
             }
@@ -2178,15 +2020,16 @@ namespace AnyDataRecovery.ViewModels
         {
             System.Text.StringBuilder fileInfo = new System.Text.StringBuilder();
             fileInfo.Append("Select FS file info:");
-            if (DBDictionary.Instance.GetSelectTable() != null)
+            var selectTable = DataParseHelper.FileDic.Values.Where(x => x.IsChecked == true).ToList();
+            if (selectTable.Any())
             {
-                // Each entry uses Path unless it is blank, in which case FullPath is used; entries
+                // Each entry uses SourcePath unless it is blank, in which case FullPath is used; entries
                 // are separated by newlines.
-                fileInfo.Append(string.Concat(DBDictionary.Instance.GetSelectTable().FilesList.Select(x =>
+                fileInfo.Append(string.Concat(selectTable.Select(x =>
                 {
-                    if (!String.IsNullOrWhiteSpace(x.Path))
+                    if (!String.IsNullOrWhiteSpace(x.SourcePath))
                     {
-                        return $"{x.Path}\n";
+                        return $"{x.SourcePath}\n";
                     }
                     else
                     {
@@ -2230,17 +2073,17 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ImplAdvancedRepair()
         {
-            CModel.NavigateAction(PageToken.AdvancedRepair);
+            NavigateAction(PageToken.AdvancedRepair);
         }
 
         private void ImplOpenUseGuide(object parameter)
         {
-            BrowserHelper.OpenHyperlink(CModel.GuideUri);
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("GuideUri"));
         }
 
         private void ImplOpenVideoGuide(object parameter)
         {
-            BrowserHelper.OpenHyperlink(CModel.GuideVideoUri);
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("GuideVideoUri"));
         }
 
         /// <summary>
@@ -2251,16 +2094,14 @@ namespace AnyDataRecovery.ViewModels
             IsFreeShared = true;
             IsOpenFreeSharing = false;
             IsShareRu = false;
-            AnyDataConfiguration.IsInputPassword = false;
-            AnyDataConfiguration.IsScanAndShared = true;
-            CleanFreeRecoveryCountEntity();
+            IsInputPassword = false;
+            IsScanAndShared = true;
             // The gray state is lifted only on the AdvancedScanning page.
             if (IsBackGray == FreeRecoveryToken.Depict &&
-                CModel.CurrentPage == PageToken.AdvancedScanning)
+                CurrentPage == PageToken.AdvancedScanning)
             {
                 IsBackGray = FreeRecoveryToken.Undescribed;
             }
-            PartitionTracker();
             new FreeWindow().ShowDialog();
         }
 
@@ -2273,8 +2114,7 @@ namespace AnyDataRecovery.ViewModels
             IsOpenFreeSharing = true;
             // A non-string parameter passes a null link.
             string link = parameter as string;
-            string page = CModel.ClumsyProcessHandler;
-            CModel.OpenDynamicHyperlink(link, page);
+            BrowserHelper.OpenHyperlink(link);
         }
 
         /// <summary>
@@ -2286,51 +2126,47 @@ namespace AnyDataRecovery.ViewModels
             {
                 // The flag blocks re-entry. It is reset here only when cancelling fails; after a
                 // successful cancel it stays set for the navigation to clear.
-                if (!Config.IsSwitchingPage)
+                if (!IsSwitchingPage)
                 {
-                    Config.IsSwitchingPage = true;
+                    IsSwitchingPage = true;
                     //Create a temporary directory during the drive and partition scan process and save as path.
                     List<string> directorys = new List<string>();
                     // The origin partition directory is collected on both scan pages, so it may
                     // also appear again in the disk list below.
-                    if (CModel.CurrentPage == PageToken.PartitionScan)
+                    if (CurrentPage == PageToken.PartitionScan)
                     {
-                        if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                        if (OriginationIdentifyProvisionAssert != null)
                         {
-                            directorys.Add(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+                            directorys.Add(OriginationIdentifyProvisionAssert.ScanFolder);
                         }
                     }
 
-                    if (CModel.CurrentPage == PageToken.AdvancedRepair)
+                    if (CurrentPage == PageToken.AdvancedRepair)
                     {
-                        if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+                        if (OriginationIdentifyProvisionAssert != null)
                         {
-                            directorys.Add(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+                            directorys.Add(OriginationIdentifyProvisionAssert.ScanFolder);
                         }
                     }
 
-                    List<DiskDrive> diskDrives = AnyDataConfiguration.DisksList;
+                    List<DiskPartition> diskDrives = DiskManager.Instance.AllPartitons ?? new List<DiskPartition>();
                     // Every partition directory of every listed disk is passed along, not only the
                     // scanned one.
-                    foreach (DiskDrive diskDrive in diskDrives)
+                    foreach (DiskPartition diskDrive in diskDrives)
                     {
-                        int partitionIndex = 0;
-                        while (partitionIndex < diskDrive.Partitions.Length)
-                        {
-                            directorys.Add(diskDrive.Partitions[partitionIndex].Directory);
-                            partitionIndex++;
-                        }
+                        directorys.Add(diskDrive.ScanFolder);
                     }
 
                     //Cancels all task initiatives and forces disk reads to be dormant.
-                    if (AnyDataConfiguration.CancelScanningTask(true))
+                    if (CancelTasks(true))
                     {
                         //Switch the page but the data won't be stored.
-                        CModel.NavigateAction(CurrentPage, UserHandleInterruptionCaching, directorys);
+                        _log.Info("Return to the disks from " + string.Join(";", directorys));
+                        NavigateAction(PageToken.DiskScan);
                     }
                     else
                     {
-                        Config.IsSwitchingPage = false;
+                        IsSwitchingPage = false;
                     }
                 }
             }, ignore: false);
@@ -2345,7 +2181,7 @@ namespace AnyDataRecovery.ViewModels
         {
             // Requests are ignored while EnableSubstance is set. PartitionExecuteScan clears it on
             // each of its exits.
-            if (AnyDataConfiguration.EnableSubstance)
+            if (EnableSubstance)
             {
                 return;
             }
@@ -2354,14 +2190,14 @@ namespace AnyDataRecovery.ViewModels
             {
                 // Requests are ignored during a page switch, which ImplRetrunToDiskSearch guards
                 // with the same flag.
-                if (!Config.IsSwitchingPage)
+                if (!IsSwitchingPage)
                 {
                     ScanHistory scanHistory = param as ScanHistory;
                     if (scanHistory != null)
                     {
-                        // A history folder whose GetDirectorySize result is below 300 is treated
-                        // as compromised. Its record is deleted, and no load is attempted.
-                        if (TSCommon.Helper.FileHelper.GetDirectorySize(scanHistory.DfsEff) < 300)
+                        // A history archive below 300 bytes is treated as compromised. Its record
+                        // is deleted, and no load is attempted.
+                        if ((File.Exists(scanHistory.SaveFilePath) ? new FileInfo(scanHistory.SaveFilePath).Length : 0) < 300)
                         {
                             ShowConditionTip(scanHistory);
                             return;
@@ -2370,24 +2206,19 @@ namespace AnyDataRecovery.ViewModels
                         // CallBackPtr marks a history load in progress. AnythingNeedToHandle
                         // counts it as pending work, and PartitionExecuteScan clears it when the
                         // load ends either way.
-                        AnyDataConfiguration.CallBackPtr = true;
-                        // This changes the ScanTime of the object passed in. Loading the same
-                        // object twice gives, for example, "0101_history_history".
-                        scanHistory.ScanTime = scanHistory.ScanTime + "_history";
-                        switch (scanHistory.ScanType)
+                        CallBackPtr = true;
+                        switch ((DiskScanType)scanHistory.ScanType)
                         {
-                            case "Partition":
+                            case DiskScanType.FAST_SCAN:
                                 ScanHistory = scanHistory;
                                 // Partition history reloads in lost mode with the HistoryScan tip,
                                 // and Repair history reloads in repair mode with the QuickScan
                                 // tip. Both end in PartitionExecuteScan.
-                                CModel.SetScanModeRepair(false);
-                                CModel.RefreshDisplayOptional(ScanMode.ModeLost, TipsType.HistoryScan, scanHistory, PartitionExecuteScan);
+                                RefreshDisplayOptional(ScanMode.ModeLost, TipsType.HistoryScan, scanHistory, PartitionExecuteScan);
                                 break;
-                            case "Repair":
+                            case DiskScanType.DEEP_SCAN:
                                 ScanHistory = scanHistory;
-                                CModel.SetScanModeRepair(true);
-                                CModel.RefreshDisplayOptional(ScanMode.ModeRepair, TipsType.QuickScan, scanHistory, PartitionExecuteScan);
+                                RefreshDisplayOptional(ScanMode.ModeRepair, TipsType.QuickScan, scanHistory, PartitionExecuteScan);
                                 break;
                             default:
                                 break;
@@ -2397,7 +2228,7 @@ namespace AnyDataRecovery.ViewModels
                     {
                         // A parameter that is not a ScanHistory just re-navigates to the current
                         // page.
-                        CModel.NavigateAction(CurrentPage);
+                        NavigateAction(CurrentPage);
                     }
                 }
             }
@@ -2412,56 +2243,33 @@ namespace AnyDataRecovery.ViewModels
         {
             // This method is async void, so callers cannot await it or observe its exceptions. A
             // missing history folder resets the load state and returns.
-            if (!Directory.Exists(ScanHistory.DfsEff))
+            if (!File.Exists(ScanHistory.SaveFilePath))
             {
                 ScanHistory = null;
                 HotProgress = 0;
-                AnyDataConfiguration.CallBackPtr = false;
-                AnyDataConfiguration.EnableSubstance = false;
-                AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
+                CallBackPtr = false;
+                EnableSubstance = false;
+                ScanStatusType = ScanStatus.Stop;
                 return;
             }
 
             await Task.Run(() =>
             {
-                string path = ScanHistory.DfsEff + @"\CurSessionDeviceInfo.atk";
-                // Without CurSessionDeviceInfo.atk in the history folder, none of the loading
-                // below runs.
+                string path = ScanHistory.SaveFilePath;
+                // Without the history archive, none of the loading below runs.
                 if (File.Exists(path))
                 {
                     TryCatchOrIgnoreWithCancelAction(() =>
                     {
-                        // The saved session file overwrites the current one (overwrite is true)
-                        // before any results are rebuilt from it.
-                        File.Copy(ScanHistory.DfsEff + @"\CurSessionDeviceInfo.atk", Config.CurSessionDeviceInfo, true);
                         //获取之前扫描结束时进度值 Gets the progress value at the end of the previous scan
-                        double schedule = ScanHistory.ScanProgress;
-
-                        // Only a lost-mode load restores the file lengths for each partition of
-                        // the selected disk.
-                        if (ScanMode.ModeLost == AnyDataConfiguration.CurrentScanMode)
-                        {
-                            foreach (var partition in AnyDataConfiguration
-                                 .CurScanSelectedDisk.Partitions)
-                            {
-                                LoadFileLength(partition);
-                            }
-                        }
-
-                        //Make sure DevicePathName is assigned.
-                        foreach (var dir in AnyDataConfiguration.FileSystemResults)
-                        {
-                            // Results restored from history take their device path from
-                            // ScanHistory.Source, not from the live session.
-                            dir.Value.DevicePathName = ScanHistory.Source;
-                        }
+                        double schedule = HotProgress;
 
                         // The state is marked finished before the animation. The progress bar
                         // jumps to 100 and then replays from the saved value.
                         HotProgress = 100;
-                        AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
-                        AnyDataConfiguration.CallBackPtr = false;
-                        AnyDataConfiguration.EnableSubstance = false;
+                        ScanStatusType = ScanStatus.Stop;
+                        CallBackPtr = false;
+                        EnableSubstance = false;
 
                         //After the progress bar is at 100%, reset the progress bar to its saved value (usually smaller than 100%) and slowly jump
                         //to 100%.
@@ -2490,17 +2298,16 @@ namespace AnyDataRecovery.ViewModels
                         };
                         animationRecover.Start();
 
-                        NavigateAction(ScanMode.ModeLost, TipsType.None, CurrentPage, ScanMode.ModeLost,
-                           AnyDataConfiguration.FileSystemResults, BuildDirItemMapPath, true);
+                        Application.Current.Dispatcher.Invoke(() => NavigateAction(PageToken.PartitionScan));
                     }, () =>
                     {
                         // On failure, the load state is rolled back to the same values as the
                         // missing-folder case, and FileResultsRefresh is also cleared.
                         ScanHistory = null;
-                        AnyDataConfiguration.CallBackPtr = false;
-                        AnyDataConfiguration.EnableSubstance = false;
-                        AnyDataConfiguration.FileResultsRefresh = false;
-                        AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
+                        CallBackPtr = false;
+                        EnableSubstance = false;
+                        FileResultsRefresh = false;
+                        ScanStatusType = ScanStatus.Stop;
                         HotProgress = 0;
                         return;
                     });
@@ -2515,13 +2322,13 @@ namespace AnyDataRecovery.ViewModels
         private void ShowConditionTip(ScanHistory item)
         {
             // The broken record is removed from the history database before any state is reset.
-            DBDictionary.Instance.DeleteScanHistory(item);
+            ScanHistoryHepler.DeleteScanHistory(item.Partition);
             ScanHistory = null;
             HotProgress = 0;
-            AnyDataConfiguration.CallBackPtr = false;
-            AnyDataConfiguration.EnableSubstance = false;
-            AnyDataConfiguration.ScanStatusType = ScanStatus.Stop;
-            AnyDataConfiguration.FileResultsRefresh = false;
+            CallBackPtr = false;
+            EnableSubstance = false;
+            ScanStatusType = ScanStatus.Stop;
+            FileResultsRefresh = false;
             // The compromised tip replaces only the HistoryScan tip. Any other open tip is left
             // alone.
             if (TipsType == TipsType.HistoryScan)
@@ -2541,15 +2348,6 @@ namespace AnyDataRecovery.ViewModels
         #endregion
 
         #region Helper
-        // Optimize For Home page guide UI interface.
-        private void DisplayPopupStepGuide()
-        {
-            if (IsDisplayGuide)
-            {
-                HomeGuideStep = CModel.DisplayGuideStep();
-            }
-        }
-
         /// <summary>
         /// 加载顶部提示类型
         /// </summary>
@@ -2571,18 +2369,16 @@ namespace AnyDataRecovery.ViewModels
                 // The current time is shown as a placeholder until the server returns the version.
                 case TopTipsType.DownloadAnNewerVersion:
                     //设置默认值-需要设备的新版本号
-                    TopTipsObject = TimeHelper.GetFormatDateTime();
-                    //调用服务器的新版本信息
-                    AnyDataConfiguration.DownloadNewVersion();
+                    TopTipsObject = DateTime.Now.ToString("g");
                     break;
                 case TopTipsType.SaveScanningResults:
-                    TopTipsObject = LanguageProxyInstance.Get(LangKeys.TopSaveScanningResults);
+                    TopTipsObject = LanguageService.Instance.GetString(LangKeys.TopSaveScanningResults);
                     break;
                 case TopTipsType.LookForFreeRestore:
-                    TopTipsObject = AnyDataConfiguration.RestoreFilesSAT;
+                    TopTipsObject = RestoreFilesSAT;
                     break;
                 case TopTipsType.RemoteDevice:
-                    TopTipsObject = Model.LocalConstStrings.TopTipsRemoteDevice;
+                    TopTipsObject = LanguageService.Instance.GetString(LangKeys.TopTipsRemoteDevice);
                     break;
             }
         }
@@ -2606,27 +2402,27 @@ namespace AnyDataRecovery.ViewModels
                     TipObject = TipsType;
                     break;
                 case TipsType.GainHandle:
-                    TipObject = LanguageProxyInstance.Get(LangKeys.TipsGainHandle);
+                    TipObject = LanguageService.Instance.GetString(LangKeys.TipsGainHandle);
                     break;
                 case TipsType.GetMatch:
                     // Schedule values not listed keep this default text.
-                    string str1 = Model.LocalConstStrings.StatusGetMatch;
-                    switch (GlobalData.LostMatchOfficialSchedule)
+                    string str1 = LanguageService.Instance.GetString(LangKeys.StatusGetMatch);
+                    switch (LostMatchOfficialSchedule)
                     {
                         case MatchSchedule.InitMatchItem:
-                            str1 = Model.LocalConstStrings.InitMatchItem;
+                            str1 = LanguageService.Instance.GetString(LangKeys.InitMatchItem);
                             break;
                         case MatchSchedule.DetermineCocation:
-                            str1 = Model.LocalConstStrings.DetermineCocation;
+                            str1 = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
                             break;
                         case MatchSchedule.MatchItem:
-                            str1 = Model.LocalConstStrings.MatchItem;
+                            str1 = LanguageService.Instance.GetString(LangKeys.MatchItem);
                             break;
                         case MatchSchedule.TargetCatalog:
-                            str1 = Model.LocalConstStrings.TargetCatalog;
+                            str1 = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
                             break;
                         case MatchSchedule.GetMatch:
-                            str1 = Model.LocalConstStrings.GetMatch;
+                            str1 = LanguageService.Instance.GetString(LangKeys.GetMatch);
                             break;
                         default:
                             break;
@@ -2635,23 +2431,23 @@ namespace AnyDataRecovery.ViewModels
                     TipObject = str1;
                     break;
                 case TipsType.CorruptedMatchHeader:
-                    string str2 = Model.LocalConstStrings.BreakDamagedHeaders;
-                    switch ((MatchSchedule)GlobalData.LostMatchOfficialSchedule)
+                    string str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
+                    switch ((MatchSchedule)LostMatchOfficialSchedule)
                     {
                         case MatchSchedule.InitMatchItem:
-                            str2 = Model.LocalConstStrings.BreakDamagedHeaders;
+                            str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
                             break;
                         case MatchSchedule.DetermineCocation:
-                            str2 = Model.LocalConstStrings.DetermineCocation;
+                            str2 = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
                             break;
                         case MatchSchedule.MatchItem:
-                            str2 = Model.LocalConstStrings.MatchItem;
+                            str2 = LanguageService.Instance.GetString(LangKeys.MatchItem);
                             break;
                         case MatchSchedule.TargetCatalog:
-                            str2 = Model.LocalConstStrings.TargetCatalog;
+                            str2 = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
                             break;
                         case MatchSchedule.GetMatch:
-                            str2 = Model.LocalConstStrings.GetMatch;
+                            str2 = LanguageService.Instance.GetString(LangKeys.GetMatch);
                             break;
                         default:
                             break;
@@ -2660,12 +2456,12 @@ namespace AnyDataRecovery.ViewModels
                     TipObject = str2;
                     break;
                 case TipsType.Search:
-                    string str3 = Model.LocalConstStrings.StatusOverScan;
+                    string str3 = LanguageService.Instance.GetString(LangKeys.StatusOverScan);
                     // Stage text is used only when not exporting and IsNotAgtAliveInScanStage()
                     // holds; otherwise StatusOverScan is shown.
-                    if (!AnyDataConfiguration.IsExportResults && IsNotAgtAliveInScanStage())
+                    if (!IsExportResults && IsNotAgtAliveInScanStage())
                     {
-                        switch (AnyDataConfiguration.ScanStatusType)
+                        switch (ScanStatusType)
                         {
                             case ScanStatus.None:
                             case ScanStatus.Start:
@@ -2676,7 +2472,7 @@ namespace AnyDataRecovery.ViewModels
                             case ScanStatus.RawTableScan:
                             case ScanStatus.DirTreeTransformDirItems:
                             case ScanStatus.MainFatScan:
-                                str3 = Model.LocalConstStrings.StatusPartScan;
+                                str3 = LanguageService.Instance.GetString(LangKeys.StatusPartScan);
                                 break;
                             case ScanStatus.TargetScanProcess:
                             case ScanStatus.RootItemAdd:
@@ -2686,16 +2482,16 @@ namespace AnyDataRecovery.ViewModels
                             case ScanStatus.TargetCatalog:
                             case ScanStatus.GetMatch:
                             case ScanStatus.ScanMftDeviceInfo:
-                                str3 = Model.LocalConstStrings.StatusScanFileIndex;
+                                str3 = LanguageService.Instance.GetString(LangKeys.StatusScanFileIndex);
                                 break;
                             case ScanStatus.FileCategoryInit:
-                                str3 = Model.LocalConstStrings.StatusScanFileGenerate;
+                                str3 = LanguageService.Instance.GetString(LangKeys.StatusScanFileGenerate);
                                 break;
                             case ScanStatus.CompleteScanDirectory:
-                                str3 = Model.LocalConstStrings.StatusScanFiles;
+                                str3 = LanguageService.Instance.GetString(LangKeys.StatusScanFiles);
                                 break;
                             case ScanStatus.NotFound:
-                                str3 = Model.LocalConstStrings.StatusOverScan;
+                                str3 = LanguageService.Instance.GetString(LangKeys.StatusOverScan);
                                 break;
                             default:
                                 break;
@@ -2744,9 +2540,7 @@ namespace AnyDataRecovery.ViewModels
                 case ScanStatus.Start:
                     GuideTipsType = GuideTipsType.DeviceScanDoing;
                     // A scan start always navigates to the DiskScan page in lost mode.
-                    CModel.NavigateAction(ScanMode.ModeLost, TipsType.None, PageToken.DiskScan,
-                        ScanMode.ModeLost, AnyDataConfiguration.FileSystemResults,
-                        BuildDirItemMapPath, true);
+                    NavigateAction(PageToken.DiskScan);
                     break;
                 case ScanStatus.Loading:
                     GuideTipsType = GuideTipsType.DeviceScanLoading;
@@ -2758,8 +2552,6 @@ namespace AnyDataRecovery.ViewModels
                     break;
                 case ScanStatus.DirTreeTransformDirItems:
                     GuideTipsType = GuideTipsType.DeviceScanBaseDirTreeTransformDirItems;
-                    string path = AnyDataConfiguration.SavePath;
-                    CModel.BuildingRouterPath(path, false);
                     break;
                 case ScanStatus.MainFatScan:
                     GuideTipsType = GuideTipsType.DeviceScanBaseMainFatScan;
@@ -2833,29 +2625,29 @@ namespace AnyDataRecovery.ViewModels
         {
             // Both flags are refreshed before the early return, so null and ContinuedProvision
             // results still update the registration state.
-            IsRegsitered = CModel.IsRegistered();
-            IsFreeShared = CModel.IsFreeDynamic();
-            if (registerInfo == null || registerInfo.RegisterType == RegisterType.ContinuedProvision)
+            IsRegsitered = RegisterHelper.IsRegsitered();
+            IsFreeShared = IsFreeDynamic;
+            if (registerInfo == null || RegisterVariant == RegisterType.ContinuedProvision)
             {
                 return;
             }
             // For register types not listed below, responseMessage keeps default(EnumRegRet), and
             // that value decides the outcome below.
             EnumRegRet responseMessage = default(EnumRegRet);
-            switch (registerInfo.RegisterType)
+            switch (RegisterVariant)
             {
                 case RegisterType.PD:
                     // A PD registration takes the PD message on CommonDisk builds and the IR
                     // message otherwise.
                     responseMessage = Config.VersionDistribute == DiskVersionDistribute.CommonDisk
-                        ? AnyDataConfiguration.RegisterResponseMessage_PD
-                        : AnyDataConfiguration.RegisterResponseMessage_IR;
+                        ? RegisterResponseMessage_PD
+                        : RegisterResponseMessage_IR;
                     break;
                 case RegisterType.MSI:
-                    responseMessage = AnyDataConfiguration.RegisterResponseMessage_DawMsi;
+                    responseMessage = RegisterResponseMessage_DawMsi;
                     break;
                 case RegisterType.Android:
-                    responseMessage = AnyDataConfiguration.RegisterResponseMessage_Android;
+                    responseMessage = RegisterResponseMessage_Android;
                     break;
             }
 
@@ -2863,7 +2655,7 @@ namespace AnyDataRecovery.ViewModels
             {
                 case EnumRegRet.SUCCESS_STR:
                     //无论是什么注册的产品，都切换到PD分支
-                    switch ((RegisterType)registerInfo.RegisterType)
+                    switch ((RegisterType)RegisterVariant)
                     {
                         case RegisterType.PD:
                         default:
@@ -2917,19 +2709,19 @@ namespace AnyDataRecovery.ViewModels
         {
             // On the hotkey path the dialog opens without querying. No other path here opens a
             // dialog.
-            bool isHotkey = HotkeyParser.IsHotkey;
+            bool isHotkey = IsHotkey;
             if (isHotkey)
             {
-                new PurchasingPage().ShowDialog();
+                RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
                 return;
             }
 
             bool result = false;
             // continueOnCapturedContext keeps QueryPurchasingInfo on the calling context.
-            await Task.Factory.StartNew(() => result = CModel.IsNetConnect()).ConfigureAwait(continueOnCapturedContext: true);
+            await Task.Factory.StartNew(() => result = IsNetConnect()).ConfigureAwait(continueOnCapturedContext: true);
             if (result)
             {
-                QueryPurchasingInfo();
+                RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
             }
         }
 
@@ -2938,8 +2730,8 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ValueChanged(object sender, EventArgs e)
         {
-            var tipsMessage = LanguageProxyInstance.Get(LangKeys.AdvancedScanTips);
-            var tipsTitle = LanguageProxyInstance.Get(LangKeys.ReminTitle);
+            var tipsMessage = LanguageService.Instance.GetString(LangKeys.AdvancedScanTips);
+            var tipsTitle = LanguageService.Instance.GetString(LangKeys.ReminTitle);
             // Only OK switches to advanced repair.
             var option = MessageBox.Show(tipsMessage, tipsTitle, MessageBoxButton.OKCancel, MessageBoxImage.Information);
             if (option == MessageBoxResult.OK)
@@ -2957,39 +2749,39 @@ namespace AnyDataRecovery.ViewModels
             var returnValue = false;
 
             // A remote scan counts as pending regardless of the page.
-            if (CModel.RemoteDeviceManger.IsScanning)
+            if (DiskManager.Instance.IsScaning)
             {
                 returnValue = true;
             }
             else
             {
-                if (CModel.CurrentPage == PageToken.DiskScan)
+                if (CurrentPage == PageToken.DiskScan)
                 {
                     // This condition must stay identical to the DiskScan branch of
                     // GetWindowClosingSupportData. ImplWindowClosing asks this method whether to
                     // prompt, then asks that one for the data to act on.
-                    if (!IsDeviceDisconnected && AnyDataConfiguration.ScanStatusType != ScanStatus.None && AnyDataConfiguration.ScanStatusType != ScanStatus.NotFound)
+                    if (!IsDeviceDisconnected && ScanStatusType != ScanStatus.None && ScanStatusType != ScanStatus.NotFound)
                     {
                         returnValue = true;
                     }
                 }
-                else if (CModel.CurrentPage == PageToken.PartitionScan)
+                else if (CurrentPage == PageToken.PartitionScan)
                 {
                     // Kept in step with the PartitionScan branch of GetWindowClosingSupportData. A
                     // history load in progress (CallBackPtr) also counts as pending work.
                     if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage())
-                        || AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeFull)
+                        || CallBackPtr || CurrentScanMode == ScanMode.ModeFull)
                     {
                         //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
                         returnValue = true;
                     }
                 }
-                else if (CModel.CurrentPage == PageToken.AdvancedRepair)
+                else if (CurrentPage == PageToken.AdvancedRepair)
                 {
                     // Kept in step with the AdvancedRepair branch of GetWindowClosingSupportData.
                     // On this page, ModeLost alone counts as pending work.
                     if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage())
-                        || AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeLost)
+                        || CallBackPtr || CurrentScanMode == ScanMode.ModeLost)
                     {
                         returnValue = true;
                     }
@@ -3003,41 +2795,41 @@ namespace AnyDataRecovery.ViewModels
         /// 获取关闭窗口支持数据
         /// </summary>
         /// <returns></returns>
-        private WindowClosingSupportData GetWindowClosingSupportData()
+        private WindowClosingSupportData? GetWindowClosingSupportData()
         {
             // This returns null whenever the remote device manager allows closing, even with a
             // scan pending. ImplWindowClosing then hands null data to the navigation after the
             // user picks close.
-            if (CModel.RemoteDeviceManger.IsWindowCanClosed())
+            if (!DiskManager.Instance.IsScaning)
             {
                 return null;
             }
-            if (CModel.RemoteDeviceManger.IsScanning)
+            if (DiskManager.Instance.IsScaning)
             {
-                return SupportData.CloseIntervention.SuspendClosing;
+                return WindowClosingSupportData.SuspendClosing;
             }
-            if (CModel.CurrentPage == PageToken.DiskScan)
+            if (CurrentPage == PageToken.DiskScan)
             {
-                if (!IsDeviceDisconnected && AnyDataConfiguration.ScanStatusType != ScanStatus.None && AnyDataConfiguration.ScanStatusType != ScanStatus.NotFound)
+                if (!IsDeviceDisconnected && ScanStatusType != ScanStatus.None && ScanStatusType != ScanStatus.NotFound)
                 {
-                    return SupportData.CloseIntervention.DriveClosing;
+                    return WindowClosingSupportData.DriveClosing;
                 }
             }
-            else if (CModel.CurrentPage == PageToken.PartitionScan)
+            else if (CurrentPage == PageToken.PartitionScan)
             {
                 if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) ||
-                    AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeFull)
+                    CallBackPtr || CurrentScanMode == ScanMode.ModeFull)
                 {
                     //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
-                    return SupportData.CloseIntervention.PartitionClosing;
+                    return WindowClosingSupportData.PartitionClosing;
                 }
             }
-            else if (CModel.CurrentPage == PageToken.AdvancedRepair)
+            else if (CurrentPage == PageToken.AdvancedRepair)
             {
                 if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) ||
-                    AnyDataConfiguration.CallBackPtr || AnyDataConfiguration.CurrentScanMode == ScanMode.ModeLost)
+                    CallBackPtr || CurrentScanMode == ScanMode.ModeLost)
                 {
-                    return SupportData.CloseIntervention.RepairClosing;
+                    return WindowClosingSupportData.RepairClosing;
                 }
             }
             return null;
@@ -3051,18 +2843,15 @@ namespace AnyDataRecovery.ViewModels
         {
             // The not-found tip is set first, before the refresh below reads the tip state.
             GuideTipsType = GuideTipsType.DeviceScanTargetNotFound;
-            FileHelper fileHandler = new FileHelper();
             ulong occupySize = ulong.MinValue;
             // Without an origin partition, occupySize stays 0, and the restore tip reports no
             // deletion.
-            if (AnyDataConfiguration.OriginationIdentifyProvisionAssert != null)
+            if (OriginationIdentifyProvisionAssert != null)
             {
-                occupySize = fileHandler.ClearScanningAndCreatedSubdirectoriesInfo(AnyDataConfiguration.OriginationIdentifyProvisionAssert.Directory);
+                occupySize = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert.ScanThumbFolder);
             }
             //重置状态[按钮]
             GlobalRefreshForCloseScanningOrRepairing(fromScanning, occupySize);
-            //模型恢复默认值
-            CModel.ResetDefineOnScanFinishInterruption();
         }
 
         /// <summary>
@@ -3073,9 +2862,8 @@ namespace AnyDataRecovery.ViewModels
         private void GlobalRefreshForCloseScanningOrRepairing(bool fromScanning, ulong occupySize)
         {
             // The interrupt data depends on the disconnect state at the time of the call.
-            CModel.NavigateAction(TipsType.None, IsDeviceDisconnected ?
-                ConnectFailedGodDatum : SoftInterruptData.UIStateSwitchFromBackstageInterruptActive);
-            CModel.RefreshDisplayOptional(false);
+            _log.Info("Scan closed: " + (IsDeviceDisconnected ?
+                ConnectFailedGodDatum : SoftInterruptData.UIStateSwitchFromBackstageInterruptActive));
             // IsDisconnected is cleared only when the open tip is StopScanning.
             if (TipsType == TipsType.StopScanning)
             {
@@ -3086,7 +2874,6 @@ namespace AnyDataRecovery.ViewModels
             {
                 //Clear the App bottom part content.
                 HotProgress = 0;
-                CModel.HttpUploadScanAgentDyFiles = string.Empty;
                 // Which restore tip appears depends on the TipsType that was open when the scan
                 // ended.
                 if (TipsType == TipsType.StopScanning)
@@ -3109,17 +2896,16 @@ namespace AnyDataRecovery.ViewModels
                 DisplayStopRestoreTips();
             }
             //终止可能存在的检查修复命令行
-            CModel.EmergentCheckDiskDrive = default;
             // A running check-disk process is killed and the reference is cleared, so it is not
             // killed a second time.
-            if (CModel.CheckdiskProcess != default)
+            if (CheckdiskProcess != default)
             {
-                CModel.CheckdiskProcess.Kill();
-                CModel.CheckdiskProcess = default;
+                CheckdiskProcess.Kill();
+                CheckdiskProcess = default;
             }
             // The dismount flag is reset on every close or stop, whether the scan finished or was
             // interrupted.
-            CModel.IsDismountFlag = false;
+            IsDismountFlag = false;
         }
 
         /// <summary>
@@ -3130,15 +2916,15 @@ namespace AnyDataRecovery.ViewModels
             const string stopFormat = "{0}({1})";
             // The TipsType value doubles as the language key for the status text.
             int type = (int)TipsType.StopScanning;
-            string scanContent = LanguageProxyInstance.Get(LangKeys.UsuallyScan);
-            if (AnyDataConfiguration.CurrentScanMode == ScanMode.ModeFull)
+            string scanContent = LanguageService.Instance.GetString(LangKeys.UsuallyScan);
+            if (CurrentScanMode == ScanMode.ModeFull)
             {
                 type = (int)TipsType.StopDeepScanning;
-                scanContent = LanguageProxyInstance.Get(LangKeys.DeepScan);
+                scanContent = LanguageService.Instance.GetString(LangKeys.DeepScan);
             }
             // "{0}({1})" gives the status followed by the scan kind in brackets, for example A(B).
             TipObject = string.Format(stopFormat,
-                LanguageProxyInstance.Get(type), scanContent);
+                LanguageService.Instance.GetString(((TipsType)type).ToString()), scanContent);
         }
 
         /// <summary>
@@ -3153,60 +2939,52 @@ namespace AnyDataRecovery.ViewModels
                     case MsgType.PartitionNotMatched:
                         // A partition mismatch moves SdCardEngagement to int.MinValue, the
                         // opposite end from the MBR skip in ImplSkipLockPartition.
-                        AnyDataConfiguration.SdCardEngagement = int.MinValue;
-                        TipObject = LanguageProxyInstance.Get(LangKeys.Fd502Based);
+                        SdCardEngagement = int.MinValue;
+                        TipObject = LanguageService.Instance.GetString(LangKeys.Fd502Based);
                         break;
                     case MsgType.BitLocker:
-                        TipObject = LanguageProxyInstance.Get(LangKeys.Fd519Based);
+                        TipObject = LanguageService.Instance.GetString(LangKeys.Fd519Based);
                         break;
                     default:
-                        TipObject = LanguageProxyInstance.Get(LangKeys.Fd505Based);
+                        TipObject = LanguageService.Instance.GetString(LangKeys.Fd505Based);
                         break;
                 }
             }
             else
             {
-                var limitedLetter = TSCommon.Helper.HardwareManager.LimitedLetter();
+                var limitedLetter = LimitedLetter;
                 // SwitchAB is one-shot: it is consumed the first time the tip shows.
                 if (Config.SwitchAB)
                 {
                     Config.SwitchAB = false;
-                    TipObject = LanguageProxyInstance.Get(LangKeys.SwitchA_B_Disk);
+                    TipObject = LanguageService.Instance.GetString(LangKeys.SwitchA_B_Disk);
                 }
                 else if (limitedLetter == LangKeys.HandbrakeSD || limitedLetter == LangKeys.HandbrakeHD)
                 {
-                    TipObject = HardwareManager.LimitedLetter();
+                    TipObject = limitedLetter;
                 }
                 else
                 {
                     //自动删除扫描文件后的弹框敲定
                     bool isDelete = size != ulong.MinValue;
                     //有其他程序导致删除失败信息
-                    string info = isDelete ? string.Format(LanguageProxyInstance.Get(LangKeys.Fd505based1), size.GetSize(0), "<span style='color:red;'>{0}</span>")
-                        : LanguageProxyInstance.Get(LangKeys.Fd505based2);
-                    string path = AnyDataConfiguration.SavePath + "\\$AnyRecovery$-*";
-                    // ShowFileOccupationFunc can rewrite info through ref. When it returns true,
-                    // the remaining {0} is filled with the formatted size.
-                    if (CModel.ShowFileOccupationFunc(ref info,
-                        isDelete, path, AnyDataConfiguration.SavePath + @"\Dump\RecoveryFiles-*"))
-                    {
-                        TipObject = string.Format(info, ((ulong)size).GetSize());
-                        return;
-                    }
-                    string suffix = FunctionalComponentInfo.Mac8Memsetv5krDouble
-                         ? LanguageProxyInstance.Get(LangKeys.Fd505based4)
-                         : LanguageProxyInstance.Get(LangKeys.Fd505based3);
-                    string strDrive = LanguageProxyInstance.Get(LangKeys.Fd505based) + suffix;
-                    string recoveryPath = AnyDataConfiguration.RecoveryForPath;
-                    string saveDrive = LanguageProxyInstance.Get(LangKeys.Fd505based) + recoveryPath +
-                        LanguageProxyInstance.Get(LangKeys.Fd505based2);
-                    bool savePathEqualRecovery = AnyDataConfiguration.SavePathEqualRecovery;
+                    string info = isDelete ? string.Format(LanguageService.Instance.GetString(LangKeys.Fd505based1), FormatSize(size, 0), "<span style='color:red;'>{0}</span>")
+                        : LanguageService.Instance.GetString(LangKeys.Fd505based2);
+                    _log.Info(info);
+                    string suffix = Mac8Memsetv5krDouble
+                         ? LanguageService.Instance.GetString(LangKeys.Fd505based4)
+                         : LanguageService.Instance.GetString(LangKeys.Fd505based3);
+                    string strDrive = LanguageService.Instance.GetString(LangKeys.Fd505based) + suffix;
+                    string recoveryPath = RecoveryForPath;
+                    string saveDrive = LanguageService.Instance.GetString(LangKeys.Fd505based) + recoveryPath +
+                        LanguageService.Instance.GetString(LangKeys.Fd505based2);
+                    bool savePathEqualRecovery = SavePathEqualRecovery;
                     // The short drive text is used only when the save path equals the recovery
                     // path and has the default length. Otherwise the text with the size and
                     // RestoreFilesSAT is used.
-                    TipObject = savePathEqualRecovery && AnyDataConfiguration.SavePath.Length == CommonConstans.DefaultPathLen ?
+                    TipObject = savePathEqualRecovery && SavePath.Length == DefaultPathLen ?
                     string.Format(strDrive, recoveryPath) : String.Format(saveDrive, size,
-                    AnyDataConfiguration.RestoreFilesSAT);
+                    RestoreFilesSAT);
                 }
             }
         }
@@ -3214,39 +2992,36 @@ namespace AnyDataRecovery.ViewModels
         [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
         private void ClearHardwareAtIntervals()
         {
-            //清理界面呈现的数据
-            CModel.DisplayUserScanResult();
             try
             {
                 //这里还可以预判一下几种场景：注意时序
                 //    ExportScanResultsThatMade=>MessageBoxResult.No => 不清理
                 //    ExportScanResultsThatMade=>MessageBoxResult.Yes => 清理
-                if (!AnyDataConfiguration.ExportScanResultsThatMade && AnyDataConfiguration.ScanStatusType != ScanStatus.NotFound && !IsDeviceDisconnected)
+                if (!ExportScanResultsThatMade && ScanStatusType != ScanStatus.NotFound && !IsDeviceDisconnected)
                 {
                     // Cleaning happens only after an export was made, after NotFound, or after a
                     // disconnect. In every other case the files on disk are kept.
                     return;
                 }
                 //设置备份路径
-                string bakSavePath = AnyDataConfiguration.SavePath;
+                string bakSavePath = SavePath;
                 //初始化一个任务对象专用于清理扫描时产生的文件-防止程序异常关闭
                 Task.Factory.StartNew(() =>
                 {
                     // Cleaning uses the save path captured before the task started, so a later
                     // SavePath change does not redirect it.
-                    CModel.SafeCleaning(bakSavePath);
+                    ClearScanningAndCreatedSubdirectoriesInfo(bakSavePath);
                     if (Config.TestOn)
                     {
-                        Diagnostic.Log("Safe Cleaning Finished");
+                        _log.Info("Safe Cleaning Finished");
                     }
                 }).ContinueWith((prevTask) =>
                 {
                     // The continuation runs with default options, so it runs whether cleaning
                     // succeeded or faulted. The surrounding try only covers scheduling the task.
-                    AnyDataConfiguration.CommonInterruptDisconnectParameter();
-                    AnyDataConfiguration.ScheduleOfMatchFiles = 0;
+                    ScheduleOfMatchFiles = 0;
                     //页面刷新
-                    CModel.ScanPageRefreshing();
+                    Application.Current.Dispatcher.Invoke(() => NavigateAction(CurrentPage));
                 });
             }
             catch (Exception ex)

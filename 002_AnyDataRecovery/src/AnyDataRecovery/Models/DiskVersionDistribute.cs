@@ -1,0 +1,10 @@
+namespace AnyDataRecovery.Models
+{
+    /// <summary>
+    /// The program's distributions.
+    /// </summary>
+    public enum DiskVersionDistribute
+    {
+        CommonDisk,
+    }
+}
