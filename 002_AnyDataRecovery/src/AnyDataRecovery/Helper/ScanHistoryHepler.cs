@@ -108,6 +108,17 @@ public class ScanHistoryHepler
     }
 
     /// <summary>
+    /// Adds the scans of an exported history table (an index like this one) to this one; entries whose archive is gone
+    /// are left out.
+    /// </summary>
+    public static void UpdateHistoryData(string file)
+    {
+        var infos = File.ReadAllText(file).DerializeJson<List<ResultModel>>() ?? new List<ResultModel>();
+        foreach (var info in infos.Where(p => File.Exists(p.SaveFilePath)))
+            UpdatePartitionInfo(info);
+    }
+
+    /// <summary>
     /// The saved scans of these partitions whose archive is still there, each joined to its partition.
     /// </summary>
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]

@@ -10,7 +10,6 @@ using System.Windows;
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
 using CYSAREX.Language;
-using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
 using NLog;
 
@@ -267,18 +266,6 @@ namespace AnyDataRecovery.ViewModels
             ulong size = (ulong)new DirectoryInfo(directory).EnumerateFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
             Directory.Delete(directory, true);
             return size;
-        }
-
-        /// <summary>
-        /// Adds the scans of an exported history table to this one; entries whose archive is gone are left out.
-        /// </summary>
-        internal static void UpdateHistoryData(string file)
-        {
-            var infos = File.ReadAllText(file).DerializeJson<List<ScanHistory>>() ?? new List<ScanHistory>();
-            foreach (var info in infos.Where(p => File.Exists(p.SaveFilePath)))
-            {
-                ScanHistoryHepler.UpdatePartitionInfo(info);
-            }
         }
 
         private static bool IsPrimaryMbr(DiskPartition partition)

@@ -1604,7 +1604,7 @@ namespace AnyDataRecovery.ViewModels
                         if (result == System.Windows.Forms.DialogResult.OK && File.Exists(CommonOpenFileDialog.FileName))
                         {
                             //导入文件
-                            UpdateHistoryData(CommonOpenFileDialog.FileName);
+                            ScanHistoryHepler.UpdateHistoryData(CommonOpenFileDialog.FileName);
                             //历史
                             ScanHistorys = DiskManager.Instance.GetScanHistory();
                         }
