@@ -1321,16 +1321,15 @@ namespace AnyDataRecovery.ViewModels
                 // have changed after construction.
                 IsRegsitered = RegisterHelper.IsRegsitered();
                 // The await holds back hotkey setup until CheckNetAndPurchase returns. On the
-                // dialog paths that is after the modal PurchasingPage closes, because ShowDialog
-                // blocks until then. So InitHotkeyDictionary and DownloadHotKeys always run after
-                // the purchase page has loaded.
+                // dialog paths that is after the modal purchase dialog closes, because ShowDialog
+                // blocks until then. So the hotkeys are always set up after the purchase page has
+                // loaded.
                 await CheckNetAndPurchase(!RegisterHelper.IsRegsitered());
                 Hotkeys.Clear();
                 /*
-                1.执行顺序：InitHotkeyDictionary=>AddCustomizedHotkeys
-                2.基于步骤1的执行顺序，InitHotkeyDictionary会将数据初始化为默认值
+                1.执行顺序：Hotkeys.Clear=>AddPurchaseHotkeys
+                2.基于步骤1的执行顺序，Hotkeys.Clear会将数据初始化为默认值
                 3.一定要将要添加的所有热键先添加到字典。
-                下面的代码在执行完HotkeyParser.InitHotkeyDictionary()后，再执行DownloadHotKeys方法。
                 4.这个方法是需要在购买页面加载完成,再执行。
                 5.因为购买页面加载时的最后一步检查是否全部修改。
                 6.注意：这个方法执行时间要早于没有注册时弹出购买的第一个窗口。
@@ -1428,8 +1427,8 @@ namespace AnyDataRecovery.ViewModels
         {
             bool isWindowCanClosed = !DiskManager.Instance.IsScaning;
             bool isTaskOrBackGrounded = AnythingNeedToHandle();
-            // The window closes without a prompt only when no work is pending and the remote
-            // device manager allows it. Either one failing leads to the closing request.
+            // The window closes without a prompt only when no work is pending and no scan
+            // runs. Either one failing leads to the closing request.
             if (!isTaskOrBackGrounded && isWindowCanClosed)
             {
                 //If all tasks have been completed & Free window has been shut down, the window can be closed.
@@ -1459,8 +1458,8 @@ namespace AnyDataRecovery.ViewModels
             //(User selection)clear settings and close window.
             if (isWindowCanClosed)
             {
-                // IsCloseApp is set only when the remote device manager allows closing. Otherwise
-                // the navigation below receives the close with it unset.
+                // IsCloseApp is set only when no scan holds the window. Otherwise the work below
+                // is stopped with it unset.
                 IsCloseApp = true;
             }
             WindowClosingSupportData? data = GetWindowClosingSupportData();
@@ -1511,7 +1510,7 @@ namespace AnyDataRecovery.ViewModels
         private void ImplBuy(object param)
         {
             /* 热键相关的代码要求在购买窗口加载前就已经保存好 Ctrl+Shift+W 的热键指令*/
-            // The purchase dialog asks the server for the goods itself; offline it says so.
+            // The purchase dialog asks the server for the goods itself.
             RalvoTraPurchaseBaseHelper.ShowPurchaseDialog();
         }
 
@@ -2211,8 +2210,8 @@ namespace AnyDataRecovery.ViewModels
                         {
                             case DiskScanType.FAST_SCAN:
                                 ScanHistory = scanHistory;
-                                // Partition history reloads in lost mode with the HistoryScan tip,
-                                // and Repair history reloads in repair mode with the QuickScan
+                                // Fast-scan history reloads in lost mode with the HistoryScan tip,
+                                // and deep-scan history reloads in repair mode with the QuickScan
                                 // tip. Both end in PartitionExecuteScan.
                                 RefreshDisplayOptional(ScanMode.ModeLost, TipsType.HistoryScan, scanHistory, PartitionExecuteScan);
                                 break;
@@ -2242,7 +2241,7 @@ namespace AnyDataRecovery.ViewModels
         async private void PartitionExecuteScan()
         {
             // This method is async void, so callers cannot await it or observe its exceptions. A
-            // missing history folder resets the load state and returns.
+            // missing history archive resets the load state and returns.
             if (!File.Exists(ScanHistory.SaveFilePath))
             {
                 ScanHistory = null;
@@ -2302,7 +2301,7 @@ namespace AnyDataRecovery.ViewModels
                     }, () =>
                     {
                         // On failure, the load state is rolled back to the same values as the
-                        // missing-folder case, and FileResultsRefresh is also cleared.
+                        // missing-archive case, and FileResultsRefresh is also cleared.
                         ScanHistory = null;
                         CallBackPtr = false;
                         EnableSubstance = false;
@@ -2717,7 +2716,7 @@ namespace AnyDataRecovery.ViewModels
             }
 
             bool result = false;
-            // continueOnCapturedContext keeps QueryPurchasingInfo on the calling context.
+            // continueOnCapturedContext keeps the purchase dialog on the calling context.
             await Task.Factory.StartNew(() => result = IsNetConnect()).ConfigureAwait(continueOnCapturedContext: true);
             if (result)
             {
@@ -2748,7 +2747,7 @@ namespace AnyDataRecovery.ViewModels
         {
             var returnValue = false;
 
-            // A remote scan counts as pending regardless of the page.
+            // A running scan counts as pending regardless of the page.
             if (DiskManager.Instance.IsScaning)
             {
                 returnValue = true;
@@ -2797,9 +2796,8 @@ namespace AnyDataRecovery.ViewModels
         /// <returns></returns>
         private WindowClosingSupportData? GetWindowClosingSupportData()
         {
-            // This returns null whenever the remote device manager allows closing, even with a
-            // scan pending. ImplWindowClosing then hands null data to the navigation after the
-            // user picks close.
+            // This returns null whenever no scan runs, even with other work pending.
+            // ImplWindowClosing then stops nothing after the user picks close.
             if (!DiskManager.Instance.IsScaning)
             {
                 return null;
