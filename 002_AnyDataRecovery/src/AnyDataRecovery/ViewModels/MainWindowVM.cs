@@ -1224,8 +1224,7 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void SubscribeEvents()
         {
-            // Disk and partition scan statuses both drive OnScanStatusChanged, and the last status
-            // raised wins.
+            // CurrentPage follows the navigator, and a history load's progress is HotProgress.
             Navigate.Navigated += OnNavigated;
             ScanHistoryHepler.ReadProgress += progress => HotProgress = progress;
             CommonUrlAction.RegisterStateChangedAction += OnRegisterResult;
@@ -1234,7 +1233,7 @@ namespace AnyDataRecovery.ViewModels
 
         #region PurchasingControl
         /// <summary>
-        /// Any exception from EnterManualLanuchSelfBuy is swallowed. On .NET Framework,
+        /// Any exception from the purchase dialog is swallowed. On .NET Framework,
         /// HandleProcessCorruptedStateExceptions also lets this catch take corrupted-state
         /// exceptions such as access violations.
         /// </summary>
