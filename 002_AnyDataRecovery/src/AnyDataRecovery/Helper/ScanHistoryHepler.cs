@@ -42,7 +42,7 @@ public class ScanHistoryHepler
     /// </summary>
     static string HistoryFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AnyDataRecovery", "ScanHistory");
 
-    static string IndexPath => Path.Combine(HistoryFolder, "ScanHistory.json");
+    internal static string IndexPath => Path.Combine(HistoryFolder, "ScanHistory.json");
 
     static List<ResultModel> LoadIndex()
     {
@@ -105,6 +105,17 @@ public class ScanHistoryHepler
             infos.Add(info);
             SaveIndex(infos);
         }
+    }
+
+    /// <summary>
+    /// Adds the scans of an exported history table (an index like this one) to this one; entries whose archive is gone
+    /// are left out.
+    /// </summary>
+    public static void UpdateHistoryData(string file)
+    {
+        var infos = File.ReadAllText(file).DerializeJson<List<ResultModel>>() ?? new List<ResultModel>();
+        foreach (var info in infos.Where(p => File.Exists(p.SaveFilePath)))
+            UpdatePartitionInfo(info);
     }
 
     /// <summary>
