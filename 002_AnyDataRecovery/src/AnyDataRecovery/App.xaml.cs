@@ -1,4 +1,6 @@
 using System.Windows;
+using AnyDataRecovery.Helper;
+using CYSAREX.Language;
 
 namespace AnyDataRecovery
 {
@@ -7,5 +9,12 @@ namespace AnyDataRecovery
     /// </summary>
     public partial class App : Application
     {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            // The language files ship in Languages\ beside the exe; the installer's app id finds the language it chose.
+            LanguageService.Instance.Init(AppConfigHelper.Instance.GetAppSettingValue("AppId", string.Empty));
+            InitHost();
+        }
     }
 }

@@ -1,14 +1,18 @@
+using System.Windows;
 using TS.MvvmLight;
+using TS.MvvmLight.Views;
+using AnyDataRecovery.Models;
 using AnyDataRecovery.ViewModels;
 
 namespace AnyDataRecovery
 {
     /// <summary>
-    /// Exposes one page model property per screen. Every accessor here returns null, so a binding
-    /// to any of these properties gets no data context.
+    /// Exposes one page model property per screen; each getter creates its model once and hands out the same one after.
     /// </summary>
     public class ViewModelLocator : BindBase
     {
+        private static MainWindowVM _main;
+        private static ScanFileTypeVM _checkFileCategories;
         private HomePageVM _home;
         private ScanPageVM _scan;
         private ScanSearchPageVM _scanSearch;
@@ -41,14 +45,40 @@ namespace AnyDataRecovery
         {
         }
 
+        /// <summary>
+        /// The program's one navigator.
+        /// </summary>
+        public NavigationService<PageToken> NavigationService => VMBase.Navigator;
+
+        /// <summary>
+        /// The main window, whose messenger the main window's model and the file-type choice listen on.
+        /// </summary>
+        public MainWindow MainWindowStatic => Application.Current.MainWindow as MainWindow;
+
+        public MainWindowVM MainStatic
+        {
+            get { return _main; }
+            set { _main = value; }
+        }
+
+        public ScanFileTypeVM CheckFileCategoriesStatic
+        {
+            get { return _checkFileCategories; }
+            set { _checkFileCategories = value; }
+        }
+
+        /// <summary>
+        /// 扫描文件类型选择
+        /// </summary>
+        public ScanFileTypeVM CheckFileCategory => _checkFileCategories ?? (_checkFileCategories = new ScanFileTypeVM());
+
         #region 主窗口
         /// <summary>
         /// 主窗口
         /// </summary>
         public MainWindowVM Main {
             get {
-                // Always null, so callers must handle a missing main window model.
-                return null;
+                return _main ?? (_main = new MainWindowVM());
             }
         }
 
@@ -58,7 +88,7 @@ namespace AnyDataRecovery
         public PEBurnPageVM LastPEBurn
         {
             get {
-                return null;
+                return _peBurn;
             }
         }
 
@@ -71,7 +101,7 @@ namespace AnyDataRecovery
         /// </summary>
         public HomePageVM Home {
             get {
-                return null;
+                return _home ?? (_home = new HomePageVM());
             }
         }
 
@@ -80,61 +110,92 @@ namespace AnyDataRecovery
         /// </summary>
         public ScanPageVM Scan {
             get {
-                return null;
+                return _scan ?? (_scan = new ScanPageVM());
             }
         }
 
         public ScanSearchPageVM ScanSearch {
             get {
-                return null;
+                return _scanSearch ?? (_scanSearch = new ScanSearchPageVM());
             }
         }
 
         public PhotoRepairPageVM PhotoRepair {
             get {
-                return null;
+                return _photoRepair ?? (_photoRepair = new PhotoRepairPageVM());
             }
         }
 
         public VideoRepairPageVM VideoRepair
         {
             get {
-                return null;
+                return _videoRepair ?? (_videoRepair = new VideoRepairPageVM());
             }
         }
 
         public PEBurnPageVM PEBurn {
             get {
-                return null;
+                return _peBurn ?? (_peBurn = new PEBurnPageVM());
             }
         }
 
         public PEGuidePageVM PEGuide {
             get {
-                return null;
+                return _peGuide ?? (_peGuide = new PEGuidePageVM());
             }
         }
 
         public NASConnectPageVM NASConnect {
             get {
-                return null;
+                return _nasConnect ?? (_nasConnect = new NASConnectPageVM());
             }
         }
 
         public NASScanPageVM NASScan {
             get {
-                return null;
+                return _nasScan ?? (_nasScan = new NASScanPageVM());
             }
         }
 
         public DiskSearchPageVM DiskSearch {
             get {
-                return null;
+                return _diskSearch ?? (_diskSearch = new DiskSearchPageVM());
             }
         }
         #endregion
 
+        /// <summary>
+        /// The page model the main window shows for <paramref name="page"/>; null for a page that has no screen.
+        /// </summary>
+        public object GetPage(PageToken page)
+        {
+            switch (page)
+            {
+                case PageToken.Home: return Home;
+                case PageToken.Scan: return Scan;
+                case PageToken.ScanSearch: return ScanSearch;
+                case PageToken.PhotoRepair: return PhotoRepair;
+                case PageToken.VideoRepair: return VideoRepair;
+                case PageToken.PEBurn: return PEBurn;
+                case PageToken.PEGuide: return PEGuide;
+                case PageToken.NASConnect: return NASConnect;
+                case PageToken.NASScan: return NASScan;
+                case PageToken.DiskSearch: return DiskSearch;
+                default: return null;
+            }
+        }
+
         public void Clear() {
+            _home = null;
+            _scan = null;
+            _scanSearch = null;
+            _photoRepair = null;
+            _videoRepair = null;
+            _peBurn = null;
+            _peGuide = null;
+            _nasConnect = null;
+            _nasScan = null;
+            _diskSearch = null;
         }
     }
 }
