@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Data;
 using AnyDataRecovery.Helper;
 using AnyDataRecovery.Models;
@@ -29,13 +30,26 @@ namespace AnyDataRecovery
     }
 
     /// <summary>
+    /// The main window's content: busy while a scan runs (the device hook reads its IsBusy before it checks the devices again).
+    /// </summary>
+    public class MainWindowContent : DockPanel
+    {
+        public bool IsBusy => DiskManager.Instance.IsScaning;
+    }
+
+    /// <summary>
     /// The page model of a PageToken, as the locator hands it out; a data template per page model picks its view.
     /// </summary>
     public class PageConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is PageToken page ? LocatorHelper.Locator.GetPage(page) : null;
+            if (value is PageToken page)
+            {
+                // The guide's preview is a second view of the guide page's model.
+                return page == PageToken.PEGuidePreview ? new Views.PEGuidePreview { DataContext = LocatorHelper.Locator.PEGuide } : LocatorHelper.Locator.GetPage(page);
+            }
+            return null;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
