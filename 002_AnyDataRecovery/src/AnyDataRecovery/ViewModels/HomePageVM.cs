@@ -30,7 +30,7 @@ namespace AnyDataRecovery.ViewModels
             ExecuteVideoRepair = new DelegateCommand(() => OnSwitchPage(PageToken.VideoRepair));
             ExecuteNASScan = new DelegateCommand(() => OnSwitchPage(PageToken.NASConnect));
             ExecutePEBurn = new DelegateCommand(() => OnSwitchPage(PageToken.PEBurn));
-            ExecuteScanHistory = new DelegateCommand(() => OnSwitchPage(PageToken.ScanHistory));
+            ExecuteScanHistory = new DelegateCommand(() => LocatorHelper.Locator.Main.ExecuteOpenHistory.Execute(null));
         }
 
         #region Commands

@@ -104,11 +104,20 @@ namespace AnyDataRecovery.ViewModels
             IsSwitchingPage = false;
             _CurrentPage = page;
             OnPropertyChanged(nameof(CurrentPage));
+            // The home page, where the disks to scan are searched, shows the Search tip, under which the history opens.
+            if (page == PageToken.Home && TipsType == TipsType.None)
+            {
+                TipsType = TipsType.Search;
+            }
+            else if (page != PageToken.Home && TipsType == TipsType.Search)
+            {
+                TipsType = TipsType.None;
+            }
         }
 
-        private void NavigateAction(PageToken page)
+        private void NavigateAction(PageToken page, object parameter = null)
         {
-            Navigate.NavigateTo(page);
+            Navigate.NavigateTo(page, parameter);
         }
         #endregion
 
@@ -244,14 +253,21 @@ namespace AnyDataRecovery.ViewModels
         }
 
         /// <summary>
-        /// Reloads a saved scan: its results go to the parser, its progress to HotProgress, then afterAction runs.
+        /// The result tree of the last reloaded scan, which the scan page shows.
+        /// </summary>
+        private Tuple<DiskFolder, DiskFolder> _historyRoots;
+
+        /// <summary>
+        /// Reloads a saved scan under the loading dialog into a new result tree of its partition, then afterAction runs.
         /// </summary>
         private void RefreshDisplayOptional(ScanMode mode, TipsType tips, ScanHistory history, Action afterAction)
         {
             CurrentScanMode = mode;
             EnableSubstance = true;
             TipsType = tips;
-            Task.Run(() => ScanHistoryHepler.Read(history.SaveFilePath, history.IsBaseFilter, null, afterAction));
+            DiskManager.Instance.SetScanPartition(new List<DiskPartition> { history.Partition });
+            _historyRoots = Dialogs.LoadDataDialog.LoadHistory(history.SaveFilePath, history.IsBaseFilter);
+            afterAction();
         }
 
         /// <summary>

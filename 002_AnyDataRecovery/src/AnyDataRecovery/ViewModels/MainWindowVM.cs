@@ -1229,6 +1229,7 @@ namespace AnyDataRecovery.ViewModels
         {
             // CurrentPage follows the navigator, and a history load's progress is HotProgress.
             Navigate.Navigated += OnNavigated;
+            OnNavigated(Navigate.CurrentPage);
             ScanHistoryHepler.ReadProgress += progress => HotProgress = progress;
             CommonUrlAction.RegisterStateChangedAction += OnRegisterResult;
             CommonUrlAction.BuyProductAction += buyType => OnIsSupportPurchasing();
@@ -2299,7 +2300,7 @@ namespace AnyDataRecovery.ViewModels
                         };
                         animationRecover.Start();
 
-                        Application.Current.Dispatcher.Invoke(() => NavigateAction(PageToken.PartitionScan));
+                        Application.Current.Dispatcher.Invoke(() => NavigateAction(PageToken.PartitionScan, _historyRoots));
                     }, () =>
                     {
                         // On failure, the load state is rolled back to the same values as the
