@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using AnyDataRecovery.Manager;
 using AnyDataRecovery.Models;
 using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
@@ -160,9 +161,9 @@ namespace AnyDataRecovery.Converters
         /// </summary>
         private static BitmapSource GetImageFromIcon(string extension, int size)
         {
-            var info = new SHFILEINFO();
-            // SHGFI_ICON | SHGFI_LARGEICON | SHGFI_USEFILEATTRIBUTES: the file need not exist.
-            if (SHGetFileInfo("file." + extension, 0x80, ref info, (uint)Marshal.SizeOf(info), 0x100 | 0x0 | 0x10) == IntPtr.Zero || info.hIcon == IntPtr.Zero)
+            var info = new Shell32.Shfileinfo();
+            // The file need not exist: only its extension is asked for.
+            if (Shell32.SHGetFileInfo("file." + extension, 0x80, ref info, (uint)Marshal.SizeOf(info), Shell32.SHGFI_ICON | Shell32.SHGFI_LARGEICON | Shell32.SHGFI_USEFILEATTRIBUTES) == IntPtr.Zero || info.hIcon == IntPtr.Zero)
             {
                 return null;
             }
@@ -174,27 +175,9 @@ namespace AnyDataRecovery.Converters
             }
             finally
             {
-                DestroyIcon(info.hIcon);
+                User32.DestroyIcon(info.hIcon);
             }
         }
-
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-        private struct SHFILEINFO
-        {
-            public IntPtr hIcon;
-            public int iIcon;
-            public uint dwAttributes;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
-            public string szDisplayName;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)]
-            public string szTypeName;
-        }
-
-        [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
-        private static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags);
-
-        [DllImport("user32.dll")]
-        private static extern bool DestroyIcon(IntPtr hIcon);
 
 
         public object ConvertBack (object value, Type targetType, object parameter,

@@ -1,17 +1,10 @@
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using AnyDataRecovery.Helper;
 
 namespace AnyDataRecovery.Manager
 {
-    public enum SysImageListSize
-    {
-        largeIcons = 0,
-        smallIcons = 1,
-        extraLargeIcons = 2,
-        jumbo = 4
-    }
-
     /// <summary>
     /// The shell's system image list of one size: the index of a file's icon (by its name or extension) and the icon at an
     /// index.
