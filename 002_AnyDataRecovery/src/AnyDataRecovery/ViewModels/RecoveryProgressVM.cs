@@ -121,6 +121,8 @@ namespace AnyDataRecovery.ViewModels
         {
             if (IsCompleted == false)
             {
+                // A run closed before its end reports nothing afterwards.
+                DetachParser();
                 DataParser.StopRecovery();
             }
             this.BroadcastClose();
@@ -142,8 +144,8 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         void StopExecute()
         {
+            DetachParser();
             DataParser.StopRecovery();
-            IsCompleted = true;
 
             if (Progress < 10)
             {
@@ -183,9 +185,7 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         void DataRecoverDispose()
         {
-            DataParser.RecoveryCompleted -= RecoveryCompleted;
-            DataParser.DataRecoveryProgressEvent -= DataCoverProgressChanged;
-            IsCompleted = true;
+            DetachParser();
 
             DataParser.SoftEnd();
 
@@ -204,6 +204,17 @@ namespace AnyDataRecovery.ViewModels
             if (CompletedAction != null)
                 CompletedAction(1);
             CloseExecute();
+        }
+
+        /// <summary>
+        /// The run's handlers leave the parser's static events and the run counts as completed, so events that arrive
+        /// afterwards (also those of this run's worker while a later run starts) reach no window.
+        /// </summary>
+        void DetachParser()
+        {
+            DataParser.RecoveryCompleted -= RecoveryCompleted;
+            DataParser.DataRecoveryProgressEvent -= DataCoverProgressChanged;
+            IsCompleted = true;
         }
 
         void DataCoverProgressChanged(object sender, RecoveryProgressMessageEventArgs e)
