@@ -48,7 +48,29 @@ namespace AnyDataRecovery.Helper
                 list.Insert(0, selected);
             if (list.Count == 0)
                 return;
+            ClearPreviewFiles();
             new ScanPreviewWindow(new ScanPreviewVM(list, selected)).ShowDialog();
+            ClearPreviewFiles();
+        }
+
+        /// <summary>
+        /// The temporary copies live only while the preview window shows them: a copy still open in a player stays
+        /// until the next clear.
+        /// </summary>
+        public static void ClearPreviewFiles()
+        {
+            if (!Directory.Exists(PreviewFolder))
+                return;
+            foreach (string folder in Directory.GetDirectories(PreviewFolder))
+            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                {
+                }
+            }
         }
 
         /// <summary>

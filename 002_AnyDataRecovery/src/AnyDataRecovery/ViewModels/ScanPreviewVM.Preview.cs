@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Threading;
 using AnyDataRecovery.Dialogs;
 using AnyDataRecovery.Helper;
@@ -55,7 +57,17 @@ namespace AnyDataRecovery.ViewModels
                     NotifyPropertyChanged(nameof(PreviewFile));
                     if (format == PreviewFormat.None)
                         continue;
-                    string path = PreviewHelper.RecoverToTempFile(file);
+                    // The copy of the file shown before goes, unless a player still holds it.
+                    PreviewHelper.ClearPreviewFiles();
+                    string path;
+                    try
+                    {
+                        path = PreviewHelper.RecoverToTempFile(file);
+                    }
+                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                    {
+                        path = null;
+                    }
                     if (file != _previewingFile || _isClosed)
                         continue;
                     PreviewFile = new PreviewDiskFile
