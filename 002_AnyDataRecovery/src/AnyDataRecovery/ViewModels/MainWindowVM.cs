@@ -2182,8 +2182,8 @@ namespace AnyDataRecovery.ViewModels
         private void ImplLastResultScan(object param)
         {
             // Requests are ignored while EnableSubstance is set. PartitionExecuteScan clears it on
-            // each of its exits.
-            if (EnableSubstance)
+            // each of its exits. A running scan, whose partition and tree a reload would take, refuses it too.
+            if (EnableSubstance || DiskManager.Instance.IsScaning)
             {
                 return;
             }
@@ -2300,7 +2300,16 @@ namespace AnyDataRecovery.ViewModels
                         };
                         animationRecover.Start();
 
-                        Application.Current.Dispatcher.Invoke(() => NavigateAction(PageToken.PartitionScan, _historyRoots));
+                        Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            // A scan page already shown loads no more: it takes the new tree from the navigator here.
+                            bool isShown = CurrentPage == PageToken.PartitionScan;
+                            NavigateAction(PageToken.PartitionScan, _historyRoots);
+                            if (isShown)
+                            {
+                                LocatorHelper.Locator.Scan.ExecutePageLoaded.Execute(null);
+                            }
+                        });
                     }, () =>
                     {
                         // On failure, the load state is rolled back to the same values as the
