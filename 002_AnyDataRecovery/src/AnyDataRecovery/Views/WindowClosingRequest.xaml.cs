@@ -16,11 +16,15 @@ namespace AnyDataRecovery.Views
         }
 
         /// <summary>
-        /// Shows the dialog and answers the user's choice and the state of the "no more tips" box.
+        /// Shows the dialog and answers the user's choice and the state of the "no more tips" box; once "no more tips" was
+        /// kept (with minimize, the only choice it is kept with), it answers minimize without showing.
         /// </summary>
         public void Request(bool isWindowCanClosed, bool isTaskOrBackGrounded, out bool isMinimize, out bool noMoreTips)
         {
-            ShowDialog();
+            if (!Helper.Config.NotShowClosingPrompt)
+            {
+                ShowDialog();
+            }
             isMinimize = this.isMinimize;
             noMoreTips = NoMoreTips.IsChecked == true;
         }
