@@ -2770,8 +2770,9 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // This condition must stay identical to the DiskScan branch of
                     // GetWindowClosingSupportData. ImplWindowClosing asks this method whether to
-                    // prompt, then asks that one for the data to act on.
-                    if (!IsDeviceDisconnected && ScanStatusType != ScanStatus.None && ScanStatusType != ScanStatus.NotFound)
+                    // prompt, then asks that one for the data to act on. The disk page is also the home page, so a
+                    // scan's last status left there is no work: only a disk being scanned or a history load is.
+                    if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) || CallBackPtr)
                     {
                         returnValue = true;
                     }
@@ -2820,7 +2821,7 @@ namespace AnyDataRecovery.ViewModels
             }
             if (CurrentPage == PageToken.DiskScan)
             {
-                if (!IsDeviceDisconnected && ScanStatusType != ScanStatus.None && ScanStatusType != ScanStatus.NotFound)
+                if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) || CallBackPtr)
                 {
                     return WindowClosingSupportData.DriveClosing;
                 }
