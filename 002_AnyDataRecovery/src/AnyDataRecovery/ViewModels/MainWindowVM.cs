@@ -1212,7 +1212,7 @@ namespace AnyDataRecovery.ViewModels
             EnableHistory = DiskManager.Instance.IsSupportHistory();
             //初始化语言库
             LanguageItems = LanguageService.Instance.Languages
-                .Select(item => new LanguageItem(item))
+                .Select(item => new LanguageItem(item) { IsSelected = item == LanguageService.Instance.CurrentLanguage })
                 .ToList();
             IsRegsitered = RegisterHelper.IsRegsitered();
             IsFreeShared = IsFreeDynamic;
@@ -1502,7 +1502,8 @@ namespace AnyDataRecovery.ViewModels
             foreach (var item in LanguageItems)
             {
                 // Items are updated after the change message is sent, so their guide images follow
-                // the new language.
+                // the new language; the one now in use is checked.
+                item.IsSelected = item.Info == LanguageService.Instance.CurrentLanguage;
                 item.Update();
             }
         }
