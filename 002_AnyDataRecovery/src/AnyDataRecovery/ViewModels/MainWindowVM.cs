@@ -1212,7 +1212,7 @@ namespace AnyDataRecovery.ViewModels
             EnableHistory = DiskManager.Instance.IsSupportHistory();
             //初始化语言库
             LanguageItems = LanguageService.Instance.Languages
-                .Select(item => new LanguageItem(item))
+                .Select(item => new LanguageItem(item) { IsSelected = item == LanguageService.Instance.CurrentLanguage })
                 .ToList();
             IsRegsitered = RegisterHelper.IsRegsitered();
             IsFreeShared = IsFreeDynamic;
@@ -1502,7 +1502,8 @@ namespace AnyDataRecovery.ViewModels
             foreach (var item in LanguageItems)
             {
                 // Items are updated after the change message is sent, so their guide images follow
-                // the new language.
+                // the new language; the one now in use is checked.
+                item.IsSelected = item.Info == LanguageService.Instance.CurrentLanguage;
                 item.Update();
             }
         }
@@ -2182,8 +2183,8 @@ namespace AnyDataRecovery.ViewModels
         private void ImplLastResultScan(object param)
         {
             // Requests are ignored while EnableSubstance is set. PartitionExecuteScan clears it on
-            // each of its exits.
-            if (EnableSubstance)
+            // each of its exits. A running scan, whose partition and tree a reload would take, refuses it too.
+            if (EnableSubstance || DiskManager.Instance.IsScaning)
             {
                 return;
             }
@@ -2300,7 +2301,16 @@ namespace AnyDataRecovery.ViewModels
                         };
                         animationRecover.Start();
 
-                        Application.Current.Dispatcher.Invoke(() => NavigateAction(PageToken.PartitionScan, _historyRoots));
+                        Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            // A scan page already shown loads no more: it takes the new tree from the navigator here.
+                            bool isShown = CurrentPage == PageToken.PartitionScan;
+                            NavigateAction(PageToken.PartitionScan, _historyRoots);
+                            if (isShown)
+                            {
+                                LocatorHelper.Locator.Scan.ExecutePageLoaded.Execute(null);
+                            }
+                        });
                     }, () =>
                     {
                         // On failure, the load state is rolled back to the same values as the
@@ -2761,8 +2771,9 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // This condition must stay identical to the DiskScan branch of
                     // GetWindowClosingSupportData. ImplWindowClosing asks this method whether to
-                    // prompt, then asks that one for the data to act on.
-                    if (!IsDeviceDisconnected && ScanStatusType != ScanStatus.None && ScanStatusType != ScanStatus.NotFound)
+                    // prompt, then asks that one for the data to act on. The disk page is also the home page, so a
+                    // scan's last status left there is no work: only a disk being scanned or a history load is.
+                    if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) || CallBackPtr)
                     {
                         returnValue = true;
                     }
@@ -2811,7 +2822,7 @@ namespace AnyDataRecovery.ViewModels
             }
             if (CurrentPage == PageToken.DiskScan)
             {
-                if (!IsDeviceDisconnected && ScanStatusType != ScanStatus.None && ScanStatusType != ScanStatus.NotFound)
+                if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) || CallBackPtr)
                 {
                     return WindowClosingSupportData.DriveClosing;
                 }
