@@ -22,6 +22,7 @@ namespace AnyDataRecovery.Helper
 
         private byte[] devicesBuffer;
         private readonly AutoResetEvent devicesReceived = new AutoResetEvent(false);
+        private readonly object devicesLock = new object();
 
         protected override bool InitPipe()
         {
@@ -46,13 +47,17 @@ namespace AnyDataRecovery.Helper
 
         /// <summary>
         /// This machine's disks and volumes as the engine lists them (a DiskWrapper buffer), or null.
+        /// One asks at a time, so each caller waits for its own answer.
         /// </summary>
         public byte[] GetDeviceInfo()
         {
-            devicesReceived.Reset();
-            if (SendCommand(Command.GetDeviceInfo, 0) != CommandResult.Ok)
-                return null;
-            return devicesReceived.WaitOne(TimeOut) ? devicesBuffer : null;
+            lock (devicesLock)
+            {
+                devicesReceived.Reset();
+                if (SendCommand(Command.GetDeviceInfo, 0) != CommandResult.Ok)
+                    return null;
+                return devicesReceived.WaitOne(TimeOut) ? devicesBuffer : null;
+            }
         }
 
         public bool Start(ScanParam param)
