@@ -1,4 +1,5 @@
 using DataRecoveryParser.Helper;
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -148,11 +149,19 @@ namespace DataRecoveryParser.Models
 			{
 			}
 		}
-		public void AddChild(DiskFolder folder)
+		/// <summary>
+		/// Adds the folder unless it is there already, under the collection's lock, so the scan's
+		/// reader and the view can add at once; index gives its place (null: at the end).
+		/// </summary>
+		public void AddChild(DiskFolder folder, Func<IList<DiskFolder>, int> index = null)
 		{
 			try
 			{
-				Children?.Add(folder);
+				lock (_childLock)
+				{
+					if (Children != null && !Children.Contains(folder))
+						Children.Insert(index?.Invoke(Children) ?? Children.Count, folder);
+				}
 			}
 			catch
 			{
@@ -160,23 +169,17 @@ namespace DataRecoveryParser.Models
 		}
 		public void AddChild(IEnumerable<DiskFolder> folders)
 		{
-			try
+			foreach (var v in folders)
 			{
-				if (Children == null) return;
-				foreach (var v in folders)
-				{
-					Children.Add(v);
-				}
-			}
-			catch
-			{
+				AddChild(v);
 			}
 		}
 		public void MoveChild(int oldIndex, int newIndex)
 		{
 			try
 			{
-				Children?.Move(oldIndex, newIndex);
+				lock (_childLock)
+					Children?.Move(oldIndex, newIndex);
 			}
 			catch
 			{
@@ -187,7 +190,8 @@ namespace DataRecoveryParser.Models
 		{
 			try
 			{
-				Children?.Remove(folder);
+				lock (_childLock)
+					Children?.Remove(folder);
 			}
 			catch
 			{
@@ -197,7 +201,8 @@ namespace DataRecoveryParser.Models
 		{
 			try
 			{
-				Children?.Clear();
+				lock (_childLock)
+					Children?.Clear();
 			}
 			catch
 			{

@@ -683,9 +683,8 @@ namespace AnyDataRecovery.Helper
         {
             parent.ChildFolderDic[folder.Id] = folder;
             parent.IsHasChildItems = true;
-            // The view's list exists once the view has called CreateChilds.
-            if (parent.Children != null)
-                parent.Children.Insert(SortHelper.GetSortInsertIndex(parent.Children, folder), folder);
+            // The view's list exists once the view has called CreateChilds; it is changed under its lock.
+            parent.AddChild(folder, children => SortHelper.GetSortInsertIndex(children, folder));
         }
 
         /// <summary>

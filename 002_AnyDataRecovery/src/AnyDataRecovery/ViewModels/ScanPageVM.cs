@@ -161,11 +161,10 @@ namespace AnyDataRecovery.ViewModels
             if (!(obj is DiskFolder folder))
                 return;
             folder.CreateChilds();
-            var shown = folder.Children.ToList();
             foreach (var child in folder.ChildFolderDic.Values.OrderBy(f => f.FileName, StringComparer.OrdinalIgnoreCase))
             {
-                if (!shown.Contains(child))
-                    folder.AddChild(child);
+                // Left out when the scan's reader has added it already.
+                folder.AddChild(child);
                 if (child.Children == null)
                 {
                     child.CreateChilds();

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using AnyDataRecovery.Tests.Recovery;
+using DataRecoveryParser.Models;
+using Xunit;
+
+namespace AnyDataRecovery.Tests.Scan
+{
+    /// <summary>
+    /// Faults of the scan screens' non-WPF parts: the result tree, the scan history.
+    /// </summary>
+    public class ScanScreenFaultTests
+    {
+        [Fact]
+        public void ResultTree_FoldersAddedByTheScanWhileTheTreeOpensTheRoot_AreListedOnceEach()
+        {
+            var folder = ScannedFolder.NewFolder();
+            for (int i = 0; i < 300; i++)
+            {
+                Directory.CreateDirectory(Path.Combine(folder, "d" + i));
+                File.WriteAllText(Path.Combine(folder, "d" + i, "f.txt"), "f");
+            }
+            var partition = new DiskPartition { Uuid = "test-" + Path.GetFileName(folder), DeviceId = folder, MountPoint = Path.GetDirectoryName(folder), ScanFolder = folder, Name = "T" };
+            try
+            {
+                DiskManager.Instance.SetScanPartition(new List<DiskPartition> { partition });
+                var root = DiskManager.Instance.CreateScanRootFolder(ScanHistoryHepler.Instance.Add).Item1;
+                // The list CreateChilds makes (its WPF registration doesn't load under Mono).
+                root.Children = new System.Collections.ObjectModel.ObservableCollection<DiskFolder>();
+                var done = new ManualResetEventSlim();
+                DiskManager.Instance.StartScan(c => done.Set(), null, ScanType.NoPartition);
+                // The scan page opens the root again and again while the scan's reader adds to it (ScanPageVM.OnFolderExpanded).
+                while (!done.Wait(0))
+                {
+                    List<DiskFolder> children;
+                    try { children = root.ChildFolderDic.Values.ToList(); }
+                    catch (System.SystemException) { continue; } // the dictionary's live values changed while copied
+                    children.ForEach(child => root.AddChild(child));
+                }
+                Assert.Equal(300, root.ChildFolderDic.Count);
+                Assert.Equal(300, root.Children.Distinct().Count());
+                Assert.Equal(300, root.Children.Count);
+            }
+            finally
+            {
+                ScanHistoryHepler.DeleteScanHistory(partition);
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
