@@ -51,5 +51,32 @@ namespace AnyDataRecovery.Tests.Scan
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void ScanHistory_ListsAFolderScanWithAPartitionForTheFolder()
+        {
+            var folder = ScannedFolder.NewFolder();
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
+            // A folder scan as the home page makes it: the folder is its Uuid.
+            var partition = new DiskPartition { Uuid = folder, DeviceId = folder, Name = Path.GetFileName(folder), ScanFolder = folder, MountPoint = Path.GetPathRoot(folder), PartitionType = DiskPartitionType.Document };
+            try
+            {
+                Assert.True(DiskManager.Instance.UpdateDiskPartition());
+                DiskManager.Instance.SetScanPartition(new List<DiskPartition> { partition });
+                DiskManager.Instance.CreateScanRootFolder(ScanHistoryHepler.Instance.Add);
+                var done = new ManualResetEventSlim();
+                DiskManager.Instance.StartScan(c => done.Set(), null, ScanType.NoPartition);
+                Assert.True(done.Wait(60000));
+                var saved = DiskManager.Instance.GetScanHistory().Single(h => h.Uuid == folder);
+                Assert.Equal(folder, saved.Partition.ScanFolder);
+                Assert.Equal(DiskPartitionType.Document, saved.Partition.PartitionType);
+            }
+            finally
+            {
+                ScanHistoryHepler.DeleteScanHistory(partition);
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

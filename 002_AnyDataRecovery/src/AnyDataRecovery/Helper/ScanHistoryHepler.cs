@@ -93,7 +93,7 @@ public class ScanHistoryHepler
     [SecurityCritical, HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity]
     public static bool Exist(DiskPartition part, out ResultModel info)
     {
-        info = GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault();
+        info = GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault(p => p.Uuid == part.Uuid);
         return info != null;
     }
     public static void UpdatePartitionInfo(ResultModel info)
@@ -119,7 +119,8 @@ public class ScanHistoryHepler
     }
 
     /// <summary>
-    /// The saved scans of these partitions whose archive is still there, each joined to its partition.
+    /// The saved scans of these partitions whose archive is still there, each joined to its partition; a folder
+    /// scan (its Uuid is the folder) gets a partition for the folder, as the scan made it.
     /// </summary>
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static List<ResultModel> GetScanHistorys(List<DiskPartition> parts)
@@ -129,7 +130,7 @@ public class ScanHistoryHepler
             var result = new List<ResultModel>();
             foreach (var info in LoadIndex().Where(p => File.Exists(p.SaveFilePath)))
             {
-                info.Partition = parts?.FirstOrDefault(p => p.Uuid == info.Uuid);
+                info.Partition = parts?.FirstOrDefault(p => p.Uuid == info.Uuid) ?? (info.Uuid != null && info.Uuid == info.ScanFolderPath ? FolderPartition(info, parts) : null);
                 if (info.Partition != null)
                     result.Add(info);
             }
@@ -137,9 +138,31 @@ public class ScanHistoryHepler
         }
     }
 
+    /// <summary>
+    /// The partition that holds the folder, with the folder to read.
+    /// </summary>
+    static DiskPartition FolderPartition(ResultModel info, List<DiskPartition> parts)
+    {
+        var folder = info.ScanFolderPath;
+        var holder = parts?.Where(p => !string.IsNullOrEmpty(p.MountPoint) && folder.StartsWith(p.MountPoint, StringComparison.OrdinalIgnoreCase))
+            .OrderByDescending(p => p.MountPoint.Length).FirstOrDefault();
+        return new DiskPartition
+        {
+            Uuid = info.Uuid,
+            DeviceId = folder,
+            Name = info.VolumeName,
+            ScanFolder = folder,
+            PartitionType = info.ScanPartitionType,
+            MountPoint = holder?.MountPoint ?? Path.GetPathRoot(folder),
+            DiskIndex = holder?.DiskIndex ?? 0,
+            PartitionIndex = holder?.PartitionIndex ?? 0,
+            SystemType = info.SystemType ?? holder?.SystemType ?? default(FileSystemType)
+        };
+    }
+
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static ResultModel GetScanHistoryInfo(DiskPartition part, bool isFastScan)
-        => GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault(p => p.ScanType == (int)(isFastScan ? DiskScanType.FAST_SCAN : DiskScanType.DEEP_SCAN));
+        => GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault(p => p.Uuid == part.Uuid && p.ScanType == (int)(isFastScan ? DiskScanType.FAST_SCAN : DiskScanType.DEEP_SCAN));
 
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static void DeleteScanHistory(DiskPartition part)
