@@ -163,11 +163,11 @@ namespace AnyDataRecovery.ViewModels
         #endregion
 
         /// <summary>
-        /// A page opened with a tree root (the scan page's result) lists it.
+        /// A page opened with a tree root (the scan page's result) lists it as it is now.
         /// </summary>
         protected override void OnPageLoaded()
         {
-            if (Navigate.CurrentParameter is DiskFolder root && root != _root)
+            if (Navigate.CurrentParameter is DiskFolder root)
                 SetRoot(root);
         }
 
