@@ -209,13 +209,16 @@ namespace AnyDataRecovery.ViewModels
 		{
 			this._hasFilterCondition = false;
 			FilterHelper.ResetFilter(this);
-			// With no key there is nothing to redo, so only the filter is reset.
-			if (string.IsNullOrEmpty(this.SearchKey))
+			this.SearchKey = string.Empty;
+			// With no search result shown, only the filter and the text are reset.
+			if (this.CurrentFolderSearch == null)
 			{
 				return;
 			}
-			this.SearchKey = string.Empty;
-			this.OnSearch();
+			// The search result is dropped and the folder the search ran in is listed again.
+			this._backSearchDic.Clear();
+			this.ClearSearchResult();
+			this.LoadFolderData(null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
