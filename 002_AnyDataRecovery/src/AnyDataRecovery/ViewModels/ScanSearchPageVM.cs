@@ -190,16 +190,18 @@ namespace AnyDataRecovery.ViewModels
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnEnterSearch(KeyEventArgs e)
+		public override async void OnEnterSearch(KeyEventArgs e)
 		{
 			if (e.Key == Key.Return)
 			{
 				// The key comes straight from the TextBox so the search uses exactly what was
 				// typed.
 				this.SearchKey = ((TextBox)e.Source).Text;
-				this.OnSearch();
-				// IsFilter has already been read inside OnSearch, so this search keeps the filter
-				// flag and only later searches see it cleared.
+				if (this.CheckSearchWorking(this.SearchKey, true))
+				{
+					await this.SearchAsync(this.SearchKey, this.IsFilter());
+				}
+				// The search has read the filter choices, so only later searches see them cleared.
 				FilterHelper.ResetFilter(this);
 			}
 		}
@@ -237,7 +239,7 @@ namespace AnyDataRecovery.ViewModels
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private async void SearchAsync(string searchText, bool isHasFilter = false)
+		private async Task SearchAsync(string searchText, bool isHasFilter = false)
 		{
 			this._hasFilterCondition = isHasFilter;
 			// SearchData runs off the UI thread. The code after the await updates bound
