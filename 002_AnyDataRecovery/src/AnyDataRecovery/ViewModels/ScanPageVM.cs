@@ -18,6 +18,8 @@ namespace AnyDataRecovery.ViewModels
         private List<DiskPartition> _scanPartitions;
         private ScanSearchParam _scanSearch;
         private bool _isPaused;
+        private List<DiskPartition> _nextPartitions;
+        private readonly object _nextLock = new object();
 
         /// <summary>
         /// Whether the running scan is paused.
@@ -63,8 +65,15 @@ namespace AnyDataRecovery.ViewModels
         void StartScan(List<DiskPartition> partitions, bool isDeepScan)
         {
             var disk = DiskManager.Instance;
-            if (disk.IsScaning)
-                return;
+            lock (_nextLock)
+            {
+                // A scan asked to stop (back home) answers later; the new choice starts when it has ended.
+                if (disk.IsScaning)
+                {
+                    _nextPartitions = partitions;
+                    return;
+                }
+            }
             _scanPartitions = partitions;
             disk.IsDeepScan = isDeepScan;
             disk.SetScanPartition(partitions, _scanSearch);
@@ -95,6 +104,17 @@ namespace AnyDataRecovery.ViewModels
 
         void OnScanEnded(int code)
         {
+            List<DiskPartition> next;
+            lock (_nextLock)
+            {
+                next = _nextPartitions;
+                _nextPartitions = null;
+            }
+            if (next != null)
+            {
+                Application.Current?.Dispatcher.BeginInvoke(new Action(() => StartScan(next, false)));
+                return;
+            }
             ScanStatus = DiskManager.Instance.ScanStatus;
             if (ScanStatus == ScanStatus.Successful)
                 ScanProgress = 100;
