@@ -188,7 +188,16 @@ namespace AnyDataRecovery.ViewModels
         public virtual void OnClearSearch() { }
         public virtual void OnDataAllCheckChanged() { }
         public virtual void OnDataCheckChanged(object obj) { }
-        public virtual void OnDataDoubleClickChanged(object obj) { }
+        /// <summary>
+        /// A double-clicked folder of the list opens, a file is previewed; with nothing chosen nothing happens.
+        /// </summary>
+        public virtual void OnDataDoubleClickChanged(object obj)
+        {
+            if (!(obj is DiskBase item))
+                return;
+            DataDoubleClick(item);
+            LoadFolderData(item);
+        }
         public virtual void OnDataGridSelectionChanged(SelectionChangedEventArgs e) { }
         public virtual void OnEnterSearch(KeyEventArgs e) { }
         public virtual void OnFilter() { }

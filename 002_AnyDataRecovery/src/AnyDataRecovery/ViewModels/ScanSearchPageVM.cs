@@ -91,6 +91,11 @@ namespace AnyDataRecovery.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnDataDoubleClickChanged(object obj)
 		{
+			// With nothing chosen there is nothing to open (a null item would list the root).
+			if (obj == null)
+			{
+				return;
+			}
 			// Back-navigation entries from an earlier search are cleared before opening the item.
 			this._backSearchDic.Clear();
 			this.DataDoubleClick((DiskBase)obj);
