@@ -349,6 +349,8 @@ namespace AnyDataRecovery.ViewModels
                 };
             }
             var search = SearchTextMatcher.GetSearchParam(common.SearchFormat, common.SearchName, MinSize, MaxSize);
+            // No scan-type choice comes before this scan: every type, not the last scan's choice.
+            DiskManager.ScanFileTypes = null;
             NavigationTo(PageToken.Scan, Tuple.Create(new List<DiskPartition> { partition }, search));
         }
 

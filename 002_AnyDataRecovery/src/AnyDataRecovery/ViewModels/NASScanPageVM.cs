@@ -77,6 +77,8 @@ namespace AnyDataRecovery.ViewModels
 			if (volumes == null || volumes.Count == 0 || DiskManager.Instance.IsScaning)
 				return;
 			var share = Path.GetDirectoryName(volumes[0].ScanFolder.TrimEnd('\\', '/'));
+			// No scan-type choice comes before this scan: every type, not the last scan's choice.
+			DiskManager.ScanFileTypes = null;
 			DiskManager.Instance.SetScanPartition(new List<DiskPartition> { new DiskPartition { PartitionType = DiskPartitionType.NAS, Name = Path.GetFileName(share), ScanFolder = share } });
 			this.ScanRoots = DiskManager.Instance.CreateScanRootFolder(ScanHistoryHepler.Instance.Add);
 			ScanVolume(volumes, 0);
