@@ -31,6 +31,12 @@ namespace AnyDataRecovery.ViewModels
             ExecuteNASScan = new DelegateCommand(() => OnSwitchPage(PageToken.NASConnect));
             ExecutePEBurn = new DelegateCommand(() => OnSwitchPage(PageToken.PEBurn));
             ExecuteScanHistory = new DelegateCommand(() => LocatorHelper.Locator.Main.ExecuteOpenHistory.Execute(null));
+            // A drive that arrives or goes refreshes DiskManager's list (the main window's device hook); the page follows it.
+            DiskManager.Instance.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(DiskManager.AllPartitons))
+                    System.Windows.Application.Current?.Dispatcher.BeginInvoke(new Action(() => Partitions = DiskManager.Instance.AllPartitons?.ToList()));
+            };
         }
 
         #region Commands
