@@ -132,6 +132,8 @@ namespace AnyDataRecovery.Tests.NAS
                 volume.IsSelected = true;
             page.ExecuteNASVoumeChanged.Execute(null);
             Assert.Equal(2, page.NASSelectCount);
+            int ends = 0;
+            NASScanPageVM.ScanEnded = code => Interlocked.Increment(ref ends);
             try
             {
                 page.ExecuteStartScan.Execute(null);
@@ -142,6 +144,9 @@ namespace AnyDataRecovery.Tests.NAS
                 {
                 }
                 Assert.Equal(ScanStatus.Successful, DiskManager.Instance.ScanStatus);
+                // The scan page is told once, when the last volume's scan has ended.
+                Assert.True(SpinWait.SpinUntil(() => ends > 0, 10000));
+                Assert.Equal(1, ends);
                 Assert.Equal(2u, root.Count);
                 Assert.Equal("vol2", DiskManager.Instance.CurrentScanPartition.Name);
                 Assert.Equal(new[] { "vol1", "vol2" }, root.ChildFolderDic.Values.Select(f => f.FileName).OrderBy(n => n));
@@ -149,6 +154,7 @@ namespace AnyDataRecovery.Tests.NAS
             }
             finally
             {
+                NASScanPageVM.ScanEnded = null;
                 foreach (var partition in DiskManager.Instance.ScanPartitions)
                     ScanHistoryHepler.DeleteScanHistory(partition);
                 NamedPipeDiskScan.Instance.Dispose();

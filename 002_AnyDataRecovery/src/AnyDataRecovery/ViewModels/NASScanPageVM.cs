@@ -43,6 +43,11 @@ namespace AnyDataRecovery.ViewModels
 		/// </summary>
 		public Tuple<DiskFolder, DiskFolder> ScanRoots { get; private set; }
 
+		/// <summary>
+		/// Set by the scan page, which shows the tree: takes the end of the last volume's scan.
+		/// </summary>
+		public static Action<int> ScanEnded;
+
 		protected override void OnPageLoaded()
 		{
 			base.OnPageLoaded();
@@ -91,11 +96,13 @@ namespace AnyDataRecovery.ViewModels
 		private static void ScanVolume(List<DiskPartition> volumes, int index)
 		{
 			DiskManager.Instance.SetScanPartition(volumes.Skip(index).Concat(volumes.Take(index)).ToList());
-			DiskManager.Instance.StartScan(null, null, ScanType.NoPartition, () =>
+			DiskManager.Instance.StartScan(code =>
 			{
 				if (index + 1 < volumes.Count && DiskManager.Instance.ScanStatus == ScanStatus.Successful)
 					Task.Factory.StartNew(() => ScanVolume(volumes, index + 1));
-			});
+				else
+					ScanEnded?.Invoke(code);
+			}, null, ScanType.NoPartition);
 		}
 
 		private void OnBackHome()

@@ -34,6 +34,7 @@ namespace AnyDataRecovery.ViewModels
         {
             NamedPipeDiskScan.Instance.ScanProgressChanged += progress => ScanProgress = progress;
             NamedPipeDiskScan.Instance.ScanSmallMemoryInfoChanged += (count, size) => ScanItemSize = count;
+            NASScanPageVM.ScanEnded = OnScanEnded;
         }
 
         /// <summary>
