@@ -78,5 +78,25 @@ namespace AnyDataRecovery.Tests.Scan
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void DeviceList_AskedFromTwoThreadsAtOnce_AnswersEveryAsk()
+        {
+            AppConfigHelper.Instance.SetAppSettingValue("DataRecoveryParserPath", "DataRecoveryEngine.exe");
+            var engine = NamedPipeDiskScan.Instance;
+            Assert.NotNull(engine.GetDeviceInfo());
+            // As at start, when the window's load and the home page ask at once; a lost answer shows after the wait.
+            int wait = engine.TimeOut;
+            engine.TimeOut = 3000;
+            try
+            {
+                var asks = Enumerable.Range(0, 2).Select(_ => System.Threading.Tasks.Task.Factory.StartNew(() => Enumerable.Range(0, 200).All(i => engine.GetDeviceInfo() != null), System.Threading.Tasks.TaskCreationOptions.LongRunning)).ToArray();
+                Assert.All(asks, a => Assert.True(a.Result));
+            }
+            finally
+            {
+                engine.TimeOut = wait;
+            }
+        }
     }
 }
