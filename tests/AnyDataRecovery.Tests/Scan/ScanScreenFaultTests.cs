@@ -11,7 +11,7 @@ using Xunit;
 namespace AnyDataRecovery.Tests.Scan
 {
     /// <summary>
-    /// Faults of the scan screens' non-WPF parts: the result tree, the scan history.
+    /// Faults of the scan screens' non-WPF parts: the result tree, the scan history, the engine client.
     /// </summary>
     public class ScanScreenFaultTests
     {
