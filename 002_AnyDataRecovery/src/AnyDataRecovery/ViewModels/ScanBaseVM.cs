@@ -163,11 +163,11 @@ namespace AnyDataRecovery.ViewModels
         #endregion
 
         /// <summary>
-        /// A page opened with a tree root (the scan page's result) lists it.
+        /// A page opened with a tree root (the scan page's result) lists it as it is now.
         /// </summary>
         protected override void OnPageLoaded()
         {
-            if (Navigate.CurrentParameter is DiskFolder root && root != _root)
+            if (Navigate.CurrentParameter is DiskFolder root)
                 SetRoot(root);
         }
 
@@ -188,7 +188,16 @@ namespace AnyDataRecovery.ViewModels
         public virtual void OnClearSearch() { }
         public virtual void OnDataAllCheckChanged() { }
         public virtual void OnDataCheckChanged(object obj) { }
-        public virtual void OnDataDoubleClickChanged(object obj) { }
+        /// <summary>
+        /// A double-clicked folder of the list opens, a file is previewed; with nothing chosen nothing happens.
+        /// </summary>
+        public virtual void OnDataDoubleClickChanged(object obj)
+        {
+            if (!(obj is DiskBase item))
+                return;
+            DataDoubleClick(item);
+            LoadFolderData(item);
+        }
         public virtual void OnDataGridSelectionChanged(SelectionChangedEventArgs e) { }
         public virtual void OnEnterSearch(KeyEventArgs e) { }
         public virtual void OnFilter() { }

@@ -18,6 +18,8 @@ namespace AnyDataRecovery.ViewModels
         private List<DiskPartition> _scanPartitions;
         private ScanSearchParam _scanSearch;
         private bool _isPaused;
+        private List<DiskPartition> _nextPartitions;
+        private readonly object _nextLock = new object();
 
         /// <summary>
         /// Whether the running scan is paused.
@@ -32,6 +34,7 @@ namespace AnyDataRecovery.ViewModels
         {
             NamedPipeDiskScan.Instance.ScanProgressChanged += progress => ScanProgress = progress;
             NamedPipeDiskScan.Instance.ScanSmallMemoryInfoChanged += (count, size) => ScanItemSize = count;
+            NASScanPageVM.ScanEnded = OnScanEnded;
         }
 
         /// <summary>
@@ -63,8 +66,15 @@ namespace AnyDataRecovery.ViewModels
         void StartScan(List<DiskPartition> partitions, bool isDeepScan)
         {
             var disk = DiskManager.Instance;
-            if (disk.IsScaning)
-                return;
+            lock (_nextLock)
+            {
+                // A scan asked to stop (back home) answers later; the new choice starts when it has ended.
+                if (disk.IsScaning)
+                {
+                    _nextPartitions = partitions;
+                    return;
+                }
+            }
             _scanPartitions = partitions;
             disk.IsDeepScan = isDeepScan;
             disk.SetScanPartition(partitions, _scanSearch);
@@ -95,6 +105,17 @@ namespace AnyDataRecovery.ViewModels
 
         void OnScanEnded(int code)
         {
+            List<DiskPartition> next;
+            lock (_nextLock)
+            {
+                next = _nextPartitions;
+                _nextPartitions = null;
+            }
+            if (next != null)
+            {
+                Application.Current?.Dispatcher.BeginInvoke(new Action(() => StartScan(next, false)));
+                return;
+            }
             ScanStatus = DiskManager.Instance.ScanStatus;
             if (ScanStatus == ScanStatus.Successful)
                 ScanProgress = 100;
@@ -161,11 +182,10 @@ namespace AnyDataRecovery.ViewModels
             if (!(obj is DiskFolder folder))
                 return;
             folder.CreateChilds();
-            var shown = folder.Children.ToList();
             foreach (var child in folder.ChildFolderDic.Values.OrderBy(f => f.FileName, StringComparer.OrdinalIgnoreCase))
             {
-                if (!shown.Contains(child))
-                    folder.AddChild(child);
+                // Left out when the scan's reader has added it already.
+                folder.AddChild(child);
                 if (child.Children == null)
                 {
                     child.CreateChilds();

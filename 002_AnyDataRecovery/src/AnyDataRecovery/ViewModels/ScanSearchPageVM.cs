@@ -91,6 +91,11 @@ namespace AnyDataRecovery.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnDataDoubleClickChanged(object obj)
 		{
+			// With nothing chosen there is nothing to open (a null item would list the root).
+			if (obj == null)
+			{
+				return;
+			}
 			// Back-navigation entries from an earlier search are cleared before opening the item.
 			this._backSearchDic.Clear();
 			this.DataDoubleClick((DiskBase)obj);
@@ -190,16 +195,18 @@ namespace AnyDataRecovery.ViewModels
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnEnterSearch(KeyEventArgs e)
+		public override async void OnEnterSearch(KeyEventArgs e)
 		{
 			if (e.Key == Key.Return)
 			{
 				// The key comes straight from the TextBox so the search uses exactly what was
 				// typed.
 				this.SearchKey = ((TextBox)e.Source).Text;
-				this.OnSearch();
-				// IsFilter has already been read inside OnSearch, so this search keeps the filter
-				// flag and only later searches see it cleared.
+				if (this.CheckSearchWorking(this.SearchKey, true))
+				{
+					await this.SearchAsync(this.SearchKey, this.IsFilter());
+				}
+				// The search has read the filter choices, so only later searches see them cleared.
 				FilterHelper.ResetFilter(this);
 			}
 		}
@@ -209,13 +216,16 @@ namespace AnyDataRecovery.ViewModels
 		{
 			this._hasFilterCondition = false;
 			FilterHelper.ResetFilter(this);
-			// With no key there is nothing to redo, so only the filter is reset.
-			if (string.IsNullOrEmpty(this.SearchKey))
+			this.SearchKey = string.Empty;
+			// With no search result shown, only the filter and the text are reset.
+			if (this.CurrentFolderSearch == null)
 			{
 				return;
 			}
-			this.SearchKey = string.Empty;
-			this.OnSearch();
+			// The search result is dropped and the folder the search ran in is listed again.
+			this._backSearchDic.Clear();
+			this.ClearSearchResult();
+			this.LoadFolderData(null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -234,7 +244,7 @@ namespace AnyDataRecovery.ViewModels
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private async void SearchAsync(string searchText, bool isHasFilter = false)
+		private async Task SearchAsync(string searchText, bool isHasFilter = false)
 		{
 			this._hasFilterCondition = isHasFilter;
 			// SearchData runs off the UI thread. The code after the await updates bound
