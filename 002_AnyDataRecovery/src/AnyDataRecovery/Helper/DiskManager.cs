@@ -378,6 +378,27 @@ namespace AnyDataRecovery.Helper
         }
 
         /// <summary>
+        /// A folder scanned as a partition of its own: the one of the partitions that holds it, with the folder to read.
+        /// </summary>
+        public static DiskPartition GetFolderPartition(string folder, DiskPartitionType type, IEnumerable<DiskPartition> partitions)
+        {
+            var holder = partitions?.Where(p => !string.IsNullOrEmpty(p.MountPoint) && folder.StartsWith(p.MountPoint, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(p => p.MountPoint.Length).FirstOrDefault();
+            return new DiskPartition
+            {
+                Uuid = folder,
+                DeviceId = folder,
+                Name = System.IO.Path.GetFileName(folder.TrimEnd('\\', '/')),
+                ScanFolder = folder,
+                PartitionType = type,
+                MountPoint = holder?.MountPoint ?? System.IO.Path.GetPathRoot(folder),
+                DiskIndex = holder?.DiskIndex ?? 0,
+                PartitionIndex = holder?.PartitionIndex ?? 0,
+                SystemType = holder?.SystemType ?? default(FileSystemType)
+            };
+        }
+
+        /// <summary>
         /// 根据分区的根信息查找设备中对应的分区信息
         /// </summary>
         /// <param name="root"></param>

@@ -143,21 +143,10 @@ public class ScanHistoryHepler
     /// </summary>
     static DiskPartition FolderPartition(ResultModel info, List<DiskPartition> parts)
     {
-        var folder = info.ScanFolderPath;
-        var holder = parts?.Where(p => !string.IsNullOrEmpty(p.MountPoint) && folder.StartsWith(p.MountPoint, StringComparison.OrdinalIgnoreCase))
-            .OrderByDescending(p => p.MountPoint.Length).FirstOrDefault();
-        return new DiskPartition
-        {
-            Uuid = info.Uuid,
-            DeviceId = folder,
-            Name = info.VolumeName,
-            ScanFolder = folder,
-            PartitionType = info.ScanPartitionType,
-            MountPoint = holder?.MountPoint ?? Path.GetPathRoot(folder),
-            DiskIndex = holder?.DiskIndex ?? 0,
-            PartitionIndex = holder?.PartitionIndex ?? 0,
-            SystemType = info.SystemType ?? holder?.SystemType ?? default(FileSystemType)
-        };
+        var partition = DiskManager.GetFolderPartition(info.ScanFolderPath, info.ScanPartitionType, parts);
+        partition.Name = info.VolumeName;
+        partition.SystemType = info.SystemType ?? partition.SystemType;
+        return partition;
     }
 
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]

@@ -109,20 +109,7 @@ namespace AnyDataRecovery.ViewModels
                 return;
             if (DiskManager.Instance.AllPartitons == null)
                 DiskManager.Instance.UpdateDiskPartition();
-            var holder = DiskManager.Instance.AllPartitons?.Where(p => !string.IsNullOrEmpty(p.MountPoint) && folder.StartsWith(p.MountPoint, StringComparison.OrdinalIgnoreCase))
-                .OrderByDescending(p => p.MountPoint.Length).FirstOrDefault();
-            var partition = new DiskPartition
-            {
-                Uuid = folder,
-                DeviceId = folder,
-                Name = Path.GetFileName(folder.TrimEnd('\\', '/')),
-                ScanFolder = folder,
-                PartitionType = type,
-                MountPoint = holder?.MountPoint ?? Path.GetPathRoot(folder),
-                DiskIndex = holder?.DiskIndex ?? 0,
-                PartitionIndex = holder?.PartitionIndex ?? 0,
-                SystemType = holder?.SystemType ?? default(FileSystemType)
-            };
+            var partition = DiskManager.GetFolderPartition(folder, type, DiskManager.Instance.AllPartitons);
             ChooseScanTypes(new List<DiskPartition> { partition });
         }
 
