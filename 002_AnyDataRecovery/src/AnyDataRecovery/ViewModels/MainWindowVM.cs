@@ -1853,7 +1853,7 @@ namespace AnyDataRecovery.ViewModels
 
         private void ImplUltDataLink()
         {
-            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("RepairUltData"));
+            BrowserHelper.OpenHyperlink(BrowserHelper.GetLink("RepairToolLink"));
         }
 
         /// <summary>
