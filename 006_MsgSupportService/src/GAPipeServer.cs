@@ -73,12 +73,21 @@ namespace MsgSupportService
 
 		private void Accept(Action<GAPipeMsg> handle)
 		{
+			// The next instance is made before the connected one is handed on, so one always waits: a sender
+			// that connects while a reader closes its pipe is not lost.
+			NamedPipeServerStream next = this.NewInstance();
 			while (!this._exit.WaitOne(0))
 			{
-				NamedPipeServerStream pipe = new NamedPipeServerStream(this._pipeName, PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
-				pipe.WaitForConnection();
+				next.WaitForConnection();
+				NamedPipeServerStream pipe = next;
+				next = this.NewInstance();
 				new Thread(() => this.Read(pipe, handle)) { IsBackground = true }.Start();
 			}
+		}
+
+		private NamedPipeServerStream NewInstance()
+		{
+			return new NamedPipeServerStream(this._pipeName, PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
 		}
 
 		private void Read(NamedPipeServerStream pipe, Action<GAPipeMsg> handle)

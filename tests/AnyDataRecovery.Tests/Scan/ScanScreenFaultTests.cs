@@ -32,10 +32,12 @@ namespace AnyDataRecovery.Tests.Scan
                 // The list CreateChilds makes (its WPF registration doesn't load under Mono).
                 root.Children = new System.Collections.ObjectModel.ObservableCollection<DiskFolder>();
                 var done = new ManualResetEventSlim();
-                DiskManager.Instance.StartScan(c => done.Set(), null, ScanType.NoPartition);
+                DiskManager.Instance.StartScan(c => done.Set(), started => Assert.True(started), ScanType.NoPartition);
+                var deadline = System.DateTime.Now.AddSeconds(60);
                 // The scan page opens the root again and again while the scan's reader adds to it (ScanPageVM.OnFolderExpanded).
                 while (!done.Wait(0))
                 {
+                    Assert.True(System.DateTime.Now < deadline, "the scan did not end");
                     List<DiskFolder> children;
                     try { children = root.ChildFolderDic.Values.ToList(); }
                     catch (System.SystemException) { continue; } // the dictionary's live values changed while copied
