@@ -1,4 +1,5 @@
 using System;
+using CYSAREX.Media.D3D9;
 
 namespace AnyDataRecovery.Helper
 {

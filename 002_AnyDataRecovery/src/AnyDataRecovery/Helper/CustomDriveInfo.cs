@@ -2,9 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using SDIConstants = D_DataRecoveryEngine.DataRecoveryEngineConstant;
-using UIResource = Msg.Resources.SurfaceResource;
-using DataRecovery;
 using TS.MvvmLight;
 
 namespace AnyDataRecovery.Helper
