@@ -41,15 +41,12 @@ namespace AnyDataRecovery
         }
 
         /// <summary>
-        /// The program's logs in one zip, for the feedback mail.
+        /// The folder of the program's log files, for the feedback mail: 003 copies its log files and zips them beside them.
         /// </summary>
         private static string CompressLog()
         {
-            string target = Path.Combine(Path.GetTempPath(), "AnyDataRecoveryLogs");
             Directory.CreateDirectory(ExceptionLog.LogFolder);
-            Directory.CreateDirectory(target);
-            FeedBackHelper.CreateZipFile(ExceptionLog.LogFolder, false, target, "Logs.zip");
-            return Path.Combine(target, "Logs.zip");
+            return ExceptionLog.LogFolder;
         }
 
         /// <summary>

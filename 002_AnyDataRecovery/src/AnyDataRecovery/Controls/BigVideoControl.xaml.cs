@@ -73,6 +73,8 @@ namespace AnyDataRecovery.Controls
                 {
                     playTB.Visibility = Visibility.Visible;
                 }
+                // The duration is known only now: the slider seeks over the whole of it.
+                slider.Maximum = media.NaturalDuration.TimeSpan.TotalMilliseconds;
             }
             catch (Exception)
             {

@@ -44,7 +44,8 @@ namespace AnyDataRecovery.Helper
 
         private static void CheckRegisterState()
         {
-            RegisterHelper.AutoCheckRegisterState(LanguageService.Instance.CurrentLanguage.Culture, UpdaterHelper.ProductName, Application.Current.MainWindow);
+            // 001 activates on a worker thread; the main window and the resources are read on the UI thread.
+            Application.Current.Dispatcher.Invoke(() => RegisterHelper.AutoCheckRegisterState(LanguageService.Instance.CurrentLanguage.Culture, UpdaterHelper.ProductName, Application.Current.MainWindow));
         }
 
         /// <summary>

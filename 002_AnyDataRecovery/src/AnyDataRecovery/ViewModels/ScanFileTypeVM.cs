@@ -92,7 +92,7 @@ namespace AnyDataRecovery.ViewModels
 
         void OnFileTypeChanged()
         {
-            // ScanTypes starts empty, so this count stays 0 until entries are added.
+            // The number of checked types.
             ScanTypeCount = ScanTypes.Where(i => i.IsSelected == true)?.Count() ?? 0;
         }
         
@@ -124,8 +124,7 @@ namespace AnyDataRecovery.ViewModels
             _allPartionType = System.Enum.GetValues(typeof(FolderType)).Cast<FolderType>().Where(t => t != FolderType.AllType).Select(t => new FileTypeFilter { Name = t, IsSelected = true }).ToList();
             ScanTypes.AddRange(_allPartionType);
             OnFileTypeChanged();
-            // First throws when the template list is empty, so at least one template must load.
-            // The first one becomes the default selection.
+            // The first type becomes the default selection.
             SelectedType = _allPartionType.First();
         }
         #endregion

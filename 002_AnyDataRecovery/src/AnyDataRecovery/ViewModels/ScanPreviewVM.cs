@@ -35,8 +35,8 @@ namespace AnyDataRecovery.ViewModels
         public DelegateCommand ExecuteFileSelectChanged { get; }
 
         /// <summary>
-        /// Unlike the counters below, these three setters raise no change notification, so a bound
-        /// view does not see a reassignment.
+        /// Unlike the counters below, these three setters raise no change notification: the list and
+        /// the selection are set before the view binds, and the preview work raises PreviewFile's change.
         /// </summary>
         public List<DiskFile> DiskFiles
         {
