@@ -55,13 +55,14 @@ namespace AnyDataRecovery.Tests.Scan
         }
 
         [Fact]
-        public void ScanHistory_ListsAFolderScanWithAPartitionForTheFolder()
+        public void ScanHistory_AFolderScanOfARoot_IsArchivedInTheHistoryFolderAndListedWithAPartitionForTheFolderThatReloads()
         {
             var folder = ScannedFolder.NewFolder();
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
-            // A folder scan as the home page makes it: the folder is its Uuid.
-            var partition = new DiskPartition { Uuid = folder, DeviceId = folder, Name = Path.GetFileName(folder), ScanFolder = folder, MountPoint = Path.GetPathRoot(folder), PartitionType = DiskPartitionType.Document };
+            // A folder scan as the home page makes it (the folder is its Uuid); the trailing separator stands for a drive root ("D:\").
+            var root = folder + Path.DirectorySeparatorChar;
+            var partition = DiskManager.GetFolderPartition(root, DiskPartitionType.Document, null);
             try
             {
                 Assert.True(DiskManager.Instance.UpdateDiskPartition());
@@ -70,9 +71,17 @@ namespace AnyDataRecovery.Tests.Scan
                 var done = new ManualResetEventSlim();
                 DiskManager.Instance.StartScan(c => done.Set(), null, ScanType.NoPartition);
                 Assert.True(done.Wait(60000));
-                var saved = DiskManager.Instance.GetScanHistory().Single(h => h.Uuid == folder);
-                Assert.Equal(folder, saved.Partition.ScanFolder);
+                Assert.Equal(ScanStatus.Successful, DiskManager.Instance.ScanStatus);
+                var saved = DiskManager.Instance.GetScanHistory().Single(h => h.Uuid == root);
+                Assert.Equal(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "AnyDataRecovery", "ScanHistory"), Path.GetDirectoryName(saved.SaveFilePath));
+                Assert.Equal(new[] { "a.txt" }, Directory.GetFileSystemEntries(folder).Select(Path.GetFileName));
+                Assert.Equal(root, saved.Partition.ScanFolder);
                 Assert.Equal(DiskPartitionType.Document, saved.Partition.PartitionType);
+                // Reloaded as the history window does.
+                DiskManager.Instance.SetScanPartition(new List<DiskPartition> { saved.Partition });
+                var roots = DiskManager.Instance.CreateScanRootFolder();
+                ScanHistoryHepler.Read(saved.SaveFilePath, saved.IsBaseFilter, null, null);
+                Assert.Equal(1u, roots.Item1.Count);
             }
             finally
             {

@@ -222,12 +222,13 @@ public class ScanHistoryHepler
     /// <summary>
     /// Starts the archive of one scan of the device; any archive still open is dropped. It is written
     /// beside the device's saved archive, which it replaces only when it is closed with an info.
+    /// A drive root ("C:\") is named by its drive, as a folder by its last name.
     /// </summary>
     public void CreateFile(string deviceId, bool isDeepScan)
     {
         Close(null);
         Directory.CreateDirectory(HistoryFolder);
-        fileName = $"{PathHelper.GetFileName(deviceId ?? "Folder").Replace(':', '_')}_{(isDeepScan ? "Deep" : "Fast")}.zip";
+        fileName = $"{PathHelper.GetFileName((deviceId ?? "Folder").TrimEnd('\\', '/')).Replace(':', '_')}_{(isDeepScan ? "Deep" : "Fast")}.zip";
         filePath = Path.Combine(HistoryFolder, fileName);
         fs = new FileStream(filePath + ".part", FileMode.Create, FileAccess.Write);
         writer = new ZipWriter(fs, new ZipWriterOptions(CompressionType.Deflate));
