@@ -16,7 +16,7 @@ namespace AnyDataRecovery.Tests.Scan
     public class ScanScreenFaultTests
     {
         [Fact]
-        public void ResultTree_FoldersAddedByTheScanWhileTheTreeOpensTheRoot_AreListedOnceEach()
+        public void ResultTree_ReadAndOpenedWhileTheScanAddsFolders_NeverFailsAndListsEachOnce()
         {
             var folder = ScannedFolder.NewFolder();
             for (int i = 0; i < 300; i++)
@@ -38,10 +38,9 @@ namespace AnyDataRecovery.Tests.Scan
                 while (!done.Wait(0))
                 {
                     Assert.True(System.DateTime.Now < deadline, "the scan did not end");
-                    List<DiskFolder> children;
-                    try { children = root.ChildFolderDic.Values.ToList(); }
-                    catch (System.SystemException) { continue; } // the dictionary's live values changed while copied
-                    children.ForEach(child => root.AddChild(child));
+                    // The page reads the folders on its own thread (ScanBaseVM.PathTo, the list, FilesUnder): a copy, never the live values.
+                    foreach (var child in root.ChildFolderDic.Values)
+                        root.AddChild(child);
                 }
                 Assert.Equal(300, root.ChildFolderDic.Count);
                 Assert.Equal(300, root.Children.Distinct().Count());

@@ -309,6 +309,8 @@ namespace AnyDataRecovery.Helper
         {
             // Recovery reads the found files' bytes through the preview engine.
             DataParser.RecoverBufferHandler = buffer => NamedPipeDiskPreview.Instance.RecoverToBuffer(buffer, out byte[] bytes) == 1 ? bytes : null;
+            // The scan's reader adds to the result tree and the file table while the pages read them: readers take a copy.
+            SafeDictionaryConfig.ValueReadOnly = true;
         }
         #endregion
 
