@@ -211,6 +211,14 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         protected virtual void OnRecover()
         {
+            RecoverFiles?.Invoke(CheckedFiles());
+        }
+
+        /// <summary>
+        /// The checked files of the list and the files inside its checked folders: the files that recover.
+        /// </summary>
+        protected List<DiskFile> CheckedFiles()
+        {
             var files = new List<DiskFile>();
             foreach (var item in Data.SourceData.Where(a => a.IsChecked == true))
             {
@@ -219,7 +227,7 @@ namespace AnyDataRecovery.ViewModels
                 else if (item is DiskFolder folder)
                     files.AddRange(FilesUnder(folder));
             }
-            RecoverFiles?.Invoke(files.Distinct().ToList());
+            return files.Distinct().ToList();
         }
         #endregion
 
@@ -316,7 +324,7 @@ namespace AnyDataRecovery.ViewModels
         protected void UpdateStatus()
         {
             DataCount = Data.SourceData.Count();
-            DataSelectedCount = Data.SourceData.Count(a => a.IsChecked == true);
+            DataSelectedCount = CheckedFiles().Count;
         }
 
         protected bool? GetAllChecked()

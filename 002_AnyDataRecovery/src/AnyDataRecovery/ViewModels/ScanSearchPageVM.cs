@@ -301,12 +301,8 @@ namespace AnyDataRecovery.ViewModels
 			// The tri-state value applies to every source item, not only the visible rows.
 			this.SetChecked(sourceData, diskIsChecked);
 			this.CheckStateChanged?.Invoke(diskIsChecked);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void OnDataGridSelectionChanged(SelectionChangedEventArgs e)
-		{
-			this.DataSelectedCount = (e.Source as MultiSelector)?.SelectedItems.Count ?? 0;
+			// The Selected count follows the check boxes (not the grid's selected rows).
+			base.UpdateStatus();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -322,6 +318,7 @@ namespace AnyDataRecovery.ViewModels
 		public override void OnDataCheckChanged(object obj)
 		{
 			this.CheckStateChanged?.Invoke(null);
+			base.UpdateStatus();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
