@@ -32,6 +32,7 @@ namespace AnyDataRecovery.Tests.NAS
             Directory.CreateDirectory(Path.Combine(Folder, "vol2"));
             File.WriteAllText(Path.Combine(Folder, "vol1", "sub", "a.txt"), "hello a");
             File.WriteAllText(Path.Combine(Folder, "vol2", "b.txt"), "hello b");
+            File.WriteAllBytes(Path.Combine(Folder, "vol2", "c.bin"), new byte[300]);
             configText = File.ReadAllText(config);
             File.WriteAllText(config, "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings>"
                 + $"<add key=\"NASFolder\" value=\"{Folder}\"/><add key=\"NASUser\" value=\"{User}\"/><add key=\"NASPassword\" value=\"{Password}\"/>"
@@ -124,7 +125,7 @@ namespace AnyDataRecovery.Tests.NAS
         }
 
         [Fact]
-        public void StartScan_ScansTheChosenVolumesIntoOneTreeUnderTheShare()
+        public void StartScan_ScansTheChosenVolumesIntoOneTreeUnderTheShare_AndEachVolumesHistoryListsAndReloadsItsOwnFiles()
         {
             Assert.Equal(ScanErrorCode.CHECK_SUCCESS, NamedPipeNAS.Instance.Connect(share.Server()));
             var page = new NASScanPageVM { NASVoumes = NamedPipeNAS.Instance.Enum() };
@@ -140,23 +141,35 @@ namespace AnyDataRecovery.Tests.NAS
                 Assert.Equal(PageToken.Scan, VMBase.Navigator.CurrentPage);
                 var root = page.ScanRoots.Item1;
                 // The second volume's files come before its scan ends; the first volume's before it starts.
-                for (var clock = System.Diagnostics.Stopwatch.StartNew(); (root.Count < 2 || DiskManager.Instance.IsScaning) && clock.ElapsedMilliseconds < 60000; Thread.Sleep(50))
+                for (var clock = System.Diagnostics.Stopwatch.StartNew(); (root.Count < 3 || DiskManager.Instance.IsScaning) && clock.ElapsedMilliseconds < 60000; Thread.Sleep(50))
                 {
                 }
                 Assert.Equal(ScanStatus.Successful, DiskManager.Instance.ScanStatus);
                 // The scan page is told once, when the last volume's scan has ended.
                 Assert.True(SpinWait.SpinUntil(() => ends > 0, 10000));
                 Assert.Equal(1, ends);
-                Assert.Equal(2u, root.Count);
+                Assert.Equal(3u, root.Count);
                 Assert.Equal("vol2", DiskManager.Instance.CurrentScanPartition.Name);
                 Assert.Equal(new[] { "vol1", "vol2" }, root.ChildFolderDic.Values.Select(f => f.FileName).OrderBy(n => n));
                 Assert.All(DiskManager.Instance.ScanPartitions, p => Assert.Equal(DiskPartitionType.NASVoume, p.PartitionType));
+                // The history window lists the machine's partitions' scans (the disks are listed at start) and reloads one.
+                Assert.True(DiskManager.Instance.UpdateDiskPartition());
+                var history = DiskManager.Instance.GetScanHistory();
+                foreach (var (volume, count, size) in new[] { (page.NASVoumes[0], 1, 7), (page.NASVoumes[1], 2, 307) })
+                {
+                    var saved = history.Single(h => h.Uuid == volume.Uuid);
+                    Assert.Equal((count, size), ((int)saved.FileCount, (int)saved.FileSize));
+                    DiskManager.Instance.SetScanPartition(new System.Collections.Generic.List<DiskPartition> { saved.Partition });
+                    var roots = DiskManager.Instance.CreateScanRootFolder();
+                    ScanHistoryHepler.Read(saved.SaveFilePath, saved.IsBaseFilter, null, null);
+                    Assert.Equal(((uint)count, (ulong)size), (roots.Item1.Count, roots.Item1.Size ?? 0));
+                }
             }
             finally
             {
                 NASScanPageVM.ScanEnded = null;
-                foreach (var partition in DiskManager.Instance.ScanPartitions)
-                    ScanHistoryHepler.DeleteScanHistory(partition);
+                foreach (var volume in page.NASVoumes)
+                    ScanHistoryHepler.DeleteScanHistory(new DiskPartition { Uuid = volume.Uuid });
                 NamedPipeDiskScan.Instance.Dispose();
             }
         }

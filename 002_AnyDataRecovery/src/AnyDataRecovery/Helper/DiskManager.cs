@@ -750,11 +750,15 @@ namespace AnyDataRecovery.Helper
             var partition = CurrentScanPartition;
             if (partition == null)
                 return null;
+            // The partition's own folder of the tree: the root, or one NAS volume of the share's tree.
+            DiskFolder scanned = null;
+            lock (m_LoadLock)
+                m_FoldersByPath?.TryGetValue((partition.ScanFolder ?? partition.MountPoint ?? string.Empty).TrimEnd('\\', '/'), out scanned);
             return new ScanHistory
             {
                 ScanPartitionType = partition.PartitionType,
-                FileCount = (long)(m_RootFolders?.Item1.Count ?? 0),
-                FileSize = (long)(m_RootFolders?.Item1.Size ?? 0),
+                FileCount = (long)(scanned?.Count ?? 0),
+                FileSize = (long)(scanned?.Size ?? 0),
                 ScanTime = new DateTime(m_ScanStartTicks == 0 ? DateTime.Now.Ticks : m_ScanStartTicks),
                 ScanFolderPath = partition.ScanFolder,
                 ScanResultCode = m_ScanResultCode,

@@ -120,7 +120,7 @@ public class ScanHistoryHepler
 
     /// <summary>
     /// The saved scans of these partitions whose archive is still there, each joined to its partition; a folder
-    /// scan (its Uuid is the folder) gets a partition for the folder, as the scan made it.
+    /// scan (its Uuid is the folder) or a NAS volume's scan gets a partition for the folder, as the scan made it.
     /// </summary>
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static List<ResultModel> GetScanHistorys(List<DiskPartition> parts)
@@ -130,7 +130,7 @@ public class ScanHistoryHepler
             var result = new List<ResultModel>();
             foreach (var info in LoadIndex().Where(p => File.Exists(p.SaveFilePath)))
             {
-                info.Partition = parts?.FirstOrDefault(p => p.Uuid == info.Uuid) ?? (info.Uuid != null && info.Uuid == info.ScanFolderPath ? FolderPartition(info, parts) : null);
+                info.Partition = parts?.FirstOrDefault(p => p.Uuid == info.Uuid) ?? (info.Uuid != null && (info.Uuid == info.ScanFolderPath || info.ScanPartitionType == DiskPartitionType.NASVoume) ? FolderPartition(info, parts) : null);
                 if (info.Partition != null)
                     result.Add(info);
             }
@@ -144,6 +144,7 @@ public class ScanHistoryHepler
     static DiskPartition FolderPartition(ResultModel info, List<DiskPartition> parts)
     {
         var partition = DiskManager.GetFolderPartition(info.ScanFolderPath, info.ScanPartitionType, parts);
+        partition.Uuid = info.Uuid;
         partition.Name = info.VolumeName;
         partition.SystemType = info.SystemType ?? partition.SystemType;
         return partition;
