@@ -95,7 +95,7 @@ namespace AnyDataRecovery.Tests.NAS
         }
 
         [Fact]
-        public void ConnectPage_RightInput_ConnectsAndGoesToTheNASPage()
+        public void ConnectPage_RightInput_ConnectsAndGoesToTheNASPage_AndTheNextPageShowsTheSavedConnection()
         {
             var page = new NASConnectPageVM { NASIP = "127.0.0.1", NASPort = share.Port.ToString(), NASUserName = NASShare.User, NASPassword = NASShare.Password };
             VMBase.Navigator.NavigateTo(PageToken.NASConnect);
@@ -106,7 +106,10 @@ namespace AnyDataRecovery.Tests.NAS
             }
             Assert.Equal(PageToken.NASScan, VMBase.Navigator.CurrentPage);
             Assert.DoesNotContain(NASShare.Password, File.ReadAllText(new NASConnectStatus().FileName));
+            var next = new NASConnectPageVM();
+            next.ExecutePageLoaded.Execute(null);
             File.Delete(new NASConnectStatus().FileName);
+            Assert.Equal(("127.0.0.1", share.Port.ToString(), NASShare.User, null), (next.NASIP, next.NASPort, next.NASUserName, next.NASPassword));
         }
 
         [Theory]
@@ -116,8 +119,9 @@ namespace AnyDataRecovery.Tests.NAS
         [InlineData("127.0.0.1", "80", "u", " ", NASErrorStatus.ERROR_USERANDPASS)]
         public void ConnectPage_BadInput_ShowsItsErrorUntilCleared(string ip, string port, string user, string password, NASErrorStatus error)
         {
-            var page = new NASConnectPageVM { NASIP = ip, NASPort = port, NASUserName = user, NASPassword = password };
+            var page = new NASConnectPageVM();
             page.ExecutePageLoaded.Execute(null);
+            (page.NASIP, page.NASPort, page.NASUserName, page.NASPassword) = (ip, port, user, password);
             page.ExecuteConnect.Execute(null);
             Assert.Equal(error, page.ConnectStatus);
             page.ExecuteClearError.Execute(null);

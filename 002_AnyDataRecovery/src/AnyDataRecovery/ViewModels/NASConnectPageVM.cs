@@ -127,6 +127,15 @@ namespace AnyDataRecovery.ViewModels
 			// The status is reset on every load, so an error from an earlier visit is not shown
 			// again.
 			this.ConnectStatus = NASErrorStatus.CONNECT_PLEASENAS;
+			// The connection saved by the last connect; it holds no password.
+			NASConnectStatus saved = new NASConnectStatus();
+			if (File.Exists(saved.FileName))
+			{
+				saved = File.ReadAllText(saved.FileName).DerializeJson<NASConnectStatus>() ?? saved;
+				this.NASIP = saved.IP;
+				this.NASPort = saved.Port.ToString();
+				this.NASUserName = saved.UserName;
+			}
 		}
 
 		private void InitConnectCommand()
