@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using AnyDataRecovery.Helper;
+using AnyDataRecovery.Models;
+using AnyDataRecovery.Tests.Recovery;
 using DataRecoveryParser.Helper;
 using DataRecoveryParser.Models;
 using IxdeNia.Helpers.Context;
@@ -14,8 +17,8 @@ namespace AnyDataRecovery.Tests.MainWindow
     using Config = AnyDataRecovery.Helper.Config;
 
     /// <summary>
-    /// The non-WPF pieces under the main window: the registration port the program hands to 001, its settings, and its
-    /// scan history table.
+    /// The non-WPF pieces under the main window: the registration port the program hands to 001, its settings, its
+    /// scan history table, and the disconnected-device flag its bar follows.
     /// </summary>
     public class MainWindowTests
     {
@@ -79,6 +82,57 @@ namespace AnyDataRecovery.Tests.MainWindow
                 {
                     Directory.Delete(folder, true);
                 }
+            }
+        }
+
+        [Fact]
+        public void DeviceListRefreshedWhileTheScannedPartitionIsGone_MarksItDisconnectedUntilItIsBackOrTheScanStops()
+        {
+            string folder = ScannedFolder.NewFolder();
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
+            Assert.True(DiskManager.Instance.UpdateDiskPartition());
+            string listed = DiskManager.Instance.AllPartitons.First().MountPoint;
+            string removed = Path.Combine(folder, "removed-drive");
+            var partition = new DiskPartition { Uuid = "test-" + Path.GetFileName(folder), DeviceId = folder, MountPoint = removed, ScanFolder = folder, Name = "T" };
+            // What the main window's model follows.
+            var seen = new List<bool>();
+            System.ComponentModel.PropertyChangedEventHandler bar = (s, e) =>
+            {
+                if (e.PropertyName == nameof(DiskManager.IsDisconnected))
+                    seen.Add(DiskManager.Instance.IsDisconnected);
+            };
+            DiskManager.Instance.PropertyChanged += bar;
+            // The device hook refreshes the list while the scan runs (here as it starts): gone, back, gone again.
+            Action hook = () =>
+            {
+                DiskManager.Instance.UpdateDiskPartition();
+                partition.MountPoint = listed;
+                DiskManager.Instance.UpdateDiskPartition();
+                partition.MountPoint = removed;
+                DiskManager.Instance.UpdateDiskPartition();
+            };
+            DiskManager.Instance.StartDeepScanChanged += hook;
+            try
+            {
+                var done = new ManualResetEventSlim();
+                DiskManager.Instance.SetScanPartition(new List<DiskPartition> { partition });
+                DiskManager.Instance.CreateScanRootFolder(ScanHistoryHepler.Instance.Add);
+                DiskManager.Instance.StartScan(c => done.Set(), null, ScanType.NoPartition);
+                Assert.True(done.Wait(60000), "the scan did not end");
+                Assert.Equal(new[] { true, false, true }, seen);
+                Assert.True(DiskManager.Instance.IsDisconnected);
+
+                DiskManager.Instance.StopScan();
+                Assert.False(DiskManager.Instance.IsDisconnected);
+            }
+            finally
+            {
+                DiskManager.Instance.StartDeepScanChanged -= hook;
+                DiskManager.Instance.PropertyChanged -= bar;
+                DiskManager.Instance.StopScan();
+                ScanHistoryHepler.DeleteScanHistory(partition);
+                Directory.Delete(folder, true);
             }
         }
     }

@@ -337,8 +337,11 @@ namespace AnyDataRecovery.Helper
                     return false;
                 m_ScanDiskList = scanDiskList;
                 IsSupportTRIM = enableTRIM;
-                return true;
             }
+            // A drive went or came (the device hook refreshes the list): the partition being scanned is gone while it isn't listed.
+            var scanned = CurrentScanPartition;
+            ReConnectDevice(IsScaning && !string.IsNullOrEmpty(scanned?.MountPoint) && !AllPartitons.Any(p => string.Equals(p.MountPoint, scanned.MountPoint, StringComparison.OrdinalIgnoreCase)));
+            return true;
         }
         #region 设备方法
 
@@ -737,6 +740,8 @@ namespace AnyDataRecovery.Helper
             // The scan ends through ScanCompleted, with the stop code.
             if (IsScaning)
                 NamedPipeDiskScan.Instance.Stop();
+            // A stopped scan's partition is no longer being scanned: it is not disconnected any more.
+            ReConnectDevice(false);
         }
 
 
@@ -802,8 +807,15 @@ namespace AnyDataRecovery.Helper
 
         #region 断开重连
 
+        /// <summary>
+        /// Whether the partition being scanned has been removed (IsDisconnected); the main window's bar follows it.
+        /// </summary>
         public void ReConnectDevice(bool isRemoveDevice)
         {
+            if (IsDisconnected == isRemoveDevice)
+                return;
+            IsDisconnected = isRemoveDevice;
+            RaisePropertyChanged(nameof(IsDisconnected));
         }
 
         public void ConnectDeviceResult(bool isSuccess)

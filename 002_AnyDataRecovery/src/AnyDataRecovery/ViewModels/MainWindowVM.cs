@@ -1233,6 +1233,12 @@ namespace AnyDataRecovery.ViewModels
             ScanHistoryHepler.ReadProgress += progress => HotProgress = progress;
             CommonUrlAction.RegisterStateChangedAction += OnRegisterResult;
             CommonUrlAction.BuyProductAction += buyType => OnIsSupportPurchasing();
+            // The device hook's refresh finds the partition being scanned gone or back (DiskManager); the bar follows it.
+            DiskManager.Instance.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(DiskManager.IsDisconnected))
+                    IsDeviceDisconnected = DiskManager.Instance.IsDisconnected;
+            };
         }
 
         #region PurchasingControl
