@@ -174,6 +174,8 @@ namespace AnyDataRecovery
                 case PageToken.Home: return Home;
                 case PageToken.Scan: return Scan;
                 case PageToken.ScanSearch: return ScanSearch;
+                // Advanced repair is offered on the photo repair page, in the preview of a repaired file.
+                case PageToken.AdvancedRepair:
                 case PageToken.PhotoRepair: return PhotoRepair;
                 case PageToken.VideoRepair: return VideoRepair;
                 case PageToken.PEBurn: return PEBurn;
