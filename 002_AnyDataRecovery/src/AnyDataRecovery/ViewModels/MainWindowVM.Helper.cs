@@ -292,6 +292,21 @@ namespace AnyDataRecovery.ViewModels
 
         #region BitLocker
         /// <summary>
+        /// The scan that waits for the locked partition; it goes on once the partition is decrypted or skipped.
+        /// </summary>
+        private Action LockedPartitionScan;
+
+        /// <summary>
+        /// A scan asked for a partition that BitLocker keeps locked waits: the BitLocker tip asks its password.
+        /// </summary>
+        public void WaitForUnlock(DiskPartition partition, Action scan)
+        {
+            LockedPartitionScan = scan;
+            LockPartition = partition;
+            TipsType = TipsType.BitLocker;
+        }
+
+        /// <summary>
         /// Unlocks the BitLocker volume at the mount point with the password; "" when unlocked, else what failed.
         /// </summary>
         private static string UnlockBitlocker(string mountPoint, string password)

@@ -1877,6 +1877,10 @@ namespace AnyDataRecovery.ViewModels
                 // types keep the current value.
                 SdCardEngagement = IsPrimaryMbr(part)
                     ? int.MaxValue : SdCardEngagement;
+                // The scan that waited for the partition goes on.
+                var scan = LockedPartitionScan;
+                LockedPartitionScan = null;
+                scan?.Invoke();
             }
 
             // Only on the AdvancedRepair page in advance-repair mode does skipping land on a

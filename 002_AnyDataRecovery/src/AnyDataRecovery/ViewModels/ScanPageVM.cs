@@ -75,6 +75,16 @@ namespace AnyDataRecovery.ViewModels
                     return;
                 }
             }
+            // A partition that BitLocker keeps locked waits for the main window's BitLocker tip: decrypted or skipped, it is scanned.
+            if (partitions != _scanPartitions && partitions[0].BitLockerStatus == BitLockerStatus.ENCRYPTION_LOCK)
+            {
+                LocatorHelper.Locator.Main.WaitForUnlock(partitions[0], () =>
+                {
+                    _scanPartitions = partitions;
+                    StartScan(partitions, isDeepScan);
+                });
+                return;
+            }
             _scanPartitions = partitions;
             disk.IsDeepScan = isDeepScan;
             disk.SetScanPartition(partitions, _scanSearch);
