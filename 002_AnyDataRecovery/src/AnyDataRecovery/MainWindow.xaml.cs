@@ -27,6 +27,14 @@ namespace AnyDataRecovery
         /// The messenger the main window's model and the file-type choice are registered on.
         /// </summary>
         public Messenger Messenger => Messenger.Default;
+
+        /// <summary>
+        /// The BitLocker tip's password: a PasswordBox has no bindable password, so it is handed on here.
+        /// </summary>
+        private void OnLockPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((MainWindowVM)DataContext).LockPassword = ((PasswordBox)sender).Password;
+        }
     }
 
     /// <summary>
