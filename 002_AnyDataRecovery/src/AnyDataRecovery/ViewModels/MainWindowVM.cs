@@ -1233,6 +1233,12 @@ namespace AnyDataRecovery.ViewModels
             ScanHistoryHepler.ReadProgress += progress => HotProgress = progress;
             CommonUrlAction.RegisterStateChangedAction += OnRegisterResult;
             CommonUrlAction.BuyProductAction += buyType => OnIsSupportPurchasing();
+            // The device hook's refresh finds the partition being scanned gone or back (DiskManager); the bar follows it.
+            DiskManager.Instance.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(DiskManager.IsDisconnected))
+                    IsDeviceDisconnected = DiskManager.Instance.IsDisconnected;
+            };
         }
 
         #region PurchasingControl
@@ -1871,6 +1877,10 @@ namespace AnyDataRecovery.ViewModels
                 // types keep the current value.
                 SdCardEngagement = IsPrimaryMbr(part)
                     ? int.MaxValue : SdCardEngagement;
+                // The scan that waited for the partition goes on.
+                var scan = LockedPartitionScan;
+                LockedPartitionScan = null;
+                scan?.Invoke();
             }
 
             // Only on the AdvancedRepair page in advance-repair mode does skipping land on a
