@@ -614,7 +614,7 @@ namespace AnyDataRecovery.Helper
             // Item2 holds them by file type. Files parsed from here on, from the scan or from a scan
             // history being read, are placed in both.
             var partition = CurrentScanPartition;
-            string rootPath = (partition?.ScanFolder ?? partition?.MountPoint ?? string.Empty).TrimEnd('\\', '/');
+            string rootPath = TreePath(partition);
             var pathRoot = new DiskFolder { Id = -1, FileName = partition?.Name, MountPoint = partition?.MountPoint, PartitionType = partition?.PartitionType ?? default(DiskPartitionType) };
             var typeRoot = new DiskFolder { Id = -2, FileName = partition?.Name, MountPoint = partition?.MountPoint, IsTypeFolder = true };
             lock (m_LoadLock)
@@ -633,6 +633,14 @@ namespace AnyDataRecovery.Helper
             ScanHistoryHepler.ReadProgress -= OnHistoryReadProgress;
             ScanHistoryHepler.ReadProgress += OnHistoryReadProgress;
             return m_RootFolders;
+        }
+
+        /// <summary>
+        /// The path of the partition's folder in the result tree: its scanned folder or mount point, without a trailing separator.
+        /// </summary>
+        static string TreePath(DiskPartition partition)
+        {
+            return (partition?.ScanFolder ?? partition?.MountPoint ?? string.Empty).TrimEnd('\\', '/');
         }
 
         void OnHistoryReadProgress(double progress)
@@ -758,7 +766,7 @@ namespace AnyDataRecovery.Helper
             // The partition's own folder of the tree: the root, or one NAS volume of the share's tree.
             DiskFolder scanned = null;
             lock (m_LoadLock)
-                m_FoldersByPath?.TryGetValue((partition.ScanFolder ?? partition.MountPoint ?? string.Empty).TrimEnd('\\', '/'), out scanned);
+                m_FoldersByPath?.TryGetValue(TreePath(partition), out scanned);
             return new ScanHistory
             {
                 ScanPartitionType = partition.PartitionType,
