@@ -121,7 +121,7 @@ namespace IxdeNia.Attibutes
         [AttachedPropertyBrowsableForType(typeof(FrameworkElement))]
         public static string GetTextContent(DependencyObject obj)
         {
-            return obj.GetValue(TextContentProperty).ToString();
+            return (string)obj.GetValue(TextContentProperty);
         }
 
         public static void SetTextContent(DependencyObject obj, string value)
@@ -140,7 +140,7 @@ namespace IxdeNia.Attibutes
         [AttachedPropertyBrowsableForType(typeof(FrameworkElement))]
         public static string GetTextContentHint(DependencyObject obj)
         {
-            return obj.GetValue(TextContentHintProperty).ToString();
+            return (string)obj.GetValue(TextContentHintProperty);
         }
 
         public static void SetTextContentHint(DependencyObject obj, string value)
