@@ -534,12 +534,13 @@ namespace IxdeNia.ViewModels
             {
                 AidedBase.LogProt?.Info("PollingOrderInformation Init");
                 // A new Stopwatch is made on each call, so a retry restarts the window of about 6
-                // minutes. A loop from an earlier call reads this same field.
-                _timeoutWatcher = new Stopwatch();
+                // minutes. Each loop keeps its own stopwatch and ends once the field holds another.
+                Stopwatch watch = new Stopwatch();
+                _timeoutWatcher = watch;
                 _timeoutWatcher.Start();
                 // The flag is reset here, so a retry after DestroyTimerResource can start a new
-                // polling loop. The old loop, if it is still sleeping, also sees false again and
-                // carries on until its own stopwatch check ends it.
+                // polling loop. The old loop, if it is still sleeping, sees the field replaced and
+                // ends.
                 _isStopFlag = false;
                 Task.Factory.StartNew(() =>
                 {
@@ -547,22 +548,22 @@ namespace IxdeNia.ViewModels
                     // Minutes is only the minutes part of the elapsed time, not the total, so the
                     // loop keeps running until the clock reaches 6:00. After 60 minutes it would
                     // wrap back to 0, but the stop flag ends the loop before that.
-                    while (_timeoutWatcher.Elapsed.Minutes <= 5)
+                    while (!_isStopFlag && watch == _timeoutWatcher && watch.Elapsed.Minutes <= 5)
                     {
                         // With an empty token the loop does not sleep, so it keeps logging without
-                        // delay until the stopwatch check ends it.
+                        // delay until the stop flag or the stopwatch check ends it.
                         if (!String.IsNullOrEmpty(_orderToken))
                         {
                             // Sleeping before each query spaces the polls 5 seconds apart. The
                             // stop flag is checked right after the sleep, so a close or success
                             // during the wait ends the loop without one more request.
                             System.Threading.Thread.Sleep(5000);
-                            if (_isStopFlag) return;
+                            if (_isStopFlag || watch != _timeoutWatcher) return;
                             status_code = PayYesOrderDetailSever.GetInstance(_orderToken).StatusCode;
                             // The flag is checked again after the blocking request, because the
                             // window may have been closed or the order refreshed while the request
                             // was in flight.
-                            if (_isStopFlag) return;
+                            if (_isStopFlag || watch != _timeoutWatcher) return;
                             if (status_code == "000")
                             {
                                 // 000 is treated as a network failure. The toast is cleared on the
@@ -578,12 +579,12 @@ namespace IxdeNia.ViewModels
                                 }
                                 if (status_code == "1004")
                                 {
-                                    if (_isStopFlag) return;
+                                    if (_isStopFlag || watch != _timeoutWatcher) return;
                                     // A single 1004 is not trusted. The status is fetched a second
                                     // time, and the order is only treated as failed if this second
                                     // result is also 1004.
                                     status_code = PayYesOrderDetailSever.GetInstance(_orderToken).StatusCode;//再次请求防止意外的nginx状态码报错
-                                    if (_isStopFlag) return;
+                                    if (_isStopFlag || watch != _timeoutWatcher) return;
                                 }
                                 if (status_code == "1004")
                                 {
@@ -639,8 +640,8 @@ namespace IxdeNia.ViewModels
                 // already in flight is not cancelled.
                 _isStopFlag = true;
                 _flushQRCodeTimer?.Stop();
-                // Stopping the stopwatch freezes Elapsed, so the loop condition alone would never
-                // end a loop that has not reached its flag check.
+                // Stopping the stopwatch freezes Elapsed, so the loop condition also checks the
+                // flag to end a loop that has not reached its inner flag check.
                 _timeoutWatcher?.Stop();
             }
             catch (Exception ex)
