@@ -27,11 +27,18 @@ namespace AnyDataRecovery.Behaviors
 
         private static void AttachArabPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is FrameworkElement element && e.NewValue is bool)
+            if (d is FrameworkElement element && e.NewValue is bool attach)
             {
                 // Only FlowDirection changes here. Objects that are not a FrameworkElement are
                 // ignored.
-                element.FlowDirection = FlowDirection.RightToLeft;
+                if (attach)
+                {
+                    element.FlowDirection = FlowDirection.RightToLeft;
+                }
+                else
+                {
+                    element.ClearValue(FrameworkElement.FlowDirectionProperty);
+                }
             }
         }
     }
