@@ -115,9 +115,9 @@ namespace AnyDataRecovery.Behaviors
                             Canvas.SetLeft(element, (parentElement.ActualWidth - rect.Width) / 2);
                             break;
                         case HorizontalAlignment.Right:
-                            // Example: parent 400 wide, clip 200 wide gives Canvas.Right 200.
+                            // Example: element 300 wide, clip 200 wide gives Canvas.Right -100.
                             // Canvas ignores Right when Left is also set.
-                            Canvas.SetRight(element, parentElement.ActualWidth - rect.Width);
+                            Canvas.SetRight(element, rect.Width - element.Width);
                             break;
                         default:
                             break;
@@ -135,7 +135,7 @@ namespace AnyDataRecovery.Behaviors
                             Canvas.SetTop(element, (parentElement.ActualHeight - rect.Height) / 2);
                             break;
                         case VerticalAlignment.Bottom:
-                            Canvas.SetBottom(element, parentElement.ActualHeight - rect.Height);
+                            Canvas.SetBottom(element, rect.Height - element.Height);
                             break;
                         default:
                             break;
