@@ -101,11 +101,12 @@ namespace AnyDataRecovery.Controls
             {
                 return;
             }
-            // The selected file may have changed during the await; the player is reset before a
-            // new source is assigned.
+            // The selected file may have changed during the await; the player is then reset and
+            // this file's source is not assigned.
             if (file != PreviewFile)
             {
                 Reset();
+                return;
             }
             media.Source = new Uri(url);
         }
