@@ -255,7 +255,7 @@ namespace AnyDataRecovery.Controls
 
         private void OnWatcherMediaPosition(ulong time)
         {
-            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(() =>
+            Dispatcher.Invoke(() =>
             {
                 // Reports progress as a fraction of the duration, for example time 30 with
                 // duration 120 gives 0.25. While NaturalDuration is still 0, double division
@@ -266,7 +266,7 @@ namespace AnyDataRecovery.Controls
 
         private void OnMediaCompleted()
         {
-            System.Windows.Threading.Dispatcher.CurrentDispatcher.InvokeAsync(() =>
+            Dispatcher.InvokeAsync(() =>
             {
                 this.RaiseMediaCompleted();
             });
@@ -381,13 +381,14 @@ namespace AnyDataRecovery.Controls
                         player.MediaOpened += (a, b) =>
                         {
                             bool flag = false;
+                            string deviceId = Dispatcher.Invoke(() => this.DeviceId);
                             if (this.MediaType == 0)
                             {
-                                flag = player.LoadVideo(this.DeviceId, this.Storage, this.SourcePath);
+                                flag = player.LoadVideo(deviceId, this.Storage, this.SourcePath);
                             }
                             else if (this.MediaType == 1)
                             {
-                                flag = player.LoadAudio(this.DeviceId, this.Storage, this.SourcePath);
+                                flag = player.LoadAudio(deviceId, this.Storage, this.SourcePath);
                             }
                             // Only a successful load reaches OnMediaOpened, which then reads the
                             // duration.
