@@ -6,7 +6,6 @@ namespace AnyDataRecovery.Converters
     public enum InputType
     {
         Int,
-        Double,
-        InputPath
+        Double
     }
 }

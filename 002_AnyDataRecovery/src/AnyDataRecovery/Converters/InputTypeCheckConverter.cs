@@ -27,7 +27,7 @@ namespace AnyDataRecovery.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var res = ((InputType)value).HasFlag(InputType.InputPath) ? Visibility.Visible : Visibility.Collapsed;
+            var res = ((InputType)value).HasFlag(Type) ? Visibility.Visible : Visibility.Collapsed;
             return res;
         }
     }
