@@ -77,7 +77,13 @@ namespace AnyDataRecovery.Converters
                                                               // its first load after this point.
                                                               img.Loaded -= loaded;
                                                           };
-                                                  img.Loaded += loaded;
+                                                  img.Dispatcher.Invoke(new Action(() =>
+                                                      {
+                                                          if (img.IsLoaded)
+                                                              img.Source = source;
+                                                          else
+                                                              img.Loaded += loaded;
+                                                      }));
 
                                                   // The entry is removed only after the handler is
                                                   // attached.
