@@ -98,7 +98,7 @@ namespace AnyDataRecovery.Converters
           {
             // A non-null BindingGroup on the Image is the "still wanted" flag. ScheduleImageUpdate
             // clears it for images that are not loaded, so those are skipped here.
-            var p = lst.FindAll(o => o.Value.Item1.BindingGroup != null);
+            var p = lst.FindAll(o => o.Value.Item1.Dispatcher.Invoke(() => o.Value.Item1.BindingGroup != null));
 
             // Entries are removed before the time check. Entries taken while a quick scroll is
             // still recent are dropped, not retried.
@@ -178,7 +178,7 @@ namespace AnyDataRecovery.Converters
       if (img.Tag == null)
       {
         img.Tag = img.BindingGroup;
-        img.BindingGroup = new BindingGroup {Name = (string) img.Tag};
+        img.BindingGroup = new BindingGroup {Name = img.Tag as string};
       }
 
       ImageSource founditem = null;
@@ -691,7 +691,7 @@ namespace AnyDataRecovery.Converters
           }
           else
           {
-            ApplyCachedThumbnail(image, dataContext, fileAVType);
+            ApplyCachedThumbnail(senderImage, dataContext, fileAVType);
           }
         }
       }
