@@ -44,7 +44,7 @@ namespace AnyDataRecovery.Converters
                                     continue;
                                 // A nonzero actual size means the Image has been laid out, so the
                                 // preview is converted again and swapped in.
-                                if (item.Value.Item2.ActualHeight > 0 || item.Value.Item2.ActualWidth > 0)
+                                if (item.Value.Item2.Dispatcher.Invoke(() => item.Value.Item2.ActualHeight > 0 || item.Value.Item2.ActualWidth > 0))
                                 {
                                     var thumbimage = new VideoConverter().Convert(item.Value.Item1, 0);
                                     // Source must be set on the Image's own UI thread, so the
@@ -120,7 +120,8 @@ namespace AnyDataRecovery.Converters
             var bitmaimage = new BitmapImage(new Uri("pack://application:,,,/AnyDataRecovery;component/Resources/Thumbnail/2.png"));
             if (bitmaimage.CanFreeze)
                 bitmaimage.Freeze();
-            image.Source = bitmaimage;
+            if (image.Source == null)
+                image.Source = bitmaimage;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
