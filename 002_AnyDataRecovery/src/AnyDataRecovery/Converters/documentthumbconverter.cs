@@ -53,7 +53,7 @@ namespace AnyDataRecovery.Converters
                             {
                                 // An image tagged CLEAR was cancelled by Clear or by a CLEAR
                                 // binding value. Its entry is dropped without rendering.
-                                if (item.Value.Item2.Tag.ToStringN().Trim() == "CLEAR")
+                                if (IsCleared(item.Value.Item2))
                                 {
                                     dealOfficeFiles.Remove(item.Key);
                                     continue;
@@ -74,7 +74,7 @@ namespace AnyDataRecovery.Converters
                                     }
                                     // The tag is checked again after rendering because a clear may
                                     // have arrived while the render was running.
-                                    if (item.Value.Item2.Tag.ToStringN().Trim() == "CLEAR")
+                                    if (IsCleared(item.Value.Item2))
                                     {
                                         dealOfficeFiles.Remove(item.Key);
                                         continue;
@@ -89,7 +89,7 @@ namespace AnyDataRecovery.Converters
                                         }), System.Windows.Threading.DispatcherPriority.ApplicationIdle);
                                     }
                                 }
-                                dealOfficeFiles.Remove(item.Key);
+                                RemoveIfSame(item.Key, item.Value);
                             }
                         }
                     }
@@ -195,7 +195,7 @@ namespace AnyDataRecovery.Converters
                             // blanked now, and UnsetValue leaves the binding unchanged while the
                             // worker fills Source later.
                             imgLarge.Source = null;
-                            dealOfficeFiles[sign] = tp;
+                            lock (dealOfficeFiles) { dealOfficeFiles[sign] = tp; }
                             dealDocOfficeEvent.Set();
                             return DependencyProperty.UnsetValue;
                         }
@@ -272,10 +272,10 @@ namespace AnyDataRecovery.Converters
                 {
                     bitmapImage.BeginInit();
                     bitmapImage.StreamSource = fileStream;
-                    // Streams under 0x14000 bytes (81920) use the default cache option, and larger
-                    // ones load fully on EndInit. Decoding at a width of 1000 pixels limits memory
+                    // The image loads fully on EndInit so the stream can be closed afterwards.
+                    // Decoding at a width of 1000 pixels limits memory
                     // use for big images.
-                    bitmapImage.CacheOption = ((fileStream.Length < 0x14000L) ? BitmapCacheOption.Default : BitmapCacheOption.OnLoad);
+                    bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                     bitmapImage.DecodePixelWidth = 1000;
                     bitmapImage.EndInit();
 
@@ -313,6 +313,20 @@ namespace AnyDataRecovery.Converters
         {
             // There is no conversion back; a single null is returned.
             return new Object[] { null };
+        }
+        private static Boolean IsCleared(Image image)
+        {
+            return (Boolean)image.Dispatcher.Invoke(new Func<Boolean>(() => image.Tag.ToStringN().Trim() == "CLEAR"));
+        }
+        private static void RemoveIfSame(Int32 key, Tuple<String, Image> value)
+        {
+            lock (dealOfficeFiles)
+            {
+                if (ReferenceEquals(dealOfficeFiles[key], value))
+                {
+                    dealOfficeFiles.Remove(key);
+                }
+            }
         }
         private void setScrollBackground(Object sender, RoutedEventArgs e)
         {
