@@ -46,9 +46,11 @@ namespace AnyDataRecovery.Helper
                 // a raw device path built from the first storage entry, so "C:\" becomes "\\.\C:".
                 // If storage is null or empty, the path is just "\\.\".
                 string FVSource = deviceId == string.Empty ? ((type == 0 || type == 1) ? sourcePath : "\\\\.\\" + disk.Replace("\\", "")) : deviceId;
-                // Stop only queues its own work, which runs after the rest of this delegate has
-                // finished.
-                Stop();
+                // The previous playback is stopped and its handles released here, before the new
+                // handles are stored.
+                AVPlayerHelper.NPD_Stop();
+                AVPlayerHelper.NPD_RemoteRelease(m_remoteHandle);
+                AVPlayerHelper.NPD_LocalRelease(m_localHandle);
 
                 m_remoteHandle = AVPlayerHelper.NPD_SetSourceDevice(FVSource);
                 m_localHandle = AVPlayerHelper.NPD_SetLocalDevice(deviceId);
