@@ -346,7 +346,7 @@ namespace AnyDataRecovery.Helper
                     {
                         // A uniform scale fits the declared SVG size inside the decode box without
                         // distortion, and Ceiling rounds partial pixels up.
-                        var scale = Math.Min(bit.DecodePixelWidth / svgSize.Width, bit.DecodePixelHeight / svgSize.Height);
+                        var scale = Math.Min(bit.DecodePixelWidth / svgSize.Width, bit.DecodePixelWidth / svgSize.Height);
                         var width = (int)Math.Ceiling(svgSize.Width * scale);
                         var height = (int)Math.Ceiling(svgSize.Height * scale);
                         var visual = new DrawingVisual();
