@@ -118,7 +118,7 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RunArchiveOut(string cmd, out List<DiskBase> diskBases, out string strError)
         {
-            if(! ListingArchive(cmd.Split(new[] { "l" }, StringSplitOptions.None).Last().TrimStart('\"').TrimEnd('\"'), out diskBases))
+            if(! ListingArchive(cmd.Split(new[] { " l " }, 2, StringSplitOptions.None).Last().Trim().TrimStart('\"').TrimEnd('\"'), out diskBases))
             {
                 strError = "not supported type";
                 return;
@@ -140,7 +140,7 @@ namespace AnyDataRecovery.Helper
             using (Process cmd7z = Process.Start(psi))
             {
                 int count = 0;
-                while (cmd7z.StandardOutput.ReadLine() != "--")
+                while (!cmd7z.StandardOutput.EndOfStream && cmd7z.StandardOutput.ReadLine() != "--")
                 {
                     count++;
                 }
