@@ -25,7 +25,7 @@ namespace AnyDataRecovery.Helper
         Dictionary<string, byte> _fileSystem = new Dictionary<string, byte>();
         List<CollectEvent> _events = new List<CollectEvent>();
 
-        public bool Switch { get => true; set => _switch = value; }
+        public bool Switch { get => _switch; set => _switch = value; }
 
         public string AppVersion { get => _appVersion; set => _appVersion = value; }
         public List<string> Channel { get => _channel; set => _channel = value; }
