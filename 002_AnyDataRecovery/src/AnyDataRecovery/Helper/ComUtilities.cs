@@ -81,7 +81,7 @@ namespace AnyDataRecovery.Manager
         /// Sizes the szDisplayName buffer; changing it changes the struct size the native call
         /// writes into.
         /// </summary>
-        private const int MaxPath = 256;
+        private const int MaxPath = 260;
         
         /// <summary>
         /// Field order and the two buffer sizes define the native layout, so fields must not be
