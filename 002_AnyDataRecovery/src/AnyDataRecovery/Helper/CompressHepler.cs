@@ -121,13 +121,13 @@ namespace AnyDataRecovery.Helper
                 Directory.CreateDirectory(Path.GetDirectoryName(outFile));
                 if (fileSearchFunc == null)
                 {
-                    // Entries in this branch are named by absolute FullName, while the filtered
-                    // branch strips sourceDir.
+                    // Entries in this branch are named with sourceDir stripped, as in the
+                    // filtered branch.
                     FileInfo[] filesInfo = FileNDirectoryOperator.GetAllFilesInfo(sourceDir);
-                    using (Stream stream = File.OpenWrite(outFile))
+                    using (Stream stream = File.Create(outFile))
                     using (var writer = WriterFactory.Open(stream, archiveType, compressType))
                     {
-                        foreach (FileInfo info in filesInfo) writer.Write(info.FullName, info);
+                        foreach (FileInfo info in filesInfo) writer.Write(info.FullName.Replace(sourceDir, ""), info);
                     }
                 }
                 else
@@ -135,7 +135,7 @@ namespace AnyDataRecovery.Helper
                     string[] files = Directory.GetFiles(sourceDir, "*.*", SearchOption.AllDirectories);
                     // The expression is compiled again on every call.
                     string[] filesFilter = files.Where(fileSearchFunc.Compile()).ToArray();
-                    using (Stream stream = File.OpenWrite(outFile))
+                    using (Stream stream = File.Create(outFile))
                     using (var writer = WriterFactory.Open(stream, archiveType, compressType))
                     {
                         foreach (string file in filesFilter)
@@ -180,7 +180,7 @@ namespace AnyDataRecovery.Helper
                 Directory.CreateDirectory(Path.GetDirectoryName(outFile));
                 // Every file under sourceDir is packed recursively into a Deflate zip.
                 string[] files = Directory.GetFiles(sourceDir, "*.*", SearchOption.AllDirectories);
-                using (Stream stream = File.OpenWrite(outFile))
+                using (Stream stream = File.Create(outFile))
                 using (var writer = WriterFactory.Open(stream, ArchiveType.Zip, CompressionType.Deflate))
                 {
                     foreach (string file in files)
