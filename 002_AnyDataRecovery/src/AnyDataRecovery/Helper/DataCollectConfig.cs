@@ -164,8 +164,8 @@ namespace AnyDataRecovery.Helper
             data = new CollectData();
             CollectData tmp = null;
             bool ret = false;
-            // Throws if m_collectTypes was never set, since nothing in the constructor fills it.
-            if (m_collectTypes.ContainsKey(type))
+            // Returns false if m_collectTypes was never set, since nothing in the constructor fills it.
+            if (m_collectTypes != null && m_collectTypes.ContainsKey(type))
             {
                 tmp = m_collectTypes[type];
                 // A type mapped to null counts as unknown and returns false.
