@@ -31,7 +31,7 @@ namespace AnyDataRecovery.Helper
 		/// marshalled to the dispatcher.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Update([In][MarshalAs(UnmanagedType.IDispatch)] object sender, [In][MarshalAs(UnmanagedType.IDispatch)] int elapsedTime, [In][MarshalAs(UnmanagedType.IDispatch)] int estimatedTotalSeconds)
+		public void Update([In][MarshalAs(UnmanagedType.IDispatch)] object sender, [In] int elapsedTime, [In] int estimatedTotalSeconds)
 		{
 			updateDelegate?.Invoke(sender, elapsedTime, estimatedTotalSeconds);
 		}

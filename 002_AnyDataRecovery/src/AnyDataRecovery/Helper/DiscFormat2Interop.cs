@@ -36,8 +36,8 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(512)]
         void Update([In, MarshalAs(UnmanagedType.IDispatch)] object sender,
-                    [In, MarshalAs(UnmanagedType.IDispatch)] int elapsedTime,
-                    [In, MarshalAs(UnmanagedType.IDispatch)] int estimatedTotalSeconds);
+                    [In] int elapsedTime,
+                    [In] int estimatedTotalSeconds);
     }
 
     /// <summary>
