@@ -38,7 +38,15 @@ namespace AnyDataRecovery.Helper
                 // time.
                 lock (lockobj)
                 {
-                    var instance = JsonConvert.DeserializeObject<LogCollectConfig>(json);
+                    LogCollectConfig instance = null;
+                    try
+                    {
+                        instance = JsonConvert.DeserializeObject<LogCollectConfig>(json);
+                    }
+                    catch (Exception)
+                    {
+                        instance = null;
+                    }
                     // Text that fails to yield CollectSettings leaves the previous instance in
                     // place.
                     if (instance?.CollectSettings != null)
