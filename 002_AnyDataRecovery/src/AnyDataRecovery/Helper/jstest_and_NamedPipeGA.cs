@@ -106,7 +106,11 @@ namespace AnyDataRecovery.Helper
             // threads can mix fields from different events.
             content = JsonTools.Instance.myToJOString<GAInfo>(ga_info);
             // Sent asynchronously through a delegate; it is null if InitPipe failed or has not
-            // run, and then this line throws.
+            // run, and then the event is dropped.
+            if (this.action == null)
+            {
+                return;
+            }
             this.action.BeginInvoke(content, new AsyncCallback(SendGAComplete), null);
         }
         void SendGAData(String e)
