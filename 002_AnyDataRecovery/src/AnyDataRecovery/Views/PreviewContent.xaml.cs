@@ -144,6 +144,9 @@ namespace AnyDataRecovery.Views
                                                 return;
                                             }
                                             exep.StartInfo.FileName = pathSave;
+                                            exep.EnableRaisingEvents = true;
+                                            exep.Exited += new EventHandler(exep_Exited);
+                                            exep.Start();
                                         }
                                         catch
                                         {
@@ -151,11 +154,8 @@ namespace AnyDataRecovery.Views
                                             path += ",OpenAs_RunDLL " + pathSave;
                                             exep.StartInfo.FileName = "rundll32.exe";
                                             exep.StartInfo.Arguments = path;
+                                            exep.Start();
                                         }
-
-                                        exep.EnableRaisingEvents = true;
-                                        exep.Exited += new EventHandler(exep_Exited);
-                                        exep.Start();
                                     }
                                 }
                                 else if (result == (int)RECOVERY_RESULT.ERROR_INVALID_PARAMETER)
