@@ -793,6 +793,7 @@ namespace AnyDataRecovery.Views
                         RadioButton el = null;
                         if (dg_hard_disk_drive.Items.Count > 0)
                         {
+                            _adrPartiDataInfo = selectedDiskViewModel.LocalDiskParInfos[i];
                             // GetCellContent returns null for a row whose container has not been
                             // generated. In that case the method returns and leaves the row
                             // unchecked.
