@@ -65,10 +65,12 @@ namespace Helper.CharsetDetector
         private static void ReadStream(Stream stream, long? maxBytesToRead, CharsetDetector detector)
         {
             int count;
+            long position = stream.CanSeek ? stream.Position : 0;
             var buffer = new byte[1024];
             // Reads in chunks of up to 1024 bytes until Read returns 0 or the detector is done.
-            while ((count = stream.Read(buffer, 0, ShouldReadBytes(maxBytesToRead, stream.Position, buffer.Length))) > 0)
+            while ((count = stream.Read(buffer, 0, ShouldReadBytes(maxBytesToRead, position, buffer.Length))) > 0)
             {
+                position += count;
                 detector.Feed(buffer, 0, count);
                 if (detector._done)
                     break;
@@ -83,7 +85,7 @@ namespace Helper.CharsetDetector
             // 2500 at position 2048 reads 452 bytes; at position 2500 it asks for 0, which ends
             // the loop.
             var maxReadable = maxBytesToRead - position;
-            return maxReadable < bufferSize ? (int)maxReadable : bufferSize;
+            return maxReadable < 0 ? 0 : maxReadable < bufferSize ? (int)maxReadable : bufferSize;
         }
 
         public static DetectionResult DetectFromFile(string filePath)
