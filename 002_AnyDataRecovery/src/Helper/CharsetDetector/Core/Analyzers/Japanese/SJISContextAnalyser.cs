@@ -20,9 +20,9 @@ namespace Helper.CharsetDetector.Core.Analyzers.Japanese
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override int GetOrder(byte[] buf, int offset)
         {
-            // Only lead bytes 0x81–0x9F and 0xE0 get an order; 0x81 gives 11 - 129 - 1 = -119.
-            if (buf[offset].isIn(0x81, 0x9F) || buf[offset] == 0xE0)
-                return 11 - buf[offset] - 1;
+            // Only Hiragana (lead byte 0x82, trail byte 0x9F–0xF1) gets an order, starting at 0.
+            if (buf[offset] == 0x82 && offset + 1 < buf.Length && buf[offset + 1].isIn(0x9F, 0xF1))
+                return buf[offset + 1] - 0x9F;
 
             return -1;
         }
