@@ -46,18 +46,19 @@ namespace CommonRegister.HelpersInternal
 			{
 				HttpContent picontent = new StringContent(strJson);
 				picontent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+				HttpRequestMessage postRequest = new HttpRequestMessage(HttpMethod.Post, url) { Content = picontent };
 				if (headers != null && headers.Count > 0)
 				{
 					foreach (var item in headers)
 					{
-						if (client.DefaultRequestHeaders.Contains(item.Key))
+						if (postRequest.Headers.Contains(item.Key))
 						{
-							client.DefaultRequestHeaders.Remove(item.Key);
+							postRequest.Headers.Remove(item.Key);
 						}
-						client.DefaultRequestHeaders.Add(item.Key, item.Value);
+						postRequest.Headers.Add(item.Key, item.Value);
 					}
 				}
-				var taskPost = client.PostAsync(url, picontent);
+				var taskPost = client.SendAsync(postRequest);
 				if (taskPost.Result.StatusCode == HttpStatusCode.OK)
 				{
 					var result = taskPost.Result.Content.ReadAsStringAsync();
@@ -100,8 +101,11 @@ namespace CommonRegister.HelpersInternal
 					var taskResult = client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead);
 					taskResult.Wait();
 
-					if (taskResult.Result.IsSuccessStatusCode)
-						return taskResult.Result.Content.ReadAsStringAsync().Result;
+					using (var response = taskResult.Result)
+					{
+						if (response.IsSuccessStatusCode)
+							return response.Content.ReadAsStringAsync().Result;
+					}
 					return string.Empty;
 				}
 			}

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using CommonRegister.Enums;
 using CommonRegister.Helpers;
 using CommonRegister.HelpersInternal;
@@ -39,6 +41,36 @@ namespace AnyDataRecovery.Tests.Register
                 {
                     server.Kill();
                 }
+            }
+        }
+
+        [Fact]
+        public void PostHeadersGoOnlyWithTheirOwnRequest()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            using (var server = new HttpListener())
+            {
+                server.Prefixes.Add($"http://127.0.0.1:{port}/");
+                server.Start();
+                var seen = new List<string>();
+                var serving = Task.Run(() =>
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var context = server.GetContext();
+                        seen.Add(context.Request.Headers["Authorization"]);
+                        context.Response.Close();
+                    }
+                });
+                var url = HttpClientHelper.CombineUrl($"http://127.0.0.1:{port}/", AccountApi.DeviceRegisterApi);
+                HttpClientHelper.Post(url, "{}", new Dictionary<string, string> { { "Authorization", "Bearer first" } });
+                HttpClientHelper.Post(url, "{}");
+
+                Assert.True(serving.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Equal(new[] { "Bearer first", null }, seen);
             }
         }
 
