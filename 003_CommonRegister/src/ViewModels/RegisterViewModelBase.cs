@@ -26,6 +26,8 @@ namespace CommonRegister.ViewModels
     {
         public T ViewData { get; protected set; }
 
+        private readonly object runLock = new object();
+
         internal RegisterViewModelBase()
         {
             T val = default(T);
@@ -118,12 +120,18 @@ namespace CommonRegister.ViewModels
         }
 
         /// <summary>
-        /// The IsRunning check and the set inside the task are separate steps, so two calls close
-        /// together can both pass the check before either task sets the flag.
+        /// The IsRunning check and set are done together under a lock before the task starts, so
+        /// two calls close together cannot both pass the check.
         /// </summary>
         private void SingleThreadRun(Func<int> func)
         {
-            if (ViewData.IsRunning)
+            bool wasRunning;
+            lock (runLock)
+            {
+                wasRunning = ViewData.IsRunning;
+                ViewData.IsRunning = true;
+            }
+            if (wasRunning)
             {
                 LogHelper.WriteLog("the method " + func.Method.Name + " of " + GetType().Name + " will not run.Because this is running now.");
             }
