@@ -7,7 +7,7 @@ namespace DataRecoveryParser.Models
 	/// Serialized with both protobuf-net (by member number) and DataContract names, so tag numbers
 	/// and names must stay fixed once data exists.
 	/// </summary>
-	[ProtoContract]
+	[ProtoContract, DataContract]
 	public class Disk : SelectedBindBase
 	{
 		[ProtoMember(1), DataMember(Name = "uuid")]
