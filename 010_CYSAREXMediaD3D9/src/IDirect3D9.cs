@@ -213,13 +213,13 @@ namespace CYSAREX.Media.D3D9
             out IDirect3DDevice9Ex ppReturnedDeviceInterface);
 
         /// <summary>
-        /// The GUID is passed by value, so the native side cannot fill it in and the caller's copy
-        /// is unchanged.
+        /// The 8-byte LUID is returned through an out parameter, so the native side fills in the
+        /// caller's copy.
         /// </summary>
         [PreserveSig]
         int GetAdapterLUID(
             uint Adapter,
-            System.Guid pLUID);
+            out long pLUID);
     }
 
     /// <summary>
