@@ -30,6 +30,10 @@ namespace CommonRegister.ViewModels.NewRegister
         /// </summary>
         const string UPLOADDEVICESINFO = "IsUploadedDevices";
 
+        #endregion
+
+        #region Keys
+
         /// <summary>
         /// Registry key for this account's device list, taken from the logged-in user's uid. It
         /// changes whenever UserInfo changes, so device reads and writes follow the current
