@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using RelayCommandNet = System.Windows.Input.ICommand;
 
 
 namespace AnyDataRecovery.Behaviors

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using RelayCommandNet = System.Windows.Input.ICommand;
 
 
 namespace AnyDataRecovery.Behaviors
@@ -28,14 +27,14 @@ namespace AnyDataRecovery.Behaviors
         /// Command and parameter are read at click time, so later binding changes take effect
         /// without resubscribing.
         /// </summary>
-        public static readonly DependencyProperty ClickCommandProperty = DependencyProperty.RegisterAttached("ClickCommand", typeof(RelayCommandNet), typeof(ButtonBaseClickBehavior), new PropertyMetadata(null));
+        public static readonly DependencyProperty ClickCommandProperty = DependencyProperty.RegisterAttached("ClickCommand", typeof(ICommand), typeof(ButtonBaseClickBehavior), new PropertyMetadata(null));
 
-        public static RelayCommandNet GetClickCommand(DependencyObject obj)
+        public static ICommand GetClickCommand(DependencyObject obj)
         {
-            return (RelayCommandNet)obj.GetValue(ClickCommandProperty);
+            return (ICommand)obj.GetValue(ClickCommandProperty);
         }
 
-        public static void SetClickCommand(DependencyObject obj, RelayCommandNet value)
+        public static void SetClickCommand(DependencyObject obj, ICommand value)
         {
             obj.SetValue(ClickCommandProperty, value);
         }

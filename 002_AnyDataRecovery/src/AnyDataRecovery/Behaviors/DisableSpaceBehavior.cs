@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using RelayCommandNet = System.Windows.Input.ICommand;
 
 
 namespace AnyDataRecovery.Behaviors

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using RelayCommandNet = System.Windows.Input.ICommand;
 
 
 namespace AnyDataRecovery.Behaviors
