@@ -58,8 +58,8 @@ namespace CommonRegister.ViewModels
             VMActionProcessStartedWithArg?.Invoke(obj, vMArg, ViewData);
             if (!vMArg.ReturnObj)
             {
-                // A veto returns 200005 and the operation body is not run.
-                return 200005;
+                // A veto returns NotEnableStart and the operation body is not run.
+                return (int)EnumResultType.NotEnableStart;
             }
             return 0;
         }
@@ -78,18 +78,18 @@ namespace CommonRegister.ViewModels
 
         protected bool OnVMNeedStop()
         {
-            // A pending stop forces 200001, so any non-zero result, whether a stop or an earlier
+            // A pending stop forces Cancelled, so any non-zero result, whether a stop or an earlier
             // failure, reports that the caller should stop.
             if (ViewData.IsStopping)
             {
-                ViewData.ResultValue = 200001;
+                ViewData.ResultValue = (int)EnumResultType.Cancelled;
             }
             return ViewData.ResultValue != 0;
         }
 
         /// <summary>
         /// Always raises started and then completed, even if func throws, in which case the result
-        /// is 200003. The isMultiThread argument is not read here.
+        /// is UnkownException. The isMultiThread argument is not read here.
         /// </summary>
         protected int SyncRunWithEvents(EnumCommonRegisterOperateType oper, Func<int> func, object arg = null, bool isMultiThread = false)
         {
@@ -105,7 +105,7 @@ namespace CommonRegister.ViewModels
             catch (Exception ex)
             {
                 LogHelper.WriteErrorLog($"RunAction {oper} Exception:{ex.Message},type={GetType()}");
-                num = 200003;
+                num = (int)EnumResultType.UnkownException;
             }
             OnVMProcessComplete(oper, num);
             return num;
@@ -150,13 +150,13 @@ namespace CommonRegister.ViewModels
                     catch (Exception ex)
                     {
                         LogHelper.WriteErrorLog("RunAction " + func.Method.Name + " Exception:" + ex.Message + ",type=" + GetType().Name);
-                        num = 200003;
+                        num = (int)EnumResultType.UnkownException;
                     }
                     ViewData.IsRunning = false;
-                    // A stop requested while func ran overrides its result with 200001.
+                    // A stop requested while func ran overrides its result with Cancelled.
                     if (ViewData.IsStopping)
                     {
-                        num = 200001;
+                        num = (int)EnumResultType.Cancelled;
                     }
                     ViewData.IsStopping = false;
                     ViewData.ResultValue = num;
