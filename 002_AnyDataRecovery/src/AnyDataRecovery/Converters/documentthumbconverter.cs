@@ -316,7 +316,7 @@ namespace AnyDataRecovery.Converters
         }
         private static Boolean IsCleared(Image image)
         {
-            return (Boolean)image.Dispatcher.Invoke(new Func<Boolean>(() => image.Tag.ToStringN().Trim() == "CLEAR"));
+            return image.Dispatcher.Invoke(() => image.Tag.ToStringN().Trim() == "CLEAR");
         }
         private static void RemoveIfSame(Int32 key, Tuple<String, Image> value)
         {

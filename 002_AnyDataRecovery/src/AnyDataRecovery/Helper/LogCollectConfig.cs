@@ -45,7 +45,6 @@ namespace AnyDataRecovery.Helper
                     }
                     catch (Exception)
                     {
-                        instance = null;
                     }
                     // Text that fails to yield CollectSettings leaves the previous instance in
                     // place.
