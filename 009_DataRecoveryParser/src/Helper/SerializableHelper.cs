@@ -1,8 +1,8 @@
 using DataRecoveryParser.Models;
 using ProtoBuf;
 using System.IO;
-using TS;
-using TS.Json;
+using ServiceStack;
+using ServiceStack.Text;
 using System.Linq;
 
 namespace DataRecoveryParser.Helper
