@@ -39,7 +39,7 @@ namespace CommonRegister.ViewModels
             {
                 LogHelper.WriteErrorLog("Create viewModel Instance exception:{0},type={1}", ex.Message, GetType());
             }
-            if ((object)val != null)
+            if (val != null)
             {
                 ViewData = val;
             }

@@ -35,7 +35,7 @@ namespace CommonRegister.ViewModels
         }
 
         public VMCommand(Action<object> execute)
-            : this(execute, (Func<object, bool>)null)
+            : this(execute, null)
         {
         }
 

@@ -85,8 +85,8 @@ namespace CommonRegister.Views
             if (IsEmail(emailTbox.Text) && !String.IsNullOrEmpty(feedBackContentTxt2.Text))
             {
                 enterEmailErrorTxt.Visibility = Visibility.Hidden;
-                emailTbox.BorderBrush = (Brush)Brushes.Transparent;
-                feedBackContentTxt2.BorderBrush = (Brush)Brushes.Transparent;
+                emailTbox.BorderBrush = Brushes.Transparent;
+                feedBackContentTxt2.BorderBrush = Brushes.Transparent;
 
                 // IsChecked is a nullable bool; the cast relies on the box never being in the
                 // indeterminate state.
@@ -224,7 +224,7 @@ namespace CommonRegister.Views
                 //邮箱错误
                 if (IsEmail(emailTbox.Text))
                 {
-                    emailTbox.BorderBrush = (Brush)Brushes.Transparent;
+                    emailTbox.BorderBrush = Brushes.Transparent;
                     enterEmailErrorTxt.Visibility = Visibility.Hidden;
                 }
                 else
@@ -237,7 +237,7 @@ namespace CommonRegister.Views
                 //问题2答案错误
                 if (!String.IsNullOrEmpty(feedBackContentTxt2.Text))
                 {
-                    feedBackContentTxt2.BorderBrush = (Brush)Brushes.Transparent;
+                    feedBackContentTxt2.BorderBrush = Brushes.Transparent;
                 }
                 else
                 {

@@ -91,7 +91,7 @@ namespace DataRecoveryParser.Helper
                     // In read-only mode, returns a copied snapshot taken under the lock.
                     // Otherwise, returns the live key collection, so later changes affect anyone
                     // enumerating it.
-                    return IsReadOnly ? new System.Collections.ObjectModel.ReadOnlyCollection<TKey>(_innerDic.Keys.ToList()) : (IEnumerable<TKey>)_innerDic.Keys;
+                    return IsReadOnly ? new System.Collections.ObjectModel.ReadOnlyCollection<TKey>(_innerDic.Keys.ToList()) : _innerDic.Keys;
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace DataRecoveryParser.Helper
                 {
                     // Same rule as Keys: a snapshot copy in read-only mode, otherwise the live
                     // value collection.
-                    return IsReadOnly ? new System.Collections.ObjectModel.ReadOnlyCollection<TValue>(_innerDic.Values.ToList()) : (IEnumerable<TValue>)_innerDic.Values;
+                    return IsReadOnly ? new System.Collections.ObjectModel.ReadOnlyCollection<TValue>(_innerDic.Values.ToList()) : _innerDic.Values;
                 }
             }
         }

@@ -87,7 +87,7 @@ typeof(ControlDoubleClickBehavior), new PropertyMetadata(false, new PropertyChan
         /// Command  
         /// </summary>  
         public static readonly DependencyProperty CommandProperty = DependencyProperty.RegisterAttached("Command", typeof(ICommand),
-            typeof(ControlDoubleClickBehavior), new PropertyMetadata((PropertyChangedCallback)null));
+            typeof(ControlDoubleClickBehavior), new PropertyMetadata(null));
 
         /// <summary>
         /// Read at click time, so changing the bound command needs no re-subscription.
@@ -103,7 +103,7 @@ typeof(ControlDoubleClickBehavior), new PropertyMetadata(false, new PropertyChan
         }
 
         public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.RegisterAttached("CommandParameter", typeof(object),
-            typeof(ControlDoubleClickBehavior), new PropertyMetadata((PropertyChangedCallback)null));
+            typeof(ControlDoubleClickBehavior), new PropertyMetadata(null));
 
         public static object GetCommandParameter(DependencyObject obj)
         {

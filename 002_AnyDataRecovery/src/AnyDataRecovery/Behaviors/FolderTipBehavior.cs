@@ -128,7 +128,7 @@ namespace AnyDataRecovery.Behaviors
         {
             // These properties have no change callback, so a new template, name or guide text is
             // only stored and runs no code.
-            TipControlTemplateProperty = DependencyProperty.RegisterAttached("TipControlTemplate", typeof(ControlTemplate), typeof(FolderTipBehavior), new PropertyMetadata((PropertyChangedCallback)null));
+            TipControlTemplateProperty = DependencyProperty.RegisterAttached("TipControlTemplate", typeof(ControlTemplate), typeof(FolderTipBehavior), new PropertyMetadata(null));
             // Default is false, and OnIsDisplayTipChanged runs only when the value changes, so
             // elements that never set it to true get no callback.
             IsDisplayTipProperty = DependencyProperty.RegisterAttached("IsDisplayTip", typeof(bool), typeof(FolderTipBehavior), new PropertyMetadata(false, OnIsDisplayTipChanged));
@@ -143,9 +143,9 @@ namespace AnyDataRecovery.Behaviors
                 PopupAnimation = PopupAnimation.Slide,
                 StaysOpen = true
             };
-            OriginFileNameProperty = DependencyProperty.RegisterAttached("OriginFileName", typeof(string), typeof(FolderTipBehavior), new PropertyMetadata((PropertyChangedCallback)null));
-            FileNameProperty = DependencyProperty.RegisterAttached("FileName", typeof(string), typeof(FolderTipBehavior), new PropertyMetadata((PropertyChangedCallback)null));
-            TipGuideProperty = DependencyProperty.RegisterAttached("TipGuide", typeof(string), typeof(FolderTipBehavior), new PropertyMetadata((PropertyChangedCallback)null));
+            OriginFileNameProperty = DependencyProperty.RegisterAttached("OriginFileName", typeof(string), typeof(FolderTipBehavior), new PropertyMetadata(null));
+            FileNameProperty = DependencyProperty.RegisterAttached("FileName", typeof(string), typeof(FolderTipBehavior), new PropertyMetadata(null));
+            TipGuideProperty = DependencyProperty.RegisterAttached("TipGuide", typeof(string), typeof(FolderTipBehavior), new PropertyMetadata(null));
         }
     }
 }

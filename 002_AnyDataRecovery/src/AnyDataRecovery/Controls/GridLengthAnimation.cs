@@ -5,25 +5,25 @@ using System.Windows.Media.Animation;
 namespace AnyDataRecovery.Controls {
     public class GridLengthAnimation : AnimationTimeline {
         static GridLengthAnimation() {
-            FromProperty = DependencyProperty.Register("From", typeof(GridLength), typeof(GridLengthAnimation), new PropertyMetadata((object)new GridLength()));
-            ToProperty = DependencyProperty.Register("To", typeof(GridLength), typeof(GridLengthAnimation), new PropertyMetadata((object)new GridLength()));
+            FromProperty = DependencyProperty.Register("From", typeof(GridLength), typeof(GridLengthAnimation), new PropertyMetadata(new GridLength()));
+            ToProperty = DependencyProperty.Register("To", typeof(GridLength), typeof(GridLengthAnimation), new PropertyMetadata(new GridLength()));
             // Results are built in this unit, Star unless set, whatever units From and To carry.
-            UnitTypeProperty = DependencyProperty.Register("UnitType", typeof(GridUnitType), typeof(GridLengthAnimation), new PropertyMetadata((object)GridUnitType.Star));
+            UnitTypeProperty = DependencyProperty.Register("UnitType", typeof(GridUnitType), typeof(GridLengthAnimation), new PropertyMetadata(GridUnitType.Star));
         }
 
         public GridLength From {
             get { return (GridLength)GetValue(FromProperty); }
-            set { SetValue(FromProperty, (object)value); }
+            set { SetValue(FromProperty, value); }
         }
 
         public GridLength To {
             get { return (GridLength)GetValue(ToProperty); }
-            set { SetValue(ToProperty, (object)value); }
+            set { SetValue(ToProperty, value); }
         }
 
         public GridUnitType UnitType {
             get { return (GridUnitType)GetValue(UnitTypeProperty); }
-            set { SetValue(UnitTypeProperty, (object)value); }
+            set { SetValue(UnitTypeProperty, value); }
         }
 
         public override object GetCurrentValue(object defaultOriginValue, object defaultDestinationValue, AnimationClock animationClock) {
@@ -33,9 +33,9 @@ namespace AnyDataRecovery.Controls {
                 // Only the numeric values of From and To are used, and their unit types are
                 // ignored. Both branches give the same linear blend, e.g. From 100, To 40 at
                 // progress 0.25 gives 0.75*60+40 = 85.
-                return (object)new GridLength((1.0 - animationClock.CurrentProgress.Value) * (fromVal - toVal) + toVal, UnitType);
+                return new GridLength((1.0 - animationClock.CurrentProgress.Value) * (fromVal - toVal) + toVal, UnitType);
             } else {
-                return (object)new GridLength(animationClock.CurrentProgress.Value * (toVal - fromVal) + fromVal, UnitType);
+                return new GridLength(animationClock.CurrentProgress.Value * (toVal - fromVal) + fromVal, UnitType);
             }
         }
 
@@ -43,7 +43,7 @@ namespace AnyDataRecovery.Controls {
         /// Freezable cloning relies on this returning a fresh instance of this type.
         /// </summary>
         protected override Freezable CreateInstanceCore() {
-            return (Freezable)new GridLengthAnimation();
+            return new GridLengthAnimation();
         }
 
         public override Type TargetPropertyType {

@@ -121,7 +121,7 @@ namespace AnyDataRecovery.Controls
 			HasTextProperty = DependencyProperty.Register(nameof(HasText), typeof(bool), typeof(ItemsRichTextBoxEx), new FrameworkPropertyMetadata(false));
 			// The cast picks the FrameworkPropertyMetadata overload that takes a callback. The
 			// default stays null and no callback is attached.
-			ItemTemplateProperty = DependencyProperty.Register(nameof(ItemTemplate), typeof(ControlTemplate), typeof(ItemsRichTextBoxEx), new FrameworkPropertyMetadata((PropertyChangedCallback)null));
+			ItemTemplateProperty = DependencyProperty.Register(nameof(ItemTemplate), typeof(ControlTemplate), typeof(ItemsRichTextBoxEx), new FrameworkPropertyMetadata(null));
 			// These are defaults of 10 items and 20 characters. A binding or setter can override
 			// them per instance.
 			ItemsNumLimitProperty = DependencyProperty.Register(nameof(ItemsNumLimit), typeof(int), typeof(ItemsRichTextBoxEx), new PropertyMetadata(10));

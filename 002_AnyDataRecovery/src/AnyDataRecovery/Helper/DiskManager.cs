@@ -770,7 +770,7 @@ namespace AnyDataRecovery.Helper
             return new ScanHistory
             {
                 ScanPartitionType = partition.PartitionType,
-                FileCount = (long)(scanned?.Count ?? 0),
+                FileCount = scanned?.Count ?? 0,
                 FileSize = (long)(scanned?.Size ?? 0),
                 ScanTime = new DateTime(m_ScanStartTicks == 0 ? DateTime.Now.Ticks : m_ScanStartTicks),
                 ScanFolderPath = partition.ScanFolder,

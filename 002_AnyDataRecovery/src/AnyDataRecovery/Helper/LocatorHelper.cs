@@ -13,7 +13,7 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         static LocatorHelper()
         {
-            _viewModelLocator = ((ResourceDictionary)Application.Current.Resources)["AnyDataRecoveryViewModelLocatorKey"] as ViewModelLocator;
+            _viewModelLocator = Application.Current.Resources["AnyDataRecoveryViewModelLocatorKey"] as ViewModelLocator;
         }
 
         public static ViewModelLocator Locator

@@ -2454,7 +2454,7 @@ namespace AnyDataRecovery.ViewModels
                     break;
                 case TipsType.CorruptedMatchHeader:
                     string str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
-                    switch ((MatchSchedule)LostMatchOfficialSchedule)
+                    switch (LostMatchOfficialSchedule)
                     {
                         case MatchSchedule.InitMatchItem:
                             str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);

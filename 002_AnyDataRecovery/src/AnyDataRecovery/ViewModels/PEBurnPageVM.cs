@@ -81,7 +81,7 @@ namespace AnyDataRecovery.ViewModels
             DeviceInfo device = SelectedDevice;
             string isoPath = FileHelper.GetFullPath(AppConfigHelper.Instance.GetAppSettingValue("PEImageFile", string.Empty));
             StepOneStatus = device != null;
-            StepTwoStatus = device != null ? System.IO.File.Exists(isoPath) : (bool?)null;
+            StepTwoStatus = device != null ? System.IO.File.Exists(isoPath) : null;
             if (device == null || StepTwoStatus == false)
             {
                 OnBurnFinished(-1, device == null ? BurnErrorCode.NoMedia : BurnErrorCode.FileNotFound);
