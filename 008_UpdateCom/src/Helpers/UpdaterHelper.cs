@@ -484,7 +484,6 @@ namespace UpdateCom.Helpers
                         Source = new Uri(@"pack://application:,,,/WPFAssets;component/Assets.xaml", UriKind.RelativeOrAbsolute)
                     });
                 }
-                var converter = new System.Windows.Media.BrushConverter();
                 var brushc = new System.Windows.Media.SolidColorBrush(ThemeColor);
                 // Replaces the normal button brush with the configured theme colour, for every
                 // window that uses the application resources.

@@ -171,8 +171,7 @@ namespace AnyDataRecovery.Helper
 			// Only the first character of targetDisk is used as the drive letter. A null
 			// targetDisk throws NullReferenceException and an empty one throws
 			// IndexOutOfRangeException.
-			int num = 0;
-			num = ActiveDrivePartition(targetDisk[0].ToString() + "\\");
+			int num = ActiveDrivePartition(targetDisk[0].ToString() + "\\");
 			// For targetDisk "E:\", the burn call receives "E:". The volume label is always the
 			// fixed text passed here.
 			num = BurnBootableCD(targetDisk[0].ToString() + ":", isoPath, "Linux detection disk", 0, 1);

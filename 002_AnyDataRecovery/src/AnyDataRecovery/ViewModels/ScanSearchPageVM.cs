@@ -344,7 +344,6 @@ namespace AnyDataRecovery.ViewModels
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SearchFolderByStorage(DiskFolder folder)
 		{
-			string text = this.SearchKey;
 			// With no search index nothing is searched and UpdateSearchResult is not called.
 			if (this.SearchIndex != null)
 			{
