@@ -1,4 +1,4 @@
-// Stand-in for the account (sign-in) server of 003 (PLAN §3): HTTP on 127.0.0.1, port from the first argument; refuses every account.
+// Stand-in for the account (sign-in) server of 003: HTTP on 127.0.0.1, port from the first argument; refuses every account.
 using System;
 using System.Net;
 using System.Text;

@@ -1,4 +1,4 @@
-// Stand-in for AppService's AppConfigHelper (PLAN §3): reads appSettings keys from the named config file beside the program,
+// Stand-in for AppService's AppConfigHelper: reads appSettings keys from the named config file beside the program,
 // or from the program's own config when that file isn't there.
 using System;
 using System.Configuration;

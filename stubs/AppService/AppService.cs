@@ -1,4 +1,4 @@
-// Stand-in for AppService's application description (PLAN §3): the running program's name.
+// Stand-in for AppService's application description: the running program's name.
 using System.Reflection;
 
 namespace AppService

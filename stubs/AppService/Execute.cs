@@ -1,4 +1,4 @@
-// Stand-in for AppService's Execute (PLAN §3): runs work on the application's UI thread (at once when already there or when
+// Stand-in for AppService's Execute: runs work on the application's UI thread (at once when already there or when
 // there is no application).
 using System;
 using System.Windows;

@@ -1,4 +1,4 @@
-// Stand-in for AppService's IoC (PLAN §3): one MEF container over the [Export]s of the assemblies that ask it for a part
+// Stand-in for AppService's IoC: one MEF container over the [Export]s of the assemblies that ask it for a part
 // and of the part's contract; a part is made once and shared.
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;

@@ -1,4 +1,4 @@
-// Stand-in for the native disc library DiskUtil.dll (PLAN §5): the two calls PEDeviceManager.BurnDVD makes, with the native
+// Stand-in for the native disc library DiskUtil.dll: the two calls PEDeviceManager.BurnDVD makes, with the native
 // result codes it maps. It burns no disc: it copies the image file onto the target drive's root folder.
 using System;
 using System.IO;

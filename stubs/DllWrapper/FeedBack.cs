@@ -1,4 +1,4 @@
-// Stand-in for the maker's feedback mailer (PLAN §3): "sends" into a local outbox folder named by the FeedBackOutbox app setting.
+// Stand-in for the maker's feedback mailer: "sends" into a local outbox folder named by the FeedBackOutbox app setting.
 using System;
 using System.Configuration;
 using System.IO;

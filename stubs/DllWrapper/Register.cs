@@ -1,4 +1,4 @@
-// Stand-in for the maker's DllWrapper.Register types (PLAN §3): the results, event and licence data 003 reads.
+// Stand-in for the maker's DllWrapper.Register types: the results, event and licence data 003 reads.
 namespace DllWrapper.Register
 {
     public enum RegisterResult

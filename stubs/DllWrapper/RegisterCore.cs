@@ -1,4 +1,4 @@
-// Stand-in for the maker's native licence wrapper (PLAN §3): always refuses; no key is made or accepted.
+// Stand-in for the maker's native licence wrapper: always refuses; no key is made or accepted.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using DllWrapper.Register;

@@ -1,4 +1,4 @@
-// Stand-in for the purchase servers of 001 (PLAN §3): HTTP on 127.0.0.1, port from the first argument.
+// Stand-in for the purchase servers of 001: HTTP on 127.0.0.1, port from the first argument.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +14,7 @@ namespace PurchaseServer
 {
     /// <summary>
     /// Serves the goods list, sends SMS codes (to its console), creates orders with a QR code
-    /// and answers the order poll, always unpaid: no payment can be made here (PLAN §3). Every
+    /// and answers the order poll, always unpaid: no payment can be made here. Every
     /// answer is HTTP 200 with a "status" field.
     /// </summary>
     internal class Program

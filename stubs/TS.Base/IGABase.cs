@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Base analytics port (PLAN §3): only the members the project calls.
+// Stand-in for the maker's TS.Base analytics port: only the members the project calls.
 namespace TS.Base
 {
     /// <summary>The analytics sender the host program hands to each library.</summary>

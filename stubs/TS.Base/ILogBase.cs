@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Base logging port (PLAN §3): only the members the project calls.
+// Stand-in for the maker's TS.Base logging port: only the members the project calls.
 using System;
 
 namespace TS.Base

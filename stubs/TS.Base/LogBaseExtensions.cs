@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Base logging port (PLAN §3): the object overload of Log that 003 calls.
+// Stand-in for the maker's TS.Base logging port: the object overload of Log that 003 calls.
 namespace TS.Base
 {
     public static class LogBaseExtensions

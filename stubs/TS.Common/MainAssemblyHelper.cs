@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Common main-assembly helper (PLAN §3): only the members the project calls.
+// Stand-in for the maker's TS.Common main-assembly helper: only the members the project calls.
 using System.Reflection;
 
 namespace TS.Common

@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Common registration constants (PLAN §3): only the members the project calls; the program is never registered here.
+// Stand-in for the maker's TS.Common registration constants: only the members the project calls; the program is never registered here.
 namespace TS.Common
 {
     public static class ToolConstants

@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Common trademark table (PLAN §3): the names the project calls, each standing for itself.
+// Stand-in for the maker's TS.Common trademark table: the names the project calls, each standing for itself.
 namespace TS.Common
 {
     public static class Trademark

@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.MvvmLight behaviours (PLAN §3): the Interactivity behaviour that MVVM Light ships, under the maker's name.
+// Stand-in for the maker's TS.MvvmLight behaviours: the Interactivity behaviour that MVVM Light ships, under the maker's name.
 using System.Windows;
 
 namespace TS.MvvmLight.Interactivity

@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.MvvmLight commands (PLAN §3): only the members the project calls; the action can be set after construction.
+// Stand-in for the maker's TS.MvvmLight commands: only the members the project calls; the action can be set after construction.
 using System;
 using System.Windows.Input;
 

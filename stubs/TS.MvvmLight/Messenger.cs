@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.MvvmLight messenger (PLAN §3): MVVM Light's Messenger under the maker's name.
+// Stand-in for the maker's TS.MvvmLight messenger: MVVM Light's Messenger under the maker's name.
 namespace TS.MvvmLight.Messaging
 {
     public class Messenger : GalaSoft.MvvmLight.Messaging.Messenger

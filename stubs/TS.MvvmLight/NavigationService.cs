@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.MvvmLight page navigation (PLAN §3): the current page, the parameter it was opened with, and the way back.
+// Stand-in for the maker's TS.MvvmLight page navigation: the current page, the parameter it was opened with, and the way back.
 using System;
 using System.Collections.Generic;
 

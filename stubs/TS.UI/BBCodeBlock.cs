@@ -1,4 +1,4 @@
-// Stand-in for TS.UI's BBCodeBlock (PLAN §3): a TextBlock showing BBCode text; [b], [i] and [u] format, [br] breaks the line,
+// Stand-in for TS.UI's BBCodeBlock: a TextBlock showing BBCode text; [b], [i] and [u] format, [br] breaks the line,
 // any other bracket is shown as written.
 using System.Text.RegularExpressions;
 using System.Windows;

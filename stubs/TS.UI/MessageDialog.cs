@@ -1,4 +1,4 @@
-// Stand-in for TS.UI's MessageDialog (PLAN §3): a window that shows its icon (ImageData), its content and its buttons,
+// Stand-in for TS.UI's MessageDialog: a window that shows its icon (ImageData), its content and its buttons,
 // and answers the MessageBoxResult of the button that closed it (None when closed otherwise).
 using System.Collections.Generic;
 using System.Windows;

@@ -1,4 +1,4 @@
-// Stand-in for TS.UI's ModernWindow (PLAN §3): a plain WPF window, centred on its owner.
+// Stand-in for TS.UI's ModernWindow: a plain WPF window, centred on its owner.
 using System.Windows;
 
 namespace TS.UI.Controls

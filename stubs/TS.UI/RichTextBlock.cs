@@ -1,4 +1,4 @@
-// Stand-in for TS.UI's RichTextBlock and RichText (PLAN §3): a TextBlock whose RichText parts are clickable links.
+// Stand-in for TS.UI's RichTextBlock and RichText: a TextBlock whose RichText parts are clickable links.
 using System.Windows.Controls;
 using System.Windows.Documents;
 

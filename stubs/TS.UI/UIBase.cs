@@ -1,4 +1,4 @@
-// Stand-in for TS.UI's view base classes (PLAN §3): a view takes its model (GetViewModel) as DataContext and activates it
+// Stand-in for TS.UI's view base classes: a view takes its model (GetViewModel) as DataContext and activates it
 // when it loads, and moves its navigation host to another page.
 using System;
 using System.ComponentModel;

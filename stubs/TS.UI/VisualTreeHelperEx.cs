@@ -1,4 +1,4 @@
-// Stand-in for TS.UI's visual tree helpers (PLAN §3): the nearest ancestor of a type, the named descendant of a type.
+// Stand-in for TS.UI's visual tree helpers: the nearest ancestor of a type, the named descendant of a type.
 using System.Windows;
 using System.Windows.Media;
 

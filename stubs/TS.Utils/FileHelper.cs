@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Utils file helper (PLAN §3): only the members the project calls.
+// Stand-in for the maker's TS.Utils file helper: only the members the project calls.
 using System;
 using System.IO;
 

@@ -1,4 +1,4 @@
-// Stand-in for the maker's TS.Utils logger (PLAN §3): only the members the project calls; writes to the trace listeners.
+// Stand-in for the maker's TS.Utils logger: only the members the project calls; writes to the trace listeners.
 using System;
 using System.Diagnostics;
 

@@ -1,4 +1,4 @@
-// Stand-in for the maker's native update client (PLAN §3): reads the newest version's info from the local file TSConfig.json's UpdateClient.InfoFile names and "downloads" by copying its package.
+// Stand-in for the maker's native update client: reads the newest version's info from the local file TSConfig.json's UpdateClient.InfoFile names and "downloads" by copying its package.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// Stand-in for the maker's TSCommon update client types (PLAN §3): language, error codes and event arguments.
+// Stand-in for the maker's TSCommon update client types: language, error codes and event arguments.
 using System;
 
 namespace TSCommon

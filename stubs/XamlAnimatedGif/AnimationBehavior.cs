@@ -1,4 +1,4 @@
-// Stand-in for XamlAnimatedGif's AnimationBehavior (PLAN §3): the attached SourceUri and IsAutoPlay and the Error event that
+// Stand-in for XamlAnimatedGif's AnimationBehavior: the attached SourceUri and IsAutoPlay and the Error event that
 // GifAnimationBehavior calls. The GIF's frames are decoded by WPF's GifBitmapDecoder, drawn onto one canvas in turn and played
 // on the Image's Source with each frame's own delay, for ever.
 using System;

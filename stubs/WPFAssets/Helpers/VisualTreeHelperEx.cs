@@ -1,4 +1,4 @@
-// Stand-in for the maker's WPFAssets.Helpers.VisualTreeHelperEx (PLAN §3): ancestor look-up in the element tree.
+// Stand-in for the maker's WPFAssets.Helpers.VisualTreeHelperEx: ancestor look-up in the element tree.
 using System.Windows;
 using System.Windows.Media;
 

@@ -1,4 +1,4 @@
-// Stand-in for the maker's WPFAssets.Helpers.WinHelper (PLAN §3): resource look-ups in the application resources.
+// Stand-in for the maker's WPFAssets.Helpers.WinHelper: resource look-ups in the application resources.
 using System.Windows;
 
 namespace WPFAssets.Helpers
