@@ -80,7 +80,7 @@ namespace AnyDataRecovery.Helper
 
         public int RepairMp4(string sourceMp4, string saveMp4)
         {
-            MyMethod myMethod = new MyMethod();
+            VideoRepairEnvelope myMethod = new VideoRepairEnvelope();
             myMethod.Flag = false;
             // The envelope's HResult starts at -11116 and is overwritten by each check below. If
             // the process is down and a path is empty, the later check wins, giving -11111.
@@ -120,7 +120,7 @@ namespace AnyDataRecovery.Helper
 
         public int RepairMkv(string sourceMkv, string saveMkv)
         {
-            MyMethod myMethod = new MyMethod();
+            VideoRepairEnvelope myMethod = new VideoRepairEnvelope();
             myMethod.Flag = false;
             myMethod.HResult = -11116;
             myMethod.Method = 0;
@@ -153,7 +153,7 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public int AdvancedRepairMp4(string refMp4, string badMp4, string saveMp4)
         {
-            MyMethod myMethod = new MyMethod();
+            VideoRepairEnvelope myMethod = new VideoRepairEnvelope();
             myMethod.Flag = false;
             myMethod.HResult = -11116;
             myMethod.Method = 0;
@@ -187,7 +187,7 @@ namespace AnyDataRecovery.Helper
         /// </summary>
         public void StopRepair(int flag)
         {
-            MyMethod myMethod = new MyMethod();
+            VideoRepairEnvelope myMethod = new VideoRepairEnvelope();
             myMethod.Flag = false;
             // Stop uses its own pair of status values, -10002 by default and -10003 when the
             // process isn't alive, unlike the other requests.
@@ -209,7 +209,7 @@ namespace AnyDataRecovery.Helper
 
         public int GetFirstFrame(string source, string jpgPath, int scale)
         {
-            MyMethod myMethod = new MyMethod();
+            VideoRepairEnvelope myMethod = new VideoRepairEnvelope();
             myMethod.Flag = false;
             myMethod.HResult = -11116;
             myMethod.Method = 0;
@@ -242,7 +242,7 @@ namespace AnyDataRecovery.Helper
 
         public int GetAudioCover(string source, string saveJpg)
         {
-            MyMethod myMethod = new MyMethod();
+            VideoRepairEnvelope myMethod = new VideoRepairEnvelope();
             myMethod.Flag = false;
             myMethod.HResult = -11116;
             myMethod.Method = 0;
@@ -272,7 +272,7 @@ namespace AnyDataRecovery.Helper
 
         public PipeReturnResult GetVideoInfo(string videoFile)
         {
-            MyMethod myMethod = new MyMethod();
+            VideoRepairEnvelope myMethod = new VideoRepairEnvelope();
             myMethod.Flag = false;
             myMethod.HResult = -11116;
             myMethod.Method = 0;

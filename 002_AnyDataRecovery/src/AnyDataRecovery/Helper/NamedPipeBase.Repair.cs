@@ -36,7 +36,7 @@ namespace AnyDataRecovery.Helper
         /// engine. It connects through InitPipe only when not connected, so an InitPipe override may send its own
         /// first request through here once its base has connected.
         /// </summary>
-        protected List<string> InvokeCplusplus(string json)
+        protected List<string> SendRepairRequest(string json)
         {
             var list = new List<string>();
             if (!IsPipeConnected && !InitPipe())
@@ -51,7 +51,7 @@ namespace AnyDataRecovery.Helper
             return list;
         }
 
-        protected void writeData(MyMethod method)
+        protected void writeData(VideoRepairEnvelope method)
         {
             if (!IsPipeConnected && !InitPipe())
                 return;
@@ -84,7 +84,7 @@ namespace AnyDataRecovery.Helper
     }
 
     /// <summary>The video client's envelope: the request itself travels in DataObject.</summary>
-    public class MyMethod
+    public class VideoRepairEnvelope
     {
         public bool Flag { get; set; }
         public int HResult { get; set; }

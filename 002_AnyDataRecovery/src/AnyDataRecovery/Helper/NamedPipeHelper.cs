@@ -77,21 +77,21 @@ namespace AnyDataRecovery.Helper
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int RepairDoc(string intput, string output, bool isPreview = false)
 		{
-			var res = InvokeCplusplus(JsonConvert.SerializeObject(new RepairDocMethod { Input = intput, Output = output, Preview = isPreview }));
+			var res = SendRepairRequest(JsonConvert.SerializeObject(new RepairDocMethod { Input = intput, Output = output, Preview = isPreview }));
 			return res.Count > 0 ? int.Parse(res[0]) : -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int RepairPdf(string intput, string output)
 		{
-			var res = InvokeCplusplus(JsonConvert.SerializeObject(new RepairPdfMethod { Input = intput, Output = output }));
+			var res = SendRepairRequest(JsonConvert.SerializeObject(new RepairPdfMethod { Input = intput, Output = output }));
 			return res.Count > 0 ? int.Parse(res[0]) : -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsNormalPdfFile(string intput)
 		{
-			var res = InvokeCplusplus(JsonConvert.SerializeObject(new RepairCheckMethod { Input = intput }));
+			var res = SendRepairRequest(JsonConvert.SerializeObject(new RepairCheckMethod { Input = intput }));
 			return res.Count > 0 && int.Parse(res[0]) == 0;
 		}
 	}

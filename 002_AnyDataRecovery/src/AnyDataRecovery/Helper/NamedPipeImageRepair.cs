@@ -50,7 +50,7 @@ namespace AnyDataRecovery.Helper
         {
             var repairJpg = new RepairJpgMethod() { Method = 1, Original = source, Save_name = saveJpg };
             string jsonStr = JsonConvert.SerializeObject(repairJpg);
-            var res = InvokeCplusplus(jsonStr);
+            var res = SendRepairRequest(jsonStr);
 
             return res.Count > 0 ? int.Parse(res[0]) : 0;
         }
@@ -69,7 +69,7 @@ namespace AnyDataRecovery.Helper
                 Ext = ".mozilla"
             };
             string jsonStr = JsonConvert.SerializeObject(repairMultiJpg);
-            var res = InvokeCplusplus(jsonStr);
+            var res = SendRepairRequest(jsonStr);
             if (res.Count > 0)
             {
                 result = int.Parse(res[0]);
@@ -97,7 +97,7 @@ namespace AnyDataRecovery.Helper
                 Repaired_path = saveJpg
             };
             string jsonStr = JsonConvert.SerializeObject(advancedRepairJpg);
-            var res = InvokeCplusplus(jsonStr);
+            var res = SendRepairRequest(jsonStr);
 
             return res.Count > 0 ? int.Parse(res[0]) : 0;
         }
@@ -109,7 +109,7 @@ namespace AnyDataRecovery.Helper
         {
             var isInCompleteJpg = new IsInCompleteJpgMethod() { Method = 4, Path = jpgFile };
             string jsonStr = JsonConvert.SerializeObject(isInCompleteJpg);
-            var res = InvokeCplusplus(jsonStr);
+            var res = SendRepairRequest(jsonStr);
 
             return res.Count > 0 && int.Parse(res[0]) == 1;
         }
@@ -128,7 +128,7 @@ namespace AnyDataRecovery.Helper
                 Sr_scale = scale
             };
             string jsonStr = JsonConvert.SerializeObject(mergeInComplteJpg);
-            var res = InvokeCplusplus(jsonStr);
+            var res = SendRepairRequest(jsonStr);
 
             return res.Count > 0 ? int.Parse(res[0]) : 0;
         }
@@ -140,7 +140,7 @@ namespace AnyDataRecovery.Helper
         {
             var extractJpgInfo = new ExtractJpgInfo() { Method = 6, Jpeg_path = jpgFile };
             string jsonStr = JsonConvert.SerializeObject(extractJpgInfo);
-            var res = InvokeCplusplus(jsonStr);
+            var res = SendRepairRequest(jsonStr);
 
             return res.Count > 0 ? res[res.Count - 1] : "";
         }
@@ -156,7 +156,7 @@ namespace AnyDataRecovery.Helper
                 Log_dir = RepairConsts.RepairFilePath,
                 Database_name = "LogData.db",
             };
-            InvokeCplusplus(JsonConvert.SerializeObject(request));
+            SendRepairRequest(JsonConvert.SerializeObject(request));
             return true;
         }
     }
