@@ -168,7 +168,7 @@ namespace AnyDataRecovery.Helper
                         // The reply is read from offset 0, over the region where the request was
                         // written.
                         viewStream.Seek(0L, SeekOrigin.Begin);
-                        outBuffer = Helper.GetDataBuffer(viewStream);
+                        outBuffer = MapBufferReader.GetDataBuffer(viewStream);
                         if (outBuffer != null && outBuffer.Length != 0)
                         {
                             result = 1;
@@ -220,7 +220,7 @@ namespace AnyDataRecovery.Helper
                     if (commandResult == CommandResult.Ok)
                     {
                         viewStream.Seek(0L, SeekOrigin.Begin);
-                        outBuffer = Helper.GetDataBuffer(viewStream);
+                        outBuffer = MapBufferReader.GetDataBuffer(viewStream);
                         if (outBuffer != null)
                         {
                             result = 1;

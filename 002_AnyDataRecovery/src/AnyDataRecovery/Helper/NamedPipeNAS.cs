@@ -143,7 +143,7 @@ namespace AnyDataRecovery.Helper
                     return null;
                 viewStream.Seek(0L, SeekOrigin.Begin);
                 // An answer whose fields all hold their defaults (Errcode 0) is empty.
-                return Helper.GetDataBuffer(viewStream) ?? new byte[0];
+                return MapBufferReader.GetDataBuffer(viewStream) ?? new byte[0];
             }
         }
     }

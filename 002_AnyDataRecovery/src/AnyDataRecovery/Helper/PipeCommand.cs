@@ -64,7 +64,7 @@ namespace AnyDataRecovery.Helper
         Devices = 5
     }
 
-    public static class Helper
+    public static class MapBufferReader
     {
         /// <summary>
         /// Reads an Int32 length and that many bytes from the stream's position; null when the length
