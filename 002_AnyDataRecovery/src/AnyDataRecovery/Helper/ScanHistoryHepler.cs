@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Security;
-using ResultModel = DataRecoveryParser.Models.ScanHistory;
 using System.Runtime.ExceptionServices;
 using System.Linq;
 using DataRecoveryParser;
@@ -32,32 +31,32 @@ public class ScanHistoryHepler
     {
         get
         {
-            lock (thisLock_1)
+            lock (archiveLock)
                 return instance ?? (instance = new ScanHistoryHepler());
         }
     }
 
     /// <summary>
-    /// Where the scans' archives and their index (ScanHistory.json, a list of ResultModel) are kept.
+    /// Where the scans' archives and their index (ScanHistory.json, a list of ScanHistory) are kept.
     /// </summary>
     static string HistoryFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AnyDataRecovery", "ScanHistory");
 
     internal static string IndexPath => Path.Combine(HistoryFolder, "ScanHistory.json");
 
-    static List<ResultModel> LoadIndex()
+    static List<ScanHistory> LoadIndex()
     {
-        return File.Exists(IndexPath) ? File.ReadAllText(IndexPath).DerializeJson<List<ResultModel>>() ?? new List<ResultModel>() : new List<ResultModel>();
+        return File.Exists(IndexPath) ? File.ReadAllText(IndexPath).DerializeJson<List<ScanHistory>>() ?? new List<ScanHistory>() : new List<ScanHistory>();
     }
 
-    static void SaveIndex(List<ResultModel> infos)
+    static void SaveIndex(List<ScanHistory> infos)
     {
         Directory.CreateDirectory(HistoryFolder);
         File.WriteAllText(IndexPath, infos.SerializeJson());
     }
         
-    static readonly object thisLock_1 = new object();
+    static readonly object archiveLock = new object();
     static ScanHistoryHepler instance;
-    static readonly object thisLock_2 = new object();
+    static readonly object indexLock = new object();
     static bool isLoading;
     static long readLength = 0L;
 
@@ -91,14 +90,14 @@ public class ScanHistoryHepler
     /// exceptions such as access violations.
     /// </summary>
     [SecurityCritical, HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity]
-    public static bool Exist(DiskPartition part, out ResultModel info)
+    public static bool Exist(DiskPartition part, out ScanHistory info)
     {
         info = GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault(p => p.Uuid == part.Uuid);
         return info != null;
     }
-    public static void UpdatePartitionInfo(ResultModel info)
+    public static void UpdatePartitionInfo(ScanHistory info)
     {
-        lock (thisLock_2)
+        lock (indexLock)
         {
             var infos = LoadIndex();
             infos.RemoveAll(p => p.Uuid == info.Uuid && p.ScanType == info.ScanType);
@@ -113,7 +112,7 @@ public class ScanHistoryHepler
     /// </summary>
     public static void UpdateHistoryData(string file)
     {
-        var infos = File.ReadAllText(file).DerializeJson<List<ResultModel>>() ?? new List<ResultModel>();
+        var infos = File.ReadAllText(file).DerializeJson<List<ScanHistory>>() ?? new List<ScanHistory>();
         foreach (var info in infos.Where(p => File.Exists(p.SaveFilePath)))
             UpdatePartitionInfo(info);
     }
@@ -123,11 +122,11 @@ public class ScanHistoryHepler
     /// scan (its Uuid is the folder) or a NAS volume's scan gets a partition for the folder, as the scan made it.
     /// </summary>
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
-    public static List<ResultModel> GetScanHistorys(List<DiskPartition> parts)
+    public static List<ScanHistory> GetScanHistorys(List<DiskPartition> parts)
     {
-        lock (thisLock_2)
+        lock (indexLock)
         {
-            var result = new List<ResultModel>();
+            var result = new List<ScanHistory>();
             foreach (var info in LoadIndex().Where(p => File.Exists(p.SaveFilePath)))
             {
                 info.Partition = parts?.FirstOrDefault(p => p.Uuid == info.Uuid) ?? (info.Uuid != null && (info.Uuid == info.ScanFolderPath || info.ScanPartitionType == DiskPartitionType.NASVoume) ? FolderPartition(info, parts) : null);
@@ -141,7 +140,7 @@ public class ScanHistoryHepler
     /// <summary>
     /// The partition that holds the folder, with the folder to read.
     /// </summary>
-    static DiskPartition FolderPartition(ResultModel info, List<DiskPartition> parts)
+    static DiskPartition FolderPartition(ScanHistory info, List<DiskPartition> parts)
     {
         var partition = DiskManager.GetFolderPartition(info.ScanFolderPath, info.ScanPartitionType, parts);
         partition.Uuid = info.Uuid;
@@ -151,13 +150,13 @@ public class ScanHistoryHepler
     }
 
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
-    public static ResultModel GetScanHistoryInfo(DiskPartition part, bool isFastScan)
+    public static ScanHistory GetScanHistoryInfo(DiskPartition part, bool isFastScan)
         => GetScanHistorys(new List<DiskPartition> { part }).FirstOrDefault(p => p.Uuid == part.Uuid && p.ScanType == (int)(isFastScan ? DiskScanType.FAST_SCAN : DiskScanType.DEEP_SCAN));
 
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static void DeleteScanHistory(DiskPartition part)
     {
-        lock (thisLock_2)
+        lock (indexLock)
         {
             var infos = LoadIndex();
             infos.RemoveAll(p => p.Uuid == part.Uuid);
@@ -184,7 +183,7 @@ public class ScanHistoryHepler
     [HandleProcessCorruptedStateExceptions, SuppressUnmanagedCodeSecurity, SecurityCritical]
     public static void Read(string filePath, bool isBaseFilter, Action progressAction, Action afterAction)
     {
-        lock (thisLock_2)
+        lock (indexLock)
         {
             IsLoading = true;
             readLength = 0L;
@@ -239,7 +238,7 @@ public class ScanHistoryHepler
 
     public void Add(byte[] buffer)
     {
-        lock (thisLock_1)
+        lock (archiveLock)
         {
             if (writer == null)
                 return;
@@ -253,9 +252,9 @@ public class ScanHistoryHepler
     /// Ends the archive and records it with info in the index, in place of the device's earlier one;
     /// a null info drops the archive and keeps the earlier one.
     /// </summary>
-    public void Close(ResultModel info)
+    public void Close(ScanHistory info)
     {
-        lock (thisLock_1)
+        lock (archiveLock)
         {
             if (writer == null)
                 return;
