@@ -102,15 +102,15 @@ namespace AnyDataRecovery.Helper
                 RedirectStandardError = true
             };
 
-            using (Process cmd7z = Process.Start(psi))
+            using (Process process = Process.Start(psi))
             {
-                cmd7z.WaitForExit();
-                if (cmd7z.ExitCode != 0)
+                process.WaitForExit();
+                if (process.ExitCode != 0)
                 {
-                    strError = cmd7z.StandardError.ReadToEnd();
+                    strError = process.StandardError.ReadToEnd();
                     return;
                 }
-                cmd7z.Close();
+                process.Close();
             }
             strError = null;
         }
@@ -139,37 +139,37 @@ namespace AnyDataRecovery.Helper
 
             using (Process cmd7z = Process.Start(psi))
             {
-                int count = 0;
+                int headerLineCount = 0;
                 while (!cmd7z.StandardOutput.EndOfStream && cmd7z.StandardOutput.ReadLine() != "--")
                 {
-                    count++;
+                    headerLineCount++;
                 }
 
                 ushort i = 0;
                 while (!cmd7z.StandardOutput.EndOfStream)
                 {
-                    string plain = cmd7z.StandardOutput.ReadLine();
+                    string line = cmd7z.StandardOutput.ReadLine();
 
-                    if (plain.StartsWith("----"))
+                    if (line.StartsWith("----"))
                     {
                         break;
                     }
 
-                    if (plain.EndsWith("....A")) // Archive
+                    if (line.EndsWith("....A")) // Archive
                     {
                         //size size2 date? crc time
-                        string[] detail = plain.Split(new[] { " " }, StringSplitOptions.None);
+                        string[] detail = line.Split(new[] { " " }, StringSplitOptions.None);
                         Utils.SetFileLengthAndLastModifyTime(diskBases[i], !detail[3].StartsWith("0") ? detail[3] : detail[4], detail[5] + " " + detail[6], Type.EmptyTypes);
                     }
                     else
                     {
-                        string[] detail = plain.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] detail = line.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                         Utils.SetFileLengthAndLastModifyTime(diskBases[i], !detail[2].StartsWith("0") ? detail[2] : detail[3], detail[4] + " " + detail[5], Type.EmptyTypes);
                     }
 
                     i++;
                 }
-                for (int outputError = 0; outputError < count - 10; outputError++)
+                for (int stderrLineIndex = 0; stderrLineIndex < headerLineCount - 10; stderrLineIndex++)
                 {
                     strError = cmd7z.StandardError.ReadLine();
                     if (!string.IsNullOrEmpty(strError))
