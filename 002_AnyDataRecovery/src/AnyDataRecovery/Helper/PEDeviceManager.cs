@@ -171,13 +171,13 @@ namespace AnyDataRecovery.Helper
 			// Only the first character of targetDisk is used as the drive letter. A null
 			// targetDisk throws NullReferenceException and an empty one throws
 			// IndexOutOfRangeException.
-			int num = ActiveDrivePartition(targetDisk[0].ToString() + "\\");
+			int resultCode = ActiveDrivePartition(targetDisk[0].ToString() + "\\");
 			// For targetDisk "E:\", the burn call receives "E:". The volume label is always the
 			// fixed text passed here.
-			num = BurnBootableCD(targetDisk[0].ToString() + ":", isoPath, "Linux detection disk", 0, 1);
+			resultCode = BurnBootableCD(targetDisk[0].ToString() + ":", isoPath, "Linux detection disk", 0, 1);
 			// Only the codes listed get their own error. Any other native code, such as 1, 2 or 6,
 			// falls through to IOError.
-			errorCode = (num switch
+			errorCode = (resultCode switch
 			{
 				0 => BurnErrorCode.None, 
 				3 => BurnErrorCode.NoMedia, 
@@ -189,7 +189,7 @@ namespace AnyDataRecovery.Helper
 			});
 			// Returns the raw native code, so callers can log values that the enum folds into
 			// IOError.
-			return num;
+			return resultCode;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
