@@ -62,7 +62,7 @@ namespace AnyDataRecovery.Helper
         /// <summary>
         /// 全局唯一实例
         /// </summary>
-        private static DiskManager m_Disk;
+        private static DiskManager m_Instance;
 
         /// <summary>
         /// 是否为搜索结果界面
@@ -165,17 +165,17 @@ namespace AnyDataRecovery.Helper
             {
                 // The unlocked check skips the lock once the instance exists. The check inside the
                 // lock makes sure that threads racing on first access create only one instance.
-                if (m_Disk == null)
+                if (m_Instance == null)
                 {
                     lock (m_AccessLock)
                     {
-                        if (m_Disk == null)
+                        if (m_Instance == null)
                         {
-                            m_Disk = new DiskManager();
+                            m_Instance = new DiskManager();
                         }
                     }
                 }
-                return m_Disk;
+                return m_Instance;
             }
         }
 
