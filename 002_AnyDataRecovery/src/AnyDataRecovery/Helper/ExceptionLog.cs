@@ -16,7 +16,7 @@ namespace AnyDataRecovery.Helper
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AnyDataRecovery", "Logs"); }
         }
 
-        public static void CreateLogFile(Exception exception)
+        public static void Log(Exception exception)
         {
             LogHelper.WriteLog(exception);
         }

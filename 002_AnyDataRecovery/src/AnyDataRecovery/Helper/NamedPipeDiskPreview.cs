@@ -188,7 +188,7 @@ namespace AnyDataRecovery.Helper
             catch (Exception ex)
             {
                 outBuffer = null;
-                ExceptionLog.CreateLogFile(ex);
+                ExceptionLog.Log(ex);
                 result = -2;
             }
             return result;
@@ -240,7 +240,7 @@ namespace AnyDataRecovery.Helper
             catch (Exception e)
             {
                 outBuffer = null;
-                ExceptionLog.CreateLogFile(e);
+                ExceptionLog.Log(e);
                 result = -2;
             }
             return result;
