@@ -10,7 +10,7 @@ namespace AnyDataRecovery.Helper
 {
     public static class VideoHelper
     {
-        private static readonly Dictionary<string, byte> _usedVideoSuffixDic = new Dictionary<string, byte>(StringComparer.OrdinalIgnoreCase)
+        private static readonly Dictionary<string, byte> _repairableVideoExtensions = new Dictionary<string, byte>(StringComparer.OrdinalIgnoreCase)
         {
             { "avi", 0x0 },
             { "divx", 0x0 },
@@ -23,7 +23,7 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsSupportVideoRepair(this string filePath)
         {
-            return _usedVideoSuffixDic.ContainsKey(Path.GetExtension(filePath).TrimStart('.'));
+            return _repairableVideoExtensions.ContainsKey(Path.GetExtension(filePath).TrimStart('.'));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
