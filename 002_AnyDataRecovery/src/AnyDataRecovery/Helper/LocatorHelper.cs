@@ -38,7 +38,7 @@ namespace AnyDataRecovery.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CloseAllProcess()
         {
-            CloseSpecialProcess();
+            KillMountServiceProcesses();
 
             Locator.MainStatic = null;
             Locator.CheckFileCategoriesStatic = null;
@@ -46,7 +46,7 @@ namespace AnyDataRecovery.Helper
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void CloseSpecialProcess()
+        public static void KillMountServiceProcesses()
         {
             foreach (Process proc in Process.GetProcessesByName("AnyDataRecovery.MountService"))
             {
