@@ -6,6 +6,6 @@ namespace AnyDataRecovery.Helper
     public static class FileConfig
     {
         /// <summary>The photo repair helper (its pipes are AdvancedHelpPipeS/R).</summary>
-        public const string HelperProNameC = "AdvancedHelp";
+        public const string PhotoRepairProcessName = "AdvancedHelp";
     }
 }

@@ -10,13 +10,13 @@ namespace AnyDataRecovery.Helper
         static NamedPipeImageRepair s_instance;
         static readonly Object s_synRoot = new Object();
 
-        public override string ProcessName { get { return FileConfig.HelperProNameC; } }
+        public override string ProcessName { get { return FileConfig.PhotoRepairProcessName; } }
         public override string WritePipeName { get { return "AdvancedHelpPipeS"; } }
         public override string ReadPipeName { get { return "AdvancedHelpPipeR"; } }
 #if DEBUG
         public override string Arguments { get { return "-m 1"; } }
 #else
-        public override string Arguments { get { return FileConfig.HelperProNameC; } }
+        public override string Arguments { get { return FileConfig.PhotoRepairProcessName; } }
 #endif
         public static NamedPipeImageRepair Instance
         {
