@@ -102,7 +102,7 @@ namespace AnyDataRecovery.Helper
 	/// </summary>
 	public class RepairCheckMethod
 	{
-		int method = 3;
+		int method = (int)DocRepairMethod.CHECK_PDF_AND_AI;
 
 		string filePath = string.Empty;
 
@@ -140,7 +140,7 @@ namespace AnyDataRecovery.Helper
 
 		string filePath = string.Empty;
 
-		string fatherPath = string.Empty;
+		string outputPath = string.Empty;
 
 		public int Method {
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -167,11 +167,11 @@ namespace AnyDataRecovery.Helper
 		public string Output {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return fatherPath;
+				return outputPath;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				fatherPath = value;
+				outputPath = value;
 			}
 		}
 
@@ -186,7 +186,7 @@ namespace AnyDataRecovery.Helper
 	/// </summary>
 	public class RepairDocMethod
 	{
-		int method = 0;
+		int method = (int)DocRepairMethod.NEW_OFFICE;
 
 		string docFilePath = string.Empty;
 
