@@ -31,10 +31,10 @@ namespace AnyDataRecovery.Manager
         {
             try
             {
-                string extensionUpper = Helper.CommonHelper.TSGetExtension(fileName);
-                if (extensionIconMap.ContainsKey(extensionUpper))
+                string extension = Helper.CommonHelper.TSGetExtension(fileName);
+                if (extensionIconMap.ContainsKey(extension))
                 {
-                    return extensionIconMap[extensionUpper];
+                    return extensionIconMap[extension];
                 }
                 else
                 {
@@ -42,7 +42,7 @@ namespace AnyDataRecovery.Manager
                     if (icon != null)
                     {
                         ImageSource iconSrc = ToImageSource(icon);
-                        extensionIconMap.Add(extensionUpper, iconSrc);
+                        extensionIconMap.Add(extension, iconSrc);
                         icon.Dispose();
 
                         
