@@ -98,35 +98,35 @@ namespace AnyDataRecovery.Manager
                 queue.Enqueue(file);
                 while (queue.Count > 0)
                 {
-                    var f = queue.Dequeue();
-                    if (f.ParentFolder != null)
+                    var item = queue.Dequeue();
+                    if (item.ParentFolder != null)
                     {
-                        var n = GetNode(f);
-                        var parentNode = CreateNode(f.ParentFolder);
-                        n.Parent = parentNode;
-                        if (!parentNode.Children.Contains(n))
+                        var itemNode = GetNode(item);
+                        var parentNode = CreateNode(item.ParentFolder);
+                        itemNode.Parent = parentNode;
+                        if (!parentNode.Children.Contains(itemNode))
                         {
-                            if (n.IsFolder)
+                            if (itemNode.IsFolder)
                             {
-                                parentNode.Children.Add(n);
+                                parentNode.Children.Add(itemNode);
                             }
-                            OnChildrenChanged(parentNode, n);
+                            OnChildrenChanged(parentNode, itemNode);
                         }
-                        // Tests the original item, not the current level. Adding one file
+                        // Tests the original file, not the current item. Adding one file
                         // therefore increments Count once on every ancestor, so Count is the
                         // number of files anywhere below a node.
                         if (file.Type == DataRecoveryDLL.ItemType.File)
                         {
                             parentNode.Count++;
-                            ChangeParentNodeCategoryType(n);
+                            ChangeParentNodeCategoryType(itemNode);
                         }
 
                         // A parent item named "Root" with no parent node marks the current item as
                         // a top-level entry, so the item is attached under this manager's root.
-                        if (parentNode.Parent == null && f.ParentFolder.Name == "Root")
+                        if (parentNode.Parent == null && item.ParentFolder.Name == "Root")
                         {
-                            var rootNode = CreateNode(f);
-                            root.Source = f.ParentFolder;
+                            var rootNode = CreateNode(item);
+                            root.Source = item.ParentFolder;
 
                             if (root.Children == null)
                             {
@@ -138,7 +138,7 @@ namespace AnyDataRecovery.Manager
                                 OnChildrenChanged(root, rootNode);
                             }
                         }
-                        queue.Enqueue(f.ParentFolder);
+                        queue.Enqueue(item.ParentFolder);
                     }
                 }
             }
