@@ -18,9 +18,9 @@ namespace AnyDataRecovery.Converters
 {
     public partial class ImageRepairConverter : IValueConverter
     {
-        private static readonly SafeDictionary<int, Tuple<FileRepair, Image>> Tasks;
+        private static readonly SafeDictionary<int, Tuple<FileRepair, Image>> PendingPreviews;
 
-        private static readonly AutoResetEvent AutoResetEvent;
+        private static readonly AutoResetEvent PreviewQueued;
 
         /// <summary>
         /// Runs once, on first use of the class, and starts the one worker for all queued previews.
@@ -28,13 +28,13 @@ namespace AnyDataRecovery.Converters
         /// </summary>
         static ImageRepairConverter ()
         {
-            Tasks = new SafeDictionary<int, Tuple<FileRepair, Image>>();
-            AutoResetEvent = new AutoResetEvent(false);
+            PendingPreviews = new SafeDictionary<int, Tuple<FileRepair, Image>>();
+            PreviewQueued = new AutoResetEvent(false);
 
-            Task.Factory.StartNew(delegate { TaskRun(); }, TaskCreationOptions.LongRunning);
+            Task.Factory.StartNew(delegate { RunPreviewWorker(); }, TaskCreationOptions.LongRunning);
         }
 
-        private static void TaskRun ()
+        private static void RunPreviewWorker ()
         {
             while (true)
             {
@@ -45,13 +45,13 @@ namespace AnyDataRecovery.Converters
                 }
 
                 int[] keys;
-                lock (Tasks)
+                lock (PendingPreviews)
                 {
-                    keys = Tasks.Keys.ToArray();
+                    keys = PendingPreviews.Keys.ToArray();
                 }
                 foreach (var key in keys)
                 {
-                    var task = Tasks[key];
+                    var task = PendingPreviews[key];
                     // An entry without a file stays queued for a later pass; an entry without an
                     // image control is dropped.
                     if (task?.Item1 == null)
@@ -60,7 +60,7 @@ namespace AnyDataRecovery.Converters
                     }
                     if (task.Item2 == null)
                     {
-                        Tasks.TryRemove(key, out _);
+                        PendingPreviews.TryRemove(key, out _);
                         continue;
                     }
 
@@ -76,7 +76,7 @@ namespace AnyDataRecovery.Converters
                         // pass.
                         if (source == null)
                         {
-                            Tasks.TryRemove(key, out _);
+                            PendingPreviews.TryRemove(key, out _);
                             continue;
                         }
                         // Source must be set on the control's own dispatcher thread; Invoke blocks
@@ -89,18 +89,18 @@ namespace AnyDataRecovery.Converters
                         var source = GetImageFromIcon(file.Extension, 256);
                         if (source == null)
                         {
-                            Tasks.TryRemove(key, out _);
+                            PendingPreviews.TryRemove(key, out _);
                             continue;
                         }
                         imageControl.Dispatcher.Invoke(delegate { imageControl.Source = source; },
                             DispatcherPriority.Background);
                     }
 
-                    Tasks.TryRemove(key, out _);
+                    PendingPreviews.TryRemove(key, out _);
                 }
 
                 // Sleeps until signalled, then scans the queue again.
-                AutoResetEvent.WaitOne();
+                PreviewQueued.WaitOne();
             }
         }
 
@@ -126,11 +126,11 @@ namespace AnyDataRecovery.Converters
             var image = (Image)sender;
             image.Loaded -= Image_Loaded;
             var file = (FileRepair)image.Tag;
-            lock (Tasks)
+            lock (PendingPreviews)
             {
-                Tasks[file.Id] = Tuple.Create(file, image);
+                PendingPreviews[file.Id] = Tuple.Create(file, image);
             }
-            AutoResetEvent.Set();
+            PreviewQueued.Set();
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace AnyDataRecovery.Converters
         /// </summary>
         public static void Clear ()
         {
-            Tasks.Clear();
+            PendingPreviews.Clear();
         }
     }
 }
