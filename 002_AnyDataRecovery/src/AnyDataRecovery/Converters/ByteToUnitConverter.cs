@@ -40,24 +40,24 @@ namespace AnyDataRecovery.Converters
         {
             if (value == null)
                 return null;
-            string str = parameter as string;
+            string unit = parameter as string;
             var numString = value.ToString();
             // Only the "KB" parameter is converted. Any other parameter, or none, gives null, so
             // the bound text stays empty.
-            switch (str)
+            switch (unit)
             {
                 case "KB":
-                    long val;
+                    long bytes;
                     // The value is parsed from its string form, so any integral type or numeric
                     // string works. Text that is not a whole number in long range gives null.
-                    if (!long.TryParse(numString, out val))
+                    if (!long.TryParse(numString, out bytes))
                     {
                         return null;
                     }
                     // The byte count is divided by 1024 and rounded to Digits places with the
                     // current culture's number format. For example, 1536 bytes gives "2 KB" with
                     // Digits 0 and "1.5 KB" with Digits 1.
-                    return String.Format("{0} KB", Math.Round(val * 1.0 / 1024.0, _digits));
+                    return String.Format("{0} KB", Math.Round(bytes * 1.0 / 1024.0, _digits));
                     default:
                     return null;
             }
