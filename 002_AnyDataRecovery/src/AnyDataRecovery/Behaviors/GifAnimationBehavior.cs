@@ -43,22 +43,22 @@ namespace AnyDataRecovery.Behaviors
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private static void OnEnableAnimationChanged(DependencyObject e, DependencyPropertyChangedEventArgs o)
+		private static void OnEnableAnimationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			// Any element that is not an Image is ignored without error.
-			var img = e as System.Windows.Controls.Image;
+			var img = d as System.Windows.Controls.Image;
 			if (img == null)				
 				return;
 
 			// Only a change to true does work; setting false later leaves the handler, source and
 			// auto-play as they were.
-			if ((bool)o.NewValue)
+			if ((bool)e.NewValue)
 			{
 				// Each change to true adds another handler, so toggling the flag repeatedly logs
 				// one error several times.
-				AnimationBehavior.AddErrorHandler(img, (ss, ee) =>
+				AnimationBehavior.AddErrorHandler(img, (sender, args) =>
 				{
-					Console.WriteLine(ee.Exception);
+					Console.WriteLine(args.Exception);
 				});
 
 				// The source is read back from XamlAnimatedGif, not from GifSource; GifSource is
