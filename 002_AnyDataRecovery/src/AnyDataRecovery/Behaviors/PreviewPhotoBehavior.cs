@@ -21,7 +21,7 @@ namespace AnyDataRecovery.Behaviors
         {
         }
 
-        private void image_Loaded(object e, RoutedEventArgs o)
+        private void image_Loaded(object sender, RoutedEventArgs e)
         {
         }
     }

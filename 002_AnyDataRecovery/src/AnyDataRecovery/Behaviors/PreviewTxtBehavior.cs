@@ -25,7 +25,7 @@ namespace AnyDataRecovery.Behaviors
         {
         }
 
-        private void textBlock_Loaded(object e, RoutedEventArgs o)
+        private void textBlock_Loaded(object sender, RoutedEventArgs e)
         {
         }
     }
