@@ -73,7 +73,7 @@ namespace AnyDataRecovery.Behaviors
         {
             base.OnAttached();
             // The hook needs an HwndSource, which exists only once the window has loaded.
-            base.AssociatedObject.Loaded += (o, s) =>
+            base.AssociatedObject.Loaded += (sender, e) =>
             {
                 if (PresentationSource.FromVisual(this.AssociatedObject) is System.Windows.Interop.HwndSource source)
                 {
@@ -86,9 +86,9 @@ namespace AnyDataRecovery.Behaviors
                         MessageBox.Show(LanguageService.Instance.GetString("MainWin_ScreenRatioTip"), "Prompt", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
             };
-            base.AssociatedObject.KeyDown += (o, s) =>
+            base.AssociatedObject.KeyDown += (sender, e) =>
             {
-                if (s.Key == Key.Enter)
+                if (e.Key == Key.Enter)
                     NotifyDeviceStatus();
             };
         }
@@ -151,8 +151,8 @@ namespace AnyDataRecovery.Behaviors
                                     Task.Factory.StartNew(() =>
                                     {
                                         CheckDeviceExist();
-                                        var flag = DiskManager.Instance.UpdateDiskPartition();
-                                        if (flag)
+                                        var listRefreshed = DiskManager.Instance.UpdateDiskPartition();
+                                        if (listRefreshed)
                                             NotifyDiskListChanged();
                                         Marshal.FreeHGlobal(buffer);
                                         Marshal.DestroyStructure(buffer, USBDiskInfo.GetType());
@@ -166,7 +166,7 @@ namespace AnyDataRecovery.Behaviors
                                     // Flag 0x0002 marks a network volume; those are skipped.
                                     if ((volume.dbcv_flags & 0x0002) == 0x0002) break;
                                     var mask = volume.dbcv_unitmask;
-                                    var diskarray = new string(new[] { 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'I',
+                                    var driveLetters = new string(new[] { 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'I',
                                         'J', 'K', 'L', 'M', 'N', 'O', 'P', 'Q', 'R', 'S', 'T', 'U', 'V','W', 'X', 'Y', 'Z' });
                                     // Walks the 26 letters from bit 0 up, shifting the mask each
                                     // step; mask 0x14 starts scans for C:/ and E:/.
@@ -176,13 +176,13 @@ namespace AnyDataRecovery.Behaviors
                                         {
                                             // Drives are passed to IsMatch in the form "E:/", with
                                             // a forward slash.
-                                            var disk = diskarray[i].ToString() + ":/";
+                                            var disk = driveLetters[i].ToString() + ":/";
                                             Task.Factory.StartNew(() =>
                                             {
                                                 CheckDeviceExist();
-                                                var flag = DiskManager.Instance.UpdateDiskPartition();
+                                                var listRefreshed = DiskManager.Instance.UpdateDiskPartition();
 
-                                                if (flag)
+                                                if (listRefreshed)
                                                     NotifyDiskListChanged();
                                             }, TaskCreationOptions.LongRunning);
 
