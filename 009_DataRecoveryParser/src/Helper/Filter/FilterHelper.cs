@@ -17,7 +17,7 @@ namespace DataRecoveryParser.Helper.Filter
         /// </summary>
         public static FilterConditions GetFilterConditions(this int filterKey)
         {
-            FilterConditions layout = new FilterConditions()
+            FilterConditions conditions = new FilterConditions()
             {
                 FileStatus = FilterFileStatusType.All,
                 FileFormat = FilterFileFormatType.All,
@@ -31,26 +31,26 @@ namespace DataRecoveryParser.Helper.Filter
             try
             {
                 // FilterFileStatusType 1F
-                layout.FileStatus = (FilterFileStatusType)(filterKey & 0x1F);
+                conditions.FileStatus = (FilterFileStatusType)(filterKey & (int)FilterFileStatusType.All);
 
                 // FilterFileFormatType 3FE0
-                layout.FileFormat = (FilterFileFormatType)(filterKey & 0x3FE0);
+                conditions.FileFormat = (FilterFileFormatType)(filterKey & (int)FilterFileFormatType.All);
 
                 // FilterFileSizeType 1FC000
-                layout.FileSize = (FilterFileSizeType)(filterKey & 0x1FC000);
+                conditions.FileSize = (FilterFileSizeType)(filterKey & (int)FilterFileSizeType.All);
 
                 // FilterCreateTimeType 3E00000
-                layout.CreateTime = (FilterCreateTimeType)(filterKey & 0x3E00000);
+                conditions.CreateTime = (FilterCreateTimeType)(filterKey & (int)FilterCreateTimeType.All);
 
                 // FilterModifyTimeType F8000000
-                layout.ModifyTime = (FilterModifyTimeType)(filterKey & unchecked((int)0xF8000000));
+                conditions.ModifyTime = (FilterModifyTimeType)(filterKey & (int)FilterModifyTimeType.All);
             }
             catch
             {
 
             }
 
-            return layout;
+            return conditions;
         }
 
         /// <summary>
@@ -58,23 +58,23 @@ namespace DataRecoveryParser.Helper.Filter
         /// keys are kept, and missing or empty entries are skipped. Returns an empty list when the
         /// dictionary or key list is null or empty.
         /// </summary>
-        public static List<int> GetValues(this SafeDictionary<int, List<int>> concurrentDictionary, List<int> keys)
+        public static List<int> GetValues(this SafeDictionary<int, List<int>> keyFileIds, List<int> keys)
         {
-            List<int> filterKeys = new List<int>();
+            List<int> fileIds = new List<int>();
             try
             {
-                if(concurrentDictionary == null || concurrentDictionary.Count == 0 || keys == null || keys.Count == 0)
+                if(keyFileIds == null || keyFileIds.Count == 0 || keys == null || keys.Count == 0)
                 {
-                    return filterKeys;
+                    return fileIds;
                 }
 
                 foreach(int key in keys)
                 {
-                    List<int> datas;
-                    concurrentDictionary.TryGetValue(key, out datas);
-                    if (datas != null && datas.Count > 0)
+                    List<int> ids;
+                    keyFileIds.TryGetValue(key, out ids);
+                    if (ids != null && ids.Count > 0)
                     {
-                        filterKeys.AddRange(datas);
+                        fileIds.AddRange(ids);
                     }
                 }
             }
@@ -83,25 +83,25 @@ namespace DataRecoveryParser.Helper.Filter
 
             }
 
-            return filterKeys;
+            return fileIds;
         }
 
         /// <summary>
         /// True as soon as any key maps to a non-empty list. A null key list throws inside the try
         /// and is reported as false.
         /// </summary>
-        public static bool HasValues(this Dictionary<int, List<int>> concurrentDictionary, List<int> keys)
+        public static bool HasValues(this Dictionary<int, List<int>> keyFileIds, List<int> keys)
         {
             try
             {
-                if (concurrentDictionary == null || concurrentDictionary.Count == 0)
+                if (keyFileIds == null || keyFileIds.Count == 0)
                 {
                     return false;
                 }
 
                 foreach (int key in keys)
                 {
-                    if (concurrentDictionary.ContainsKey(key) && concurrentDictionary[key].Count > 0)
+                    if (keyFileIds.ContainsKey(key) && keyFileIds[key].Count > 0)
                     {
                         return true;
                     }
@@ -130,11 +130,11 @@ namespace DataRecoveryParser.Helper.Filter
                 Tuple<FilterModifyTimeType, FilterModifyTimeType> modifyTypeRange = FilterTimeRangeHelper.GetFilterTimeRange(modifyTimeFilters, false) as Tuple<FilterModifyTimeType, FilterModifyTimeType>;
                 // Create time is held fixed: the first value is always All and the second always
                 // None, so only the modify-time range drives which branch runs.
-                FilterCreateTimeType filetCreateTimeType = FilterCreateTimeType.All;
-                FilterCreateTimeType filterCreateTimeType = FilterCreateTimeType.None;
+                FilterCreateTimeType createTimeFull = FilterCreateTimeType.All;
+                FilterCreateTimeType createTimePartial = FilterCreateTimeType.None;
 
-                FilterModifyTimeType filterModifyType = modifyTypeRange.Item1;
-                FilterModifyTimeType filterModifyTimeType = modifyTypeRange.Item2;
+                FilterModifyTimeType modifyTimeFull = modifyTypeRange.Item1;
+                FilterModifyTimeType modifyTimePartial = modifyTypeRange.Item2;
 
                 // Both bounds default to the current moment, so without a selected custom window
                 // the range checks below accept only a timestamp equal to that instant.
@@ -150,14 +150,14 @@ namespace DataRecoveryParser.Helper.Filter
 
                 // Because the second create-time value is always None, this returns only when the
                 // range is null or both modify-time values are None.
-                if (modifyTypeRange == null || filetCreateTimeType == FilterCreateTimeType.None && filterCreateTimeType == FilterCreateTimeType.None ||
-                       filterModifyType == FilterModifyTimeType.None && filterModifyTimeType == FilterModifyTimeType.None)
+                if (modifyTypeRange == null || createTimeFull == FilterCreateTimeType.None && createTimePartial == FilterCreateTimeType.None ||
+                       modifyTimeFull == FilterModifyTimeType.None && modifyTimePartial == FilterModifyTimeType.None)
                 {
                     return;
                 }
-                else if (filterCreateTimeType == FilterCreateTimeType.None && filterModifyTimeType == FilterModifyTimeType.None)
+                else if (createTimePartial == FilterCreateTimeType.None && modifyTimePartial == FilterModifyTimeType.None)
                 {
-                    List<int> filterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, filetCreateTimeType, filterModifyType);
+                    List<int> filterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, createTimeFull, modifyTimeFull);
                     Parallel.ForEach(GetValues(DataParseHelper.FilterKeyFileDic, filterKeys), o =>
                     {
                         DiskFile file = DataParseHelper.FileDic[o];
@@ -168,33 +168,33 @@ namespace DataRecoveryParser.Helper.Filter
 
                 // From here the second modify-time value is set; files under its keys are added
                 // only when their modify time lies inside the custom window, bounds inclusive.
-                if (!(filterCreateTimeType == FilterCreateTimeType.None && filterModifyTimeType == FilterModifyTimeType.None))
+                if (!(createTimePartial == FilterCreateTimeType.None && modifyTimePartial == FilterModifyTimeType.None))
                 {
                     List<int> filterKeys = new List<int>();
-                    List<int> createPrivateFilterKeys = new List<int>();
+                    List<int> windowCheckedKeys = new List<int>();
 
 
 
                     // With the create-time value fixed at None this branch is never taken as
                     // written.
-                    if (filterCreateTimeType != FilterCreateTimeType.None && filterModifyTimeType != FilterModifyTimeType.None)
+                    if (createTimePartial != FilterCreateTimeType.None && modifyTimePartial != FilterModifyTimeType.None)
                     {
 
-                        FilterCreateTimeType allCreateTimeType = filetCreateTimeType | filterCreateTimeType;
-                        FilterModifyTimeType allModifyTimeType = filterModifyType | filterModifyTimeType;
+                        FilterCreateTimeType allCreateTimeType = createTimeFull | createTimePartial;
+                        FilterModifyTimeType allModifyTimeType = modifyTimeFull | modifyTimePartial;
 
                         //All create Time Types filter files
                         List<int> allCreateFilterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, allCreateTimeType, allModifyTimeType);
 
                         // Create Time Types filter files
-                        filterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, filetCreateTimeType, filterModifyType);
+                        filterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, createTimeFull, modifyTimeFull);
 
                         // Keys that appear only in the combined set are the ones that need the
                         // date check; keys shared with the plain set are added unchecked further
                         // down.
-                        createPrivateFilterKeys = allCreateFilterKeys.Except(filterKeys).ToList();
+                        windowCheckedKeys = allCreateFilterKeys.Except(filterKeys).ToList();
 
-                        Parallel.ForEach(GetValues(DataParseHelper.FilterKeyFileDic, createPrivateFilterKeys).AsParallel(), o =>
+                        Parallel.ForEach(GetValues(DataParseHelper.FilterKeyFileDic, windowCheckedKeys).AsParallel(), o =>
                         {
                             {
                                 DiskFile file = DataParseHelper.FileDic[o];
@@ -208,14 +208,14 @@ namespace DataRecoveryParser.Helper.Filter
                             }
                         });
                     }
-                    else if (filterModifyTimeType != FilterModifyTimeType.None)
+                    else if (modifyTimePartial != FilterModifyTimeType.None)
                     {
                         // Modify Time Types filter files
-                        filterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, filetCreateTimeType, filterModifyType);
+                        filterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, createTimeFull, modifyTimeFull);
 
-                        createPrivateFilterKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, filetCreateTimeType, filterModifyTimeType);
+                        windowCheckedKeys = FilterKeyGenerator.GetFilterKeys(fileStatus, fileFormat, fileSize, createTimeFull, modifyTimePartial);
 
-                        Parallel.ForEach(GetValues(DataParseHelper.FilterKeyFileDic, createPrivateFilterKeys), o =>
+                        Parallel.ForEach(GetValues(DataParseHelper.FilterKeyFileDic, windowCheckedKeys), o =>
                         {
                             {
                                 DiskFile file = DataParseHelper.FileDic[o];
@@ -255,8 +255,8 @@ namespace DataRecoveryParser.Helper.Filter
             {
                 Tuple<FilterModifyTimeType, FilterModifyTimeType> modifyTypeRange = FilterTimeRangeHelper.GetFilterTimeRange(modifyTimeFilters, false) as Tuple<FilterModifyTimeType, FilterModifyTimeType>;
 
-                FilterModifyTimeType filterModifyType = modifyTypeRange.Item1;
-                FilterModifyTimeType filterModifyTimeType = modifyTypeRange.Item2;
+                FilterModifyTimeType modifyTimeFull = modifyTypeRange.Item1;
+                FilterModifyTimeType modifyTimePartial = modifyTypeRange.Item2;
 
                 DateTime modifyStartTime = DateTime.Now;
                 DateTime modifyEndTime = DateTime.Now;
@@ -269,30 +269,30 @@ namespace DataRecoveryParser.Helper.Filter
                 }
 
                 {
-                    if (modifyTypeRange == null || (filterModifyType == FilterModifyTimeType.None && filterModifyTimeType == FilterModifyTimeType.None))
+                    if (modifyTypeRange == null || (modifyTimeFull == FilterModifyTimeType.None && modifyTimePartial == FilterModifyTimeType.None))
                     {
                         return;
                     }
 
-                    if (filterModifyType != FilterModifyTimeType.None)
+                    if (modifyTimeFull != FilterModifyTimeType.None)
                     {
                         // The status is a flag set, so both tagged and RAW files can be added in
                         // one call.
                         if ((fileStatus & FilterFileStatusType.TagFiles) == FilterFileStatusType.TagFiles)
                         {
-                            filterFileDict.AddFilterTagsFiles(fileFormat, fileSize, tagsSelects ,filterModifyType);
+                            filterFileDict.AddFilterTagsFiles(fileFormat, fileSize, tagsSelects ,modifyTimeFull);
                         }
                         if ((fileStatus & FilterFileStatusType.RAWFiles) == FilterFileStatusType.RAWFiles)
                         {
                             if (tagsSelects == null || tagsSelects.Count < 1)
                             {
-                                filterFileDict.AddRAWFilterFiles(fileFormat, fileSize, filterModifyType);
+                                filterFileDict.AddRAWFilterFiles(fileFormat, fileSize, modifyTimeFull);
                             }
                         }
                     }
 
                     // Without a second modify-time value there is no custom window to apply.
-                    if (filterModifyTimeType == FilterModifyTimeType.None)
+                    if (modifyTimePartial == FilterModifyTimeType.None)
                     {
                         return;
                     }
@@ -302,7 +302,7 @@ namespace DataRecoveryParser.Helper.Filter
                         // Candidates are collected in a separate dictionary first so that only
                         // those passing the window check reach the caller's dictionary.
                         SafeDictionary<int, DiskFile> modifyFilterFileDict = new SafeDictionary<int, DiskFile>();
-                        modifyFilterFileDict.AddFilterTagsFiles(fileFormat, fileSize, tagsSelects, filterModifyTimeType);
+                        modifyFilterFileDict.AddFilterTagsFiles(fileFormat, fileSize, tagsSelects, modifyTimePartial);
 
                         Parallel.ForEach(modifyFilterFileDict.Values, o =>
                         {
@@ -318,7 +318,7 @@ namespace DataRecoveryParser.Helper.Filter
                         if (tagsSelects == null || tagsSelects.Count < 1)
                         {
                             SafeDictionary<int, DiskFile> modifyFilterFileDict = new SafeDictionary<int, DiskFile>();
-                            modifyFilterFileDict.AddRAWFilterFiles(fileFormat, fileSize, filterModifyTimeType);
+                            modifyFilterFileDict.AddRAWFilterFiles(fileFormat, fileSize, modifyTimePartial);
 
                             Parallel.ForEach(modifyFilterFileDict.Values, o =>
                             {
