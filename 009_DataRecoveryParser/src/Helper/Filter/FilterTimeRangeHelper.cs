@@ -60,8 +60,8 @@ namespace DataRecoveryParser.Helper.Filter
             {
                 // If the lists are empty, the results stay empty and the OR in GetCreateTimes
                 // yields None.
-                if (rangeIndexs.Item1 != null) results = rangeIndexs.Item1.ConvertAll(o => (FilterCreateTimeType)(1 << (21 + o)));
-                if (rangeIndexs.Item2 != null) partResults = rangeIndexs.Item2.ConvertAll(o => (FilterCreateTimeType)(1 << (21 + o)));
+                if (rangeIndexs.Item1 != null) results = rangeIndexs.Item1.ConvertAll(o => (FilterCreateTimeType)(1 << ((int)FilterCreateTimeType.Begin + o)));
+                if (rangeIndexs.Item2 != null) partResults = rangeIndexs.Item2.ConvertAll(o => (FilterCreateTimeType)(1 << ((int)FilterCreateTimeType.Begin + o)));
             }
 
             return new Tuple<List<FilterCreateTimeType>, List<FilterCreateTimeType>>(results, partResults);
@@ -98,8 +98,8 @@ namespace DataRecoveryParser.Helper.Filter
             if (rangeIndexs != null)
             {
                 // Bucket index o maps to bit 27 + o, so 3 maps to Day30More (1 << 30).
-                if (rangeIndexs.Item1 != null) results = rangeIndexs.Item1.ConvertAll(o => (FilterModifyTimeType)(1 << (27 + o)));
-                if (rangeIndexs.Item2 != null) partResults = rangeIndexs.Item2.ConvertAll(o => (FilterModifyTimeType)(1 << (27 + o)));
+                if (rangeIndexs.Item1 != null) results = rangeIndexs.Item1.ConvertAll(o => (FilterModifyTimeType)(1 << ((int)FilterModifyTimeType.Begin + o)));
+                if (rangeIndexs.Item2 != null) partResults = rangeIndexs.Item2.ConvertAll(o => (FilterModifyTimeType)(1 << ((int)FilterModifyTimeType.Begin + o)));
             }
 
             return new Tuple<List<FilterModifyTimeType>, List<FilterModifyTimeType>>(results, partResults);
@@ -160,17 +160,17 @@ namespace DataRecoveryParser.Helper.Filter
                 }
 
                 List<DateTimeType> timeTypes = new List<DateTimeType>();
-                List<DateTimeFilter> ftFilter = timeFilters.Where(o => o.IsSelected).ToList();
+                List<DateTimeFilter> selectedFilters = timeFilters.Where(o => o.IsSelected).ToList();
 
                 // A selected Customized entry wins over any preset filter selected alongside it.
-                var curDateTime = ftFilter.Find(o => o.Name == DateTimeType.Customized);
+                var customFilter = selectedFilters.Find(o => o.Name == DateTimeType.Customized);
 
-                if (curDateTime != null)
+                if (customFilter != null)
                 {
                     // Day counts before the scan. The start date is further back in time, so it
                     // usually gives the larger number, and GetRangeIndexs reorders them anyway.
-                    ulong startDays = DataParseHelper.GetDaysBeforeScan(curDateTime.StartTime);
-                    ulong endDays = DataParseHelper.GetDaysBeforeScan(curDateTime.EndTime);
+                    ulong startDays = DataParseHelper.GetDaysBeforeScan(customFilter.StartTime);
+                    ulong endDays = DataParseHelper.GetDaysBeforeScan(customFilter.EndTime);
 
                     if (startDays < 0)
                     {
@@ -191,7 +191,7 @@ namespace DataRecoveryParser.Helper.Filter
                 }
                 else
                 {
-                    ftFilter.ForEach(o =>
+                    selectedFilters.ForEach(o =>
                     {
                         timeTypes.Add(o.Name);
                     });
