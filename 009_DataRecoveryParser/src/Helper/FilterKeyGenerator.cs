@@ -120,7 +120,7 @@ namespace DataRecoveryParser.Helper
             try
             {
                 // Status bits 0 to 4.
-                for (int i = 0; i <= 4; i++)
+                for (int i = (int)FilterFileStatusType.Begin; i <= (int)FilterFileStatusType.End; i++)
                 {
                     int key_level_1 = 0;
                     int statusValue = 1 << i;//循环移位
@@ -129,28 +129,28 @@ namespace DataRecoveryParser.Helper
                     {
                         key_level_1 |= statusValue;
                         // File type bits 5 to 13.
-                        for (int j = 5; j <= 13; j++)
+                        for (int j = (int)FilterFileFormatType.Begin; j <= (int)FilterFileFormatType.End; j++)
                         {
                             int typeValue = 1 << j;//循环移位
                                                    //和筛选条件匹配
                             if ((typeValue & (int)fileType) == typeValue)
                             {
                                 // File size bits 14 to 20.
-                                for (int k = 14; k <= 20; k++)
+                                for (int k = (int)FilterFileSizeType.Begin; k <= (int)FilterFileSizeType.End; k++)
                                 {
                                     int sizeValue = 1 << k;//循环移位
                                                            //和筛选条件匹配
                                     if ((sizeValue & (int)fileSize) == sizeValue)
                                     {
                                         // Create-time bits 21 to 26.
-                                        for (int l = 21; l <= 26; l++)
+                                        for (int l = (int)FilterCreateTimeType.Begin; l <= (int)FilterCreateTimeType.End; l++)
                                         {
                                             int createTimeValue = 1 << l;//循环移位
                                                                          //和筛选条件匹配
                                             if ((createTimeValue & (int)createTimeRange) == createTimeValue)
                                             {
                                                 // Modify-time loop.
-                                                for (int n = 27; n <= 32; n++)
+                                                for (int n = (int)FilterModifyTimeType.Begin; n <= (int)FilterModifyTimeType.End; n++)
                                                 {
                                                     int modifyTimeValue = 1 << n;//循环移位
                                                                                  //和筛选条件匹配
@@ -287,7 +287,7 @@ namespace DataRecoveryParser.Helper
 
             var lossKeys = GetFilterKeys(FilterFileStatusType.LostFiles);
             var remainKeys = GetFilterKeys(FilterFileStatusType.ExistingFiles);
-            var endKeys = GetFilterKeys(FilterFileStatusType.End);
+            var deletedKeys = GetFilterKeys(FilterFileStatusType.DeleteFiles);
             var tagKeys = GetFilterKeys(FilterFileStatusType.TagFiles);
             var rawKeys = GetFilterKeys(FilterFileStatusType.RAWFiles);
 

@@ -58,7 +58,7 @@ namespace DataRecoveryParser.Helper.Filter
             {FileStatusType.AllStatus, FilterFileStatusType.All},
             {FileStatusType.ExistFile, FilterFileStatusType.ExistingFiles},
             {FileStatusType.FileWithTag, FilterFileStatusType.TagFiles},
-            {FileStatusType.DeleteFile, FilterFileStatusType.End},
+            {FileStatusType.DeleteFile, FilterFileStatusType.DeleteFiles},
             {FileStatusType.LostLocation, FilterFileStatusType.LostFiles},
             {FileStatusType.RawFile, FilterFileStatusType.RAWFiles}
         };
@@ -134,7 +134,7 @@ namespace DataRecoveryParser.Helper.Filter
                     }
                     else
                     {
-                        return FilterFileStatusType.End;
+                        return FilterFileStatusType.DeleteFiles;
                     }
                 }
             }
@@ -539,16 +539,16 @@ namespace DataRecoveryParser.Helper.Filter
         /// <summary>
         /// 获取对应过滤格式
         /// </summary>
-        public static FilterFileFormatType GetFilterFileFormat(this List<FilterFileFormatType> folderTypes)
+        public static FilterFileFormatType GetFilterFileFormat(this List<FilterFileFormatType> formatTypes)
         {
             FilterFileFormatType result = _defFileFormatType;
             // The list already holds filter flags, so they are OR-ed together directly. A null or
             // empty list yields None.
-            if (folderTypes == null || folderTypes.Count == 0)
+            if (formatTypes == null || formatTypes.Count == 0)
             {
                 return result;
             }
-            folderTypes.ForEach(o =>
+            formatTypes.ForEach(o =>
             {
                 result |= o;
             });
