@@ -60,13 +60,13 @@ namespace DataRecoveryParser.Helper
             try
             {
                 var desPath = Path.Combine(dir, name);
-                // Despite its name, noRepeat is true when the target already exists.
-                var noRepeat = isFilePath ? File.Exists(desPath) : Directory.Exists(desPath);
+                // targetExists is true when the target file or folder is already there.
+                var targetExists = isFilePath ? File.Exists(desPath) : Directory.Exists(desPath);
                 // For a file only the parent dir may be created; for a folder the result itself is
                 // created.
                 var checkPath = isFilePath ? dir : desPath;
 
-                if (!noRepeat)
+                if (!targetExists)
                 {
                     if (needCreateDir && !Directory.Exists(checkPath))
                     {
@@ -80,14 +80,14 @@ namespace DataRecoveryParser.Helper
                 var fileExt = isFilePath ? System.IO.Path.GetExtension(name) : "";
                 fileExt = fileExt ?? "";
                 var ext = fileExt;
-                var newPath = "";
+                var candidateName = "";
                 int i = 1;
                 // Counts up until a free name is found; each round hits the disk, so the cost
                 // grows with the number of existing copies.
                 while (true)
                 {
-                    newPath = string.Format("{0}_{1}{2}", fileName, i, ext);
-                    desPath = Path.Combine(dir, newPath);
+                    candidateName = string.Format("{0}_{1}{2}", fileName, i, ext);
+                    desPath = Path.Combine(dir, candidateName);
 
                     bool reduplicative = isFilePath ? File.Exists(desPath) : Directory.Exists(desPath);
                     if (!reduplicative)
