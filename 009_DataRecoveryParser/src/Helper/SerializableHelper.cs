@@ -29,14 +29,14 @@ namespace DataRecoveryParser.Helper
             System.Collections.Generic.List<StorageInfo> storages = null;
             if(file.FileStoragesData != null)
             {
-                var furtherData = StorageInfo.ParseStoragesData(file.FileStoragesData);
-                if (furtherData.Count == 0)
+                var extents = StorageInfo.ParseStoragesData(file.FileStoragesData);
+                if (extents.Count == 0)
                 {
                     return null;
                 }
                 // Each parsed extent is read by position as offset, start, size, so each entry
                 // must hold at least three values.
-                storages = furtherData.Select(p => {
+                storages = extents.Select(p => {
                     return new StorageInfo
                     {
                         Offset = p[0],
@@ -64,7 +64,7 @@ namespace DataRecoveryParser.Helper
             }
 
             // file.Size.Value throws when Size has no value; missing times default to 0.
-            var fi = new RecoveryFileInfo
+            var request = new RecoveryFileInfo
             {
                 Type = RecoveryFileType.IOS_FILE_TYPE_FILE,
                 Size = file.Size.Value,
@@ -81,7 +81,7 @@ namespace DataRecoveryParser.Helper
                 FreeSize = part.FreeSize,
                 BlockSize = part.BlockSize
             };
-            return fi.Serialize();
+            return request.Serialize();
         }
 
         public static byte[] Serialize<T>(this T obj)
