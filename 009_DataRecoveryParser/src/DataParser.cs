@@ -31,45 +31,45 @@ namespace DataRecoveryParser
             if (wrapper == null || wrapper.Volumes == null) return null;
             enableTRIM = wrapper.SystemTrimStatus == 1;
 
-            var recreates = new List<DiskPartition>();
-            foreach (var t in wrapper.Volumes)
+            var keptVolumes = new List<DiskPartition>();
+            foreach (var volume in wrapper.Volumes)
             {
                 // These volumes are kept before the other filters run, because the SP_WRE check
                 // below would drop them.
-                if (t.VoumeType == VolumeType.SP_WRE && (t.SystemType == FileSystemType.FILESYSTEM_HFS || t.SystemType == FileSystemType.FILESYSTEM_APFS ||
-                    t.SystemType == FileSystemType.FILESYSTEM_EXT2 || t.SystemType == FileSystemType.FILESYSTEM_EXT3 || t.SystemType == FileSystemType.FILESYSTEM_EXT4))
+                if (volume.VoumeType == VolumeType.SP_WRE && (volume.SystemType == FileSystemType.FILESYSTEM_HFS || volume.SystemType == FileSystemType.FILESYSTEM_APFS ||
+                    volume.SystemType == FileSystemType.FILESYSTEM_EXT2 || volume.SystemType == FileSystemType.FILESYSTEM_EXT3 || volume.SystemType == FileSystemType.FILESYSTEM_EXT4))
                 {
-                    recreates.Add(t);
+                    keptVolumes.Add(volume);
                     continue;
                 }
 
                 // A volume with an empty DeviceId is always dropped here, even if it has a size.
-                if (string.IsNullOrWhiteSpace(t.DeviceId)) continue;
-                if (string.IsNullOrWhiteSpace(t.DeviceId) && t.TotalSize == 0) continue; //未格式化分区
-                if (t.DiskIndex < 0 && t.TotalSize == 0) continue;
-                if (t.VoumeType == VolumeType.SP_OEM || t.VoumeType == VolumeType.SP_WRE || t.VoumeType == VolumeType.SP_MSR) continue;//非IOS/非Mac/非MSR
-                if (t.VoumeType == VolumeType.SP_ESP && (!t.IsExternal || string.IsNullOrWhiteSpace(t.MountPoint))) continue;//Windows引导分区
+                if (string.IsNullOrWhiteSpace(volume.DeviceId)) continue;
+                if (string.IsNullOrWhiteSpace(volume.DeviceId) && volume.TotalSize == 0) continue; //未格式化分区
+                if (volume.DiskIndex < 0 && volume.TotalSize == 0) continue;
+                if (volume.VoumeType == VolumeType.SP_OEM || volume.VoumeType == VolumeType.SP_WRE || volume.VoumeType == VolumeType.SP_MSR) continue;//非IOS/非Mac/非MSR
+                if (volume.VoumeType == VolumeType.SP_ESP && (!volume.IsExternal || string.IsNullOrWhiteSpace(volume.MountPoint))) continue;//Windows引导分区
                 // Drops volumes under 400 MiB (419430400) whose used space is between 25 MiB
                 // (26214400) and 30 MiB (31457280), inclusive.
-                if ((t.TotalSize < 419430400 && t.TotalSize - t.FreeSize >= 26214400 && t.TotalSize - t.FreeSize <= 31457280))//Windows恢复分区
+                if ((volume.TotalSize < 419430400 && volume.TotalSize - volume.FreeSize >= 26214400 && volume.TotalSize - volume.FreeSize <= 31457280))//Windows恢复分区
                     continue;
                 // Drops unknown-format volumes under 16 MiB (16777216) that are not lost
                 // partitions.
-                if (t.SystemType == FileSystemType.FILESYSTEM_UNKNOWN && !t.IsLostPartition && t.TotalSize < 16777216)
+                if (volume.SystemType == FileSystemType.FILESYSTEM_UNKNOWN && !volume.IsLostPartition && volume.TotalSize < 16777216)
                     continue;
                 // The limit here is 128 MiB (134217728). An unknown or lost volume is kept only if
                 // it starts below 128 MiB and is larger than 128 MiB, or starts above 128 MiB and
                 // is larger than 100 MiB. For example, offset 1 MiB with size 120 MiB is dropped,
                 // and offset 200 MiB with size 120 MiB is kept.
-                if ((t.SystemType == FileSystemType.FILESYSTEM_UNKNOWN || t.IsLostPartition)
-                    && (t.DiskOffset >= 134217728 || t.TotalSize <= 134217728)
-                    && (t.DiskOffset <= 134217728 || t.TotalSize <= 104857600)) continue;
-                if (t.IsLostPartition && t.TotalSize < 104857600) continue;//丢失分区过滤掉小于100M的分区
+                if ((volume.SystemType == FileSystemType.FILESYSTEM_UNKNOWN || volume.IsLostPartition)
+                    && (volume.DiskOffset >= 134217728 || volume.TotalSize <= 134217728)
+                    && (volume.DiskOffset <= 134217728 || volume.TotalSize <= 104857600)) continue;
+                if (volume.IsLostPartition && volume.TotalSize < 104857600) continue;//丢失分区过滤掉小于100M的分区
 
-                recreates.Add(t);
+                keptVolumes.Add(volume);
             }
             // From here on, Volumes is the filtered list, and the tuple returns this list.
-            wrapper.Volumes = recreates;
+            wrapper.Volumes = keptVolumes;
 
             //本地系统未丢失分区, 非外置硬盘且有挂载点
             var internalSysteMounts = wrapper.Volumes.Where(p => !p.IsExternal && (!string.IsNullOrWhiteSpace(p.MountPoint) || p.IsLostPartition)).OrderBy(p => p.IsLostPartition).ThenByDescending(p => p.IsSystemPartition).ThenBy(p => p.MountPoint).Select(p =>
