@@ -171,12 +171,12 @@ namespace DataRecoveryParser.Models
             int index = 0;
             while (index < data.Length)
             {
-                var v = UnCompress(data, index);
-                index += v.Item1;
+                var record = UnCompress(data, index);
+                index += record.Item1;
                 List<ulong> item = new List<ulong>();
-                item.Add(v.Item2.Offset);
-                item.Add(v.Item2.Start);
-                item.Add(v.Item2.Size);
+                item.Add(record.Item2.Offset);
+                item.Add(record.Item2.Start);
+                item.Add(record.Item2.Size);
                 res.Add(item);
             }
 
@@ -198,9 +198,9 @@ namespace DataRecoveryParser.Models
             int index = 0;
             while (index < data.Length)
             {
-                var v = UnCompress(data, index);
-                index += v.Item1;
-                res.Add(v.Item2);
+                var record = UnCompress(data, index);
+                index += record.Item1;
+                res.Add(record.Item2);
             }
 
             return res;
