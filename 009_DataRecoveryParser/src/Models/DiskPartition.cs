@@ -174,7 +174,7 @@ namespace DataRecoveryParser.Models
 		/// FAT16, FAT32, NTFS, exFAT, EXT4 and HFS.
 		/// </summary>
 		[IgnoreDataMember]
-		public bool OnlyDeepScan => (IsLostPartition && SystemType == 0) || (SystemType != FileSystemType.FILESYSTEM_FAT16 && SystemType != FileSystemType.FILESYSTEM_FAT32
+		public bool OnlyDeepScan => (IsLostPartition && SystemType == FileSystemType.FILESYSTEM_UNKNOWN) || (SystemType != FileSystemType.FILESYSTEM_FAT16 && SystemType != FileSystemType.FILESYSTEM_FAT32
 			&& SystemType != FileSystemType.FILESYSTEM_NTFS && SystemType != FileSystemType.FILESYSTEM_EXFAT && SystemType != FileSystemType.FILESYSTEM_EXT4 && SystemType != FileSystemType.FILESYSTEM_HFS);
 		[IgnoreDataMember]
 		public List<ScanHistory> ScanHistorys { get; set; }
