@@ -142,7 +142,7 @@ namespace CYSAREX.Language
                     Name = Path.GetFileNameWithoutExtension(item.Source.OriginalString),
                     Culture = new CultureInfo(item["CultureName"].ToString()),
                     DisplayName = item["DisplayName"].ToString(),
-                    RD = item,
+                    Resources = item,
                 });
             }
 
@@ -254,7 +254,7 @@ namespace CYSAREX.Language
             // key, which is still passed on and recorded as RegLanName.
             SetRegisterLanguageName(_languageDic.FirstOrDefault(p => p.Value.Equals(newLanguage.Culture.Name, StringComparison.OrdinalIgnoreCase)).Key);
 
-            ApplyLanguage(newLanguage.RD);
+            ApplyLanguage(newLanguage.Resources);
             LanguageChangedEvent?.Invoke(this, new LanguageChangedEventArgs(newLanguage, oldLanguage));
         }
 
@@ -269,9 +269,9 @@ namespace CYSAREX.Language
             {
                 // The key is the Inno Setup uninstall entry, named by the app id in braces plus
                 // "_is1"; a missing key or value gives null.
-                using (RegistryKey gamesRegKey = Registry.LocalMachine.OpenSubKey($@"SoftWare\Microsoft\Windows\CurrentVersion\Uninstall\{{{MyAppId}}}_is1", false))
+                using (RegistryKey uninstallKey = Registry.LocalMachine.OpenSubKey($@"SoftWare\Microsoft\Windows\CurrentVersion\Uninstall\{{{MyAppId}}}_is1", false))
                 {
-                    return gamesRegKey?.GetValue("Inno Setup: Language")?.ToString();
+                    return uninstallKey?.GetValue("Inno Setup: Language")?.ToString();
                 }
             }
             catch { }
@@ -290,9 +290,9 @@ namespace CYSAREX.Language
             try
             {
                 RegLanName = name;
-                using (RegistryKey gamesRegKey = Registry.LocalMachine.OpenSubKey($@"SoftWare\Microsoft\Windows\CurrentVersion\Uninstall\{{{MyAppId}}}_is1", true))
+                using (RegistryKey uninstallKey = Registry.LocalMachine.OpenSubKey($@"SoftWare\Microsoft\Windows\CurrentVersion\Uninstall\{{{MyAppId}}}_is1", true))
                 {
-                    gamesRegKey?.SetValue("Inno Setup: Language", name);
+                    uninstallKey?.SetValue("Inno Setup: Language", name);
                 }
             }
             catch { }
@@ -325,6 +325,6 @@ namespace CYSAREX.Language
 
         public CultureInfo Culture { get; set; }
 
-        public ResourceDictionary RD { get; set; }
+        public ResourceDictionary Resources { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace AnyDataRecovery.Service
         {
             // The en-US dictionary the application loaded (through 005's language service) is the
             // one edited in place, so any key a translation lacks keeps its English text.
-            defaultRD = CYSAREX.Language.LanguageService.Instance.Languages.FirstOrDefault(p => p.Name == "en-US").RD;
+            defaultRD = CYSAREX.Language.LanguageService.Instance.Languages.FirstOrDefault(p => p.Name == "en-US").Resources;
         }
         /// <summary>
         /// 切换语言
