@@ -13,11 +13,11 @@ namespace AnyDataRecovery.Service
     [Export(typeof(ILanguageService))]
     public class LanguageService : ILanguageService
     {
-        readonly string languageRegKey = @"SoftWare\Microsoft\Windows\CurrentVersion\Uninstall";
-        readonly string languageRegPath = @"{UltData - Windows}_is1";
+        readonly string uninstallKeyPath = @"SoftWare\Microsoft\Windows\CurrentVersion\Uninstall";
+        readonly string installerEntryName = @"{UltData - Windows}_is1";
         LanguageCulture currenCulture;
         ResourceDictionary defaultRD = new ResourceDictionary();
-        List<LanguageCulture> lans = new List<LanguageCulture>();
+        List<LanguageCulture> cultures = new List<LanguageCulture>();
         public LanguageService()
         {
             // The en-US dictionary the application loaded (through 005's language service) is the
@@ -30,27 +30,27 @@ namespace AnyDataRecovery.Service
         public void ChangeLanguage(LanguageCulture language)
         {
             // A null language falls back to en-US and stores "en" in the registry.
-            CultureInfo objCultureInfo = new CultureInfo("en-US");
+            CultureInfo culture = new CultureInfo("en-US");
             if (language != null)
-                objCultureInfo = language.Info;
-            Thread.CurrentThread.CurrentCulture = objCultureInfo;
-            Thread.CurrentThread.CurrentUICulture = objCultureInfo;
-            foreach (var item in lans)
+                culture = language.Info;
+            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentUICulture = culture;
+            foreach (var item in cultures)
             {
                 // Loaded languages are matched by LCID. If none matches, the resources stay as
                 // they are, but the event still fires and the registry is still written.
-                if (item.Info.LCID == objCultureInfo.LCID)
+                if (item.Info.LCID == culture.LCID)
                 {
                     currenCulture = item;
                     // The translation's entries overwrite matching keys. Keys it does not define
                     // keep the text of the previously applied language.
                     defaultRD.BeginInit();
-                    foreach (var fe in CurrentCulture.RD)
+                    foreach (var entry in CurrentCulture.RD)
                     {
                         // Remove first because Add throws on a key that already exists.
-                        if (defaultRD.Contains(((System.Collections.DictionaryEntry)fe).Key))
-                            defaultRD.Remove(((System.Collections.DictionaryEntry)fe).Key);
-                        defaultRD.Add(((System.Collections.DictionaryEntry)fe).Key, ((System.Collections.DictionaryEntry)fe).Value);
+                        if (defaultRD.Contains(((System.Collections.DictionaryEntry)entry).Key))
+                            defaultRD.Remove(((System.Collections.DictionaryEntry)entry).Key);
+                        defaultRD.Add(((System.Collections.DictionaryEntry)entry).Key, ((System.Collections.DictionaryEntry)entry).Value);
                     }
                     defaultRD.EndInit();
                     break;
@@ -61,9 +61,9 @@ namespace AnyDataRecovery.Service
             if (LanguageChanged != null)
                 LanguageChanged(this, null);
             if (language == null)
-                RegistryHelper.SetRegistryData(Microsoft.Win32.Registry.LocalMachine, Path.Combine(languageRegKey, languageRegPath), "Inno Setup: Language", "en");
+                RegistryHelper.SetRegistryData(Microsoft.Win32.Registry.LocalMachine, Path.Combine(uninstallKeyPath, installerEntryName), "Inno Setup: Language", "en");
             else
-                RegistryHelper.SetRegistryData(Microsoft.Win32.Registry.LocalMachine, Path.Combine(languageRegKey, languageRegPath), "Inno Setup: Language", language.RD["regKey"].ToString().ToLower());
+                RegistryHelper.SetRegistryData(Microsoft.Win32.Registry.LocalMachine, Path.Combine(uninstallKeyPath, installerEntryName), "Inno Setup: Language", language.RD["regKey"].ToString().ToLower());
         }
         /// <summary>
         /// 所支持的语言集合
@@ -72,7 +72,7 @@ namespace AnyDataRecovery.Service
         {
             get
             {
-                return lans;
+                return cultures;
             }
         }
         /// <summary>
@@ -95,7 +95,7 @@ namespace AnyDataRecovery.Service
 
         public void Init(string languageFolder)
         {
-            List<CultureInfo> cis = null;
+            List<CultureInfo> specificCultures = null;
             if (Directory.Exists(languageFolder))
             {
                 List<Uri> files = new List<Uri>();
@@ -104,7 +104,7 @@ namespace AnyDataRecovery.Service
                     if (item.TSGetExtension().ToLower() == ".xaml")
                         files.Add(new Uri(item));
                 }
-                cis = CultureInfo.GetCultures(CultureTypes.SpecificCultures).ToList();
+                specificCultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures).ToList();
                 foreach (var item in files)
                 {
                     ResourceDictionary rd = new ResourceDictionary();
@@ -114,7 +114,7 @@ namespace AnyDataRecovery.Service
                     string languageName = System.IO.Path.GetFileNameWithoutExtension(item.OriginalString);
                     // Only files named exactly after a specific culture, such as "fr-FR.xaml", are
                     // loaded. Neutral names such as "fr" are skipped.
-                    CultureInfo curentInfo = cis.Find(p => p.Name == languageName);
+                    CultureInfo curentInfo = specificCultures.Find(p => p.Name == languageName);
                     if (curentInfo != null)
                     {
                         string name = curentInfo.Name;
@@ -126,22 +126,22 @@ namespace AnyDataRecovery.Service
                             Info = curentInfo
                         };
                         // Each call to Init appends, so calling it again adds duplicate entries.
-                        lans.Add(languageCulture);
+                        cultures.Add(languageCulture);
                     }
                 }
             }
             // This only points at the first file found; none of its entries are copied until
             // ChangeLanguage runs.
-            currenCulture = lans.FirstOrDefault();
+            currenCulture = cultures.FirstOrDefault();
 
-            if (RegistryHelper.IsRegistryExist(Microsoft.Win32.Registry.LocalMachine, languageRegKey, languageRegPath))
+            if (RegistryHelper.IsRegistryExist(Microsoft.Win32.Registry.LocalMachine, uninstallKeyPath, installerEntryName))
             {
-                string regValue = RegistryHelper.GetRegistryData(Microsoft.Win32.Registry.LocalMachine, Path.Combine(languageRegKey, languageRegPath), "Inno Setup: Language");
+                string regValue = RegistryHelper.GetRegistryData(Microsoft.Win32.Registry.LocalMachine, Path.Combine(uninstallKeyPath, installerEntryName), "Inno Setup: Language");
                 if (!string.IsNullOrEmpty(regValue))
                 {
                     // Matching ignores case. If nothing matches, ChangeLanguage gets null and
                     // resets to en-US.
-                    var language = lans.Find(p => p.RD["regKey"].ToString().ToLower() == regValue.ToLower());
+                    var language = cultures.Find(p => p.RD["regKey"].ToString().ToLower() == regValue.ToLower());
                     ChangeLanguage(language);
                 }
             }
