@@ -22,7 +22,7 @@ namespace preuninstall.Helper
         /// <summary>
         /// A fixed version that no setter changes, unlike AppVersion, which has a private setter.
         /// </summary>
-        private static Version newVersion = new Version(9, 7, 2, 0);
+        private static Version _builtInAppVersion = new Version(9, 7, 2, 0);
         public static string Dimension { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         public static int Pid { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         public static Version AppVersion { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
@@ -92,7 +92,7 @@ namespace preuninstall.Helper
         [MethodImpl(MethodImplOptions.NoInlining)]
         static GaHelper()
         {
-            AppVersion = newVersion;
+            AppVersion = _builtInAppVersion;
             Pid = Process.GetCurrentProcess().Id;
             GenerateSiteConfig();
         }
