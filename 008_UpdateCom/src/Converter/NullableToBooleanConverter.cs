@@ -12,20 +12,20 @@ namespace UpdateCom.Converter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var visible = true;
+            var result = true;
 
-            string flag = parameter as string;
+            string mode = parameter as string;
 
-            if (flag == "Inverse")
+            if (mode == "Inverse")
             {
-                visible = !(value != null && !string.IsNullOrEmpty(value.ToString()));
+                result = !(value != null && !string.IsNullOrEmpty(value.ToString()));
             }
             else
             {
-                visible = (value != null && !string.IsNullOrEmpty(value.ToString()));
+                result = (value != null && !string.IsNullOrEmpty(value.ToString()));
             }
 
-            return visible;
+            return result;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
