@@ -111,14 +111,14 @@ namespace UpdateCom
                         case UpdateState.CheckDone_Fail:
                             // Passing false always shows the controls, so a failed check can be
                             // cancelled even for a mandatory update.
-                            IsForcedUpdate(false);
+                            UpdateCloseControlsVisibility(false);
                             this.root_template.Template = (ControlTemplate)this.FindResource("CheckErrorTemplate");
                             break;
                         case UpdateState.CheckDone_HasNew:
-                            // Must run before IsForcedUpdate(true), because the flag it sets
-                            // decides whether Later and the close button are hidden.
+                            // Must run before UpdateCloseControlsVisibility(true), because the flag
+                            // it sets decides whether Later and the close button are hidden.
                             ChecIsForcedUpdate();
-                            IsForcedUpdate(true);
+                            UpdateCloseControlsVisibility(true);
                             ShowUpdateinfos();  
                             this.root_template.Template = (ControlTemplate)this.FindResource("UpdaterInfoTemplate");
                             break;
@@ -126,7 +126,7 @@ namespace UpdateCom
                             this.root_template.Template = (ControlTemplate)this.FindResource("ThisVersionIsLatestTemplate");
                             break;
                         case UpdateState.Downloading:
-                            IsForcedUpdate(true);
+                            UpdateCloseControlsVisibility(true);
                             if (_isForcedUpdate)
                             {
                                 this.root_template.Template = (ControlTemplate)this.FindResource("DownloadingTemplateTwo");
@@ -139,7 +139,7 @@ namespace UpdateCom
                         case UpdateState.DownloadDone_Fail:
                             // Passing false brings Cancel and the close button back, so the dialog
                             // can be left after a failed mandatory download.
-                            IsForcedUpdate(false);
+                            UpdateCloseControlsVisibility(false);
                             if (_isForcedUpdate)
                             {
                                 this.root_template.Template = (ControlTemplate)this.FindResource("DownloadFailedTemplateTwo");
@@ -185,8 +185,8 @@ namespace UpdateCom
                         // old background in place.
                         try
                         {
-                            var converter1 = new System.Windows.Media.BrushConverter();
-                            this.title_border.Background = (SolidColorBrush)converter1.ConvertFromString("#FAFAFA");
+                            var brushConverter = new System.Windows.Media.BrushConverter();
+                            this.title_border.Background = (SolidColorBrush)brushConverter.ConvertFromString("#FAFAFA");
                         }
                         catch
                         {
@@ -203,8 +203,8 @@ namespace UpdateCom
                             this.Left += 60;
                             try
                             {
-                                var converter1 = new System.Windows.Media.BrushConverter();
-                                this.title_border.Background = (SolidColorBrush)converter1.ConvertFromString("#FFFFFF");
+                                var brushConverter = new System.Windows.Media.BrushConverter();
+                                this.title_border.Background = (SolidColorBrush)brushConverter.ConvertFromString("#FFFFFF");
                             }
                             catch
                             {
@@ -363,7 +363,7 @@ namespace UpdateCom
             {
                 CurUpdateState = UpdateState.Checking;
 
-                TSCommon.CSFrmUpdateClient.Instance().CheckUpdate(pid.ToString(), UpdaterHelper.GetUpdaterLanguageFlag(langType));
+                TSCommon.CSFrmUpdateClient.Instance().CheckUpdate(pid.ToString(), UpdaterHelper.GetUpdaterLanguage(langType));
             }
             else
             {
@@ -385,7 +385,7 @@ namespace UpdateCom
         {
             UpdaterHelper.WriteLog(string.Format("Download Finished. ErrorCode={0}", args.ErrorCode));
             // ErrorCode 0 means success, and any other code shows the failure template.
-            if (0 == args.ErrorCode)
+            if (TSCommon.xUpdateErrorCode.xEC_Success == args.ErrorCode)
             {
                 // A mandatory update installs straight away with argument 1 and never shows the
                 // success template.
@@ -424,7 +424,7 @@ namespace UpdateCom
 
         void UpdateDialog_CheckFinishedValidEvent(object sender, TSCommon.CheckFinishedEventArgs args)
         {
-            if (0 == args.ErrorCode)
+            if (TSCommon.xUpdateErrorCode.xEC_Success == args.ErrorCode)
             {
                 // Only a successful check asks the client whether an update applies.
                 if (TSCommon.CSFrmUpdateClient.Instance().IsCanUpdate())
@@ -551,9 +551,9 @@ namespace UpdateCom
         /// With true, hides Later and the close button for a mandatory update. With false, always
         /// shows them.
         /// </summary>
-        private void IsForcedUpdate(bool isCheckUpgradeType = false)
+        private void UpdateCloseControlsVisibility(bool hideWhenForced = false)
         {
-            if (isCheckUpgradeType)
+            if (hideWhenForced)
             {
                 if (this._isForcedUpdate)
                 {
@@ -595,7 +595,7 @@ namespace UpdateCom
         	// Reuses the same pid and language flag as the first check.
         	CurUpdateState = UpdateState.Checking;
 
-            TSCommon.CSFrmUpdateClient.Instance().CheckUpdate(pid.ToString(), UpdaterHelper.GetUpdaterLanguageFlag(langType));
+            TSCommon.CSFrmUpdateClient.Instance().CheckUpdate(pid.ToString(), UpdaterHelper.GetUpdaterLanguage(langType));
         }
 
         #endregion

@@ -3,7 +3,7 @@ namespace UpdateCom.Helpers
     /// <summary>
     /// The numeric values are explicit, so code that stores or passes them as ints keeps working.
     /// Adding a language also needs cases in GetLangugeFlag, GetLanguageType and
-    /// GetUpdaterLanguageFlag, plus an embedded Lan XML file.
+    /// GetUpdaterLanguage, plus an embedded Lan XML file.
     /// </summary>
     public enum LanguageType
     {

@@ -84,7 +84,7 @@ namespace UpdateCom.Helpers
         /// </summary>
         private static void SetLanguage(LanguageType type)
         {
-            updateLanguagetype = GetUpdaterLanguageFlag(type);
+            updateLanguagetype = GetUpdaterLanguage(type);
             LogHelper.Logger?.Log(string.Format("Set Lanuage:{0}", type), TS.Base.LogLevel.Info);
             languageType = type;
             InitResourceDictionary();
@@ -233,9 +233,9 @@ namespace UpdateCom.Helpers
         /// Chinese. Anything unrecognised, including "zh" for other Chinese cultures, becomes
         /// English.
         /// </summary>
-        private static LanguageType GetLanguageType(string twoLetterISOLanguageName)
+        private static LanguageType GetLanguageType(string languageFlag)
         {
-            switch (twoLetterISOLanguageName)
+            switch (languageFlag)
             {
                 case "ar":
                     return LanguageType.Arabic;
@@ -309,7 +309,7 @@ namespace UpdateCom.Helpers
             return cultureInfo.TwoLetterISOLanguageName;
         }
 
-        internal static UpdaterLanguage GetUpdaterLanguageFlag(LanguageType type)
+        internal static UpdaterLanguage GetUpdaterLanguage(LanguageType type)
         {
             switch (type)
             {
@@ -484,10 +484,10 @@ namespace UpdateCom.Helpers
                         Source = new Uri(@"pack://application:,,,/WPFAssets;component/Assets.xaml", UriKind.RelativeOrAbsolute)
                     });
                 }
-                var brushc = new System.Windows.Media.SolidColorBrush(ThemeColor);
+                var themeBrush = new System.Windows.Media.SolidColorBrush(ThemeColor);
                 // Replaces the normal button brush with the configured theme colour, for every
                 // window that uses the application resources.
-                ResetResource("Assets_App.ColorBrush.Button.Normal", brushc);
+                ResetResource("Assets_App.ColorBrush.Button.Normal", themeBrush);
             });
         }
 
@@ -508,9 +508,9 @@ namespace UpdateCom.Helpers
         /// Applies only to windows created after this call. SetFontFamilyForWindow keeps the
         /// window's own font when this is null.
         /// </summary>
-        public static void SetFontFamily(FontFamily obj)
+        public static void SetFontFamily(FontFamily fontFamily)
         {
-            FontFamily = obj;
+            FontFamily = fontFamily;
         }
 
         internal static void SetFontFamilyForWindow(Window win)
