@@ -195,13 +195,13 @@ namespace CommonRegister.Helpers
         {
             string result=string.Empty;
             if (CurrentCulture == null) { return "en"; }
-            CultureInfo info1 = new CultureInfo("zh-Hans");
-            CultureInfo info2 = new CultureInfo("zh-TW");
-            if (info1.ThreeLetterWindowsLanguageName == CurrentCulture.ThreeLetterWindowsLanguageName)
+            CultureInfo simplifiedChinese = new CultureInfo("zh-Hans");
+            CultureInfo traditionalChinese = new CultureInfo("zh-TW");
+            if (simplifiedChinese.ThreeLetterWindowsLanguageName == CurrentCulture.ThreeLetterWindowsLanguageName)
             {
                 result = "zhcn";
             }
-            else if (info2.ThreeLetterWindowsLanguageName == CurrentCulture.ThreeLetterWindowsLanguageName)
+            else if (traditionalChinese.ThreeLetterWindowsLanguageName == CurrentCulture.ThreeLetterWindowsLanguageName)
             {
                 result = "zhtw";
             }
@@ -222,7 +222,7 @@ namespace CommonRegister.Helpers
             {
                 if (CurrentCulture.TwoLetterISOLanguageName.Equals("zh", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    result = CurrentCulture.Name;//返回区域性发现中的cn，否则线上页面打开 zh以及zhcn都是空白界面！BUG_11450
+                    result = CurrentCulture.Name;//返回区域性发现中的cn，否则线上页面打开 zh以及zhcn都是空白界面！
                 }
                 else
                 {
@@ -308,7 +308,7 @@ namespace CommonRegister.Helpers
         {
             try
             {
-                RegisterData r = null;
+                RegisterData colorAndFont = null;
                 try
                 {
                     // GetEntryAssembly is null when hosted from unmanaged code; the resulting
@@ -323,7 +323,7 @@ namespace CommonRegister.Helpers
                                 string data = sr.ReadToEnd();
                                 if (!String.IsNullOrEmpty(data))
                                 {
-                                    r = ConvertHelper.DeserializeObject<RegisterData>(data);
+                                    colorAndFont = ConvertHelper.DeserializeObject<RegisterData>(data);
                                 }
                             }
                         }
@@ -332,35 +332,35 @@ namespace CommonRegister.Helpers
                 catch
                 {
                 }
-                if (r == null)
-                    r = new RegisterData();
+                if (colorAndFont == null)
+                    colorAndFont = new RegisterData();
                 try
                 {
-                    BrushConverter bc = new BrushConverter();
-                    double fs = 0.0d;
-                    double thpx = 0.0d;
+                    BrushConverter brushConverter = new BrushConverter();
+                    double fontSize = 0.0d;
+                    double titleHeight = 0.0d;
                     // Non-numeric or empty sizes default to 14 for the font and 28 for the title
                     // height.
-                    if (!Double.TryParse(r.TextFontSize, out fs)) { fs = 14.0d; }
-                    if (!Double.TryParse(r.TitleHeightPx, out thpx)) { thpx = 28d; }
-                    SetResource(ResourceKey_MajorBrush, GetColorBrush(bc, r.ButtonBackColor, "#1895F7"));
-                    SetResource(ResourceKey_MajorBrush, GetColorBrush(bc, r.ButtonBackColor, "#1895F7"));
-                    SetResource(ResourceKey_TextForeground, GetColorBrush(bc, r.TextForeColor, "#FF333333"));
-                    SetResource(ResourceKey_TitleBackground, GetColorBrush(bc, r.TitleBackColor, "#FFFFFF"));
-                    SetResource(ResourceKey_BuyButtonBackground, GetColorBrush(bc, r.BuyButtonBackColor, "#FF612E"));
-                    SetResource(ResourceKey_LinkForeground, GetColorBrush(bc, r.LinkForeColor, "#1895F7"));
-                    SetResource(ResourceKey_TitleHeight, thpx);
-                    SetResource(ResourceKey_FontSize, fs);
-                    SetResource(ResourceKey_CheckBoxBrush, GetColorBrush(bc, r.CheckBoxAndAddImageColor, "#1895F7"));
+                    if (!Double.TryParse(colorAndFont.TextFontSize, out fontSize)) { fontSize = 14.0d; }
+                    if (!Double.TryParse(colorAndFont.TitleHeightPx, out titleHeight)) { titleHeight = 28d; }
+                    SetResource(ResourceKey_MajorBrush, GetColorBrush(brushConverter, colorAndFont.ButtonBackColor, "#1895F7"));
+                    SetResource(ResourceKey_MajorBrush, GetColorBrush(brushConverter, colorAndFont.ButtonBackColor, "#1895F7"));
+                    SetResource(ResourceKey_TextForeground, GetColorBrush(brushConverter, colorAndFont.TextForeColor, "#FF333333"));
+                    SetResource(ResourceKey_TitleBackground, GetColorBrush(brushConverter, colorAndFont.TitleBackColor, "#FFFFFF"));
+                    SetResource(ResourceKey_BuyButtonBackground, GetColorBrush(brushConverter, colorAndFont.BuyButtonBackColor, "#FF612E"));
+                    SetResource(ResourceKey_LinkForeground, GetColorBrush(brushConverter, colorAndFont.LinkForeColor, "#1895F7"));
+                    SetResource(ResourceKey_TitleHeight, titleHeight);
+                    SetResource(ResourceKey_FontSize, fontSize);
+                    SetResource(ResourceKey_CheckBoxBrush, GetColorBrush(brushConverter, colorAndFont.CheckBoxAndAddImageColor, "#1895F7"));
                     // The error colour has no setting in the file; it is always the default and
                     // can only be changed with SetErrorBrush.
-                    SetResource(ResourceKey_ErrorBrush, GetColorBrush(bc, null, "#FF4D4F"));
+                    SetResource(ResourceKey_ErrorBrush, GetColorBrush(brushConverter, null, "#FF4D4F"));
                     // This value overwrites any earlier call to SetIsShowDeviceLimit that ran
                     // before Init.
-                    IsShowDeviceLimit = r.IsShowDeviceLimit;
-                    if(!string.IsNullOrWhiteSpace(r.IconPath))
+                    IsShowDeviceLimit = colorAndFont.IsShowDeviceLimit;
+                    if(!string.IsNullOrWhiteSpace(colorAndFont.IconPath))
                     {
-                        IconPath = r.IconPath;
+                        IconPath = colorAndFont.IconPath;
                     }
                 }
                 catch (Exception ex)
@@ -612,10 +612,10 @@ namespace CommonRegister.Helpers
         /// <summary>
         /// 设置注册窗口的字体
         /// </summary>
-        /// <param name="obj"></param>
-        public static void SetFontFamily(FontFamily obj)
+        /// <param name="fontFamily"></param>
+        public static void SetFontFamily(FontFamily fontFamily)
         {
-            _fontFamily = obj;
+            _fontFamily = fontFamily;
         }
         /// <summary>
         /// Leaves the window's font unchanged when no font was set.
