@@ -124,10 +124,10 @@ namespace CommonRegister.Helpers
                 // Only top-level files are zipped; subfolders, including logFile in the non-copy
                 // case, are ignored.
                 string[] filenames = Directory.GetFiles(filesPath);
-                using (ZipOutputStream s = new ZipOutputStream(File.Create(createZipPath)))
+                using (ZipOutputStream zipStream = new ZipOutputStream(File.Create(createZipPath)))
                 {
                     // 9 is the strongest compression level SharpZipLib accepts.
-                    s.SetLevel(9); // 压缩质量和压缩速度的平衡点
+                    zipStream.SetLevel(9); // 压缩质量和压缩速度的平衡点
                     byte[] buffer = new byte[51200];
                     foreach (string file in filenames)
                     {
@@ -137,16 +137,16 @@ namespace CommonRegister.Helpers
                             // matches ".log" and ".logx".
                             if (Path.GetExtension(file).ToLower().Contains(fileType))
                             {
-                                FileZipEntry(file, s, buffer);
+                                FileZipEntry(file, zipStream, buffer);
                             }
                         }
                         else
                         {
-                            FileZipEntry(file, s, buffer);
+                            FileZipEntry(file, zipStream, buffer);
                         }
                     }
-                    s.Finish();
-                    s.Close();
+                    zipStream.Finish();
+                    zipStream.Close();
                 }
                 if (copy)
                 {
@@ -161,13 +161,13 @@ namespace CommonRegister.Helpers
         }
 
 
-        private static void FileZipEntry(string file, ZipOutputStream s, byte[] buffer)
+        private static void FileZipEntry(string file, ZipOutputStream zipStream, byte[] buffer)
         {
 
             // Entries use only the file name, so the archive is flat.
             ZipEntry entry = new ZipEntry(Path.GetFileName(file));
             entry.DateTime = DateTime.Now;
-            s.PutNextEntry(entry);
+            zipStream.PutNextEntry(entry);
 
             using (FileStream fs = File.OpenRead(file))
             {
@@ -175,7 +175,7 @@ namespace CommonRegister.Helpers
                 do
                 {
                     sourceBytes = fs.Read(buffer, 0, buffer.Length);
-                    s.Write(buffer, 0, sourceBytes);
+                    zipStream.Write(buffer, 0, sourceBytes);
                 } while (sourceBytes > 0);
             }
         }

@@ -79,7 +79,7 @@ namespace CommonRegister.Views
         private void Btn_Submit_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Media.BrushConverter brushConverter = new System.Windows.Media.BrushConverter();
-            System.Windows.Media.Brush br = (System.Windows.Media.Brush)brushConverter.ConvertFromString("#FF841B");
+            System.Windows.Media.Brush errorBorderBrush = (System.Windows.Media.Brush)brushConverter.ConvertFromString("#FF841B");
             
             //如果邮箱判断成功且问题的第二行答案为不空
             if (IsEmail(emailTbox.Text) && !String.IsNullOrEmpty(feedBackContentTxt2.Text))
@@ -96,13 +96,13 @@ namespace CommonRegister.Views
                 // Disabled until the send finishes so the same feedback is not submitted twice.
                 btn_Submit.IsEnabled = false;
                 
-                var mdw = new FeedbackDialogMessageBox(FeedBackState.IsSending)
+                var statusDialog = new FeedbackDialogMessageBox(FeedBackState.IsSending)
                 { DataContext = MainViewModel.Instance };
                 if (_language.TwoLetterISOLanguageName == "ar")
                 {
-                    mdw.FlowDirection = FlowDirection.RightToLeft;
+                    statusDialog.FlowDirection = FlowDirection.RightToLeft;
                 }
-                mdw.Owner = this;
+                statusDialog.Owner = this;
                 // The send runs off the UI thread because ShowDialog below blocks this handler
                 // until the dialog closes.
                 Task.Factory.StartNew(() =>
@@ -199,12 +199,12 @@ namespace CommonRegister.Views
                                     // alive.
                                     this.Hide();
                                     
-                                    mdw.FeedBackMessageBox(FeedBackState.SendSuccess);
+                                    statusDialog.FeedBackMessageBox(FeedBackState.SendSuccess);
                                 }
                                 //寄送失败
                                 else
                                 {
-                                    mdw.FeedBackMessageBox(FeedBackState.SendFailed);
+                                    statusDialog.FeedBackMessageBox(FeedBackState.SendFailed);
                                 }
                             }
                             catch { }
@@ -217,7 +217,7 @@ namespace CommonRegister.Views
                     }
                 });
 
-                mdw.ShowDialog();
+                statusDialog.ShowDialog();
             }
             else
             {
@@ -229,7 +229,7 @@ namespace CommonRegister.Views
                 }
                 else
                 {
-                    emailTbox.BorderBrush = br;
+                    emailTbox.BorderBrush = errorBorderBrush;
                     // An invalid email is cleared, so the user has to type it again.
                     emailTbox.Text = "";
                     enterEmailErrorTxt.Visibility = Visibility.Visible;
@@ -241,7 +241,7 @@ namespace CommonRegister.Views
                 }
                 else
                 {
-                    feedBackContentTxt2.BorderBrush = br;
+                    feedBackContentTxt2.BorderBrush = errorBorderBrush;
                 }
             }
         }
@@ -270,17 +270,17 @@ namespace CommonRegister.Views
             {
                 //获取文件夹中所有文件列表，不获取文件夹
                 string[] filenames = Directory.GetFiles(filesPath);
-                using (ICSharpCode.SharpZipLib.Zip.ZipOutputStream s = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(System.IO.File.Create(zipFileName)))
+                using (ICSharpCode.SharpZipLib.Zip.ZipOutputStream zipStream = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(System.IO.File.Create(zipFileName)))
                 {
                     //压缩比设置为 9
-                    s.SetLevel(9);
+                    zipStream.SetLevel(9);
                     byte[] buffer = new byte[1024 * 50];
 
                     foreach (string file in filenames)
                     {
                         ICSharpCode.SharpZipLib.Zip.ZipEntry entry = new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetFileName(file));
                         entry.DateTime = DateTime.Now;
-                        s.PutNextEntry(entry);
+                        zipStream.PutNextEntry(entry);
 
                         using (System.IO.FileStream fs = System.IO.File.OpenRead(file))
                         {
@@ -290,12 +290,12 @@ namespace CommonRegister.Views
                                 sourceBytes = fs.Read(buffer, 0, buffer.Length);
                                 // The final Read returns 0 and writes nothing before the loop
                                 // ends.
-                                s.Write(buffer, 0, sourceBytes);
+                                zipStream.Write(buffer, 0, sourceBytes);
                             } while (sourceBytes > 0);
                         }
                     }
-                    s.Finish();
-                    s.Close();
+                    zipStream.Finish();
+                    zipStream.Close();
                 }
             }
             catch (Exception ex)
@@ -315,9 +315,9 @@ namespace CommonRegister.Views
             // refreshes the names.
             if (openDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                string fdlgDirectory = openDialog.FileName;
+                string selectedImagePath = openDialog.FileName;
                 //避免重复插入同一个文件
-                if (!imgNameFileList.Contains(fdlgDirectory))
+                if (!imgNameFileList.Contains(selectedImagePath))
                 {
                     // Keeps the list at two by dropping the oldest, though the add button is
                     // disabled at two anyway.
@@ -325,7 +325,7 @@ namespace CommonRegister.Views
                     {
                         imgNameFileList.RemoveAt(0);
                     }
-                    imgNameFileList.Add(fdlgDirectory);
+                    imgNameFileList.Add(selectedImagePath);
                 }
 
                 RefreshImgName();
