@@ -45,19 +45,19 @@ namespace CommonRegister.Helpers
         /// </summary>
         public static event Action UnRegisterSuccessAction;
         /// <summary>
-        /// Logs the lambda's generated method name rather than the handler's own name. A null p
-        /// throws before the try and is not caught.
+        /// Logs the lambda's generated method name rather than the handler's own name. A null
+        /// action throws before the try and is not caught.
         /// </summary>
-        private static void TryInvoke(Action p)
+        private static void TryInvoke(Action action)
         {
             try
             {
-                p.Invoke();
+                action.Invoke();
             }
             catch(Exception ex)
             {
-                string m=p.Method.Name;
-                LogHelper.WriteExceptionLog($@"TryInvoke {m} Exception.", ex);
+                string methodName=action.Method.Name;
+                LogHelper.WriteExceptionLog($@"TryInvoke {methodName} Exception.", ex);
             }
         }
         /// <summary>
