@@ -87,8 +87,8 @@ namespace CommonRegister.Views
             var corner = CommonAttachedHelper.GetCornerRadius(this);
             // Subtracts half the border width from the corner radius so the clip sits inside the
             // border; a radius of 8 with a border of 2 gives 7.
-            double dT = corner.TopLeft - BorderThickness.Left / 2.0;
-            ViewHelper.ClipCornerRadius(grid, dT);
+            double clipRadius = corner.TopLeft - BorderThickness.Left / 2.0;
+            ViewHelper.ClipCornerRadius(grid, clipRadius);
         }
 
         private void OnCanGoBack(object sender, CanExecuteRoutedEventArgs e)
