@@ -36,17 +36,17 @@ namespace CommonRegister.Views.ViewControls
         {
             try
             {
-                RegisterViewModelBase.VMActionProcessStartedWithArg += (o, b, d) =>
+                RegisterViewModelBase.VMActionProcessStartedWithArg += (operateType, arg, viewData) =>
                 {
-                    NotifyEveryView((view) => view.VMOperateStarted(o, b, d));
+                    NotifyEveryView((view) => view.VMOperateStarted(operateType, arg, viewData));
                 };
-                RegisterViewModelBase.VMActionProcessEnded += (o, d) =>
+                RegisterViewModelBase.VMActionProcessEnded += (operateType, viewData) =>
                  {
-                     NotifyEveryView((view) => view.VMProcessEnded(o, d));
+                     NotifyEveryView((view) => view.VMProcessEnded(operateType, viewData));
                  };
-                RegisterViewModelBase.VMActionResult += (r, d) =>
+                RegisterViewModelBase.VMActionResult += (resultType, viewData) =>
                 {
-                    NotifyEveryView((view) => view.VMResult(r, d));
+                    NotifyEveryView((view) => view.VMResult(resultType, viewData));
                 };
             }
             catch
@@ -228,16 +228,16 @@ namespace CommonRegister.Views.ViewControls
 
         }
 
-        void VMResult(EnumResultType resultType, ViewDataBase arg2)
+        void VMResult(EnumResultType resultType, ViewDataBase viewData)
         {
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
             {
                 try
                 {
-                    // A null arg2 throws here and is only logged, so OnViewShowResult is not
+                    // A null viewData throws here and is only logged, so OnViewShowResult is not
                     // called.
-                    LogHelper.WriteLog(string.Format("View received VMResult,Current Operation={0}, Restult Type={1},type={2}", arg2.CurrentOperate, resultType, this.GetType()));
-                    OnViewShowResult(resultType, arg2);
+                    LogHelper.WriteLog(string.Format("View received VMResult,Current Operation={0}, Restult Type={1},type={2}", viewData.CurrentOperate, resultType, this.GetType()));
+                    OnViewShowResult(resultType, viewData);
                 }
                 catch (Exception exp)
                 {
