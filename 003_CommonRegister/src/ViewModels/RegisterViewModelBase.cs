@@ -45,30 +45,30 @@ namespace CommonRegister.ViewModels
             }
         }
 
-        protected int OnVMProcessStarted(EnumCommonRegisterOperateType obj, object arg = null)
+        protected int OnVMProcessStarted(EnumCommonRegisterOperateType operateType, object arg = null)
         {
-            ViewData.CurrentOperate = obj;
+            ViewData.CurrentOperate = operateType;
             // ReturnObj starts true, so a start handler can veto the operation by setting it to
             // false.
             VMArg<object, bool> vMArg = new VMArg<object, bool>(arg)
             {
                 ReturnObj = true
             };
-            LogHelper.WriteLog($"ViewModel Process Started: operate={obj},type={GetType()}");
-            VMActionProcessStartedWithArg?.Invoke(obj, vMArg, ViewData);
+            LogHelper.WriteLog($"ViewModel Process Started: operate={operateType},type={GetType()}");
+            VMActionProcessStartedWithArg?.Invoke(operateType, vMArg, ViewData);
             if (!vMArg.ReturnObj)
             {
                 // A veto returns NotEnableStart and the operation body is not run.
                 return (int)EnumResultType.NotEnableStart;
             }
-            return 0;
+            return (int)EnumResultType.Success;
         }
 
-        protected void OnVMProcessComplete(EnumCommonRegisterOperateType obj, int res)
+        protected void OnVMProcessComplete(EnumCommonRegisterOperateType operateType, int res)
         {
             ViewData.ResultValue = res;
-            LogHelper.WriteLog($"ViewModel Process Completed: operate={obj},Result Code={res},Result Type={ViewData.ResultType},Class type={GetType()}");
-            VMActionProcessEnded?.Invoke(obj, ViewData);
+            LogHelper.WriteLog($"ViewModel Process Completed: operate={operateType},Result Code={res},Result Type={ViewData.ResultType},Class type={GetType()}");
+            VMActionProcessEnded?.Invoke(operateType, ViewData);
         }
 
         protected virtual void OnVMReturnResult()
@@ -84,7 +84,7 @@ namespace CommonRegister.ViewModels
             {
                 ViewData.ResultValue = (int)EnumResultType.Cancelled;
             }
-            return ViewData.ResultValue != 0;
+            return ViewData.ResultValue != (int)EnumResultType.Success;
         }
 
         /// <summary>
@@ -93,22 +93,22 @@ namespace CommonRegister.ViewModels
         /// </summary>
         protected int SyncRunWithEvents(EnumCommonRegisterOperateType oper, Func<int> func, object arg = null, bool isMultiThread = false)
         {
-            int num = 0;
+            int resultCode = (int)EnumResultType.Success;
             try
             {
-                num = OnVMProcessStarted(oper, arg);
-                if (num == 0 && func != null)
+                resultCode = OnVMProcessStarted(oper, arg);
+                if (resultCode == (int)EnumResultType.Success && func != null)
                 {
-                    num = func();
+                    resultCode = func();
                 }
             }
             catch (Exception ex)
             {
                 LogHelper.WriteErrorLog($"RunAction {oper} Exception:{ex.Message},type={GetType()}");
-                num = (int)EnumResultType.UnkownException;
+                resultCode = (int)EnumResultType.UnkownException;
             }
-            OnVMProcessComplete(oper, num);
-            return num;
+            OnVMProcessComplete(oper, resultCode);
+            return resultCode;
         }
 
         protected void MultiThreadRun(EnumCommonRegisterOperateType oper, Func<int> func, object arg = null)
@@ -141,25 +141,25 @@ namespace CommonRegister.ViewModels
                 {
                     ViewData.IsRunning = true;
                     ViewData.IsStopping = false;
-                    ViewData.ResultValue = 0;
-                    int num = 0;
+                    ViewData.ResultValue = (int)EnumResultType.Success;
+                    int resultCode = (int)EnumResultType.Success;
                     try
                     {
-                        num = func();
+                        resultCode = func();
                     }
                     catch (Exception ex)
                     {
                         LogHelper.WriteErrorLog("RunAction " + func.Method.Name + " Exception:" + ex.Message + ",type=" + GetType().Name);
-                        num = (int)EnumResultType.UnkownException;
+                        resultCode = (int)EnumResultType.UnkownException;
                     }
                     ViewData.IsRunning = false;
                     // A stop requested while func ran overrides its result with Cancelled.
                     if (ViewData.IsStopping)
                     {
-                        num = (int)EnumResultType.Cancelled;
+                        resultCode = (int)EnumResultType.Cancelled;
                     }
                     ViewData.IsStopping = false;
-                    ViewData.ResultValue = num;
+                    ViewData.ResultValue = resultCode;
                     // The result hook fires only after IsRunning is cleared, so a handler may
                     // start the next run.
                     OnVMReturnResult();
