@@ -26,7 +26,7 @@ namespace CommonRegister.Views.ViewControls
         }
 
         protected DateTime _beginLoad;
-        protected bool _gaUploadFlag;
+        protected bool _loadTimeReported;
 
         public override void OpenUrl(string url)
         {
@@ -56,9 +56,9 @@ namespace CommonRegister.Views.ViewControls
                 // Only the first success or failure reports its time, so a refresh after an error
                 // sends nothing more. For example, a load finishing after 3.8 seconds is reported
                 // as "3".
-                if (!this._gaUploadFlag)
+                if (!this._loadTimeReported)
                 {
-                    this._gaUploadFlag = true;
+                    this._loadTimeReported = true;
                     int second = (int)((DateTime.Now - this._beginLoad).TotalSeconds);
                     CommonUrlAction.OnGACollect("BuyFunction_CN", "H5PageLoadSuccess", string.Format("{0}", second));
                 }
@@ -79,9 +79,9 @@ namespace CommonRegister.Views.ViewControls
         {
             try
             {
-                if (!this._gaUploadFlag)
+                if (!this._loadTimeReported)
                 {
-                    this._gaUploadFlag = true;
+                    this._loadTimeReported = true;
                     int second = (int)((DateTime.Now - this._beginLoad).TotalSeconds);
                     CommonUrlAction.OnGACollect("BuyFunction_CN", "H5PageLoadFailed", string.Format("{0}", second));
                 }
