@@ -47,7 +47,7 @@ namespace IxdeNia.Helpers
 		{
 			// The analytics first-start flag is reset before the new minimum product ID is
 			// applied, so the data rebuilt by InitData is paired with a fresh first-start state.
-			GripDataReset();
+			ResetAnalyticsFirstOpen();
 			// The minimum is stored before InitData is called, so any read of ProductMinPid inside
 			// InitData sees the new value and not the previous one.
 			AidedBase.ProductMinPid = minpid;
@@ -56,7 +56,7 @@ namespace IxdeNia.Helpers
 		/// <summary>
 		/// GA数据重置
 		/// </summary>
-		internal static void GripDataReset()
+		internal static void ResetAnalyticsFirstOpen()
 		{
 			// Failures are only logged and never reach the caller, so SetProductMinPid always goes
 			// on to apply the new minimum.
@@ -71,7 +71,7 @@ namespace IxdeNia.Helpers
 			{
 				// LogProt is null-checked, so with no logger set the exception is dropped without
 				// any trace.
-				AidedBase.LogProt?.Error("GripDataReset：", ex);
+				AidedBase.LogProt?.Error("ResetAnalyticsFirstOpen：", ex);
 			}
 		}
 		/// <summary>
@@ -117,35 +117,35 @@ namespace IxdeNia.Helpers
 		/// <summary>
 		/// 界面边角圆角大小半径
 		/// </summary>
-		/// <param name="num">num：厘米（5）方角 (12)</param>
-		internal static void SetWinCornerRadius(CornerRadius num)
+		/// <param name="radius">radius：厘米（5）方角 (12)</param>
+		internal static void SetWinCornerRadius(CornerRadius radius)
 		{
-			WinCornerRadius = num;
+			WinCornerRadius = radius;
 		}
 		/// <summary>
 		/// 输入框边角圆角大小半径
 		/// </summary>
-		/// <param name="num">num：厘米（5）方角 (12)</param>
+		/// <param name="radius">radius：厘米（5）方角 (12)</param>
 
-		internal static void SetTextboBoxCornerRadius(CornerRadius num)
+		internal static void SetTextboBoxCornerRadius(CornerRadius radius)
 		{
-			TextboBoxCornerRadius = num;
+			TextboBoxCornerRadius = radius;
 		}
 		/// <summary>
 		/// 按钮边角圆角大小半径
 		/// </summary>
-		/// <param name="num">num：厘米（5）方角 (12)</param>
-		internal static void SetButtonCornerRadius(CornerRadius num)
+		/// <param name="radius">radius：厘米（5）方角 (12)</param>
+		internal static void SetButtonCornerRadius(CornerRadius radius)
 		{
-			ButtonCornerRadius = num;
+			ButtonCornerRadius = radius;
 		}
 		/// <summary>
 		/// 标题栏高度
 		/// </summary>
-		/// <param name="num"></param>
-		internal static void SetTitleHeight(double num)
+		/// <param name="height"></param>
+		internal static void SetTitleHeight(double height)
 		{
-			TitleHeight = num;
+			TitleHeight = height;
 		}
 
 		/// <summary>
@@ -191,37 +191,37 @@ namespace IxdeNia.Helpers
 			// One accent colour is written to every key below as well. Calling this after any of
 			// the individual setters for those keys overwrites their values, so call it first when
 			// both are used.
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_Accentcolor", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_Accentcolor", parsedColor);
 
 
 
 			// Start and End get the same value, so the checked order background becomes a flat
 			// colour until the two gradient ends are set separately.
-			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorStart", ss);
-			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorEnd", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorStart", parsedColor);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorEnd", parsedColor);
 			//复选框背景色
-			AidedBase.ResetResource("RalvoTraPurchase_OrderCheckBoxBackColor", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderCheckBoxBackColor", parsedColor);
 			// Setborder 圆
-			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorStart", AidedBase.ColorAddTransparency(ss, "05"));
+			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorStart", AidedBase.ColorAddTransparency(parsedColor, "05"));
 			// SetOrderBorderBackColorOne and SetOrderBorderBackColorTwo write these same two keys,
 			// so whichever call runs last wins.
-			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorEnd", AidedBase.ColorAddTransparency(ss, "0A"));
+			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorEnd", AidedBase.ColorAddTransparency(parsedColor, "0A"));
 			//价格列表背景边框选中阴影色色
-			AidedBase.ResetResource("RalvoTraPurchase_OrderProjectionColor", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderProjectionColor", parsedColor);
 
 
 			//组合订单弹出框 提交按钮背景色
-			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorStart", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorStart", parsedColor);
 			// Both ends of the combo submit button gradient get the same colour. A later
 			// SetComboSubmitBtnTextBackColorStart or End call can turn it back into a gradient.
-			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorEnd", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorEnd", parsedColor);
 
 			//错误弹出框 关闭按钮
-			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorStart", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorStart", parsedColor);
 			// Only the right-hand button of the error dialog follows the accent colour. The
 			// left-hand button keeps its own Start and End keys.
-			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorEnd", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorEnd", parsedColor);
 
 		}
 		/// <summary>
@@ -230,8 +230,8 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetAccentBackcolor(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_AccentBackcolor", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_AccentBackcolor", parsedColor);
 
 		}
 		/// <summary>
@@ -240,8 +240,8 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetAccentcolorTwo(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_AccentcolorTwo", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_AccentcolorTwo", parsedColor);
 
 
 		}
@@ -252,8 +252,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetErrorPrompt(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_ErrorPrompt", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_ErrorPrompt", parsedColor);
 
 		}
 		/// <summary>
@@ -263,8 +263,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetSuccesPrompt(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_SuccesPrompt", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_SuccesPrompt", parsedColor);
 
 		}
 		/// <summary>
@@ -274,8 +274,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetOneLevelText(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_OneLevelText", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_OneLevelText", parsedColor);
 
 		}
 		/// <summary>
@@ -285,8 +285,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetTwoLevelText(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_TwoLevelText", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_TwoLevelText", parsedColor);
 
 		}
 		/// <summary>
@@ -296,8 +296,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetPromptAndIocn(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_PromptAndIocn", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_PromptAndIocn", parsedColor);
 
 		}
 		/// <summary>
@@ -306,8 +306,8 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetBackgroundGreyVital(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_BackgroundGreyVital", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_BackgroundGreyVital", parsedColor);
 
 		}
 		/// <summary>
@@ -316,8 +316,8 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetBackgroundGrey(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_BackgroundGrey", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_BackgroundGrey", parsedColor);
 
 		}
 		/// <summary>
@@ -329,8 +329,8 @@ namespace IxdeNia.Helpers
 			// This key and the other GetColorBrush keys store the result of GetColorBrush, while
 			// the GetStrColor keys store GetStrColor's result. Keep each key on the same helper so
 			// the stored value type does not change under the views that use it.
-			var ss = AidedBase.GetColorBrush(color);
-			AidedBase.ResetResource("RalvoTraPurchase_WinTilteColor", ss);
+			var brush = AidedBase.GetColorBrush(color);
+			AidedBase.ResetResource("RalvoTraPurchase_WinTilteColor", brush);
 
 		}
 		/// <summary>
@@ -339,8 +339,8 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetWinBorderBrush(string color)
 		{
-			var ss = AidedBase.GetColorBrush(color);
-			AidedBase.ResetResource("RalvoTraPurchase_WinBorderBrush", ss);
+			var brush = AidedBase.GetColorBrush(color);
+			AidedBase.ResetResource("RalvoTraPurchase_WinBorderBrush", brush);
 
 		}
 		/// <summary>
@@ -350,8 +350,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetWinBackGround(string color)
 		{
-			var ss = AidedBase.GetColorBrush(color);
-			AidedBase.ResetResource("RalvoTraPurchase_WinBackGround", ss);
+			var brush = AidedBase.GetColorBrush(color);
+			AidedBase.ResetResource("RalvoTraPurchase_WinBackGround", brush);
 
 		}/// <summary>
 		 /// 关闭按钮色
@@ -407,8 +407,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetOrderContentBackColorStart(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackColorStart", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackColorStart", parsedColor);
 
 		}/// <summary>
 		 /// 订单列背景色 End
@@ -417,8 +417,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetOrderContentBackColorEnd(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackColorEnd", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackColorEnd", parsedColor);
 
 		}
 		/// <summary>
@@ -427,9 +427,9 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetOrderContentBackCheckedColorStart(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
+			var parsedColor = AidedBase.GetStrColor(color);
 			// This key is also written by SetAccentcolor, so the later call decides the colour.
-			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorStart", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorStart", parsedColor);
 
 		}
 		/// <summary>
@@ -439,8 +439,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetOrderContentBackCheckedColorEnd(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorEnd", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderContentBackCheckedColorEnd", parsedColor);
 
 		}
 		/// <summary>
@@ -479,10 +479,10 @@ namespace IxdeNia.Helpers
 
 		internal static void SetOrderBorderBackColorOne(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
+			var parsedColor = AidedBase.GetStrColor(color);
 			// This key is also written by SetAccentcolor, with added transparency. The later call
 			// wins.
-			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorStart", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorStart", parsedColor);
 
 		}/// <summary>
 		 /// 圆外圈背景色 End
@@ -490,8 +490,8 @@ namespace IxdeNia.Helpers
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetOrderBorderBackColorTwo(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorEnd", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackColorEnd", parsedColor);
 
 		}
 		/// <summary>
@@ -500,8 +500,8 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetOrderBorderBackCheckedColorOne(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackCheckedColorStart", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackCheckedColorStart", parsedColor);
 
 		}
 		/// <summary>
@@ -510,8 +510,8 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetOrderBorderBackCheckedColorTwo(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackCheckedColorEnd", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderGreatCircleBackCheckedColorEnd", parsedColor);
 
 		}
 		/// <summary>
@@ -540,10 +540,10 @@ namespace IxdeNia.Helpers
 		/// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetOrderProjectionColor(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
+			var parsedColor = AidedBase.GetStrColor(color);
 			// This key is also written by SetAccentcolor. Call this setter afterwards to give the
 			// shadow its own colour.
-			AidedBase.ResetResource("RalvoTraPurchase_OrderProjectionColor", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_OrderProjectionColor", parsedColor);
 
 		}/// <summary>
 		 /// 订单列选中图标
@@ -673,8 +673,8 @@ namespace IxdeNia.Helpers
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetComboLeftRightMaskColor(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_ComboLeftRightMaskColor", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_ComboLeftRightMaskColor", parsedColor);
 		}/// <summary>
 		 /// 订单列左右切换色
 		 /// </summary>
@@ -746,18 +746,18 @@ namespace IxdeNia.Helpers
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetComboSubmitBtnTextBackColorStart(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
+			var parsedColor = AidedBase.GetStrColor(color);
 			// This key is also written by SetAccentcolor. Call this afterwards for a distinct
 			// Start colour.
-			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorStart", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorStart", parsedColor);
 		}/// <summary>
 		 /// 组合订单弹出框 提交按钮 背景色 End
 		 /// </summary>
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetComboSubmitBtnTextBackColorEnd(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorEnd", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextBackColorEnd", parsedColor);
 		}/// <summary>
 		 /// 组合订单弹出框 提交按钮 获取焦点背景色
 		 /// </summary>
@@ -771,8 +771,8 @@ namespace IxdeNia.Helpers
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetComboSubmitBtnTextIocColor(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextIocColor", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_ComboSubmitBtnTextIocColor", parsedColor);
 		}/// <summary>
 		 /// 组合订单弹出框 支持透明度超链接文字色
 		 /// </summary>
@@ -814,26 +814,26 @@ namespace IxdeNia.Helpers
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetMassageBackLeftBtnColorStart(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_MassageBackLeftBtnColorStart", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_MassageBackLeftBtnColorStart", parsedColor);
 		}/// <summary>
 		 /// 错误弹出框 文字色 左边按钮 背景色 End
 		 /// </summary>
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetMassageBackLeftBtnColorEnd(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_MassageBackLeftBtnColorEnd", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_MassageBackLeftBtnColorEnd", parsedColor);
 		}/// <summary>
 		 /// 错误弹出框 文字色 右边按钮 背景色 Start
 		 /// </summary>
 		 /// <param name="color">格式为字符串 HEXCOLOR</param>
 		internal static void SetMassageBackRightBtnColorStart(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
+			var parsedColor = AidedBase.GetStrColor(color);
 			// The Start and End keys of the right-hand button are also written by SetAccentcolor.
 			// Set them afterwards to override it.
-			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorStart", ss);
+			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorStart", parsedColor);
 		}/// <summary>
 		 /// 错误弹出框 文字色 右边按钮 背景色 End
 		 /// </summary>
@@ -841,8 +841,8 @@ namespace IxdeNia.Helpers
 
 		internal static void SetMassageBackRightBtnColorEnd(string color)
 		{
-			var ss = AidedBase.GetStrColor(color);
-			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorEnd", ss);
+			var parsedColor = AidedBase.GetStrColor(color);
+			AidedBase.ResetResource("RalvoTraPurchase_MassageBackRightBtnColorEnd", parsedColor);
 		}/// <summary>
 		 /// 错误弹出框 文字色 左边按钮 获取焦点
 		 /// </summary>
