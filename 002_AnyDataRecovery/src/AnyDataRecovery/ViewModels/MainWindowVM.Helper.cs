@@ -80,7 +80,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// The partition the scan works on: the disk manager's.
         /// </summary>
-        private DiskPartition OriginationIdentifyProvisionAssert
+        private DiskPartition ScanPartition
         {
             get { return DiskManager.Instance.CurrentScanPartition; }
             set { DiskManager.Instance.SetScanPartition(value == null ? null : new List<DiskPartition> { value }); }
@@ -233,7 +233,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// A scan is running.
         /// </summary>
-        private bool IsNotAgtAliveInScanStage()
+        private bool IsScanRunning()
         {
             return DiskManager.Instance.IsScaning;
         }

@@ -1733,7 +1733,7 @@ namespace AnyDataRecovery.ViewModels
         {
             // StateLogRecord is cleared before the cleanup, so a second cancel does not run
             // ImplFreeRecoverySoftware again.
-            if (OriginationIdentifyProvisionAssert != null && StateLogRecord != null)
+            if (ScanPartition != null && StateLogRecord != null)
             {
                 StateLogRecord = null;
                 ImplFreeRecoverySoftware();
@@ -1755,23 +1755,23 @@ namespace AnyDataRecovery.ViewModels
             {
                 // Leaving the disk scan always moves the page on to PartitionScan.
                 case PageToken.DiskScan:
-                    size = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert?.ScanThumbFolder);
+                    size = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition?.ScanThumbFolder);
                     CurrentPage = PageToken.PartitionScan;
                     break;
                 case PageToken.PartitionScan:
-                    if (OriginationIdentifyProvisionAssert != null)
+                    if (ScanPartition != null)
                     {
-                        size = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert.ScanThumbFolder);
-                        OriginationIdentifyProvisionAssert = null;
+                        size = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition.ScanThumbFolder);
+                        ScanPartition = null;
                     }
                     break;
-                // Only here, and only with an origin partition, does the page move back to
+                // Only here, and only with a scan partition, does the page move back to
                 // PartitionScan.
                 case PageToken.AdvancedRepair:
-                    if (OriginationIdentifyProvisionAssert != null)
+                    if (ScanPartition != null)
                     {
-                        size = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert.ScanThumbFolder);
-                        OriginationIdentifyProvisionAssert = null;
+                        size = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition.ScanThumbFolder);
+                        ScanPartition = null;
                         CurrentPage = PageToken.PartitionScan;
                     }
                     break;
@@ -1872,7 +1872,7 @@ namespace AnyDataRecovery.ViewModels
             if (part != null)
             {
                 _log.Info(string.Format(nameof(ImplSkipLockPartition) + " SkipLockPartition \n{0}", part.MountPoint));
-                OriginationIdentifyProvisionAssert = part;
+                ScanPartition = part;
                 // Only an MBR primary partition moves SdCardEngagement to int.MaxValue. Other
                 // types keep the current value.
                 SdCardEngagement = IsPrimaryMbr(part)
@@ -1914,9 +1914,9 @@ namespace AnyDataRecovery.ViewModels
             // unlock attempt.
             if (LockPartition != null && LockPassword != null)
             {
-                // The origin partition is set before any unlock attempt. A failed attempt leaves
+                // The scan partition is set before any unlock attempt. A failed attempt leaves
                 // it pointing at this partition.
-                OriginationIdentifyProvisionAssert = LockPartition;
+                ScanPartition = LockPartition;
                 SdCardEngagement = IsPrimaryMbr(LockPartition)
                     ? int.MaxValue : SdCardEngagement;
 
@@ -2144,21 +2144,21 @@ namespace AnyDataRecovery.ViewModels
                     IsSwitchingPage = true;
                     //Create a temporary directory during the drive and partition scan process and save as path.
                     List<string> directorys = new List<string>();
-                    // The origin partition directory is collected on both scan pages, so it may
+                    // The scan partition directory is collected on both scan pages, so it may
                     // also appear again in the disk list below.
                     if (CurrentPage == PageToken.PartitionScan)
                     {
-                        if (OriginationIdentifyProvisionAssert != null)
+                        if (ScanPartition != null)
                         {
-                            directorys.Add(OriginationIdentifyProvisionAssert.ScanFolder);
+                            directorys.Add(ScanPartition.ScanFolder);
                         }
                     }
 
                     if (CurrentPage == PageToken.AdvancedRepair)
                     {
-                        if (OriginationIdentifyProvisionAssert != null)
+                        if (ScanPartition != null)
                         {
-                            directorys.Add(OriginationIdentifyProvisionAssert.ScanFolder);
+                            directorys.Add(ScanPartition.ScanFolder);
                         }
                     }
 
@@ -2479,9 +2479,9 @@ namespace AnyDataRecovery.ViewModels
                     break;
                 case TipsType.Search:
                     string str3 = LanguageService.Instance.GetString(LangKeys.StatusOverScan);
-                    // Stage text is used only when not exporting and IsNotAgtAliveInScanStage()
+                    // Stage text is used only when not exporting and IsScanRunning()
                     // holds; otherwise StatusOverScan is shown.
-                    if (!IsExportResults && IsNotAgtAliveInScanStage())
+                    if (!IsExportResults && IsScanRunning())
                     {
                         switch (ScanStatusType)
                         {
@@ -2783,7 +2783,7 @@ namespace AnyDataRecovery.ViewModels
                     // GetWindowClosingSupportData. ImplWindowClosing asks this method whether to
                     // prompt, then asks that one for the data to act on. The disk page is also the home page, so a
                     // scan's last status left there is no work: only a disk being scanned or a history load is.
-                    if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) || CallBackPtr)
+                    if ((!IsDeviceDisconnected && IsScanRunning()) || CallBackPtr)
                     {
                         returnValue = true;
                     }
@@ -2792,7 +2792,7 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // Kept in step with the PartitionScan branch of GetWindowClosingSupportData. A
                     // history load in progress (CallBackPtr) also counts as pending work.
-                    if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage())
+                    if ((!IsDeviceDisconnected && IsScanRunning())
                         || CallBackPtr || CurrentScanMode == ScanMode.ModeFull)
                     {
                         //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
@@ -2803,7 +2803,7 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // Kept in step with the AdvancedRepair branch of GetWindowClosingSupportData.
                     // On this page, ModeLost alone counts as pending work.
-                    if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage())
+                    if ((!IsDeviceDisconnected && IsScanRunning())
                         || CallBackPtr || CurrentScanMode == ScanMode.ModeLost)
                     {
                         returnValue = true;
@@ -2832,14 +2832,14 @@ namespace AnyDataRecovery.ViewModels
             }
             if (CurrentPage == PageToken.DiskScan)
             {
-                if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) || CallBackPtr)
+                if ((!IsDeviceDisconnected && IsScanRunning()) || CallBackPtr)
                 {
                     return WindowClosingSupportData.DriveClosing;
                 }
             }
             else if (CurrentPage == PageToken.PartitionScan)
             {
-                if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) ||
+                if ((!IsDeviceDisconnected && IsScanRunning()) ||
                     CallBackPtr || CurrentScanMode == ScanMode.ModeFull)
                 {
                     //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
@@ -2848,7 +2848,7 @@ namespace AnyDataRecovery.ViewModels
             }
             else if (CurrentPage == PageToken.AdvancedRepair)
             {
-                if ((!IsDeviceDisconnected && IsNotAgtAliveInScanStage()) ||
+                if ((!IsDeviceDisconnected && IsScanRunning()) ||
                     CallBackPtr || CurrentScanMode == ScanMode.ModeLost)
                 {
                     return WindowClosingSupportData.RepairClosing;
@@ -2866,11 +2866,11 @@ namespace AnyDataRecovery.ViewModels
             // The not-found tip is set first, before the refresh below reads the tip state.
             GuideTipsType = GuideTipsType.DeviceScanTargetNotFound;
             ulong occupySize = ulong.MinValue;
-            // Without an origin partition, occupySize stays 0, and the restore tip reports no
+            // Without a scan partition, occupySize stays 0, and the restore tip reports no
             // deletion.
-            if (OriginationIdentifyProvisionAssert != null)
+            if (ScanPartition != null)
             {
-                occupySize = ClearScanningAndCreatedSubdirectoriesInfo(OriginationIdentifyProvisionAssert.ScanThumbFolder);
+                occupySize = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition.ScanThumbFolder);
             }
             //重置状态[按钮]
             GlobalRefreshForCloseScanningOrRepairing(fromScanning, occupySize);
