@@ -45,19 +45,19 @@ namespace AnyDataRecovery.ViewModels
         private string FreeRsCode;
         private bool IsInputPassword;
         private bool IsScanAndShared;
-        private object StateLogRecord;
+        private object _PendingScanCleanup;
         private bool IsCloseApp;
         private bool IsSwitchingPage;
-        private bool CallBackPtr;
-        private bool EnableSubstance;
+        private bool _IsHistoryLoading;
+        private bool _IsHistoryReloadPending;
         private ScanMode? CurrentScanMode;
-        private int SdCardEngagement;
+        private int _LockedPartitionMatch;
         private bool FileResultsRefresh;
         private bool IsExportResults;
-        private bool ExportScanResultsThatMade;
-        private int ScheduleOfMatchFiles;
-        private MatchSchedule LostMatchOfficialSchedule;
-        private SoftInterruptData ConnectFailedGodDatum;
+        private bool _IsScanResultsExported;
+        private int _MatchFilesProgress;
+        private MatchStage _MatchStage;
+        private SoftInterruptData _DisconnectReason;
         private bool IsConnectionFailedOfRepair;
         private RegisterType? RegisterVariant;
         private EnumRegRet RegisterResponseMessage_PD;
@@ -72,7 +72,7 @@ namespace AnyDataRecovery.ViewModels
         private bool SavePathEqualRecovery;
         private string RestoreFilesSAT;
         private string LimitedLetter;
-        private bool Mac8Memsetv5krDouble;
+        private bool _IsSavedToOtherDrive;
         private Process CheckdiskProcess;
         private bool IsDismountFlag;
         #endregion
@@ -263,7 +263,7 @@ namespace AnyDataRecovery.ViewModels
         private void RefreshDisplayOptional(ScanMode mode, TipsType tips, ScanHistory history, Action afterAction)
         {
             CurrentScanMode = mode;
-            EnableSubstance = true;
+            _IsHistoryReloadPending = true;
             TipsType = tips;
             DiskManager.Instance.SetScanPartition(new List<DiskPartition> { history.Partition });
             _historyRoots = Dialogs.LoadDataDialog.LoadHistory(history.SaveFilePath, history.IsBaseFilter);
@@ -343,7 +343,7 @@ namespace AnyDataRecovery.ViewModels
             UIStateSwitchFromBackstageInterruptActive,
         }
 
-        private enum MatchSchedule
+        private enum MatchStage
         {
             None,
             InitMatchItem,

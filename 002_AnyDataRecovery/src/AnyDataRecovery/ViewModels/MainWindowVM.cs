@@ -1731,11 +1731,11 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void ImplCancelTips()
         {
-            // StateLogRecord is cleared before the cleanup, so a second cancel does not run
+            // _PendingScanCleanup is cleared before the cleanup, so a second cancel does not run
             // ImplFreeRecoverySoftware again.
-            if (ScanPartition != null && StateLogRecord != null)
+            if (ScanPartition != null && _PendingScanCleanup != null)
             {
-                StateLogRecord = null;
+                _PendingScanCleanup = null;
                 ImplFreeRecoverySoftware();
             }
             // Whatever path was taken above, the tip always ends as None.
@@ -1873,10 +1873,10 @@ namespace AnyDataRecovery.ViewModels
             {
                 _log.Info(string.Format(nameof(ImplSkipLockPartition) + " SkipLockPartition \n{0}", part.MountPoint));
                 ScanPartition = part;
-                // Only an MBR primary partition moves SdCardEngagement to int.MaxValue. Other
+                // Only an MBR primary partition moves _LockedPartitionMatch to int.MaxValue. Other
                 // types keep the current value.
-                SdCardEngagement = IsPrimaryMbr(part)
-                    ? int.MaxValue : SdCardEngagement;
+                _LockedPartitionMatch = IsPrimaryMbr(part)
+                    ? int.MaxValue : _LockedPartitionMatch;
                 // The scan that waited for the partition goes on.
                 var scan = LockedPartitionScan;
                 LockedPartitionScan = null;
@@ -1917,8 +1917,8 @@ namespace AnyDataRecovery.ViewModels
                 // The scan partition is set before any unlock attempt. A failed attempt leaves
                 // it pointing at this partition.
                 ScanPartition = LockPartition;
-                SdCardEngagement = IsPrimaryMbr(LockPartition)
-                    ? int.MaxValue : SdCardEngagement;
+                _LockedPartitionMatch = IsPrimaryMbr(LockPartition)
+                    ? int.MaxValue : _LockedPartitionMatch;
 
                 // The default factory is created first so the catch block always has something to
                 // store. This covers BitLocker, "Unknown", or CreateFactory itself throwing.
@@ -2192,9 +2192,9 @@ namespace AnyDataRecovery.ViewModels
         [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
         private void ImplLastResultScan(object param)
         {
-            // Requests are ignored while EnableSubstance is set. PartitionExecuteScan clears it on
+            // Requests are ignored while _IsHistoryReloadPending is set. PartitionExecuteScan clears it on
             // each of its exits. A running scan, whose partition and tree a reload would take, refuses it too.
-            if (EnableSubstance || DiskManager.Instance.IsScaning)
+            if (_IsHistoryReloadPending || DiskManager.Instance.IsScaning)
             {
                 return;
             }
@@ -2216,10 +2216,10 @@ namespace AnyDataRecovery.ViewModels
                             return;
                         }
 
-                        // CallBackPtr marks a history load in progress. AnythingNeedToHandle
+                        // _IsHistoryLoading marks a history load in progress. AnythingNeedToHandle
                         // counts it as pending work, and PartitionExecuteScan clears it when the
                         // load ends either way.
-                        CallBackPtr = true;
+                        _IsHistoryLoading = true;
                         switch ((DiskScanType)scanHistory.ScanType)
                         {
                             case DiskScanType.FAST_SCAN:
@@ -2260,8 +2260,8 @@ namespace AnyDataRecovery.ViewModels
             {
                 ScanHistory = null;
                 HotProgress = 0;
-                CallBackPtr = false;
-                EnableSubstance = false;
+                _IsHistoryLoading = false;
+                _IsHistoryReloadPending = false;
                 ScanStatusType = ScanStatus.Stop;
                 return;
             }
@@ -2281,8 +2281,8 @@ namespace AnyDataRecovery.ViewModels
                         // jumps to 100 and then replays from the saved value.
                         HotProgress = 100;
                         ScanStatusType = ScanStatus.Stop;
-                        CallBackPtr = false;
-                        EnableSubstance = false;
+                        _IsHistoryLoading = false;
+                        _IsHistoryReloadPending = false;
 
                         //After the progress bar is at 100%, reset the progress bar to its saved value (usually smaller than 100%) and slowly jump
                         //to 100%.
@@ -2326,8 +2326,8 @@ namespace AnyDataRecovery.ViewModels
                         // On failure, the load state is rolled back to the same values as the
                         // missing-archive case, and FileResultsRefresh is also cleared.
                         ScanHistory = null;
-                        CallBackPtr = false;
-                        EnableSubstance = false;
+                        _IsHistoryLoading = false;
+                        _IsHistoryReloadPending = false;
                         FileResultsRefresh = false;
                         ScanStatusType = ScanStatus.Stop;
                         HotProgress = 0;
@@ -2347,8 +2347,8 @@ namespace AnyDataRecovery.ViewModels
             ScanHistoryHepler.DeleteScanHistory(item.Partition);
             ScanHistory = null;
             HotProgress = 0;
-            CallBackPtr = false;
-            EnableSubstance = false;
+            _IsHistoryLoading = false;
+            _IsHistoryReloadPending = false;
             ScanStatusType = ScanStatus.Stop;
             FileResultsRefresh = false;
             // The compromised tip replaces only the HistoryScan tip. Any other open tip is left
@@ -2427,23 +2427,23 @@ namespace AnyDataRecovery.ViewModels
                     TipObject = LanguageService.Instance.GetString(LangKeys.TipsGainHandle);
                     break;
                 case TipsType.GetMatch:
-                    // Schedule values not listed keep this default text.
+                    // Match stage values not listed keep this default text.
                     string str1 = LanguageService.Instance.GetString(LangKeys.StatusGetMatch);
-                    switch (LostMatchOfficialSchedule)
+                    switch (_MatchStage)
                     {
-                        case MatchSchedule.InitMatchItem:
+                        case MatchStage.InitMatchItem:
                             str1 = LanguageService.Instance.GetString(LangKeys.InitMatchItem);
                             break;
-                        case MatchSchedule.DetermineCocation:
+                        case MatchStage.DetermineCocation:
                             str1 = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
                             break;
-                        case MatchSchedule.MatchItem:
+                        case MatchStage.MatchItem:
                             str1 = LanguageService.Instance.GetString(LangKeys.MatchItem);
                             break;
-                        case MatchSchedule.TargetCatalog:
+                        case MatchStage.TargetCatalog:
                             str1 = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
                             break;
-                        case MatchSchedule.GetMatch:
+                        case MatchStage.GetMatch:
                             str1 = LanguageService.Instance.GetString(LangKeys.GetMatch);
                             break;
                         default:
@@ -2454,21 +2454,21 @@ namespace AnyDataRecovery.ViewModels
                     break;
                 case TipsType.CorruptedMatchHeader:
                     string str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
-                    switch (LostMatchOfficialSchedule)
+                    switch (_MatchStage)
                     {
-                        case MatchSchedule.InitMatchItem:
+                        case MatchStage.InitMatchItem:
                             str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
                             break;
-                        case MatchSchedule.DetermineCocation:
+                        case MatchStage.DetermineCocation:
                             str2 = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
                             break;
-                        case MatchSchedule.MatchItem:
+                        case MatchStage.MatchItem:
                             str2 = LanguageService.Instance.GetString(LangKeys.MatchItem);
                             break;
-                        case MatchSchedule.TargetCatalog:
+                        case MatchStage.TargetCatalog:
                             str2 = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
                             break;
-                        case MatchSchedule.GetMatch:
+                        case MatchStage.GetMatch:
                             str2 = LanguageService.Instance.GetString(LangKeys.GetMatch);
                             break;
                         default:
@@ -2783,7 +2783,7 @@ namespace AnyDataRecovery.ViewModels
                     // GetWindowClosingSupportData. ImplWindowClosing asks this method whether to
                     // prompt, then asks that one for the data to act on. The disk page is also the home page, so a
                     // scan's last status left there is no work: only a disk being scanned or a history load is.
-                    if ((!IsDeviceDisconnected && IsScanRunning()) || CallBackPtr)
+                    if ((!IsDeviceDisconnected && IsScanRunning()) || _IsHistoryLoading)
                     {
                         returnValue = true;
                     }
@@ -2791,9 +2791,9 @@ namespace AnyDataRecovery.ViewModels
                 else if (CurrentPage == PageToken.PartitionScan)
                 {
                     // Kept in step with the PartitionScan branch of GetWindowClosingSupportData. A
-                    // history load in progress (CallBackPtr) also counts as pending work.
+                    // history load in progress (_IsHistoryLoading) also counts as pending work.
                     if ((!IsDeviceDisconnected && IsScanRunning())
-                        || CallBackPtr || CurrentScanMode == ScanMode.ModeFull)
+                        || _IsHistoryLoading || CurrentScanMode == ScanMode.ModeFull)
                     {
                         //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
                         returnValue = true;
@@ -2804,7 +2804,7 @@ namespace AnyDataRecovery.ViewModels
                     // Kept in step with the AdvancedRepair branch of GetWindowClosingSupportData.
                     // On this page, ModeLost alone counts as pending work.
                     if ((!IsDeviceDisconnected && IsScanRunning())
-                        || CallBackPtr || CurrentScanMode == ScanMode.ModeLost)
+                        || _IsHistoryLoading || CurrentScanMode == ScanMode.ModeLost)
                     {
                         returnValue = true;
                     }
@@ -2832,7 +2832,7 @@ namespace AnyDataRecovery.ViewModels
             }
             if (CurrentPage == PageToken.DiskScan)
             {
-                if ((!IsDeviceDisconnected && IsScanRunning()) || CallBackPtr)
+                if ((!IsDeviceDisconnected && IsScanRunning()) || _IsHistoryLoading)
                 {
                     return WindowClosingSupportData.DriveClosing;
                 }
@@ -2840,7 +2840,7 @@ namespace AnyDataRecovery.ViewModels
             else if (CurrentPage == PageToken.PartitionScan)
             {
                 if ((!IsDeviceDisconnected && IsScanRunning()) ||
-                    CallBackPtr || CurrentScanMode == ScanMode.ModeFull)
+                    _IsHistoryLoading || CurrentScanMode == ScanMode.ModeFull)
                 {
                     //这里不能区分是完成状态还是扫描状态，因为全扫描为"ModeFull"且没有提供方式判断全扫描是否完成
                     return WindowClosingSupportData.PartitionClosing;
@@ -2849,7 +2849,7 @@ namespace AnyDataRecovery.ViewModels
             else if (CurrentPage == PageToken.AdvancedRepair)
             {
                 if ((!IsDeviceDisconnected && IsScanRunning()) ||
-                    CallBackPtr || CurrentScanMode == ScanMode.ModeLost)
+                    _IsHistoryLoading || CurrentScanMode == ScanMode.ModeLost)
                 {
                     return WindowClosingSupportData.RepairClosing;
                 }
@@ -2885,7 +2885,7 @@ namespace AnyDataRecovery.ViewModels
         {
             // The interrupt data depends on the disconnect state at the time of the call.
             _log.Info("Scan closed: " + (IsDeviceDisconnected ?
-                ConnectFailedGodDatum : SoftInterruptData.UIStateSwitchFromBackstageInterruptActive));
+                _DisconnectReason : SoftInterruptData.UIStateSwitchFromBackstageInterruptActive));
             // IsDisconnected is cleared only when the open tip is StopScanning.
             if (TipsType == TipsType.StopScanning)
             {
@@ -2956,12 +2956,12 @@ namespace AnyDataRecovery.ViewModels
         {
             if (IsDeviceDisconnected)
             {
-                switch ((MsgType)ConnectFailedGodDatum)
+                switch ((MsgType)_DisconnectReason)
                 {
                     case MsgType.PartitionNotMatched:
-                        // A partition mismatch moves SdCardEngagement to int.MinValue, the
+                        // A partition mismatch moves _LockedPartitionMatch to int.MinValue, the
                         // opposite end from the MBR skip in ImplSkipLockPartition.
-                        SdCardEngagement = int.MinValue;
+                        _LockedPartitionMatch = int.MinValue;
                         TipObject = LanguageService.Instance.GetString(LangKeys.Fd502Based);
                         break;
                     case MsgType.BitLocker:
@@ -2993,7 +2993,7 @@ namespace AnyDataRecovery.ViewModels
                     string info = isDelete ? string.Format(LanguageService.Instance.GetString(LangKeys.Fd505based1), FormatSize(size, 0), "<span style='color:red;'>{0}</span>")
                         : LanguageService.Instance.GetString(LangKeys.Fd505based2);
                     _log.Info(info);
-                    string suffix = Mac8Memsetv5krDouble
+                    string suffix = _IsSavedToOtherDrive
                          ? LanguageService.Instance.GetString(LangKeys.Fd505based4)
                          : LanguageService.Instance.GetString(LangKeys.Fd505based3);
                     string strDrive = LanguageService.Instance.GetString(LangKeys.Fd505based) + suffix;
@@ -3017,9 +3017,9 @@ namespace AnyDataRecovery.ViewModels
             try
             {
                 //这里还可以预判一下几种场景：注意时序
-                //    ExportScanResultsThatMade=>MessageBoxResult.No => 不清理
-                //    ExportScanResultsThatMade=>MessageBoxResult.Yes => 清理
-                if (!ExportScanResultsThatMade && ScanStatusType != ScanStatus.NotFound && !IsDeviceDisconnected)
+                //    _IsScanResultsExported=>MessageBoxResult.No => 不清理
+                //    _IsScanResultsExported=>MessageBoxResult.Yes => 清理
+                if (!_IsScanResultsExported && ScanStatusType != ScanStatus.NotFound && !IsDeviceDisconnected)
                 {
                     // Cleaning happens only after an export was made, after NotFound, or after a
                     // disconnect. In every other case the files on disk are kept.
@@ -3041,7 +3041,7 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // The continuation runs with default options, so it runs whether cleaning
                     // succeeded or faulted. The surrounding try only covers scheduling the task.
-                    ScheduleOfMatchFiles = 0;
+                    _MatchFilesProgress = 0;
                     //页面刷新
                     Application.Current.Dispatcher.Invoke(() => NavigateAction(CurrentPage));
                 });
