@@ -260,7 +260,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// Reloads a saved scan under the loading dialog into a new result tree of its partition, then afterAction runs.
         /// </summary>
-        private void RefreshDisplayOptional(ScanMode mode, TipsType tips, ScanHistory history, Action afterAction)
+        private void ReloadHistory(ScanMode mode, TipsType tips, ScanHistory history, Action afterAction)
         {
             CurrentScanMode = mode;
             _IsHistoryReloadPending = true;
@@ -273,7 +273,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// Deletes the folder the scan made and returns the bytes it held.
         /// </summary>
-        private static ulong ClearScanningAndCreatedSubdirectoriesInfo(string directory)
+        private static ulong DeleteFolderAndGetSize(string directory)
         {
             if (string.IsNullOrEmpty(directory) || !Directory.Exists(directory))
             {

@@ -1755,13 +1755,13 @@ namespace AnyDataRecovery.ViewModels
             {
                 // Leaving the disk scan always moves the page on to PartitionScan.
                 case PageToken.DiskScan:
-                    size = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition?.ScanThumbFolder);
+                    size = DeleteFolderAndGetSize(ScanPartition?.ScanThumbFolder);
                     CurrentPage = PageToken.PartitionScan;
                     break;
                 case PageToken.PartitionScan:
                     if (ScanPartition != null)
                     {
-                        size = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition.ScanThumbFolder);
+                        size = DeleteFolderAndGetSize(ScanPartition.ScanThumbFolder);
                         ScanPartition = null;
                     }
                     break;
@@ -1770,7 +1770,7 @@ namespace AnyDataRecovery.ViewModels
                 case PageToken.AdvancedRepair:
                     if (ScanPartition != null)
                     {
-                        size = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition.ScanThumbFolder);
+                        size = DeleteFolderAndGetSize(ScanPartition.ScanThumbFolder);
                         ScanPartition = null;
                         CurrentPage = PageToken.PartitionScan;
                     }
@@ -2192,7 +2192,7 @@ namespace AnyDataRecovery.ViewModels
         [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
         private void ImplLastResultScan(object param)
         {
-            // Requests are ignored while _IsHistoryReloadPending is set. PartitionExecuteScan clears it on
+            // Requests are ignored while _IsHistoryReloadPending is set. FinishHistoryReload clears it on
             // each of its exits. A running scan, whose partition and tree a reload would take, refuses it too.
             if (_IsHistoryReloadPending || DiskManager.Instance.IsScaning)
             {
@@ -2212,12 +2212,12 @@ namespace AnyDataRecovery.ViewModels
                         // is deleted, and no load is attempted.
                         if ((File.Exists(scanHistory.SaveFilePath) ? new FileInfo(scanHistory.SaveFilePath).Length : 0) < 300)
                         {
-                            ShowConditionTip(scanHistory);
+                            DiscardCorruptedHistory(scanHistory);
                             return;
                         }
 
                         // _IsHistoryLoading marks a history load in progress. AnythingNeedToHandle
-                        // counts it as pending work, and PartitionExecuteScan clears it when the
+                        // counts it as pending work, and FinishHistoryReload clears it when the
                         // load ends either way.
                         _IsHistoryLoading = true;
                         switch ((DiskScanType)scanHistory.ScanType)
@@ -2226,12 +2226,12 @@ namespace AnyDataRecovery.ViewModels
                                 ScanHistory = scanHistory;
                                 // Fast-scan history reloads in lost mode with the HistoryScan tip,
                                 // and deep-scan history reloads in repair mode with the QuickScan
-                                // tip. Both end in PartitionExecuteScan.
-                                RefreshDisplayOptional(ScanMode.ModeLost, TipsType.HistoryScan, scanHistory, PartitionExecuteScan);
+                                // tip. Both end in FinishHistoryReload.
+                                ReloadHistory(ScanMode.ModeLost, TipsType.HistoryScan, scanHistory, FinishHistoryReload);
                                 break;
                             case DiskScanType.DEEP_SCAN:
                                 ScanHistory = scanHistory;
-                                RefreshDisplayOptional(ScanMode.ModeRepair, TipsType.QuickScan, scanHistory, PartitionExecuteScan);
+                                ReloadHistory(ScanMode.ModeRepair, TipsType.QuickScan, scanHistory, FinishHistoryReload);
                                 break;
                             default:
                                 break;
@@ -2252,7 +2252,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// 获取扫描记录
         /// </summary>
-        async private void PartitionExecuteScan()
+        async private void FinishHistoryReload()
         {
             // This method is async void, so callers cannot await it or observe its exceptions. A
             // missing history archive resets the load state and returns.
@@ -2341,7 +2341,7 @@ namespace AnyDataRecovery.ViewModels
         /// 本次扫描记录被破环
         /// </summary>
         /// <param name="item"></param>
-        private void ShowConditionTip(ScanHistory item)
+        private void DiscardCorruptedHistory(ScanHistory item)
         {
             // The broken record is removed from the history database before any state is reset.
             ScanHistoryHepler.DeleteScanHistory(item.Partition);
@@ -2870,7 +2870,7 @@ namespace AnyDataRecovery.ViewModels
             // deletion.
             if (ScanPartition != null)
             {
-                occupySize = ClearScanningAndCreatedSubdirectoriesInfo(ScanPartition.ScanThumbFolder);
+                occupySize = DeleteFolderAndGetSize(ScanPartition.ScanThumbFolder);
             }
             //重置状态[按钮]
             GlobalRefreshForCloseScanningOrRepairing(fromScanning, occupySize);
@@ -2905,12 +2905,12 @@ namespace AnyDataRecovery.ViewModels
                 else if (TipsType == TipsType.LookForFreeRestore)
                 {
                     DisplayRestoreTips(occupySize == ulong.MinValue ? 0 : occupySize);
-                    ClearHardwareAtIntervals();
+                    DeleteScanFilesInBackground();
                 }
                 else if (TipsType == TipsType.Other ||
                     TipsType == TipsType.UnpredictableSituation)
                 {
-                    ClearHardwareAtIntervals();
+                    DeleteScanFilesInBackground();
                 }
             }
             else
@@ -3012,7 +3012,7 @@ namespace AnyDataRecovery.ViewModels
         }
 
         [HandleProcessCorruptedStateExceptions, SecurityCritical, SuppressUnmanagedCodeSecurity]
-        private void ClearHardwareAtIntervals()
+        private void DeleteScanFilesInBackground()
         {
             try
             {
@@ -3032,7 +3032,7 @@ namespace AnyDataRecovery.ViewModels
                 {
                     // Cleaning uses the save path captured before the task started, so a later
                     // SavePath change does not redirect it.
-                    ClearScanningAndCreatedSubdirectoriesInfo(bakSavePath);
+                    DeleteFolderAndGetSize(bakSavePath);
                     if (Config.TestOn)
                     {
                         _log.Info("Safe Cleaning Finished");
