@@ -1639,12 +1639,12 @@ namespace AnyDataRecovery.ViewModels
             TryCatchOrIgnoreAction(() =>
             {
                 // Parameters that are not a HistoryClickType are ignored.
-                if (!(parameter is HistoryClickType ri))
+                if (!(parameter is HistoryClickType clickType))
                 {
                     return;
                 }
 
-                if (ri == HistoryClickType.LastScan)
+                if (clickType == HistoryClickType.LastScan)
                 {
                     List<ScanHistory> historyList = DiskManager.Instance.GetScanHistory();
                     if (Config.IsNotContinueLastScan)
@@ -2428,57 +2428,57 @@ namespace AnyDataRecovery.ViewModels
                     break;
                 case TipsType.GetMatch:
                     // Match stage values not listed keep this default text.
-                    string str1 = LanguageService.Instance.GetString(LangKeys.StatusGetMatch);
+                    string matchStageText = LanguageService.Instance.GetString(LangKeys.StatusGetMatch);
                     switch (_MatchStage)
                     {
                         case MatchStage.InitMatchItem:
-                            str1 = LanguageService.Instance.GetString(LangKeys.InitMatchItem);
+                            matchStageText = LanguageService.Instance.GetString(LangKeys.InitMatchItem);
                             break;
                         case MatchStage.DetermineCocation:
-                            str1 = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
+                            matchStageText = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
                             break;
                         case MatchStage.MatchItem:
-                            str1 = LanguageService.Instance.GetString(LangKeys.MatchItem);
+                            matchStageText = LanguageService.Instance.GetString(LangKeys.MatchItem);
                             break;
                         case MatchStage.TargetCatalog:
-                            str1 = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
+                            matchStageText = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
                             break;
                         case MatchStage.GetMatch:
-                            str1 = LanguageService.Instance.GetString(LangKeys.GetMatch);
+                            matchStageText = LanguageService.Instance.GetString(LangKeys.GetMatch);
                             break;
                         default:
                             break;
                     }
 
-                    TipObject = str1;
+                    TipObject = matchStageText;
                     break;
                 case TipsType.CorruptedMatchHeader:
-                    string str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
+                    string headerStageText = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
                     switch (_MatchStage)
                     {
                         case MatchStage.InitMatchItem:
-                            str2 = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
+                            headerStageText = LanguageService.Instance.GetString(LangKeys.BreakDamagedHeaders);
                             break;
                         case MatchStage.DetermineCocation:
-                            str2 = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
+                            headerStageText = LanguageService.Instance.GetString(LangKeys.DetermineCocation);
                             break;
                         case MatchStage.MatchItem:
-                            str2 = LanguageService.Instance.GetString(LangKeys.MatchItem);
+                            headerStageText = LanguageService.Instance.GetString(LangKeys.MatchItem);
                             break;
                         case MatchStage.TargetCatalog:
-                            str2 = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
+                            headerStageText = LanguageService.Instance.GetString(LangKeys.TargetCatalog);
                             break;
                         case MatchStage.GetMatch:
-                            str2 = LanguageService.Instance.GetString(LangKeys.GetMatch);
+                            headerStageText = LanguageService.Instance.GetString(LangKeys.GetMatch);
                             break;
                         default:
                             break;
                     }
 
-                    TipObject = str2;
+                    TipObject = headerStageText;
                     break;
                 case TipsType.Search:
-                    string str3 = LanguageService.Instance.GetString(LangKeys.StatusOverScan);
+                    string scanStageText = LanguageService.Instance.GetString(LangKeys.StatusOverScan);
                     // Stage text is used only when not exporting and IsScanRunning()
                     // holds; otherwise StatusOverScan is shown.
                     if (!IsExportResults && IsScanRunning())
@@ -2494,7 +2494,7 @@ namespace AnyDataRecovery.ViewModels
                             case ScanStatus.RawTableScan:
                             case ScanStatus.DirTreeTransformDirItems:
                             case ScanStatus.MainFatScan:
-                                str3 = LanguageService.Instance.GetString(LangKeys.StatusPartScan);
+                                scanStageText = LanguageService.Instance.GetString(LangKeys.StatusPartScan);
                                 break;
                             case ScanStatus.TargetScanProcess:
                             case ScanStatus.RootItemAdd:
@@ -2504,23 +2504,23 @@ namespace AnyDataRecovery.ViewModels
                             case ScanStatus.TargetCatalog:
                             case ScanStatus.GetMatch:
                             case ScanStatus.ScanMftDeviceInfo:
-                                str3 = LanguageService.Instance.GetString(LangKeys.StatusScanFileIndex);
+                                scanStageText = LanguageService.Instance.GetString(LangKeys.StatusScanFileIndex);
                                 break;
                             case ScanStatus.FileCategoryInit:
-                                str3 = LanguageService.Instance.GetString(LangKeys.StatusScanFileGenerate);
+                                scanStageText = LanguageService.Instance.GetString(LangKeys.StatusScanFileGenerate);
                                 break;
                             case ScanStatus.CompleteScanDirectory:
-                                str3 = LanguageService.Instance.GetString(LangKeys.StatusScanFiles);
+                                scanStageText = LanguageService.Instance.GetString(LangKeys.StatusScanFiles);
                                 break;
                             case ScanStatus.NotFound:
-                                str3 = LanguageService.Instance.GetString(LangKeys.StatusOverScan);
+                                scanStageText = LanguageService.Instance.GetString(LangKeys.StatusOverScan);
                                 break;
                             default:
                                 break;
                         }
                     }
 
-                    TipObject = str3;
+                    TipObject = scanStageText;
                     break;
             }
         }
