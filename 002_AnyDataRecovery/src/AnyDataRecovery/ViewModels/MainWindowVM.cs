@@ -2962,13 +2962,13 @@ namespace AnyDataRecovery.ViewModels
                         // A partition mismatch moves _LockedPartitionMatch to int.MinValue, the
                         // opposite end from the MBR skip in ImplSkipLockPartition.
                         _LockedPartitionMatch = int.MinValue;
-                        TipObject = LanguageService.Instance.GetString(LangKeys.Fd502Based);
+                        TipObject = LanguageService.Instance.GetString(LangKeys.PartitionMismatchTip);
                         break;
                     case MsgType.BitLocker:
-                        TipObject = LanguageService.Instance.GetString(LangKeys.Fd519Based);
+                        TipObject = LanguageService.Instance.GetString(LangKeys.BitLockerLockedTip);
                         break;
                     default:
-                        TipObject = LanguageService.Instance.GetString(LangKeys.Fd505Based);
+                        TipObject = LanguageService.Instance.GetString(LangKeys.DriveDisconnectedTip);
                         break;
                 }
             }
@@ -2990,16 +2990,16 @@ namespace AnyDataRecovery.ViewModels
                     //自动删除扫描文件后的弹框敲定
                     bool isDelete = size != ulong.MinValue;
                     //有其他程序导致删除失败信息
-                    string info = isDelete ? string.Format(LanguageService.Instance.GetString(LangKeys.Fd505based1), FormatSize(size, 0), "<span style='color:red;'>{0}</span>")
-                        : LanguageService.Instance.GetString(LangKeys.Fd505based2);
+                    string info = isDelete ? string.Format(LanguageService.Instance.GetString(LangKeys.TempScanFilesDeleted), FormatSize(size, 0), "<span style='color:red;'>{0}</span>")
+                        : LanguageService.Instance.GetString(LangKeys.NoTempScanFilesDeleted);
                     _log.Info(info);
                     string suffix = _IsSavedToOtherDrive
-                         ? LanguageService.Instance.GetString(LangKeys.Fd505based4)
-                         : LanguageService.Instance.GetString(LangKeys.Fd505based3);
-                    string strDrive = LanguageService.Instance.GetString(LangKeys.Fd505based) + suffix;
+                         ? LanguageService.Instance.GetString(LangKeys.OnAnotherDrive)
+                         : LanguageService.Instance.GetString(LangKeys.OnChosenDrive);
+                    string strDrive = LanguageService.Instance.GetString(LangKeys.RecoveredFilesKeptOn) + suffix;
                     string recoveryPath = RecoveryForPath;
-                    string saveDrive = LanguageService.Instance.GetString(LangKeys.Fd505based) + recoveryPath +
-                        LanguageService.Instance.GetString(LangKeys.Fd505based2);
+                    string saveDrive = LanguageService.Instance.GetString(LangKeys.RecoveredFilesKeptOn) + recoveryPath +
+                        LanguageService.Instance.GetString(LangKeys.NoTempScanFilesDeleted);
                     bool savePathEqualRecovery = SavePathEqualRecovery;
                     // The short drive text is used only when the save path equals the recovery
                     // path and has the default length. Otherwise the text with the size and
