@@ -10,7 +10,7 @@ namespace AnyDataRecovery.ViewModels
     /// <summary>
     /// Orders a folder's list: folders first, then by name.
     /// </summary>
-    public class DictionaryComparer : IComparer<DiskBase>
+    public class FolderFirstNameComparer : IComparer<DiskBase>
     {
         public int Compare(DiskBase x, DiskBase y)
         {
@@ -59,7 +59,7 @@ namespace AnyDataRecovery.ViewModels
             _source = _comparer == null ? source.ToList() : source.OrderBy(a => a, _comparer).ToList();
             IsSearchData = isSearch;
             Items = new ObservableCollection<DiskBase>(_source);
-            ReCalcSpaceSizeForSmb();
+            RecalculateTotalSize();
         }
 
         public void ForEach(System.Action<DiskBase> action)
@@ -70,7 +70,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// The size of everything listed.
         /// </summary>
-        public void ReCalcSpaceSizeForSmb()
+        public void RecalculateTotalSize()
         {
             TotalSize = (ulong)_source.Sum(a => (decimal)(a.Size ?? 0));
         }

@@ -64,7 +64,7 @@ namespace AnyDataRecovery.ViewModels
 		public ScanSearchPageVM()
 		{
 			this._backSearchDic = new Dictionary<DiskBase, List<DiskBase>>();
-			this.Data.SetComparer(new DictionaryComparer());
+			this.Data.SetComparer(new FolderFirstNameComparer());
 			this.ExecuteBackScan = new DelegateCommand(this.OnBackScan);
 			this.ExecuteTrySearchWay = new DelegateCommand(this.OnTrySearchWay);
 			this.ExecuteContactUs = new DelegateCommand(this.OnContactUs);
@@ -99,7 +99,7 @@ namespace AnyDataRecovery.ViewModels
 			// Back-navigation entries from an earlier search are cleared before opening the item.
 			this._backSearchDic.Clear();
 			this.DataDoubleClick((DiskBase)obj);
-			this.Data.ReCalcSpaceSizeForSmb();
+			this.Data.RecalculateTotalSize();
 			this.LoadFolderData((DiskBase)obj);
 		}
 
