@@ -256,12 +256,12 @@ namespace AnyDataRecovery.ViewModels
             if (folder == CurrentFolderSearch)
             {
                 // A search result keeps its list.
-                RebuidCurrentFolder();
+                UpdateCurrentType();
                 return;
             }
             var items = folder.ChildFolderDic.Values.Cast<DiskBase>().Concat(folder.ChildFileIds.Select(File.GetItem).Where(f => f != null)).ToList();
             Data.ChangeSourceData(items, false);
-            RebuidCurrentFolder();
+            UpdateCurrentType();
             UpdateStatus();
         }
 
@@ -302,7 +302,7 @@ namespace AnyDataRecovery.ViewModels
                 PreviewFile?.Invoke(Data.SourceData.OfType<DiskFile>().ToList(), file);
         }
 
-        protected void RebuidCurrentFolder()
+        protected void UpdateCurrentType()
         {
             CurrentType = CurrentFolder != null && CurrentFolder == CurrentFolderSearch ? ScanFolderType.SEARCH : CurrentFolder == _root ? ScanFolderType.START : ScanFolderType.NORMAL;
         }

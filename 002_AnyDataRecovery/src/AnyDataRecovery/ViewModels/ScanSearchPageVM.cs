@@ -128,7 +128,7 @@ namespace AnyDataRecovery.ViewModels
 			else if (this.CurrentType == ScanFolderType.START)
 			{
 				this.File.BackUpFolder();
-				this.RebuidCurrentFolder();
+				this.UpdateCurrentType();
 			}
 			else
 			{
@@ -265,7 +265,7 @@ namespace AnyDataRecovery.ViewModels
 			this.SearchingNum = -1;
 			this.RefreshFolderTree();
 			base.UpdateStatus();
-			this.RebuidCurrentFolder();
+			this.UpdateCurrentType();
 			this.UpdateSearchState();
 			// An empty search text means a filter-only search, so the filter window is opened
 			// again.
