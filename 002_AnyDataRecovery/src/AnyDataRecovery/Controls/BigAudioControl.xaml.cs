@@ -195,9 +195,9 @@ namespace AnyDataRecovery.Controls
                 //如果你强行的开始播放，那么很有可能什么怪问题都会见鬼出现的。
                 if (_playState == PlayState.Empty || (_playState == PlayState.Stopped && media.Source == null))
                 {
-                    // When the player cannot start, the file is marked for recovery first so it
-                    // can be previewed afterwards.
-                    App.g_PreviewModel.PreRecoverFile = PreviewFile;
+                    // When the player cannot start, the file is handed back so that it is
+                    // previewed again.
+                    App.g_PreviewModel.RetryPreviewFile = PreviewFile;
                 }
                 else
                 {

@@ -21,7 +21,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// Set by a player that could not start its file: the file is previewed again.
         /// </summary>
-        public PreviewDiskFile PreRecoverFile
+        public PreviewDiskFile RetryPreviewFile
         {
             get => null;
             set

@@ -116,17 +116,17 @@ namespace AnyDataRecovery.ViewModels
         /// </summary>
         private void OnDataAllCheckChanged()
         {
-            int a = DiskFiles.Count(d => d.IsChecked == true);
-            CheckedItemCount = a;
+            int checkedCount = DiskFiles.Count(d => d.IsChecked == true);
+            CheckedItemCount = checkedCount;
             // Sizes are summed as long and then stored as a double, e.g. 1,500 and 2,500 give
             // 4,000.
-            long b = DiskFiles.Where(d => d.IsChecked == true).Sum(d => (long)(d.Size ?? 0));
-            CheckedItemSize = b;
+            long checkedSize = DiskFiles.Where(d => d.IsChecked == true).Sum(d => (long)(d.Size ?? 0));
+            CheckedItemSize = checkedSize;
             // Tick-all is three-state: none ticked gives false, all ticked gives true, and a mix
             // such as 3 of 5 gives null.
-            if (a == 0)
+            if (checkedCount == 0)
                 IsAllChecked = false;
-            else if (a == DiskFiles.Count)
+            else if (checkedCount == DiskFiles.Count)
                 IsAllChecked = true;
             else
                 IsAllChecked = null;
@@ -138,7 +138,7 @@ namespace AnyDataRecovery.ViewModels
         /// <param name="parameter"></param>
         private void OnDataCheckChanged(object parameter)
         {
-            if (parameter is DiskFile c && c.IsChecked == true)
+            if (parameter is DiskFile file && file.IsChecked == true)
             {
                 Interlocked.Increment(ref this._checkedItemCount);
             }
