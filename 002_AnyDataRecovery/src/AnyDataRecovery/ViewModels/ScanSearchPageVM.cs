@@ -175,13 +175,13 @@ namespace AnyDataRecovery.ViewModels
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void RestartSearch(object a)
+		private void RestartSearch(object searchText)
 		{
 			this.ResetSearchFolders();
 			this._backSearchDic.Clear();
 			this.ClearSearchResult();
 			this.SearchKey = null;
-			this.SearchAsync(a as string);
+			this.SearchAsync(searchText as string);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -306,11 +306,11 @@ namespace AnyDataRecovery.ViewModels
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void SetChecked(IEnumerable<DiskBase> source, bool? b)
+		private void SetChecked(IEnumerable<DiskBase> source, bool? isChecked)
 		{
 			source.ToList().ForEach(delegate(DiskBase a)
 			{
-				a.IsChecked = b;
+				a.IsChecked = isChecked;
 			});
 		}
 
