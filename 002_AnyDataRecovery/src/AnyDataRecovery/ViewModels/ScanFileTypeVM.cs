@@ -11,7 +11,7 @@ namespace AnyDataRecovery.ViewModels
 {
     public class ScanFileTypeVM : ViewModelBase
     {
-        readonly List<FileTypeFilter> _allPartionType;
+        readonly List<FileTypeFilter> _allFileTypes;
         int _scanTypeCount;
         FileTypeFilter _selectedType;
         List<NASVoume> _nasVoumes;
@@ -121,11 +121,11 @@ namespace AnyDataRecovery.ViewModels
             ExecuteSmallMemoryGuide = new DelegateCommand(OnSmallMemoryGuide);
 
             // One choice per file type, all checked.
-            _allPartionType = System.Enum.GetValues(typeof(FolderType)).Cast<FolderType>().Where(t => t != FolderType.AllType).Select(t => new FileTypeFilter { Name = t, IsSelected = true }).ToList();
-            ScanTypes.AddRange(_allPartionType);
+            _allFileTypes = System.Enum.GetValues(typeof(FolderType)).Cast<FolderType>().Where(t => t != FolderType.AllType).Select(t => new FileTypeFilter { Name = t, IsSelected = true }).ToList();
+            ScanTypes.AddRange(_allFileTypes);
             OnFileTypeChanged();
             // The first type becomes the default selection.
-            SelectedType = _allPartionType.First();
+            SelectedType = _allFileTypes.First();
         }
         #endregion
 
