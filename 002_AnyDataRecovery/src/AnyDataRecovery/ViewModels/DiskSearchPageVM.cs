@@ -38,7 +38,7 @@ namespace AnyDataRecovery.ViewModels
         /// Localized folder names are mapped to the folders of this machine. If two AppStrings values were equal,
         /// the initializer would throw when the page model is constructed.
         /// </summary>
-        private readonly Dictionary<string, string> _folderTypes = new Dictionary<string, string>
+        private readonly Dictionary<string, string> _searchFolderPaths = new Dictionary<string, string>
         {
                             { AppStrings.FileSystem_RootDirectory, Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System)) },
                             { AppStrings.FileSystem_UsersDirectory,Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile)) },
@@ -212,7 +212,7 @@ namespace AnyDataRecovery.ViewModels
         /// <summary>
         /// The folders the search can be narrowed to (keys of the folder map).
         /// </summary>
-        public IEnumerable<string> SearchFolders => _folderTypes.Keys;
+        public IEnumerable<string> SearchFolders => _searchFolderPaths.Keys;
 
         /// <summary>
         /// The partition searched: the one the page is opened with, else the system partition.
@@ -264,7 +264,7 @@ namespace AnyDataRecovery.ViewModels
                 return;
             if (DiskManager.Instance.AllPartitons == null)
                 DiskManager.Instance.UpdateDiskPartition();
-            var systemRoot = _folderTypes[AppStrings.FileSystem_RootDirectory];
+            var systemRoot = _searchFolderPaths[AppStrings.FileSystem_RootDirectory];
             SearchPartition = DiskManager.Instance.AllPartitons?.FirstOrDefault(p => string.Equals(p.MountPoint, systemRoot, StringComparison.OrdinalIgnoreCase))
                 ?? DiskManager.Instance.AllPartitons?.FirstOrDefault();
         }
@@ -297,7 +297,7 @@ namespace AnyDataRecovery.ViewModels
         private void OnStartSearch(object parameter)
         {
             string folder = null;
-            if (parameter is string name && _folderTypes.TryGetValue(name, out folder))
+            if (parameter is string name && _searchFolderPaths.TryGetValue(name, out folder))
                 SearchTextMatcher.SearchFolder(folder, null);
             else
                 SearchTextMatcher.SearchFolder(string.Empty, null);
@@ -364,8 +364,8 @@ namespace AnyDataRecovery.ViewModels
                 case Constants._SearchPath:
                     {
                         // ToString accepts a body of any type, but a null body throws.
-                        string text2 = msg.Body.ToString();
-                        SearchTextMatcher.SearchFolder(text2, "");
+                        string searchPath = msg.Body.ToString();
+                        SearchTextMatcher.SearchFolder(searchPath, "");
                         break;
                     }
                 case Constants._Download200MbFile:
