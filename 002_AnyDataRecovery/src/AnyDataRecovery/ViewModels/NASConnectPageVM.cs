@@ -156,43 +156,43 @@ namespace AnyDataRecovery.ViewModels
 					// Both fields are required, and whitespace-only input counts as empty.
 					if (!string.IsNullOrWhiteSpace(this.NASUserName) && !string.IsNullOrWhiteSpace(this.NASPassword))
 					{
-						NASConnectStatus connectStatus = new NASConnectStatus();
-						connectStatus.IP = this.NASIP;
-						connectStatus.UserName = this.NASUserName;
+						NASConnectStatus connection = new NASConnectStatus();
+						connection.IP = this.NASIP;
+						connection.UserName = this.NASUserName;
 						// This cannot throw because TryParse above has already accepted the same
 						// text.
-						connectStatus.Port = int.Parse(this.NASPort);
-						connectStatus.Password = this.NASPassword;
-						if (File.Exists(connectStatus.FileName))
+						connection.Port = int.Parse(this.NASPort);
+						connection.Password = this.NASPassword;
+						if (File.Exists(connection.FileName))
 						{
-							File.Delete(connectStatus.FileName);
+							File.Delete(connection.FileName);
 						}
-						Directory.CreateDirectory(Path.GetDirectoryName(connectStatus.FileName));
-						File.WriteAllText(connectStatus.FileName, connectStatus.SerializeJson());
+						Directory.CreateDirectory(Path.GetDirectoryName(connection.FileName));
+						File.WriteAllText(connection.FileName, connection.SerializeJson());
 						base.IsLoading = true;
 						this.ConnectStatus = NASErrorStatus.CONNECT_CONNECTING;
-						NASServerInfo serverInfo = new NASServerInfo { Ip = connectStatus.IP, Port = connectStatus.Port, UserName = connectStatus.UserName, Password = connectStatus.Password };
-						Task<ScanErrorCode> scanTask = Task.Factory.StartNew(() => NamedPipeNAS.Instance.Connect(serverInfo));
+						NASServerInfo serverInfo = new NASServerInfo { Ip = connection.IP, Port = connection.Port, UserName = connection.UserName, Password = connection.Password };
+						Task<ScanErrorCode> connectTask = Task.Factory.StartNew(() => NamedPipeNAS.Instance.Connect(serverInfo));
 						// This runs on a worker, which waits in 2.5-second steps until the connect
 						// task ends.
 						Action waitingConnect = delegate
 						{
-							while (!scanTask.Wait(TimeSpan.FromSeconds(2.5)))
+							while (!connectTask.Wait(TimeSpan.FromSeconds(2.5)))
 							{
 							}
 							Task.Factory.StartNew(delegate
 							{
-								if (scanTask.Result == ScanErrorCode.CHECK_SUCCESS)
+								if (connectTask.Result == ScanErrorCode.CHECK_SUCCESS)
 								{
 									base.IsLoading = false;
 									base.NavigationTo(PageToken.NASScan, null);
 								}
-								else if (scanTask.Result == ScanErrorCode.NASConnect_Fail_IPOrPort)
+								else if (connectTask.Result == ScanErrorCode.NASConnect_Fail_IPOrPort)
 								{
 									base.IsLoading = false;
 									this.ConnectStatus = NASErrorStatus.CONNECT_FAIL;
 								}
-								else if (scanTask.Result == ScanErrorCode.NASConnect_Fail_PathOrUserOrPassword)
+								else if (connectTask.Result == ScanErrorCode.NASConnect_Fail_PathOrUserOrPassword)
 								{
 									base.IsLoading = false;
 									this.ConnectStatus = NASErrorStatus.NAS_FAIL_INPUT;
