@@ -35,7 +35,7 @@ namespace AnyDataRecovery.ViewModels
             {
                 return;
             }
-            aTimer?.Stop();
+            _progressTimer?.Stop();
             OnSwitchPage(PageToken.Home);
         });
 
@@ -94,7 +94,7 @@ namespace AnyDataRecovery.ViewModels
             BurnProgress = 0;
             _targetProgress = 99;
             PEStep = PEStep.Burning;
-            aTimer?.Start();
+            _progressTimer?.Start();
             _burnThread = new Thread(() => Burn(device, isoPath)) { IsBackground = true };
             _burnThread.Start();
         });
@@ -275,7 +275,7 @@ namespace AnyDataRecovery.ViewModels
         /// Built with collection-initializer Add calls, so a duplicate key would throw when the
         /// view model is constructed.
         /// </summary>
-        private readonly Dictionary<string, string> MediaCopyCommandDictionary = new Dictionary<string, string>()
+        private readonly Dictionary<string, string> _stepLogLabels = new Dictionary<string, string>()
         {
             {"refreshDisk", "refreshDisk"},
             {"bootCdOpen", "bootCdOpen"},
@@ -287,7 +287,7 @@ namespace AnyDataRecovery.ViewModels
 
         private Thread _burnThread;
 
-        private System.Timers.Timer aTimer;
+        private System.Timers.Timer _progressTimer;
 
         private double _targetProgress;
 
@@ -345,16 +345,16 @@ namespace AnyDataRecovery.ViewModels
         }
 
         /// <summary>
-        /// Logs a step of the media copy under its MediaCopyCommandDictionary label.
+        /// Logs a step of the media copy under its _stepLogLabels label.
         /// </summary>
         private void LogStep(string command)
         {
-            LogHelper.WriteLog("PE burn: " + MediaCopyCommandDictionary[command]);
+            LogHelper.WriteLog("PE burn: " + _stepLogLabels[command]);
         }
 
         private void OnBurnFinished(int result, BurnErrorCode errorCode)
         {
-            aTimer?.Stop();
+            _progressTimer?.Stop();
             bool success = result == 0 && errorCode == BurnErrorCode.None;
             if (success)
             {
@@ -388,14 +388,14 @@ namespace AnyDataRecovery.ViewModels
 
         protected override void OnPageLoaded()
         {
-            if (aTimer == null)
+            if (_progressTimer == null)
             {
-                aTimer = new System.Timers.Timer(1000);
-                aTimer.Elapsed += OnTimerElapsed;
+                _progressTimer = new System.Timers.Timer(1000);
+                _progressTimer.Elapsed += OnTimerElapsed;
             }
             if (PEStep == PEStep.Burning)
             {
-                aTimer.Start();
+                _progressTimer.Start();
                 return;
             }
             ExecuteRefreshDisk.Execute(null);
@@ -403,7 +403,7 @@ namespace AnyDataRecovery.ViewModels
 
         protected override void OnPageUnLoaded()
         {
-            aTimer?.Stop();
+            _progressTimer?.Stop();
         }
     }
 }
