@@ -170,20 +170,20 @@ namespace AnyDataRecovery.ViewModels
 
         /// <summary>
         /// Both this event and a progress message at 100% or End/SoftEnd can finish the run, so the
-        /// IsCompleted check keeps DataRecoverDispose from running twice.
+        /// IsCompleted check keeps FinishRecovery from running twice.
         /// </summary>
         void RecoveryCompleted(object sender, EventArgs e)
         {
             if (IsCompleted)
                 return;
-            DataRecoverDispose();
+            FinishRecovery();
         }
 
         /// <summary>
         /// Handlers are detached and IsCompleted is set before anything else, so events that arrive
         /// afterwards are ignored.
         /// </summary>
-        void DataRecoverDispose()
+        void FinishRecovery()
         {
             DetachParser();
 
@@ -262,7 +262,7 @@ namespace AnyDataRecovery.ViewModels
                 if (e.Message.Progress >= 100)
                 {
                     if (!IsCompleted)
-                        DataRecoverDispose();
+                        FinishRecovery();
                 }
             });
         }
