@@ -15,7 +15,7 @@ namespace AnyDataRecovery.ViewModels
     public class RepairPreviewVM : ViewModelBase
     {
         private FileRepair _sourceFile;
-        private RepairAction _info;
+        private RepairAction _repairAction;
 
         private bool _isTryOurDemo = true;
         private PreviewRepairFile _currentFile;
@@ -46,9 +46,9 @@ namespace AnyDataRecovery.ViewModels
         {
             get
             {
-                return _info;
+                return _repairAction;
             }
-            set { _info = value; }
+            set { _repairAction = value; }
         }
 
         public bool IsTryOurDemo
