@@ -30,8 +30,8 @@ namespace AnyDataRecovery.Views
     {
         /// <summary>
         /// Sentinel outside the named ScanPlaceType values, meaning "no fixed place chosen; a
-        /// partition is the target". DiskPartitionMountedHandler compares the raw int against -1,
-        /// so this value must stay -1.
+        /// partition is the target". DiskPartitionMountedHandler compares against it to tell
+        /// that no place is chosen.
         /// </summary>
         private const ScanPlaceType UnselectedPosition = (ScanPlaceType)(-1);
 
@@ -108,7 +108,7 @@ namespace AnyDataRecovery.Views
         /// A new RotateTransform is made on every call, so the animation always starts from
         /// fStartAngle. 360→270 marks a folded section and 270→360 an expanded one, over 0.2 s.
         /// </summary>
-        private void ControlTransform1Angle(float fStartAngle, float fEndAngle, Button button)
+        private void AnimateArrowRotation(float fStartAngle, float fEndAngle, Button button)
         {
             RotateTransform rotateTransform = new RotateTransform();
             button.RenderTransform = rotateTransform;
@@ -138,7 +138,7 @@ namespace AnyDataRecovery.Views
                 fAngleStart = 270;
                 fAngleEnd = 360;
             }
-            ControlTransform1Angle(fAngleStart, fAngleEnd, hard_disk_drive);
+            AnimateArrowRotation(fAngleStart, fAngleEnd, hard_disk_drive);
         }
 
         private void btn_external_equipment_Clicked(object sender, RoutedEventArgs e)
@@ -169,7 +169,7 @@ namespace AnyDataRecovery.Views
                 fAngleStart = 270;
                 fAngleEnd = 360;
             }
-            ControlTransform1Angle(fAngleStart, fAngleEnd, external_equipment);
+            AnimateArrowRotation(fAngleStart, fAngleEnd, external_equipment);
         }
 
         private void btn_common_position_Clicked(object sender, RoutedEventArgs e)
@@ -191,7 +191,7 @@ namespace AnyDataRecovery.Views
                 fAngleStart = 270;
                 fAngleEnd = 360;
             }
-            ControlTransform1Angle(fAngleStart, fAngleEnd, common_position);
+            AnimateArrowRotation(fAngleStart, fAngleEnd, common_position);
         }
 
         private void btn_whole_computer_Clicked(object sender, RoutedEventArgs e)
@@ -213,7 +213,7 @@ namespace AnyDataRecovery.Views
                 fAngleStart = 270;
                 fAngleEnd = 360;
             }
-            ControlTransform1Angle(fAngleStart, fAngleEnd, Scan_whole_computer);
+            AnimateArrowRotation(fAngleStart, fAngleEnd, Scan_whole_computer);
         }
 
         /// <summary>
@@ -249,20 +249,20 @@ namespace AnyDataRecovery.Views
                     {
                         adrDiskManager diskMgr = adrDiskManager.GetInstance();
 
-                        // bCheck stays true when the selected drive letter is no longer listed.
+                        // isDriveGone stays true when the selected drive letter is no longer listed.
                         // The selection is then dropped, and the re-check falls back to the first
                         // local row.
-                        bool bCheck = true;
+                        bool isDriveGone = true;
                         for (int i = 0; i < diskMgr.TotalPartitionDataInfos.Count; ++i)
                         {
                             if (diskMgr.TotalPartitionDataInfos[i].DriveLetter == _adrPartiDataInfo.DriveLetter)
                             {
-                                bCheck = false;
+                                isDriveGone = false;
                                 break;
                             }
                         }
 
-                        if (bCheck == true)
+                        if (isDriveGone == true)
                         {
                             _adrPartiDataInfo = null;
                         }
@@ -345,15 +345,15 @@ namespace AnyDataRecovery.Views
         /// </summary>
         private void disk_partition_of_which_Click(object sender, RoutedEventArgs e)
         {
-            RadioButton temp = sender as RadioButton;
-            if (temp != null)
+            RadioButton radioButton = sender as RadioButton;
+            if (radioButton != null)
             {
-                _adrPartiDataInfo = temp.DataContext as adrPartitionDataInfo;
+                _adrPartiDataInfo = radioButton.DataContext as adrPartitionDataInfo;
                 _SelectedPositionType = UnselectedPosition;
             }
-            if (rb_desktop == temp || rb_File == temp
-                || rb_Download == temp || rb_Trash == temp
-                || rb_whole_computer == temp)
+            if (rb_desktop == radioButton || rb_File == radioButton
+                || rb_Download == radioButton || rb_Trash == radioButton
+                || rb_whole_computer == radioButton)
             {
                 _adrPartiDataInfo = null;
                 if (rb_desktop.IsChecked == true)
@@ -623,7 +623,7 @@ namespace AnyDataRecovery.Views
                 {
                     // Re-checks the partition row only while no place button is chosen, so a mount
                     // never moves the selection off a chosen place.
-                    if ((int)_SelectedPositionType == -1)
+                    if (_SelectedPositionType == UnselectedPosition)
                     {
                         SelectedDiskPartitionRadioButtonReCheck();
                     }
@@ -663,17 +663,17 @@ namespace AnyDataRecovery.Views
                     {
                         adrDiskManager diskMgr = adrDiskManager.GetInstance();
 
-                        bool bCheck = true;
+                        bool isDriveGone = true;
                         for (int i = 0; i < diskMgr.TotalPartitionDataInfos.Count; ++i)
                         {
                             if (diskMgr.TotalPartitionDataInfos[i].DriveLetter == _adrPartiDataInfo.DriveLetter)
                             {
-                                bCheck = false;
+                                isDriveGone = false;
                                 break;
                             }
                         }
 
-                        if (bCheck == true)
+                        if (isDriveGone == true)
                         {
                             _adrPartiDataInfo = null;
                         }
@@ -905,25 +905,25 @@ namespace AnyDataRecovery.Views
         /// </summary>
         private void _languageService_LanguageChanged(object sender, EventArgs e)
         {
-            int addedRows = adrDiskManager.GetInstance().TotalPartitionDataInfos.Count;
+            int partitionCount = adrDiskManager.GetInstance().TotalPartitionDataInfos.Count;
 
-            for (int i = 0; i < addedRows; ++i)
+            for (int i = 0; i < partitionCount; ++i)
             {
-                PartitionDataInfo temp = adrDiskManager.GetInstance().TotalPartitionDataInfos[i];
-                if (temp != null)
+                PartitionDataInfo partition = adrDiskManager.GetInstance().TotalPartitionDataInfos[i];
+                if (partition != null)
                 {
-                    if (temp.Name.Length < 1)
+                    if (partition.Name.Length < 1)
                     {
                         for (int j = 0; j < selectedDiskViewModel.LocalDiskCount; ++j)
                         {
-                            if (temp.DriveLetter == selectedDiskViewModel.LocalDiskParInfos[j].DriveLetter)
+                            if (partition.DriveLetter == selectedDiskViewModel.LocalDiskParInfos[j].DriveLetter)
                             {
                                 selectedDiskViewModel.LocalDiskParInfos[j].Name = _languageService.GetString("localDisk");
                             }
                         }
                         for (int j = 0; j < selectedDiskViewModel.ExternalDiskCount; ++j)
                         {
-                            if (temp.DriveLetter == selectedDiskViewModel.ExternalDiskParInfos[j].DriveLetter)
+                            if (partition.DriveLetter == selectedDiskViewModel.ExternalDiskParInfos[j].DriveLetter)
                             {
                                 selectedDiskViewModel.ExternalDiskParInfos[j].Name = _languageService.GetString("usb_Disk");
                             }
