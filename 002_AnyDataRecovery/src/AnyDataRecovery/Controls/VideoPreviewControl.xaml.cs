@@ -45,45 +45,45 @@ namespace AnyDataRecovery.Controls
         /// <summary>
         /// Empty handler, so playback ending changes neither the toggle button nor the slider.
         /// </summary>
-        private void media_MediaEnded(object e, RoutedEventArgs o)
+        private void media_MediaEnded(object sender, RoutedEventArgs e)
         {
         }
 
-        private void media_Loaded(object e, RoutedEventArgs o)
+        private void media_Loaded(object sender, RoutedEventArgs e)
         {
         }
 
-        private void Preview_Keyword(object e, TS.MvvmLight.Common.Controls.KeywordRoutedEventArgs o)
+        private void Preview_Keyword(object sender, TS.MvvmLight.Common.Controls.KeywordRoutedEventArgs e)
         {
         }
 
         /// <summary>
         /// Empty handler, so the slider range is not set when media opens.
         /// </summary>
-        private void media_MediaOpened(object e, RoutedEventArgs o)
+        private void media_MediaOpened(object sender, RoutedEventArgs e)
         {
         }
 
-        private void playTB_Unchecked(object e, RoutedEventArgs o)
+        private void playTB_Unchecked(object sender, RoutedEventArgs e)
         {
         }
 
-        private void playTB_Checked(object e, RoutedEventArgs o)
+        private void playTB_Checked(object sender, RoutedEventArgs e)
         {
         }
 
-        private void vmedia_Down(object e, System.Windows.Input.MouseButtonEventArgs o)
+        private void vmedia_Down(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
         }
 
-        private void vmedia_Up(object e, System.Windows.Input.MouseButtonEventArgs o)
+        private void vmedia_Up(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
         }
 
         /// <summary>
         /// Empty handler, so moving the slider does not seek.
         /// </summary>
-        private void slider_ValueChanged(object e, RoutedPropertyChangedEventArgs<double> o)
+        private void slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
         }
     }
