@@ -31,7 +31,7 @@ namespace AnyDataRecovery.Dialogs
       dialog.text.Text = text;
       dialog.cancel.Content = canceText;
       dialog.ok.Content = okText;
-      MessageDialog.CenterWindowOnScreen(dialog);
+      MessageDialog.CenterOnMainWindow(dialog);
       return dialog.ShowDialog() == true;
     }
 
@@ -45,14 +45,14 @@ namespace AnyDataRecovery.Dialogs
       _dialog.text.Text = text;
       _dialog.cancel.Content = canceText;
       _dialog.ok.Content = okText;
-      MessageDialog.CenterWindowOnScreen(_dialog);
+      MessageDialog.CenterOnMainWindow(_dialog);
       _dialog.ShowDialog();
     }
 
     /// <summary>
-    /// Centers on the main window, not the screen; the owner also keeps the dialog above it.
+    /// Centers on the main window; the owner also keeps the dialog above it.
     /// </summary>
-    private static void CenterWindowOnScreen(Window window)
+    private static void CenterOnMainWindow(Window window)
     {
       window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
       window.Owner = Application.Current.MainWindow;

@@ -27,14 +27,14 @@ namespace AnyDataRecovery.Dialogs
       _dialog.text.Text = text;
       _dialog.ok.Content = okText;
       _dialog.cancel.Content = canceText;
-      MessageDialogEx.CenterWindowOnScreen(_dialog);
+      MessageDialogEx.CenterOnMainWindow(_dialog);
       return _dialog.ShowDialog() == true;
     }
 
     /// <summary>
-    /// Centers on the main window rather than the screen and keeps the dialog above it.
+    /// Centers on the main window and keeps the dialog above it.
     /// </summary>
-    private static void CenterWindowOnScreen(Window window)
+    private static void CenterOnMainWindow(Window window)
     {
       window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
       window.Owner = Application.Current.MainWindow;

@@ -15,7 +15,7 @@ namespace AnyDataRecovery.Dialogs
       var _dialog = new RecoveryLimitDialog();
       // The owner is set before the text; size and position are worked out only when the dialog is
       // shown.
-      RecoveryLimitDialog._centerWindowOnScreen(_dialog);
+      RecoveryLimitDialog.CenterOnMainWindow(_dialog);
       _dialog.title.Text = text;
       _dialog.ok.Content = okText;
 
@@ -23,7 +23,7 @@ namespace AnyDataRecovery.Dialogs
       return _dialog.ShowDialog().Value;
     }
 
-    private static void _centerWindowOnScreen(Window window)
+    private static void CenterOnMainWindow(Window window)
     {
       window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
       window.Owner = Application.Current.MainWindow;
