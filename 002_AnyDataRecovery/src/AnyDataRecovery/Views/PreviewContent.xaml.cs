@@ -26,7 +26,7 @@ namespace AnyDataRecovery.Views
     {
         readonly ILog logger = LogManager.GetLogger("PreviewContent");
         string pathSave;
-        Process exep;
+        Process viewerProcess;
         private AppService.Helper.AppConfigHelper helper = new AppService.Helper.AppConfigHelper("App.config");
         private ILanguageService lanService;
         private ILinkerService linkService;
@@ -37,7 +37,7 @@ namespace AnyDataRecovery.Views
         public PreviewContent()
         {
             InitializeComponent();
-            exep = new Process();
+            viewerProcess = new Process();
             lanService = IoC.Get<ILanguageService>();
             linkService = IoC.Get<ILinkerService>();
         }
@@ -143,18 +143,18 @@ namespace AnyDataRecovery.Views
                                                 OkMessageDialogExtend.FailedShowMessage(IoC.Get<ILanguageService>().GetString("scan_file_data_files_is_too_big"), "", IoC.Get<ILanguageService>().GetString("button_anticrack_ok"));
                                                 return;
                                             }
-                                            exep.StartInfo.FileName = pathSave;
-                                            exep.EnableRaisingEvents = true;
-                                            exep.Exited += new EventHandler(exep_Exited);
-                                            exep.Start();
+                                            viewerProcess.StartInfo.FileName = pathSave;
+                                            viewerProcess.EnableRaisingEvents = true;
+                                            viewerProcess.Exited += new EventHandler(OnViewerProcessExited);
+                                            viewerProcess.Start();
                                         }
                                         catch
                                         {
                                             string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), "shell32.dll");
                                             path += ",OpenAs_RunDLL " + pathSave;
-                                            exep.StartInfo.FileName = "rundll32.exe";
-                                            exep.StartInfo.Arguments = path;
-                                            exep.Start();
+                                            viewerProcess.StartInfo.FileName = "rundll32.exe";
+                                            viewerProcess.StartInfo.Arguments = path;
+                                            viewerProcess.Start();
                                         }
                                     }
                                 }
@@ -187,7 +187,7 @@ namespace AnyDataRecovery.Views
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public void exep_Exited(object sender, EventArgs e)
+        public void OnViewerProcessExited(object sender, EventArgs e)
         {
             try
             {
