@@ -139,7 +139,6 @@ namespace CommonRegister.ViewModels
             {
                 Task.Factory.StartNew(delegate
                 {
-                    ViewData.IsRunning = true;
                     ViewData.IsStopping = false;
                     ViewData.ResultValue = (int)EnumResultType.Success;
                     int resultCode = (int)EnumResultType.Success;
