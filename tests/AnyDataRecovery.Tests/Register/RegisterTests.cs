@@ -16,13 +16,19 @@ namespace AnyDataRecovery.Tests.Register
 {
     public class RegisterTests
     {
-        [Fact]
-        public void LogOnIsRefusedByTheAccountServerAndStaysUnregistered()
+        private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void LogOnIsRefusedByTheAccountServerAndStaysUnregistered()
+        {
+            int port = FreePort();
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AccountServer.exe");
             using (var server = Process.Start(new ProcessStartInfo(exe, port.ToString()) { UseShellExecute = false, RedirectStandardOutput = true }))
             {
@@ -47,10 +53,7 @@ namespace AnyDataRecovery.Tests.Register
         [Fact]
         public void PostHeadersGoOnlyWithTheirOwnRequest()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = FreePort();
             using (var server = new HttpListener())
             {
                 server.Prefixes.Add($"http://127.0.0.1:{port}/");
