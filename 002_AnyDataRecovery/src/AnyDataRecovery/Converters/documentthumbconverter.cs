@@ -55,7 +55,7 @@ namespace AnyDataRecovery.Converters
                                 // binding value. Its entry is dropped without rendering.
                                 if (IsCleared(item.Value.Item2))
                                 {
-                                    dealOfficeFiles.Remove(item.Key);
+                                    RemoveIfSame(item.Key, item.Value);
                                     continue;
                                 }
                                 var tsk = DocHelper.GetDocIamgeNew(item.Value.Item1, item.Key);
@@ -76,7 +76,7 @@ namespace AnyDataRecovery.Converters
                                     // have arrived while the render was running.
                                     if (IsCleared(item.Value.Item2))
                                     {
-                                        dealOfficeFiles.Remove(item.Key);
+                                        RemoveIfSame(item.Key, item.Value);
                                         continue;
                                     }
                                     if (image != null)
