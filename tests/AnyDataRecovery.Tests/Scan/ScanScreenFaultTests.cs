@@ -108,5 +108,26 @@ namespace AnyDataRecovery.Tests.Scan
                 engine.TimeOut = wait;
             }
         }
+
+        [Fact]
+        public void EngineCheck_WhileTheEngineRuns_KeepsItAndStartsNoSecond()
+        {
+            AppConfigHelper.Instance.SetAppSettingValue("DataRecoveryParserPath", "DataRecoveryEngine.exe");
+            using (var client = new EngineClient())
+            {
+                int started = client.CheckedPid();
+                Assert.Equal(started, client.CheckedPid());
+            }
+        }
+
+        /// <summary>Asks CheckProcess as InitPipe does when its pipes are not connected.</summary>
+        private class EngineClient : NamedPipeBase
+        {
+            public int CheckedPid()
+            {
+                Assert.True(CheckProcess());
+                return _process.Pid;
+            }
+        }
     }
 }

@@ -293,16 +293,16 @@ namespace AnyDataRecovery.Helper
                     // first failing code is kept until a successful restart.
                     if (this.ExitCode == null && this._process.ExitCode != 0)
                         this.ExitCode = this._process.ExitCode;
-                    return true;
                 }
-                else
+                else if (this._process.Pid != 0)
                 {
                     if (this.ExitCode == null && this._process.ExitCode != 0)
                         this.ExitCode = this._process.ExitCode;
+                    return true;
                 }
             }
-            // Reached when _process is null or has not exited. Start failures are logged and
-            // reported as false.
+            // Reached when _process is null, has exited or never started. Start failures are
+            // logged and reported as false.
             if (!StartProcess())
             {
                 string errMsg = string.Format("启动工作进程失败!\n exe:{0} \n参数：{1}",
