@@ -1993,8 +1993,8 @@ namespace AnyDataRecovery.ViewModels
                 catch (Exception e)
                 {
                     // string.Contains is ordinal and case-sensitive, so only a message containing
-                    // exactly "Bitlocker" reaches this tip.
-                    if (e.Message.Contains("Bitlocker"))
+                    // exactly "BitLocker" (the failed unlock above) reaches this tip.
+                    if (e.Message.Contains("BitLocker"))
                     {
                         TipsType = TipsType.BitLocker;
                     }
