@@ -182,7 +182,10 @@ namespace AnyDataRecovery.ViewModels
                 mediaElement.MediaFailed += ((sender, e) =>
                 {
                     mediaElement.Stop();
-                    CurrentFile.PreviewStatus = PreviewStatus.Failed;
+                    if (CurrentFile != null)
+                    {
+                        CurrentFile.PreviewStatus = PreviewStatus.Failed;
+                    }
                     LogHelper.WriteLog("MediaError:" + e.ErrorException.ToString());
                 });
             }
