@@ -154,8 +154,8 @@ namespace AnyDataRecovery.Behaviors
                                         var listRefreshed = DiskManager.Instance.UpdateDiskPartition();
                                         if (listRefreshed)
                                             NotifyDiskListChanged();
-                                        Marshal.FreeHGlobal(buffer);
                                         Marshal.DestroyStructure(buffer, USBDiskInfo.GetType());
+                                        Marshal.FreeHGlobal(buffer);
                                     }, TaskCreationOptions.LongRunning);
                                 }
                                 break;
