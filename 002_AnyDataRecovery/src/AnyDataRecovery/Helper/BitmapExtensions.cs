@@ -950,9 +950,9 @@ namespace AnyDataRecovery.Helper
         }
 
         /// <summary>
-        /// Returns true only when the decoded frame exposes a Thumbnail. isInCompleteJpg is set
-        /// whenever the built-in decode throws, for any extension, and it stays set even if the
-        /// fallback also fails.
+        /// Returns true when the built-in decode succeeds, or when the fallback decoder's frame
+        /// exposes a Thumbnail. isInCompleteJpg is set whenever the built-in decode throws, for any
+        /// extension, and it stays set even if the fallback also fails.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsNormalImage(this string filePath, out bool isInCompleteJpg)
@@ -978,7 +978,7 @@ namespace AnyDataRecovery.Helper
                     : BitmapCreateOptions.IgnoreImageCache | BitmapCreateOptions.PreservePixelFormat;
                 // .ico files are opened without PreservePixelFormat, and OnLoad reads the whole
                 // file before returning.
-                return BitmapFrame.Create(new Uri(filePath), bitmapCreateOption, BitmapCacheOption.OnLoad).Thumbnail != null;
+                return BitmapFrame.Create(new Uri(filePath), bitmapCreateOption, BitmapCacheOption.OnLoad) != null;
             }
             catch (Exception exception)
             {
