@@ -390,12 +390,9 @@ namespace AnyDataRecovery.Controls
                             {
                                 flag = player.LoadAudio(deviceId, this.Storage, this.SourcePath);
                             }
-                            // Only a successful load reaches OnMediaOpened, which then reads the
-                            // duration.
-                            if (flag)
-                            {
-                                this.OnMediaOpened(flag);
-                            }
+                            // OnMediaOpened reads the duration only after a successful load; a
+                            // failed one is raised as such.
+                            this.OnMediaOpened(flag);
                         };
                         player.OnImageChanged += (c, d) =>
                         {
